@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DataCenter;
+using Module.Log;
+using GameLogic;
+
+public class AchievementCompletedItem : AchievementTipItemBase
+{
+	[SerializeField]
+	private Text m_TimeText;
+
+	public override void DoInit(AchievementUnit item)
+	{
+		// The completion date is shown as year.month.day, for example 2.
+		m_TimeText.text = item.completeDate.ToString("yyyy.MM.dd");
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// None at 0 means no team.
+/// </summary>
+public enum ELoveTeamType
+{
+    None,
+    Angel,
+    Demon
+}

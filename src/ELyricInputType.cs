@@ -1,0 +1,10 @@
+/// <summary>
+/// None at 0 means no input.
+/// </summary>
+public enum ELyricInputType
+{
+    None,
+    Left,
+    Right,
+    LRMix
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Unknow is last, at 2, not the default.
+/// </summary>
+public enum EMDKSexType
+{
+    MDKSexTypeMale,
+    MDKSexTypeFemale,
+    MDKSexTypeUnknow
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// None at 0 means no sex is set.
+/// </summary>
+public enum EMaskSex
+{
+    None,
+    Male,
+    Female
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// GiftVip is 0, the default.
+/// </summary>
+public enum EOnlineGiftItemType
+{
+    GiftVip,
+    GiftLuxury,
+    GiftCommon
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Small is 0, the default.
+/// </summary>
+public enum EPhotoSize
+{
+    Small,
+    Big
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Face is 0, the default.
+/// </summary>
+public enum EPhotoType
+{
+    Face,
+    MMProfile,
+    ScreenShot,
+    PersonalPhotoWall,
+    CouplePhotoWall,
+    GuildPhotoWall
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Normal is 0, the default.
+/// </summary>
+public enum EQuickBuyType
+{
+    Normal,
+    SevenDayCrazy
+}

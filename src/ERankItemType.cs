@@ -1,0 +1,9 @@
+/// <summary>
+/// None at 0 means no item type.
+/// </summary>
+internal enum ERankItemType
+{
+    None,
+    Record,
+    Rank
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// Random is 0, the default state.
+/// </summary>
+public enum ESceneCameraState
+{
+    Random,
+    Sequence,
+    ShowTime,
+    Fixed,
+    TrueLove,
+    TrueLoveShowTime
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// SharePhoto is 0, the default.
+/// </summary>
+public enum EShareType
+{
+    SharePhoto,
+    ShareText
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// MallCart is 0, the default.
+/// </summary>
+public enum EShoppingCartType
+{
+    MallCart,
+    QuickCart
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// White is 0, the default.
+/// </summary>
+public enum EStageColor
+{
+    White,
+    Yellow,
+    Green
+}

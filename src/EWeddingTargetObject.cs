@@ -1,0 +1,7 @@
+/// <summary>
+/// Only None is defined.
+/// </summary>
+public enum EWeddingTargetObject
+{
+    None
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Linear is 0, the default.
+/// </summary>
+public enum EaseType
+{
+    Linear,
+    Spring
+}

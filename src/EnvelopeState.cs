@@ -1,0 +1,10 @@
+/// <summary>
+/// NotFinish is 0, the default.
+/// </summary>
+public enum EnvelopeState
+{
+    NotFinish,
+    Received,
+    Complete,
+    Finished
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Debris is 0, the default.
+/// </summary>
+public enum GemTagType
+{
+    Debris,
+    Stone
+}

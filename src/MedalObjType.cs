@@ -1,0 +1,8 @@
+/// <summary>
+/// Image is 0, the default.
+/// </summary>
+public enum MedalObjType
+{
+    Image,
+    Renderer
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Default is 0.
+/// </summary>
+public enum MomoMallGoodSortType
+{
+    Default,
+    PriceUp,
+    PriceDown
+}

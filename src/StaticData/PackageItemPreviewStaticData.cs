@@ -1,0 +1,83 @@
+using ProtoBuf;
+using System.Collections.Generic;
+
+namespace StaticData
+{
+    /// <summary>
+    /// One parsed preview item, filled from a three-part comma group.
+    /// </summary>
+    public class PackageItemPreivewInfo
+    {
+        public int id;
+        public int count;
+        public int time;
+    }
+    /// <summary>
+    /// Package preview record. The preview lists are built from the description strings by OnInit.
+    /// </summary>
+    [ProtoContract]
+    public class PackageItemPreviewStaticData
+    {
+        [ProtoMember(1)]
+        public readonly int Id;
+
+        [ProtoMember(2)]
+        public readonly string MaleGroupDesc;
+
+        [ProtoMember(3)]
+        public readonly string FemaleGroupDesc;
+
+        /// <summary>
+        /// This has no ProtoMember, so it stays empty until OnInit runs.
+        /// </summary>
+        public List<PackageItemPreivewInfo> MaleGroupItemPreviewList = new List<PackageItemPreivewInfo>(); 
+
+        public List<PackageItemPreivewInfo> FemaleGroupItemPreviewList = new List<PackageItemPreivewInfo>();
+
+        /// <summary>
+        /// Call this once after loading. Each call appends to the lists, so a second call
+        /// duplicates every entry.
+        /// </summary>
+        public void OnInit()
+        {
+            ParseGroupItemPreviewList(MaleGroupDesc, MaleGroupItemPreviewList);
+            ParseGroupItemPreviewList(FemaleGroupDesc, FemaleGroupItemPreviewList);
+        }
+
+        /// <summary>
+        /// Groups are separated by '|' and fields within a group by ','. For example,
+        /// "101,2,0|102,1,7" yields two entries. A null desc throws at Split. An empty desc yields
+        /// nothing.
+        /// </summary>
+        private void ParseGroupItemPreviewList(string desc, List<PackageItemPreivewInfo> list)
+        {
+            var array1 = desc.Split('|');
+            foreach (var childArr1 in array1)
+            {
+                var arr2 = childArr1.Split(',');
+                // Groups with fewer than three parts are skipped silently. Parts beyond the third
+                // are ignored.
+                if (arr2.Length < 3)
+                {
+                    continue;
+                }
+                var info = new PackageItemPreivewInfo();
+                // If any part fails to parse, the whole group is dropped and the partly filled
+                // info is discarded.
+                if (!int.TryParse(arr2[0], out info.id))
+                {
+                    continue;
+                }
+                if (!int.TryParse(arr2[1], out info.count))
+                {
+                    continue;
+                }
+                if (!int.TryParse(arr2[2], out info.time))
+                {
+                    continue;
+                }
+                list.Add(info);
+            }
+        }
+    }
+}

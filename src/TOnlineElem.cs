@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using Protocols;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One online-time tier row, with its rewards and a claim button.
+/// </summary>
+public class TOnlineElem : MonoBehaviour
+{
+	[SerializeField]
+	protected Text m_TxtTitle;
+	[SerializeField]
+	protected Text m_TxtStatus;
+	[SerializeField]
+	protected Text m_TxtBtnDesc;
+	[SerializeField]
+	protected GameObject m_PreCommonRewardItem;
+	[SerializeField]
+	protected RectTransform m_RewardParent;
+	[SerializeField]
+	protected Button m_ReceiveBtn;
+	[SerializeField]
+	protected Sprite m_BtnGraySpr;
+	[SerializeField]
+	protected Sprite m_BtnSpr;
+
+	protected StaticData.TotalOnlineConf m_TotalOnlineConf;
+	protected List<GameItemBase> m_UpgradeRewards;
+	protected List<ActivityRewardItem> m_TemplateRewardItems = new List<ActivityRewardItem>();
+
+	public void OnClickReceiveBtn()
+	{
+		var req = new PlayerActivityClaimRewardReq();
+		req.activityId = m_TotalOnlineConf.ActivityId;
+		req.targetId = m_TotalOnlineConf.Id;
+		ClientNet.SendMessage(req);
+		// Waits only for the claim reply.
+		CommonUI.Instance.NetWaitControl.StartWaiting(new ProtoID[] { ProtoID.CMD_PLAYER_ACTIVITY_CLAIM_REWARD_RSP }, false);
+	}
+
+	public void RefreshUI(ACTIVITY_TARGET_STATUS_TYPE type)
+	{
+		switch (type)
+		{
+			case Protocols.ACTIVITY_TARGET_STATUS_TYPE.UNOPENED :
+			case Protocols.ACTIVITY_TARGET_STATUS_TYPE.NOTCOMPLETED :
+				// Disabling the Button component only blocks clicks; the sprite swap gives the
+				// grey look.
+				m_ReceiveBtn.enabled = false;
+				m_ReceiveBtn.GetComponent<Image>().sprite = m_BtnGraySpr;
+				m_TxtStatus.text = SystemTips.GetTipsContent("All_NotComplete");
+				m_TxtTitle.color = Color.white;
+				m_TxtBtnDesc.text = SystemTips.GetTipsContent("All_Get");
+				break;
+			case Protocols.ACTIVITY_TARGET_STATUS_TYPE.COMPLETED :
+				m_ReceiveBtn.enabled = true;
+				m_ReceiveBtn.GetComponent<Image>().sprite = m_BtnSpr;
+				m_TxtStatus.text = SystemTips.GetTipsContent("All_Complete");
+				m_TxtTitle.color = Color.green;
+				m_TxtBtnDesc.text = SystemTips.GetTipsContent("All_Get");
+				break;
+			case Protocols.ACTIVITY_TARGET_STATUS_TYPE.CLAIMED :
+				m_ReceiveBtn.enabled = false;
+				m_ReceiveBtn.GetComponent<Image>().sprite = m_BtnGraySpr;
+				m_TxtStatus.text = SystemTips.GetTipsContent("All_Complete");
+				m_TxtTitle.color = Color.green;
+				m_TxtBtnDesc.text = SystemTips.GetTipsContent("All_HaveGet");
+				break;
+		}
+	}
+
+	public void InitUI(StaticData.TotalOnlineConf data)
+	{
+		m_TotalOnlineConf = data;
+		m_TxtTitle.text = SystemTips.GetTipsContent("Activity_OnlineSomeMinute", data.TotalOnlineTime.ToString());
+		// Rewards depend on the player's sex; resource rewards, when present, go after them.
+		m_UpgradeRewards = Protocols.RewardItem.CreateAndFill(data.MaleRewardItem, data.FemaleRewardItem).GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex);
+		if (data.RewardResource != null)
+		{
+			m_UpgradeRewards.AddRange(Protocols.RewardItem.CreateAndFill(data.RewardResource, data.RewardResource).GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex));
+		}
+		CheckCreateUpgradeRewardItem();
+	}
+
+	/// <summary>
+	/// Reuses pooled icons: spare ones are hidden, missing ones are created, and only active icons
+	/// are filled in.
+	/// </summary>
+	private void CheckCreateUpgradeRewardItem()
+	{
+		if (m_TemplateRewardItems.Count > m_UpgradeRewards.Count)
+		{
+			// Hidden icons keep their index, so icon i always maps to reward i.
+			for (int i = m_UpgradeRewards.Count; i < m_TemplateRewardItems.Count; i++)
+			{
+				m_TemplateRewardItems[i].gameObject.SetActive(false);
+			}
+		}
+		else
+		{
+			int len = m_TemplateRewardItems.Count;
+			for (int i = 0; i < m_UpgradeRewards.Count; i++)
+			{
+				if (i < len)
+				{
+					m_TemplateRewardItems[i].gameObject.SetActive(true);
+				}
+				else
+				{
+					// New instances are active like the prefab, so the fill loop below picks them
+					// up.
+					var item = Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+					m_TemplateRewardItems.Add(item.GetComponent<ActivityRewardItem>());
+				}
+			}
+		}
+        for (int i = 0; i < m_TemplateRewardItems.Count; i++)
+        {
+            if (m_TemplateRewardItems[i].gameObject.activeSelf)
+            {
+                var item = m_TemplateRewardItems[i];
+                var trans = item.gameObject.transform;
+                trans.SetParent(m_RewardParent);
+                trans.localPosition = Vector3.zero;
+                trans.localScale = Vector3.one;
+                // Reward kinds other than Normal or Resource leave the icon placed but not filled
+                // in.
+                if (m_UpgradeRewards[i].catalog == EItemCatalogues.Normal)
+                {
+                    var normalItem = (GameNormalItem)m_UpgradeRewards[i];
+                    item.InitItem(new CommonItemInfo() { ItemId = normalItem.ItemId, Count = normalItem.ItemCount, LeftTime = normalItem.ItemDuration }, false);
+                    item.SetViewVisible(true);
+                }
+                else if (m_UpgradeRewards[i].catalog == EItemCatalogues.Resource)
+                {
+                    var res = (GameResourceItem)m_UpgradeRewards[i];
+                    item.InitItem(new CommonItemInfo() { ItemId = res.ItemId, Count = res.ItemCount, LeftTime = res.ItemDuration }, false);
+                    item.SetViewVisible(true);
+                }
+            }
+        }
+	}
+}

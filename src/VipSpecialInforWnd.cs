@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Popup showing the description of one benefit row.
+/// </summary>
+public class VipSpecialInforWnd : MonoBehaviour 
+{
+    [SerializeField]Text m_Infor;
+
+    public void RefreshUI(string str)
+    {
+        m_Infor.text = str;
+    }
+
+    public void SetViewVisible(bool flag)
+    {
+        gameObject.SetActive(flag);
+    }
+
+    public void OnClickClose()
+    {
+        SetViewVisible(false);
+    }
+
+}

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataCenter;
-using Module.Log;
-using GameLogic;
 
 public class AchievementCompletedItem : AchievementTipItemBase
 {

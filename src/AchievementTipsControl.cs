@@ -3,7 +3,6 @@ using StaticData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using USpeedUI.TimeDisplayer;
 
 /// <summary>
 /// 成就提示

@@ -2,8 +2,6 @@ using System;
 using UnityEngine.UI;
 using UnityEngine;
 using StaticData;
-using Logic;
-using Common;
 
 /// <summary>
 /// Detail panel for the timed dance event. While the event is unopened it shows a live countdown to

@@ -1,4 +1,3 @@
-using Logic;
 using Protocols;
 using StaticData;
 using System.Collections.Generic;

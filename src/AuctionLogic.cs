@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ProtoTable;
 
 /// <summary>
 /// Keeps open and sealed-bid auctions apart. Static configs go in m_ConfTable and m_DarkConfTable,

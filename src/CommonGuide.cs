@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 
 
 public class CommonGuide : MonoBehaviour, IStaticAttachedCommonUI

@@ -4,7 +4,6 @@ using System.Linq;
 using Protocols;
 using StaticData;
 using UnityEngine;
-using GameResource;
 
 ///<summary>
 ///情侣日常活动逻辑

@@ -5,7 +5,6 @@ using StaticData;
 using UnityEngine;
 using UnityEngine.UI;
 using Protocols;
-using StaticDataType;
 
 /// <summary>
 /// Character creation window. It fills in name, birthday, region, sex and head picture, previews a

@@ -1,4 +1,3 @@
-using NetWorkOpMaintain;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;

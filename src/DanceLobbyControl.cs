@@ -1,4 +1,3 @@
-using NetWorkOpMaintain;
 using Protocols;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,9 @@
-using Global;
 using System.Collections;
 using System.Collections.Generic;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;
-using UIWidgets;
 using StaticData;
-using EventMessager;
 
 public class DramaControl : UIWindow
 {

@@ -1,4 +1,3 @@
-using Zenvalor.Data;
 using Protocols;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenvalor.Data;
 using System.Collections.Generic;
 
 /// <summary>

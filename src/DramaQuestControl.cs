@@ -1,7 +1,6 @@
 using UnityEngine;
 using Protocols;
 using UnityEngine.UI;
-using Zenvalor.Data;
 
 /// <summary>
 /// 历程系统

@@ -2,7 +2,6 @@ using Protocols;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Zenvalor.Data;
 
 /// <summary>
 /// Main quest list; the selected id is returned to the control so both panels agree.

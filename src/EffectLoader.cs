@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.IO;
-using Engine;
 
 //当前这个类的功能是管理EffectLoader
 public class EffectLoader : AttachLoader

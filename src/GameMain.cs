@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using StaticData;
 using Protocols;
-using FairyGUI;
 
 public class GameMain : MonoBehaviour
 {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using Protocols;
 using System.Linq;
-using Module.Log;
 using Protocols.Error;
 public class ItemBagLogic : LogicModule
 {

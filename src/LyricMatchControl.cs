@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DorvoNix;
 
 /// <summary>
 /// Runs one karaoke round on two alternating tracks (A and B), driving it from timed events built

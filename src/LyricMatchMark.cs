@@ -1,5 +1,4 @@
 using Protocols;
-using DorvoNix;
 using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;

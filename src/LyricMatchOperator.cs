@@ -57,6 +57,7 @@ public enum EMatchBeatRank : byte
     Max
 }
 
+#if SECOND_COPY // second copy of ELyricInputType.cs, kept out of the build
 public enum ELyricInputType
 {
     Left = 0 ,
@@ -65,6 +66,7 @@ public enum ELyricInputType
     MixRight ,
     Max
 }
+#endif
 
 public enum ELyricOperatorType
 {

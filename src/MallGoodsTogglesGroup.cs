@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Net;
 using UnityEngine;
 using UnityEngine.UI;
 using Utility;

@@ -1,5 +1,3 @@
-using DataConfig;
-using Google.Protobuf.Collections;
 using Protocols;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using ScriptFSM;
 using Protocols;
 
 /// <summary>

@@ -1,11 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using StaticData;
-using LuaInterface;
 using ProtoBuf;
-using SGameRpc;
 using Protocols;
-using SGameJsonData;
 
 /// <summary>
 /// 奖章

@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
 using Protocols;
-using SGameJsonData;
 using UnityEngine;
 using UnityEngine.UI;
 using ProtoBuf;
-using SGameRpc;
 using StaticData;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;
-using Z_UI;
 
 /// <summary>
 /// Month card screen. The regular and premium cards run the same flow on separate fields: claim

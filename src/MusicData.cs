@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using StaticData;
-using StaticDataType;
 
 public class MusicData
 {
@@ -104,7 +103,7 @@ public class MusicData
         {
             switch (filterType)
             {
-                case EFilterMusicType.ALLType:
+                case EFilterMusicType.AllArea:
                     {
                         IsOk = true;
                     }

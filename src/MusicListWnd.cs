@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Module.Log;
 using Protocols;
 
 //========================
@@ -13,6 +12,7 @@ using Protocols;
 /// <summary>
 /// 音乐筛选类型
 /// </summary>
+#if SECOND_COPY // second copy of EFilterMusicType.cs, kept out of the build
 public enum EFilterMusicType
 {
     /// <summary>
@@ -25,6 +25,7 @@ public enum EFilterMusicType
     KoreaArea,              //韩国
     SJArea                 //SJ
 }
+#endif
 
 /// <summary>
 /// Song selection panel for the waiting room. It holds the pending choice of song, difficulty,

@@ -1,4 +1,3 @@
-using Common;
 using Protocols;
 using Protocols.Error;
 using System;

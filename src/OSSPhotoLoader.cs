@@ -8,8 +8,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 using UnityEngine;
-using ClientServiceProtocol.Login.Proto;
-using USpeedUI;
 
 /// <summary>
 /// Loads, uploads, copies and deletes photos in object storage for one key, and shares loaders

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SDEngine;
 
 /// <summary>
 /// Base for one pooled on-screen marker. It runs while open, then waits out a close delay before

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DataTable;
 
 /// <summary>
 /// 奖章背包界面的item，根据成就类型动态改变UI材质

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 /// <summary>
 /// Atmosphere progress bar that remembers the maximum so later refreshes only need the current
 /// value.

@@ -1,11 +1,9 @@
 using UnityEngine;
-using SoyEngine;
 using Protocols;
 using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using StaticData;
-using LinkSDK;
 
 /// <summary>
 /// Profile panel for one player's attributes; the edit controls are shown only when the board

@@ -1,7 +1,6 @@
 #region Imports
 
 using System.Text.RegularExpressions;
-using Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Protocols;

@@ -1,4 +1,3 @@
-using ArkCrossEngine;
 using Protocols;
 using System;
 using System.Collections.Generic;

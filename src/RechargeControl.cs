@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Protocols;
-using AssetBundles;
 using StaticData;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -3,7 +3,6 @@ using System;
 using System.Text;
 using Protocols;
 using StaticData;
-using AssetBundles;
 using UnityEngine.UI;
 
 public class RechargeItem : MonoBehaviour

@@ -1,5 +1,4 @@
 using Protocols;
-using Script.UI.ViewModel;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using Protocols;
 using StaticData;
-using Module.Entrance.Proxy;
 using UnityEngine;
 using UnityEngine.UI;
-using Module.Log;
-using Common;
 
 /// <summary>
 /// Roulette event window. Showing it asks the server for state with OpCode 1, and hiding it sends

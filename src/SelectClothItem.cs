@@ -1,6 +1,3 @@
-using Common;
-using DataTable;
-using math;
 using Protocols;
 using System;
 using System.Collections.Generic;

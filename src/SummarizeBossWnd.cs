@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Common;
-using DataTable;
 using Protocols;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,3 @@
-using MathLib;
-using Core;
-using ScriptableFramework;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;

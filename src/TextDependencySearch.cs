@@ -1,8 +1,4 @@
-using DataCenter;
-using DG.Tweening;
-using GameLogic;
 using ProtoBuf;
-using mellavo;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

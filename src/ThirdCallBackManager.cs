@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using LuaInterface;
-using LitJson;
 
 /// <summary>
 /// Receives native platform callbacks by method name, so these private handlers are reached only

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RC2s2cProtocol;
 
 /// <summary>
 /// Owns two heart objects, one per love team, created once in Awake and destroyed in OnDisable, so

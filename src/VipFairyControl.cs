@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Protocols;
 using StaticData;
-using GameDefine;
 
 /// <summary>
 /// Panel for the special helper characters: shows each one's benefit list, runs the paid random

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DataInfo;
-using GameUI;
 using StaticData;
-using DataTable;
 
 public class WaitRoomMusicItem : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using Protocols;
-using Common;
 using UnityEngine;
 
 public class WaitRoomPlayerInfo

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameUI;
 using Protocols;
 
 public class WaitRoomPlayerInfoView : MonoBehaviour

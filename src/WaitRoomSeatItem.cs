@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 using Protocols;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Protocols;
-using Common;
 
 /// <summary>
 /// 情侣队信息

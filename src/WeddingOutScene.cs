@@ -1,8 +1,6 @@
 using Protocols;
 using System;
 using UnityEngine;
-using U3D_Render.EffectSystem;
-using U3D_Render;
 
 /// <summary>
 /// Stages wedding-scene players on the stand points of the current scene's first

@@ -1,4 +1,3 @@
-using LinqTools;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Phantom;
 using StaticData;
 using Protocols;
-using Data;
-using PlayerBaseData;
-using NetworkCommon;
 
 /// <summary>
 /// Row layout for a record from another player; sizes its bubble and row height from the message

@@ -1,12 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Phantom;
 using StaticData;
 using Protocols;
-using Data;
-using PlayerBaseData;
-using NetworkCommon;
 /// <summary>
 /// Row layout for the player's own record, right-aligned inside totalWidth with the avatar on the
 /// far right.

@@ -1,10 +1,7 @@
-using Phantom;
-using NetworkCommon;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using System;
 using System.Collections.Generic;
-using Data;
 using Protocols;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using ProtoBuf;
 using Protocols;
-using Sky;
 
 namespace Protocols
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Protocols.Chat;
 
 namespace Protocols
 {

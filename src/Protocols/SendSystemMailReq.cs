@@ -1,4 +1,3 @@
-using Protocols.Record;
 using UnityEngine;
 
 namespace Protocols

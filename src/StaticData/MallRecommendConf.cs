@@ -1,6 +1,5 @@
 using ProtoBuf;
 using UnityEngine;
-using GameMain.Entities;
 
 namespace StaticData
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Reflection;
 using System.Collections.Generic;
-using Config;
-using Exceptions;
 
 
 namespace StaticData

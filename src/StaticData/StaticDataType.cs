@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
-using UIExtension;
-using Common;
 using ProtoBuf;
 using Protocols;
-using enums;
 using UnityEngine;
 using System.Xml.Serialization;
 namespace StaticData

@@ -36,7 +36,7 @@ public class AchievementItemPool
         AchievementTipItemBase item = null;
         // Null, Max and anything outside that range return null, so callers must handle a missing
         // item.
-        if(type > AchievementType.Null && type < AchievementType.Max)
+        if(type > AchievementType.None && type < AchievementType.Max)
         {
             Queue<AchievementTipItemBase> itemQueue = m_ItemListArray[(int)type - 1];
             if(itemQueue.Count > 0)
@@ -76,7 +76,7 @@ public class AchievementItemPool
     public void FreeAchievementItem(AchievementTipItemBase item)
     {
         AchievementType type = item.AchievementType;
-        if (type > AchievementType.Null && type < AchievementType.Max)
+        if (type > AchievementType.None && type < AchievementType.Max)
         {
             // Items of an invalid type are still parked and hidden but never pooled, so they are
             // not reused.

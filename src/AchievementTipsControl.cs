@@ -42,7 +42,7 @@ public class AchievementTipsControl : MonoBehaviour
         }
         AchievementType tableType = (AchievementType)entry.CountType;
         // Entries typed Null or Max are rejected here because the pool has no queue for them.
-        if(tableType == AchievementType.Null || tableType == AchievementType.Max)
+        if(tableType == AchievementType.None || tableType == AchievementType.Max)
         {
             GlobalFunc.LogError("AchievementItem countType is error type = " + tableType.ToString() + "  id is " + item.Id);
             return;

@@ -391,7 +391,7 @@ public class AchievementUIControl : UIWindow
     private List<AchievementUnit> GetMainUIUnitList()
     {
         List <Protocols.AchievementItem> achievementList = new List<Protocols.AchievementItem>();
-        if (ToggleType > AchievementCatalog.None && ToggleType < AchievementCatalog.AchievementMax)
+        if (ToggleType > AchievementCatalog.None && ToggleType < AchievementCatalog.Max)
         {
             // Catalog values start at 1, so the array is indexed by value minus 1.
             achievementList.AddRange(AchievementLogic.Instance.AchievementsArray[((int)ToggleType) - 1]);

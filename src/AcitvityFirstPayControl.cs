@@ -39,7 +39,7 @@ public class AcitvityFirstPayControl : UIWindow
 
     protected override void PrepareToShow(object uiData)
     {
-        CommonUI.Instance.ItemDetailView.AttachTo(UICanvas.transform, fixedPos: true);
+        CommonUI.Instance.ItemDetailView.AttachTo(UICanvas.transform, true);
         // The ban added here is removed in AlreadyHide, so the two calls must stay paired.
         CommonUI.Instance.LoveTipsControl.AddBan(EGreetingBanType.ActivityFirstPay);
     }

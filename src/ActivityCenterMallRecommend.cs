@@ -794,7 +794,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
             for (int i = 0; i < rsp.SecretZoneFemaleRewardItemList.Count; i++)
             {
                 CustomMallRecommendItem customItem = new CustomMallRecommendItem();
-                ActivityRewardItem item = rsp.SecretZoneFemaleRewardItemList[i];
+                Protocols.ActivityRewardItem item = rsp.SecretZoneFemaleRewardItemList[i];
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
@@ -812,7 +812,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
             for (int i = 0; i < rsp.RouletteFemaleRewardItemList.Count; i++)
             {
                 CustomMallRecommendItem customItem = new CustomMallRecommendItem();
-                ActivityRewardItem item = rsp.RouletteFemaleRewardItemList[i];
+                Protocols.ActivityRewardItem item = rsp.RouletteFemaleRewardItemList[i];
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
@@ -828,7 +828,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
             for (int i = 0; i < rsp.SecretZoneMaleRewardItemList.Count; i++)
             {
                 CustomMallRecommendItem customItem = new CustomMallRecommendItem();
-                ActivityRewardItem item = rsp.SecretZoneMaleRewardItemList[i];
+                Protocols.ActivityRewardItem item = rsp.SecretZoneMaleRewardItemList[i];
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
@@ -844,7 +844,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
             for (int i = 0; i < rsp.RouletteMaleRewardItemList.Count; i++)
             {
                 CustomMallRecommendItem customItem = new CustomMallRecommendItem();
-                ActivityRewardItem item = rsp.RouletteMaleRewardItemList[i];
+                Protocols.ActivityRewardItem item = rsp.RouletteMaleRewardItemList[i];
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;

@@ -48,7 +48,7 @@ public class ActivityCenterStarDance : ActivityDetailBase
         {
             // Entering is only handled from the world location. Anywhere else the click does
             // nothing.
-            if(GlobalDefine.s_CurPlayerLocation == GlobalDefine.ePlayerLocation.ePlayerLocation_World)
+            if(GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
             {
                 // The activity centre is hidden before the world camera is moved to the event.
                 UIManager.HideUI(EWndID.UI_ActivityCenter);

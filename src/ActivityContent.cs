@@ -331,7 +331,7 @@ public class ActivityContent : MonoBehaviour
             GuideData.Instance.ResetNextStep(EGuideStep.SevenDayTarget_ClickAC);
         }
 
-        if (GlobalDefine.s_CurPlayerLocation == PlayerLocation.World)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();
             if (worldScene != null)

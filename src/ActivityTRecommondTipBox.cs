@@ -43,7 +43,7 @@ public class ActivityTRecommondTipBox : MonoBehaviour {
                 }
             }
         }
-        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocationType.World) {
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD) {
             var ws = MSceneBehaviour.Current.GetComponent<WorldScene>();
             if (ws != null) {
                 ws.ResetCamera(EWndID.UI_World, true);

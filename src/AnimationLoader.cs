@@ -179,11 +179,11 @@ public class AnimationLoader : AssetLoader
     // 求婚动作
     public static IEnumerator LoadWeddingOutAni(EMaskSex maskSex)
     {
-        // Unknown loads the bride and groom clips; any other mask value loads the girl_ variants,
+        // None loads the bride and groom clips; any other mask value loads the girl_ variants,
         // matching the default branches of GetCoupeQiuHun.
         switch(maskSex)
         {
-            case EMaskSex.Unknown:
+            case EMaskSex.None:
                 s_WeddingOutAniList.Add(LoadAnimation("a_bride_qiuhun"));
                 s_WeddingOutAniList.Add(LoadAnimation("a_bride_qiuhunwait"));
                 s_WeddingOutAniList.Add(LoadAnimation("a_groom_qiuhun"));
@@ -240,7 +240,7 @@ public class AnimationLoader : AssetLoader
 
         switch (maskSex)
         {
-            case EMaskSex.Unknown:
+            case EMaskSex.None:
                 s_WeddingInAniList.Add(LoadAnimation("w_bride_qianshou"));                   
                 s_WeddingInAniList.Add(LoadAnimation("w_bride_duishi"));                     
                 s_WeddingInAniList.Add(LoadAnimation("w_bride_jiewen_loop"));                
@@ -569,14 +569,14 @@ public class AnimationLoader : AssetLoader
     }
 
     /// <summary>
-    /// isMan matters only for Unknown; for masked players the clip depends on whether the mask is
+    /// isMan matters only for None; for masked players the clip depends on whether the mask is
     /// the player's own, and Female and the default case swap bride and groom.
     /// </summary>
     public static string GetCoupeQiuHun(bool isMan, EMaskSex maskSex, bool isSelfMask)
     {
         switch(maskSex)
         {
-            case EMaskSex.Unknown:
+            case EMaskSex.None:
                 return isMan ? "a_groom_qiuhun" : "a_bride_qiuhun";
             case EMaskSex.Female:
                 return isSelfMask ? "girl_a_bride_qiuhun" : "girl_a_groom_qiuhun";
@@ -589,7 +589,7 @@ public class AnimationLoader : AssetLoader
     {
         switch (maskSex)
         {
-            case EMaskSex.Unknown:
+            case EMaskSex.None:
                 return isMan ? "a_groom_qiuhunwait" : "a_bride_qiuhunwait";
             case EMaskSex.Female:
                 return isSelfMask ? "girl_a_bride_qiuhunwait" : "girl_a_groom_qiuhunwait";

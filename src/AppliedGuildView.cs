@@ -58,7 +58,7 @@ public class AppliedGuildView : MonoBehaviour
                         int index = (m_CurrentPage - 1) * 5 + i;
                         if (index < m_AppliedList.Count)
                         {
-                            m_ItemList[i].InitItem(m_AppliedList[index].danceGroupInfo, OnGuildListItemClick, i);
+                            m_ItemList[i].InitItem(m_AppliedList[index].danceGroupInfo, OnGuildListItemClick, i, true);
                             m_ItemList[i].gameObject.SetActive(true);
                         }
                         else

@@ -284,7 +284,7 @@ public class AuctionControl : UIWindow {
         m_CurAttrData = new PlayerAttrData();
         m_CurAttrData.Sex = m_Sex;
         m_CurAttrData.Merge(attachGoods);
-        m_ModelView.ShowModels(m_CurAttrData);
+        m_ModelView.ShowModels(m_CurAttrData, null);
     }
 
     /// <summary>

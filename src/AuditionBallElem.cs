@@ -95,11 +95,11 @@ public class AuditionBallElem : MonoBehaviour
     public bool MatchInput(EAuditionInputType eInputType)
     {
         int index = m_NormalStates.IndexOf(m_CurState);
-        if (index == (int)EAuditionType.EAT_TYPE0)
+        if (index == (int)EAuditionType.Normal)
         {
             return MatchInputNormal(eInputType);
         }
-        else if (index == (int)EAuditionType.EAT_TYPE1)
+        else if (index == (int)EAuditionType.Inverse)
         {
             return MatchInputInverse(eInputType);
         }

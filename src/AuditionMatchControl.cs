@@ -265,7 +265,7 @@ public class AuditionMatchControl : MatchControlBase
     //操作
     private void ArrowPressed(EAuditionInputType eInputKey)
     {
-        if (eInputKey != EAuditionInputType.Empty && m_bRoundOpen)
+        if (eInputKey != EAuditionInputType.None && m_bRoundOpen)
         {
             m_AuMatchRound.HandleInput(eInputKey);
         }

@@ -275,7 +275,7 @@ public class BeInvitedSceneControl : MonoBehaviour
 	/// </summary>
 	private bool CanShowView()
 	{
-		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WELCOME || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGHALL || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCELOBBY || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.PARTYLOBBY)
+		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGHALL || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCELOBBY || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.PARTYLOBBY)
 		{
 			bool flag2 = CommonUI.Instance.QuitTipsBox.gameObject.activeSelf || CommonUI.Instance.TipsBox.gameObject.activeSelf || CommonUI.Instance.ExpressLoveControl.IsShowing() || CommonUI.Instance.ApplyFriendTipsBox.gameObject.activeSelf || CommonUI.Instance.BeApplyFriendTipsBox.gameObject.activeSelf;
 			if (!flag2)

@@ -164,7 +164,7 @@ public class BeatupMatchStage : MatchStageBase
         {
             int beatupOpType = int.Parse(szOperatorData[0]);
             EBeatupOperator eBeatupOpType = (EBeatupOperator)beatupOpType;
-            if (eBeatupOpType > EBeatupOperator.Min && eBeatupOpType < EBeatupOperator.Max)
+            if (eBeatupOpType > EBeatupOperator.None && eBeatupOpType < EBeatupOperator.Max)
             {
                 int operatorRound = int.Parse(szOperatorData[1]);
                 int startPulse = int.Parse(szOperatorData[2]);

@@ -227,7 +227,7 @@ public class BuildUIControl : UIWindow
         UIManager.uimanager.RemoveRelation(EWndID.UI_Drama);
         // In the world scene the hall hides and the world camera is reset; elsewhere the current
         // scene window is shown instead.
-        if (GlobalDefine.s_CurPlayerLocation == PlayerLocationType.PCT_WORLD)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             UIManager.HideUI(EWndID.UI_BuildHall);
             WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();
@@ -271,7 +271,7 @@ public class BuildUIControl : UIWindow
     IEnumerator CreateRole()
     {
         m_RawImage.gameObject.SetActive(false);
-        m_Player = GamePlayer.CreatePlayer(GamePlayer.MainPlayer.PlayerAttr.AttrData);
+        m_Player = GamePlayer.CreatePlayer(GamePlayer.MainPlayer.PlayerAttr.AttrData, false);
         var itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
         while (itor.MoveNext())
         {
@@ -358,7 +358,7 @@ public class BuildUIControl : UIWindow
     IEnumerator TryOffHalos() {
         // Removes whatever is in the halo slot of the fitting, not the item passed to
         // OnTryOffCloth.
-        ClothData item = m_Player.RoleFitting.FittingCloths[(int)ClothingArea.EA_Halo];
+        ClothData item = m_Player.RoleFitting.FittingCloths[(int)StaticData.EItemType.Cloth_Halo];
         var itor = m_Player.RoleFitting.TryOffCloth(item);
         while (itor.MoveNext())
         {

@@ -30,7 +30,7 @@ public class ChatLinkUI : MonoBehaviour
 
     public void OnLink(BaseEventData data)
     {
-        if (m_ChatLinkData.Type == EChatLinkType.DanceGroup)
+        if (m_ChatLinkData.Type == EChatLinkType.DanceGroupCallOn)
         {
             // Players without a group get no response to the click.
             if (GamePlayer.MainPlayer.PlayerAttr.AttrData.HasDanceGroup())

@@ -150,7 +150,7 @@ public class ClothItem : CommonItemBase
         if (rsp.item != null)
         {
             BasicItem basicItem = new BasicItem(rsp.item);
-            CommonUI.Instance.ClothDetailControl.ShowUI(GetUiCanvas(), EClothDetailType.ClothDetail, basicItem, m_AttrData);
+            CommonUI.Instance.ClothDetailControl.ShowUI(GetUiCanvas(), EClothDetailType.ClothDetail, new object[] { basicItem, m_AttrData });
         }
     }
 

@@ -778,7 +778,7 @@ public class CoupleInfoView : MonoBehaviour
             // Wish entries show an item type only, so the count is always 1 with no time limit.
             commonItemInfo.Count = 1;
             commonItemInfo.LeftTime = 0;
-            item.InitItem(commonItemInfo, showGotDesc: true);
+            item.InitItem(commonItemInfo);
             item.SetViewVisible(true);
 
         }

@@ -29,7 +29,7 @@ public class CoupleMessageItem : MonoBehaviour
         StringBuilder totalMsgSB = new StringBuilder("[");
         totalMsgSB.Append(msgItem.SenderName);
         // Types outside these branches get "[" plus the sender name and no closing bracket.
-        if (msgItem.MsgType == CoupleMsgType.normal)
+        if (msgItem.MsgType == CoupleMsgType.Normal)
         {
             totalMsgSB.Append("]:");
         }

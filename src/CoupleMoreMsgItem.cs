@@ -34,7 +34,7 @@ public class CoupleMoreMsgItem : MonoBehaviour
         
         // These branches close the cyan tag opened above, so the tags only balance for these types
         // and for FinishWish.
-        if (msgItem.MsgType == CoupleMsgType.normal)
+        if (msgItem.MsgType == CoupleMsgType.Normal)
         {
             totalMsgSB.Append("</color>");
             totalMsgSB.Append("]");
@@ -59,7 +59,7 @@ public class CoupleMoreMsgItem : MonoBehaviour
         }
         m_MsgText.text = totalMsgSB.ToString();
 
-        if (msgItem.MsgType == CoupleMsgType.normal)
+        if (msgItem.MsgType == CoupleMsgType.Normal)
         {
             m_DateText.color = Color.white;
         }

@@ -133,7 +133,7 @@ public class DanceRoomFilter : MonoBehaviour
             {
                 ModeItem item = m_ModeItems[i];
                 item.transform.SetParent(m_ModeParent);
-                item.transform.InitialTransform();
+                GlobalFunc.InitialTransform(item.transform);
                 item.InitUI(modeList[i], this);
             }
         }

@@ -703,7 +703,7 @@ public class DramaLogic : LogicModule
         {
             // Assumes the stage exists in the static table. A null entry here would throw on Type.
             StaticData.DramaStageEntry dramaStage = DramaLogic.Instance.GetStageEntryByStageId(rsp.StageId);
-            if (dramaStage.Type == (int)EDramaStageType.EQuest)
+            if (dramaStage.Type == (int)StaticData.EDramaStageType.EQuest)
             {
                 UIManager.ShowUISync(EWndID.UI_DramaQuest);
             }

@@ -167,7 +167,7 @@ public class DramaStageView : MonoBehaviour {
             // Boss models are always built as male, whatever BossAttr holds.
             attrData.Sex = ESex.Male;
 
-            m_RankModelView.ShowModels(attrData);
+            m_RankModelView.ShowModels(attrData, null);
             m_DramaRandomMusic.SetMusicDifficulty(stageEntry.Difficulty);
             m_NameText.text = stageEntry.Name;
             m_StageText.text = "Lvl：" + bossConf.BossName + "-" + index;

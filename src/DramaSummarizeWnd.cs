@@ -73,7 +73,7 @@ public class DramaSummarizeWnd : UIWindow {
 
     private void OnLeaveDanceRoom()
     {
-        SceneLogic.Instance.PlayerLeaveSceneReq();
+        SceneLogic.Instance.PlayerLeaveSceneReq(false);
     }
 
     protected override void PrepareToShow(object uiData)

@@ -12,5 +12,7 @@ public enum EGuideQuestId
     ChangeCloth = 150,
     HornChat = 152,
     ShoppingMall = 149,
+    RoomTimes = 153,
+    TrackTimes = 154,
     MatchTeach = 284
 }

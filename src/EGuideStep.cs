@@ -75,5 +75,27 @@ public enum EGuideStep
     /// <summary>
     /// Max is a sentinel for sizing or bounds, not a step.
     /// </summary>
-    Max
+    Max,
+    // No step; and the first and last step of each guide, for range checks (no new values).
+    Empty = None,
+    TaskBase_Begin = Quest_ClickTaskMenu,
+    TaskBase_End = Quest_CompleteTask,
+    DanceLobby_Begin = DanceLobby_ClickLobby,
+    DanceLobby_End = DanceLobby_ClickLobby,
+    CreateWaitRoom_Begin = CreateWaitRoom_ClickCreate,
+    CreateWaitRoom_End = CreateWaitRoom_ClickCreate,
+    SetWaitRoom_Begin = SetWaitRoom_ClickSelect,
+    SetWaitRoom_End = SetWaitRoom_ClickStart,
+    SignIn_Begin = SignIn_ClickSignInIcon,
+    SignIn_End = SignIn_SignInClose,
+    SevenDayTarget_Begin = SevenDayTarget_ClickAC,
+    SevenDayTarget_End = SevenDayTarget_ACClose,
+    ChangeCloth_Begin = ChangeCloth_ClickBagMenu,
+    ChangeCloth_End = ChangeCloth_SaveCloth,
+    HornChat_Begin = HornChat_ClickMiniChat,
+    HornChat_End = HornChat_ClickSendBtn,
+    ShoppingMall_Begin = Mall_ClickMall,
+    ShoppingMall_End = ShoppingCart_ClickPayBtn,
+    MatchTeach_Begin = MatchTeach_ClickSetIcon,
+    MatchTeach_End = MatchTeach_ClickTeachBtn,
 }

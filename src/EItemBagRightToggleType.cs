@@ -1,14 +1,15 @@
 /// <summary>
-/// The collocation slots are 1 to 5, and All jumps to 11 so the categories count on from 12.
-/// Renumbering would break any code that keeps these values.
+/// The collocation slots are 0 (the current outfit) to 5, and All jumps to 11 so the categories
+/// count on from 12. Renumbering would break any code that keeps these values.
 /// </summary>
 public enum EItemBagRightToggleType
 {
+    CollocationCurrent = 0,
     Collocation1 = 1,
-    Collocatoin2,
-    Collocatoin3,
-    Collocatoin4,
-    Collocatoin5,
+    Collocation2,
+    Collocation3,
+    Collocation4,
+    Collocation5,
     /// <summary>
     /// All is pinned to 11; Cloth_Hair is 12, and every later member follows from it.
     /// </summary>

@@ -8,5 +8,7 @@ public enum ESceneCameraState
     ShowTime,
     Fixed,
     TrueLove,
-    TrueLoveShowTime
+    TrueLoveShowTime,
+    Perspective,
+    FixedPerspective
 }

@@ -1,5 +1,6 @@
 /// <summary>
-/// Ready is 0, the default state.
+/// Ready is 0, the default state. A window that has become visible is in Show, which callers also
+/// read as UIWindow.State.Shown and UIWindow.EWndStates.WndState_Show.
 /// </summary>
 public enum EUIState
 {
@@ -7,5 +8,6 @@ public enum EUIState
     Prepare,
     Loading,
     Waiting,
-    AlreadyHide
+    AlreadyHide,
+    Show
 }

@@ -67,5 +67,13 @@ public enum EWndID
     UI_PartyRoom,
     UI_PartySelect,
     UI_PartyHall,
-    UI_SummarizeManual
+    UI_SummarizeManual,
+
+    /// <summary>
+    /// None under the other names some callers give "no window".
+    /// </summary>
+    UI_None = None,
+    UI_NONE = None,
+    Null = None,
+    INVALID_WND_ID = None
 }

@@ -174,7 +174,7 @@ public class ExhibitionHallControl : UIWindow
 	/// </summary>
 	public void OnClickCloseBtn()
 	{
-		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocationType.PLT_Home)
+		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
 		{
 			UIManager.HideUI(EWndID.UI_Exhibition);
 			WorldScene worldscene = MSceneBehaviour.Current.GetComponent<WorldScene>();
@@ -618,7 +618,7 @@ public class ExhibitionHallControl : UIWindow
 	private void Refresh()
 	{
 		// Nothing is shown until both a tier and a group type are set.
-		if (m_GroupType == EExhibitonGroupType.Default || m_ExhibitionLevel == EExhibitionLevel.None)
+		if (m_GroupType == EExhibitonGroupType.None || m_ExhibitionLevel == EExhibitionLevel.None)
 		{
 			return;
 		}

@@ -53,7 +53,7 @@ public class FortuneEnvelopeElem : MonoBehaviour
         else
         {
             EnvelopeState state = MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.GetEnvelopeState(infor);
-            if (state == EnvelopeState.CanGet)
+            if (state == EnvelopeState.NotFinish)
             {
                 m_StateImage.sprite = m_StateSprites[0];
             }

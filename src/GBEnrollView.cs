@@ -104,7 +104,7 @@ public class GBEnrollView : MonoBehaviour
         }
         else
         {
-            var textInfo = ChatLinkData.GenLinkStr(EChatLinkType.UgreGuildLeader, SystemTips.GetTipsContent("GuildBattle_UrgeLeaderEnrollTip"));
+            var textInfo = ChatLinkData.GenLinkStr(EChatLinkType.UgreGuildLeader, SystemTips.GetTipsContent("GuildBattle_UrgeLeaderEnrollTip"), String.Empty);
             ChatLogic.Instance.SendPlayerChatReq(EChatChannel.DanceGroup, false, 0ul, textInfo, String.Empty, 0);
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("GuildBattle_UrgeSendSuccessTip"), String.Empty));
         }

@@ -373,12 +373,12 @@ public class GBStageInfoView : MonoBehaviour
                     ItemId = itemList[i].ItemId,
                     Count = itemList[i].ItemCount,
                     LeftTime = itemList[i].ItemDuration
-                }, bShowTime: true, bShowOnlyCount: true);
-                m_RewardItemArr[i].SetViewVisible(visible: true);
+                });
+                m_RewardItemArr[i].SetViewVisible(true);
             }
             else
             {
-                m_RewardItemArr[i].SetViewVisible(visible: false);
+                m_RewardItemArr[i].SetViewVisible(false);
             }
         }
     }
@@ -459,7 +459,7 @@ public class GBStageInfoView : MonoBehaviour
     {
         if (m_Player == null)
         {
-            m_Player = GamePlayer.CreatePlayer(data, isAutoEft: false);
+            m_Player = GamePlayer.CreatePlayer(data, false);
         }
         IEnumerator itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
         while (itor.MoveNext())

@@ -124,15 +124,15 @@ public class GBossBox : MonoBehaviour
         // them.
         if (m_UnSelectView != null)
         {
-            m_UnSelectView.HideView();
+            m_UnSelectView.HideView(false);
         }
         if (m_SelectView != null)
         {
-            m_SelectView.HideView();
+            m_SelectView.HideView(false);
         }
         if (m_PrepareView != null)
         {
-            m_PrepareView.HideView();
+            m_PrepareView.HideView(false);
         }
         if (m_SystemIntro != null)
         {
@@ -213,7 +213,7 @@ public class GBossBox : MonoBehaviour
 
     void OnHandleGuildBossPlayerScountRsp(ScoutInfo scoutInfo)
     {
-        PrepareView.RefreshScoutInfo(scoutInfo);
+        PrepareView.RefreshScoutInfo(scoutInfo, true);
     }
 
     void OnHandleGuildBossPrepareOpenUiRsp(GuildBossPrepareOpenUiRsp rsp)
@@ -224,7 +224,7 @@ public class GBossBox : MonoBehaviour
     private void OnHandleGuildBossSelectBossRsp(BossInfo bossInfo)
     {
         // Reading UnSelectView here creates it if it does not exist yet.
-        UnSelectView.HideView();
+        UnSelectView.HideView(false);
         SelectView.ShowView(bossInfo);
     }
 

@@ -24,7 +24,7 @@ public class GBossFragmentExchangeInfo : MonoBehaviour
 
     private void OnHandleGuildBossPlayeExchangeRsp(GuildBossPlayeExchangeRsp rsp)
     {
-        if (rsp.ErrorCode != ErrorCode.Success)
+        if (rsp.ErrorCode != Error.ErrorID.Success)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(rsp.ErrorCode.ToString()), string.Empty, null, false), null, false);
         }

@@ -11,7 +11,7 @@ public class GBossMapStageItem : MonoBehaviour
     #region Fields
 
     [SerializeField]
-    private EBossInfoType m_BossInfoType = EBossInfoType.Home;      // 界面类型
+    private EBossInfoType m_BossInfoType = EBossInfoType.Map;      // 界面类型
 
     [SerializeField]
     private Image m_BossHead = null;
@@ -79,7 +79,7 @@ public class GBossMapStageItem : MonoBehaviour
         // Boss血量
         m_BossBlood.value = bloodPercent / 100.0f;
 
-        if (m_BossInfoType == EBossInfoType.Home)
+        if (m_BossInfoType == EBossInfoType.Map)
         {
             // The percent is shown unrounded, e.g. 37.5%.
             m_BossBloodText.text = bloodPercent + "%";
@@ -110,7 +110,7 @@ public class GBossMapStageItem : MonoBehaviour
         // 击毙(通关)时，显示已击毙(已通关)图片
         if (m_BeatImg != null)
         {
-            if (m_BossInfoType == EBossInfoType.Home)
+            if (m_BossInfoType == EBossInfoType.Map)
             {
                 m_BeatImg.gameObject.SetActive(bloodPercent <= 0);
             }
@@ -125,7 +125,7 @@ public class GBossMapStageItem : MonoBehaviour
         {
             if (m_BossInfoType == EBossInfoType.ReportView)
             {
-                // The Home view shows the weapon layer for the fighting stage instead, so only one
+                // The Map view shows the weapon layer for the fighting stage instead, so only one
                 // marker shows.
                 m_FightingImg.gameObject.SetActive(stageId == fightingStageId);
             }
@@ -137,7 +137,7 @@ public class GBossMapStageItem : MonoBehaviour
         
         if (m_Weapon != null)
         {
-            if (m_BossInfoType == EBossInfoType.Home)
+            if (m_BossInfoType == EBossInfoType.Map)
             {
                 m_Weapon.gameObject.SetActive(stageId == fightingStageId);
             }

@@ -325,7 +325,7 @@ public class GBossPrepareView : MonoBehaviour
     private void RefreshRewardInfo(int bossId, int scountLevel)
     {
         StaticData.GuildBossBossRewardConf bossRewardConf = GuildBossLogic.Instance.BossConf;
-        List<Protocols.RewardItem> rewardItems = null;
+        Protocols.RewardItem rewardItems = null;
         if (null != bossRewardConf)
         {
             rewardItems = Protocols.RewardItem.CreateAndFill(bossRewardConf.MaleRewareItem, bossRewardConf.FemaleRewareItem);

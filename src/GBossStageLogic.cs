@@ -257,7 +257,7 @@ public class GBossStageLogic : LogicModule
         // The boss takes the largest ulong as its role id, so it cannot match the id of a real
         // player.
         attrData.SetRoleId(ulong.MaxValue);
-        Instance.BossPlayer = GamePlayer.CreatePlayer(attrData);
+        Instance.BossPlayer = GamePlayer.CreatePlayer(attrData, false);
         // The boss body goes on the scene body layer, and the camera mask set below renders that
         // layer.
         itor = Instance.BossPlayer.CreateBody(EGameLayer.Player_SceneBody);

@@ -82,7 +82,7 @@ public class GameMain : MonoBehaviour
 
         // Runs only while a valid token is held and no fetch is in flight. intervalTime counts
         // down only under these conditions too.
-        if (OSSPhotoLoader.stsToken.errorCode == STS_TOKEN_ERR.ERR_NONE
+        if (OSSPhotoLoader.stsToken.errorCode == ErrorCode.Succeed
             && !StSToken.s_IsLoading)
         {
             double dNextTimeSpan = (OSSPhotoLoader.stsToken.ExpriationTime - ServerTime.Instance.CurServerTime).TotalSeconds;
@@ -266,7 +266,7 @@ public class GameMain : MonoBehaviour
         // restart.
         if (m_AccountData != null)
         {
-            EventManager.BroadcastU2UEvent<bool>("U2U_Third_ShowSelectServerBtns", true, FairyGUI.MessengerMode.DONT_REQUIRE_LISTENER);
+            EventManager.BroadcastU2UEvent<bool>("U2U_Third_ShowSelectServerBtns", true, MessengerMode.DONT_REQUIRE_LISTENER);
         }
 
         CommonUI.Instance.SceneLoadingControl.ShowLoading(false);
@@ -524,7 +524,7 @@ public class GameMain : MonoBehaviour
         // the platform login is requested.
         if (m_AccountData != null)
         {
-            EventManager.BroadcastU2UEvent<bool>("U2U_Third_ShowSelectServerBtns", true, FairyGUI.MessengerMode.DONT_REQUIRE_LISTENER);
+            EventManager.BroadcastU2UEvent<bool>("U2U_Third_ShowSelectServerBtns", true, MessengerMode.DONT_REQUIRE_LISTENER);
         }
         else
         {

@@ -4,5 +4,6 @@
 public enum GemTagType
 {
     Debris,
-    Stone
+    Stone,
+    ForSynthetize
 }

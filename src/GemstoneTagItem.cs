@@ -40,7 +40,7 @@ public class GemstoneTagItem : MonoBehaviour {
             List<JewelDropConf> dropList = VipLogic.Instance.GetJewelDropConfByItemId(itemStaticData.Id);
             bool hasUnion = false;
             for (int i = 0; i < dropList.Count; i++) {
-                if (dropList[i].Type == (int)JewelDropConf.JewelDropType.Unite) {
+                if (dropList[i].Type == (int)EGetWayType.mall) {
                     hasUnion = true;
                     break;
                 }

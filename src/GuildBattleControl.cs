@@ -489,7 +489,7 @@ public class GuildBattleControl : UIWindow
     {
         // If the battle phase moves to NotOpen while this screen is open, the screen closes itself
         // and shows a closed tip.
-        if (GuildBattleLogic.Instance.State == GuildBattleLogic.EGuildBattleState.NotOpen)
+        if (GuildBattleLogic.Instance.State == Protocols.DanceGroupWarPhase.UnOpened)
         {
             OnClickCloseBtn();
 

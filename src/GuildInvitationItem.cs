@@ -35,7 +35,7 @@ public class GuildInvitationItem : MonoBehaviour
         m_NameText.text = playerInfo.name;
         m_LevelText.text = SystemTips.GetTipsContent("All_Level") + playerInfo.level;
         m_FaceItem.InitImageItem(playerInfo.id, playerInfo.sex, playerInfo.headIcon, playerInfo.headFrameID);
-        m_SexImg.sprite = CommonUI.Instance.GetSexSmallSprite((EMAttribute)playerInfo.sex);
+        m_SexImg.sprite = CommonUI.Instance.GetSexSmallSprite((Protocols.ESex)playerInfo.sex);
         m_SexImg.SetNativeSize();
         if (playerInfo.isVIP)
         {

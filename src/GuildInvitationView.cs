@@ -129,7 +129,7 @@ public class GuildInvitationView : MonoBehaviour
 
             Transform trans = classmateItem.gameObject.transform;
             trans.SetParent(m_ElemsContainer);
-            trans.InitialTransform();
+            GlobalFunc.InitialTransform(trans);
 
             classmateItem.InitItem(i, itemInfoList[i], this);
             classmateItem.SetViewVisible(true);

@@ -69,7 +69,7 @@ public class GuildLobbyControl : UIWindow
     {
         // In the world scene the lobby is hidden and the world camera is restored; elsewhere the
         // current scene's window is shown in place of the lobby.
-        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.World)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             UIManager.HideUI(EWndID.UI_GuildLobby);
             WorldScene scene = MSceneBehaviour.Current.GetComponent<WorldScene>();

@@ -419,11 +419,11 @@ public class HalfChatControl : MonoBehaviour, IStaticAttachedCommonUI
                 m_IsChanging = true;
                 m_CurrentTag = (EChatTag)tagIndex;
                 RefreshTag(m_CurrentTag);
-                // The All and loudSpeaker tags offer only the three loudspeaker channels. Other
+                // The Multiple and loudSpeaker tags offer only the three loudspeaker channels. Other
                 // tags list Current, DanceGroup and City first, so indexes 1 and 2 below point at
                 // DanceGroup and City. The insertion order of this dictionary is what
                 // GetChatChannelByIndex relies on.
-                if (m_CurrentTag == EChatTag.All || m_CurrentTag == EChatTag.loudSpeaker)
+                if (m_CurrentTag == EChatTag.Multiple || m_CurrentTag == EChatTag.loudSpeaker)
                 {
                     m_ComboBoxData = new Dictionary<EChatChannel, string>();
                     m_ComboBoxData.Add(EChatChannel.BigLoudSpeaker, ChatLogic.GetChannelName(EChatChannel.BigLoudSpeaker));

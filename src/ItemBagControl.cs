@@ -1172,7 +1172,7 @@ public class ItemBagControl : UIWindow
         yield return null;
         if (GuideData.Instance.CurrentStep == EGuideStep.ChangeCloth_SelectClothType)
         {
-            RectTransform rectTransform = m_RightToggles.GetToggleItemByToggleId((int)EItemBagRightToggleType.Cloth_Tops).gameObject.GetComponent<RectTransform>();
+            RectTransform rectTransform = m_RightToggles.GetToggleItemByToggleId((int)EItemBagRightToggleType.Cloth_Hair).gameObject.GetComponent<RectTransform>();
 
             CommonUI.Instance.CommonGuide.ShowUI(transform, new GuidePosData[1] { new GuidePosData
                                                  (rectTransform.position, rectTransform.rect) }, true);

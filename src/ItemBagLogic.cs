@@ -660,7 +660,7 @@ public class ItemBagLogic : LogicModule
     /// <returns></returns>
     public bool CanChangeCloth(EChangeSceneType changeSceneType)
     {
-        if (changeSceneType == EChangeSceneType.Dance_Scene)
+        if (changeSceneType == EChangeSceneType.dance)
         {
             return m_ShowOffGroupLevel > 0 && !m_CloseDanceShowOff;
         }
@@ -1340,7 +1340,7 @@ public class ItemBagLogic : LogicModule
             switch (detailFilterType)
             {
                 case EItemBagRightToggleType.All:
-                    if (filterType == EBagFilterType.Cloth)
+                    if (filterType == EBagFilterType.Clothes)
                     {
                         result = ItemTypeFilter.IsCloth(itemType);
                     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using Protocols;
 using UnityEngine.UI;
 
 /// <summary>
@@ -408,7 +409,7 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
             // until HideUI destroys it.
             if (m_Player == null)
             {
-                m_Player = GamePlayer.CreatePlayer(GamePlayer.MainPlayer.PlayerAttr.AttrData);
+                m_Player = GamePlayer.CreatePlayer(GamePlayer.MainPlayer.PlayerAttr.AttrData, false);
             }
         }
         else
@@ -418,7 +419,7 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
 
             if (m_Player == null)
             {
-                m_Player = GamePlayer.CreatePlayer(AttrData);
+                m_Player = GamePlayer.CreatePlayer(AttrData, false);
             }
             var defaultColthDict = ItemBagLogic.Instance.GetAllDefaultClothEquips(AttrData.Sex);
             var typeKeys = new System.Collections.Generic.List<StaticData.EItemType>(defaultColthDict.Keys);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Protocols;
 using UnityEngine.UI;
 
 /// <summary>

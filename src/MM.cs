@@ -196,7 +196,7 @@ public class MMSelfInfo : MMInfo
             }
             // When TryParse fails, bir is left as DateTime.MinValue, and Constellation is computed
             // from that.
-            this.Constellation = GlobalFunc.CalcConstellation(bir);
+            this.Constellation = (EConstellation)GlobalFunc.CalcConstellation(bir);
         }
     }
 }

@@ -1421,31 +1421,31 @@ public class MSceneBehaviour : MonoBehaviour
 		{
             case EDanceMode.Audition:
                 {
-                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)EClothType.EC_HANDHELD, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyAuditionDanceModeIcon);
+                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)StaticData.ETradEquipModifyType.Audition_Dance_Mode_Icon, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyAuditionDanceModeIcon);
                 }
                 break;
 
             case EDanceMode.AuditionReverse:
                 {
-                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)EClothType.EC_CORSAGE, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyAuditionReverseDanceModeIcon);
+                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)StaticData.ETradEquipModifyType.Audition_Reverse_Dance_Mode_Icon, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyAuditionReverseDanceModeIcon);
                 }
                 break;
 
             case EDanceMode.Beatup:
                 {
-                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)EClothType.EC_BADGE, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyBeatupDanceModeIcon);
+                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)StaticData.ETradEquipModifyType.Beatup_Dance_Mode_Icon, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyBeatupDanceModeIcon);
                 }
                 break;
 
             case EDanceMode.Bubble:
                 {
-                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)EClothType.EC_FEATHER, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyBubbleDanceModeIcon);
+                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)StaticData.ETradEquipModifyType.Bubble_Dance_Mode_Icon, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyBubbleDanceModeIcon);
                 }
                 break;
 
             case EDanceMode.Karaoke:
                 {
-                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)EClothType.EC_TAIL, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyKaraokeDanceModeIcon);
+                    cfg = ClothManagerLogic.Instance.GetTradEquipModifyConfByClothIdAndModifyType((int)StaticData.ETradEquipModifyType.Karaoke_Dance_Mode_Icon, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifyKaraokeDanceModeIcon);
                 }
                 break;
         }

@@ -413,7 +413,7 @@ public abstract class MatchControlBase : UIWindow
     {
         if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.GUILDBOSSSTAGE)
         {
-            SceneLogic.Instance.PlayerLeaveSceneReq();
+            SceneLogic.Instance.PlayerLeaveSceneReq(false);
         }
     }
 
@@ -718,13 +718,13 @@ public abstract class MatchControlBase : UIWindow
 
         if (MSceneBehaviour.Current != null && MSceneBehaviour.Current.SceneCameraCtrl!=null)
         {
-            ESceneCameraState state = WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.LOVER_TEAM? ESceneCameraState.TrueLove : ESceneCameraState.WholeBody;
+            ESceneCameraState state = WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.LOVER_TEAM? ESceneCameraState.TrueLove : ESceneCameraState.Perspective;
             // In lover mode the camera is framed for the number of love teams. In other modes it
             // is framed for the number of dancers.
             var togetherCount = state != ESceneCameraState.TrueLove ? WaitRoomLogic.waitRoomlogic.GetPlayerByStatus(EDanceScenePlayerStatus.Dancer).Count : WaitRoomLogic.waitRoomlogic.LoveTeamCount;
             // The dance-perspective player setting overrides whichever camera state was chosen
             // above.
-            state = PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.DancePerspective) ? ESceneCameraState.DanceFocus : state;
+            state = PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.DancePerspective) ? ESceneCameraState.FixedPerspective : state;
             MSceneBehaviour.Current.SceneCameraCtrl.ChangeState(state, togetherCount);
         }
          
@@ -796,7 +796,7 @@ public abstract class MatchControlBase : UIWindow
         {
             // The quest id is copied on every scene leave, not only on the manual stage.
             ManualStageLogic.Instance.mCurManualQuestId = ManualLogic.Instance.m_CurQuestChainId;
-            SceneLogic.Instance.PlayerLeaveSceneReq();
+            SceneLogic.Instance.PlayerLeaveSceneReq(false);
         }
         else
         {

@@ -58,7 +58,7 @@ public class MedalItem : MonoBehaviour
         else
         {
             IconSet = true;
-            if (m_ObjType == MedalObjType.UiImage)
+            if (m_ObjType == MedalObjType.Image)
             {
                 Image image = m_Obj.GetComponent<Image>();
                 image.sprite = CommonUI.Instance.GetMedalDefaultSprite();
@@ -104,7 +104,7 @@ public class MedalItem : MonoBehaviour
                 if (sprite != null)
                 {
                     m_Obj.SetActive(true);
-                    if (m_ObjType == MedalObjType.UiImage)
+                    if (m_ObjType == MedalObjType.Image)
                     {
                         Image image = m_Obj.GetComponent<Image>();
                         image.sprite = sprite;

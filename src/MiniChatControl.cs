@@ -178,7 +178,7 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
             if (GuideData.Instance.CurrentStep == EGuideStep.HornChat_ClickMiniChat)
             {
                 PlayerBehaviourReportReq playerBehaviourReportReq = new PlayerBehaviourReportReq();
-                playerBehaviourReportReq.behaviourId = 0x52L;
+                playerBehaviourReportReq.behaviourId = 0x52;
                 GlobalFunc.SendPlayerBehavious(playerBehaviourReportReq);
             }
         }
@@ -193,7 +193,7 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
             if (GuideData.Instance.CurrentStep == EGuideStep.HornChat_ClickMiniChat)
             {
                 PlayerBehaviourReportReq playerBehaviourReportReq = new PlayerBehaviourReportReq();
-                playerBehaviourReportReq.behaviourId = 0x52L;
+                playerBehaviourReportReq.behaviourId = 0x52;
                 GlobalFunc.SendPlayerBehavious(playerBehaviourReportReq);
             }
         }

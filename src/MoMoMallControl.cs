@@ -1024,7 +1024,7 @@ public class MoMoMallControl : UIWindow
 
     public void OnClickItemBagButton()
     {
-        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.World)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();
             if (worldScene != null)
@@ -1550,7 +1550,7 @@ public class MoMoMallControl : UIWindow
         m_HasInited = false;
         // Clearing IsInitGoods marks the goods data for reloading the next time the mall opens.
         MomoMallData.Instance.IsInitGoods = false;
-        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.World)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             UIManager.HideUI(EWndID.UI_MomoMall);
             WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();

@@ -145,7 +145,7 @@ public class ModifyBasicInfoView : MonoBehaviour
         if (DateTime.TryParse(birthday, out dateTime))
         {
             int constellation = GlobalFunc.CalcConstellation(dateTime);
-            LoginLogic.loginLogic.MMUseData.Constellation = constellation;
+            LoginLogic.loginLogic.MMUseData.Constellation = (EConstellation)constellation;
             m_BirthdayText.text = ConvertDateTimeToString(dateTime);
         }
         else

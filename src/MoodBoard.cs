@@ -66,8 +66,8 @@ public class MoodBoard : MonoBehaviour
                 {
                     PlayerBehaviourReportReq req = new PlayerBehaviourReportReq();
                     req.behaviourId = 8;
-                    req.param1 = (uint)i;
-                    req.param2 = (uint)(SignInLogic.signInLogic.m_IsLongClick ? 1 : 0);
+                    req.param1 = (int)i;
+                    req.param2 = (int)(SignInLogic.signInLogic.m_IsLongClick ? 1 : 0);
                     GlobalFunc.SendPlayerBehavious(req);
 
                     PlayerBehaviourReportReq req2 = new PlayerBehaviourReportReq();

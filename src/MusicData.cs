@@ -22,7 +22,7 @@ public class MusicData
             {
                 RoomMusicInfo tempInfo = new RoomMusicInfo();
                 tempInfo.SerializeInfo(musicStaticInfo);
-                if(tempInfo.m_MusicFlag == EMusicFlag.Novice)
+                if(tempInfo.m_MusicFlag == EMusicFlag.NoviceTeach)
                 {
                     return tempInfo;
                 }

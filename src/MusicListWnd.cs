@@ -278,7 +278,7 @@ public class MusicListWnd : MonoBehaviour
         {
             PlayerBehaviourReportReq data = new PlayerBehaviourReportReq();
 
-            data.behaviourId = (uint)EBehaviourID.EBI_CheckMusicSelect;
+            data.behaviourId = (int)EBehaviourID.EBI_CheckMusicSelect;
             GlobalFunc.SendPlayerBehavious(data);
 
             PlayerPrefs.SetInt(GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId + "ConfirmMusicInfo", (int)EBehaviourID.EBI_CheckMusicSelect);
@@ -493,7 +493,7 @@ public class MusicListWnd : MonoBehaviour
             }
             else
             {
-                GameObject go_item = MonoInstance.Instantiate(m_PreMusicItem.gameObject) as GameObject;
+                GameObject go_item = UnityEngine.Object.Instantiate(m_PreMusicItem.gameObject) as GameObject;
                 go_item.transform.SetParent(m_MusicGroupLayout.transform);
                 go_item.transform.localPosition = Vector3.zero;
                 go_item.transform.localRotation = Quaternion.identity;

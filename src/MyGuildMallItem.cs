@@ -118,7 +118,7 @@ public class MyGuildMallItem : CommonItemBase
         viewModel.ItemId = m_MallItemInfo.m_nId;
         viewModel.CanBuy = true;
         viewModel.ShowModel = false;
-        CommonUI.Instance.ItemDetailView.ShowUI(viewModel, null);
+        CommonUI.Instance.ItemDetailView.ShowUI(null, viewModel);
     }
 
     private void Awake()

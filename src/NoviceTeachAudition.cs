@@ -444,7 +444,7 @@ public class NoviceTeachAudition : NoviceTeachMatchBase
     // Arrow逻辑
     private void ArrowPressed(EAuditionInputType eInputKey)
     {
-        if (eInputKey != EAuditionInputType.Judge && m_bRoundOpen)
+        if (eInputKey != EAuditionInputType.Space && m_bRoundOpen)
         {
             m_AuMatchRound.HandleInput(eInputKey);
         }

@@ -298,7 +298,7 @@ public class OSSPhotoLoader
             // For the local player's head photos, the first listed name becomes the avatar when it
             // differs from the current one and is not a URL. m_Sucessed stays false if the server
             // rejects the change.
-            if (m_photoType == EPhotoType.Head)
+            if (m_photoType == EPhotoType.Face)
             {
                 if (m_roleId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId 
                     && m_PhotoListResult.pictureNameList.Count > 0 
@@ -415,7 +415,7 @@ public class OSSPhotoLoader
             }
             // A head upload also sets the avatar to the object name without its extension. Success
             // waits for that server call.
-            if(photoType == EPhotoType.Head && !m_ObjectName.StartsWith("http"))
+            if(photoType == EPhotoType.Face && !m_ObjectName.StartsWith("http"))
             {
                 LoginLogic.loginLogic.SetHeadIcon(m_ObjectName.Replace(GlobalDefine.PHOTO_EXTENSION, string.Empty));
                 while (LoginLogic.loginLogic.m_bSetHeadIconing)
@@ -590,7 +590,7 @@ public class OSSPhotoLoader
         if (statusCode == HttpStatusCode.OK || statusCode == HttpStatusCode.NoContent)
         {
             // Deleting a head photo also clears the avatar. Success waits for that server call.
-            if (m_photoType == EPhotoType.Head)
+            if (m_photoType == EPhotoType.Face)
             {//移除头像图片
                 LoginLogic.loginLogic.SetHeadIcon(string.Empty);
                 while (LoginLogic.loginLogic.m_bSetHeadIconing)

@@ -163,7 +163,7 @@ public class OsuMatchStage : MatchStageBase
             float fAppear = float.Parse(szOperatorData[4]) - OsuMatchOperator.CircleTime;
 
             EOsuOperator eOpType = (EOsuOperator)int.Parse(szOperatorData[0]);
-            if (eOpType == EOsuOperator.None)
+            if (eOpType == EOsuOperator.OneClick)
             {
                 // A single tap stays hittable for BadTime after it appears.
                 float fDisappear = fAppear + OsuMatchOperator.BadTime;

@@ -346,7 +346,7 @@ public class PartyHallUIControl : UIWindow
 
     private void ReqPartyRoomList(int page)
     {
-        SceneLogic.Instance.SceneBriefInfoListReq(page);
+        SceneLogic.Instance.SceneBriefInfoListReq(page, null);
     }
 
     /// <summary>

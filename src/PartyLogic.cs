@@ -898,7 +898,7 @@ public class PartyLogic : LogicModule
     {
         m_bRoomOpen = false;
         CommonUI.Instance.TipsBox.HideAllTipsBox();
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         //恢复自己对象
         GamePlayer.MainPlayer.RoleBody.BodyNode.gameObject.SetActive(true);
         GamePlayer.MainPlayer.RoleBody.ChangeBodyLayer(EGameLayer.Player_SceneBody);
@@ -933,7 +933,7 @@ public class PartyLogic : LogicModule
         //打开派对选择界面
         itor = UIManager.ShowUIAsync(EWndID.UI_PartySelect);
         while (itor.MoveNext()) yield return null;
-        SceneLogic.Instance.PlayerLeaveSceneReq();
+        SceneLogic.Instance.PlayerLeaveSceneReq(false);
 
         CommonUI.Instance.SceneLoadingControl.ShowLoading(false);
         FriendLogic.Instance.LocationLinkData.JudgeAfterWorldSceneLoaded(EPlayerLocation.WORLD);
@@ -944,7 +944,7 @@ public class PartyLogic : LogicModule
     {
 
 
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         //设置当前状态
         GlobalDefine.s_CurPlayerLocation = EPlayerLocation.PARTYSCENE;
         // While this flag is set, AddPlayer records new players without starting their body
@@ -1439,7 +1439,7 @@ public class PartyLogic : LogicModule
         if (PartyScene.Current != null)
         {
 
-            IEnumerator itor = PartyScene.Current.HandlePlayerEnterSyc(player);
+            IEnumerator itor = PartyScene.Current.HandlePlayerEnterSyc(player, false);
             while (itor.MoveNext())
             {
                 yield return null;

@@ -69,13 +69,13 @@ public class PartyMyActivityBtn : MonoBehaviour
             return;
         }
         
-        // Relies on enum order: stages up to Bonfire count toward fireworks, later ones up to
-        // Barbecue toward the convention, and anything after hides the button.
-        if (m_FlowChartView.FlowChartType <= PartyFlowChartView.EFlowChartType.Bonfire)
+        // Relies on enum order: stages up to Fireworlk count toward fireworks, later ones up to
+        // BBQ toward the convention, and anything after hides the button.
+        if (m_FlowChartView.FlowChartType <= PartyFlowChartType.Fireworlk)
         {
             CurState = 1;
         }
-        else if (m_FlowChartView.FlowChartType <= PartyFlowChartView.EFlowChartType.Barbecue)
+        else if (m_FlowChartView.FlowChartType <= PartyFlowChartType.BBQ)
         {
             CurState = 2;
         }

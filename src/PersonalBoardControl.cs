@@ -522,7 +522,7 @@ public class PersonalBoardControl : MonoBehaviour
         EUseType useType = (EUseType)rsp.req.useType;
 		switch (useType)
 		{
-			case EUseType.EUT_WASH_WALL:
+			case EUseType.PersonBoard:
 				Dictionary<string, object> dict = rsp.ntf.AttrsDict;
 				ulong id = rsp.req.playerId;
                 Dictionary<int, WishItem> wishListMap = rsp.wishMap;

@@ -146,7 +146,7 @@ public class PlayerAniData
 
         //替换动作
         player.RoleAni.ReplaceAni(dicAni);
-        player.RoleAni.PlayerUIDisplayAni(true, leftMaleAttr.Sex == Protocols.ESex.Male);
+        player.RoleAni.PlayerUIDisplayAni(true, leftMaleAttr.Sex == Protocols.ESex.Male, false);
     }
 
 

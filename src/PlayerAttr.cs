@@ -8,6 +8,13 @@ using System.Collections.Generic;
 
 public class PlayerAttr : MonoBehaviour
 {
+    // The player's money kinds; the values are the currency ids of PlayerAttrData.GetCurrencyCount.
+    public enum EMoneyType
+    {
+        coin = 1,
+        gold = 2,
+        bindGold = 3,
+    }
 
     private static TipsBoxControl.CallBKNoData qu = null;
 

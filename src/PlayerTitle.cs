@@ -263,7 +263,7 @@ public class PlayerTitle : MonoBehaviour
     }
     private void SetMaskSexSprite()
     {
-        if (OwnPlayer.PlayerAttr.AttrData.MaskSex != EGMaskSex.Null)
+        if (OwnPlayer.PlayerAttr.AttrData.MaskSex != EMaskSex.None)
         {
             m_MaskSexSprite.gameObject.SetActive(true);
             m_MaskSexSprite.sprite = CommonUI.Instance.GetMaskSexSprite(OwnPlayer.PlayerAttr.AttrData.MaskSex);

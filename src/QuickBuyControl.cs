@@ -73,7 +73,7 @@ public class QuickBuyControl : CommonItemBase
         m_CouponText.text = GamePlayer.MainPlayer.PlayerAttr.AttrData.Coupon.ToString();
         if (m_Good != null)
         {
-            base.InitItem(m_Good.ItemId, isShowName: true, isShowSource: true);
+            base.InitItem(m_Good.ItemId);
             m_PayType = m_Good.PayType;
             // PayType is used as a 1-based sprite index, so 0 or a value above the sprite count
             // throws here before the range checks below.

@@ -214,7 +214,7 @@ public class RankLogic : LogicModule
         if (rsp != null)
         {
             // On failure the cache is left as it was and no event is sent to the UI.
-            if (rsp.errorCode != ErrorCode.ERR_SUCCEED)
+            if (rsp.errorCode != Error.ErrorID.ERR_SUCCEED)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(rsp.errorCode.ToString()), string.Empty, null, false), null, false);
             }

@@ -126,7 +126,7 @@ public class RankModelView : MonoBehaviour
             yield return null;
 
 
-        GamePlayer player = GamePlayer.CreatePlayer(attrDatas[0]);
+        GamePlayer player = GamePlayer.CreatePlayer(attrDatas[0], false);
         player.gameObject.SetActive(false);
 
         itor = player.CreateBody(EGameLayer.Player_UIBody, true);
@@ -138,7 +138,7 @@ public class RankModelView : MonoBehaviour
         
         if (attrDatas.Count > 1)
         {
-            player = GamePlayer.CreatePlayer(attrDatas[1]);
+            player = GamePlayer.CreatePlayer(attrDatas[1], false);
             // The second team member stands half a unit left of the first.
             player.transform.position = m_FirstPlayer.transform.position - new Vector3(0.5f, 0, 0);
             //玩家隐藏掉，等外层处理
@@ -201,7 +201,7 @@ public class RankModelView : MonoBehaviour
         // This must be set before the first yield because the cupid routine and later branches
         // read it.
         m_IsShowingCouple = (secondFemale != null);
-        player = GamePlayer.CreatePlayer(first);
+        player = GamePlayer.CreatePlayer(first, false);
         player.gameObject.SetActive(false);
 
         //第一个角色模型创建
@@ -213,7 +213,7 @@ public class RankModelView : MonoBehaviour
 
         if (secondFemale != null)
         {
-            player = GamePlayer.CreatePlayer(secondFemale);
+            player = GamePlayer.CreatePlayer(secondFemale, false);
             player.transform.position = m_FirstPlayer.transform.position;
             //玩家隐藏掉
             player.gameObject.SetActive(false);

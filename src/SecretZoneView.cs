@@ -321,7 +321,7 @@ public class SecretZoneView : MonoBehaviour
                 {
                     m_ItemList[index].WaitForRsp = false;
                     m_ItemList[index].RefreshItem(cards[0]);
-                    m_ItemList[index].PlayAnim();
+                    m_ItemList[index].PlayAnim(0f);
                 }
             }
         }

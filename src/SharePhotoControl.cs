@@ -115,7 +115,7 @@ public class SharePhotoControl : MonoBehaviour
 
     public void OnClickShareToWeChatBtn()
     {
-        byte platformType = (byte)SharePlatform.WeiChat;
+        byte platformType = (byte)SharePlatform.WeChat;
         SharePhoto(platformType);
     }
 

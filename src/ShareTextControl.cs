@@ -51,7 +51,7 @@ public class ShareTextControl : MonoBehaviour
 
     public void OnClickShareToWeChatBtn()
     {
-        byte platformType = (byte)SharePlatform.WeiChat;
+        byte platformType = (byte)SharePlatform.WeChat;
         ShareText(platformType);
     }
 

@@ -63,7 +63,7 @@ public class StateBtnManager : MonoBehaviour
             bool isAllReady = true;
             for (int i = 0; i < dancers.Count; i++)
             {
-                if (false == dancers[i].PlayerInfo.bHost && EDanceScenePlayerState.Ready != dancers[i].PlayerInfo.state)
+                if (false == dancers[i].PlayerInfo.bHost && (int)EDanceScenePlayerState.Ready != dancers[i].PlayerInfo.state)
                 {
                     isAllReady = false;
                     break;
@@ -131,7 +131,7 @@ public class StateBtnManager : MonoBehaviour
                     m_AudianceButton.interactable = true;
                     m_AudianceButton.GetComponent<ButtonScale>().enabled=true;
 
-                    if (EDanceScenePlayerState.Ready == curPlayer.PlayerInfo.state)
+                    if ((int)EDanceScenePlayerState.Ready == curPlayer.PlayerInfo.state)
                     {
                         m_StateImg.sprite = m_CancelSprite;
                     }
@@ -159,7 +159,7 @@ public class StateBtnManager : MonoBehaviour
             bool isAllReady = true;
             for (int i = 0; i < dancers.Count; i++)
             {
-                if (false == dancers[i].PlayerInfo.bHost && EDanceScenePlayerState.Ready != dancers[i].PlayerInfo.state)
+                if (false == dancers[i].PlayerInfo.bHost && (int)EDanceScenePlayerState.Ready != dancers[i].PlayerInfo.state)
                 {
                     isAllReady = false;
                     break;
@@ -208,11 +208,11 @@ public class StateBtnManager : MonoBehaviour
         {//不为出楼层者，判断是否为选手，进行准备或者取消准备
             // Non-hosts toggle between Wait and Ready, and only while dancing; other states or
             // roles do nothing.
-            if (EDanceScenePlayerState.Wait == curPlayer.PlayerInfo.state && curPlayer.IsStatus(EDanceScenePlayerStatus.Dancer))
+            if ((int)EDanceScenePlayerState.Wait == curPlayer.PlayerInfo.state && curPlayer.IsStatus(EDanceScenePlayerStatus.Dancer))
             {//设置准备
                 SceneLogic.Instance.PlayerChangeStateInSceneReq(EDanceScenePlayerState.Ready);
             }
-            else if (EDanceScenePlayerState.Ready == curPlayer.PlayerInfo.state && curPlayer.IsStatus(EDanceScenePlayerStatus.Dancer))
+            else if ((int)EDanceScenePlayerState.Ready == curPlayer.PlayerInfo.state && curPlayer.IsStatus(EDanceScenePlayerStatus.Dancer))
             {
                 SceneLogic.Instance.PlayerChangeStateInSceneReq(EDanceScenePlayerState.Wait);
             }
@@ -245,7 +245,7 @@ public class StateBtnManager : MonoBehaviour
     public void OnAudianceButton()
     {
         // A ready player must cancel ready before becoming audience.
-        if (EDanceScenePlayerState.Ready == WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.state)
+        if ((int)EDanceScenePlayerState.Ready == WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.state)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Match_PrepareCannotbeAudience")));
             return;

@@ -149,7 +149,7 @@ public class SummarizeBossWnd : UIWindow
         }
         else
         {
-            m_MyScoreInfo.InitMyScoreInfo();
+            m_MyScoreInfo.InitMyScoreInfo(null);
         }
 
         StaticData.GuildBossBossRewardConf conf = GuildBossLogic.Instance.BossConf;
@@ -226,7 +226,7 @@ public class SummarizeBossWnd : UIWindow
 
         CheckCreateUpgradeRewardItem();
 
-        m_RankModelView.ShowModels(attr);
+        m_RankModelView.ShowModels(attr, null);
     }
 
     protected override void AlreadyHide()

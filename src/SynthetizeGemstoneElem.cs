@@ -18,7 +18,7 @@ public class SynthetizeGemstoneElem : MonoBehaviour
     [SerializeField]
     private SynthetizeMaterialItem m_TheItem;
 
-    private SynthetizeGemstoneView m_SynthetizeGemstoneView;
+    private StoneSelectView m_SynthetizeGemstoneView;
 
     private int m_Quantity;
 
@@ -48,7 +48,7 @@ public class SynthetizeGemstoneElem : MonoBehaviour
         get { return m_JewelConf; }
     }
 
-    public void Attach(SynthetizeGemstoneView GemstoneView)
+    public void Attach(StoneSelectView GemstoneView)
     {
         this.m_SynthetizeGemstoneView = GemstoneView;
     }

@@ -32,7 +32,7 @@ public class SystemIntro : MonoBehaviour
         m_Description.text = descripiton;
 
         // Other layout types leave the title text unchanged.
-        if (m_Type == IntroType.SystemIntroTitleBig)
+        if (m_Type == IntroType.Big)
         {
             // 大标题的标题设置
             m_Title.text = SystemTips.GetIntroContent("SystemInfoTitleBig");

@@ -34,7 +34,7 @@ public class SystemTips
     /// Replaces "{#0}", "{#1}" ... with the matching argument; null arguments leave their
     /// placeholder as is.
     /// </summary>
-    public static string GetTipsContent(string id, string[] arParam)
+    public static string GetTipsContent(string id, params string[] arParam)
     {
         // An unknown id comes back as the id itself, so replacement still runs on it.
         string content = SystemTipsMgr.GetSysTip(id);

@@ -315,7 +315,7 @@ public class TipsBoxControl : MonoBehaviour
     /// All Show overloads follow one rule: they are dropped silently while CanShowView is false
     /// unless forceToShow is set. A dropped request never calls any callback.
     /// </summary>
-    public void ShowOKTipsBox(TipsBoxContent content, CallBKNoData okCallback, bool forceToShow = false)
+    public void ShowOKTipsBox(TipsBoxContent content, CallBKNoData okCallback = null, bool forceToShow = false)
     {
         if (forceToShow || CanShowView())
         {
@@ -349,7 +349,7 @@ public class TipsBoxControl : MonoBehaviour
         }
 	}
     
-    public void ShowYesNoTipsBox(TipsBoxContent content, CallBKNoData yesCallback, CallBKNoData noCallback, bool forceToShow = false)
+    public void ShowYesNoTipsBox(TipsBoxContent content, CallBKNoData yesCallback, CallBKNoData noCallback = null, bool forceToShow = false)
     {
         if (forceToShow || CanShowView())
         {
@@ -358,7 +358,7 @@ public class TipsBoxControl : MonoBehaviour
         }
     }
 
-    public void ShowYesNoTipsBox(TipsBoxContent content, string strYes, CallBKNoData yesCallback, CallBKNoData noCallback, bool forceToShow = false)
+    public void ShowYesNoTipsBox(TipsBoxContent content, string strYes, CallBKNoData yesCallback, CallBKNoData noCallback = null, bool forceToShow = false)
     {
         if (forceToShow || CanShowView())
         {
@@ -374,7 +374,7 @@ public class TipsBoxControl : MonoBehaviour
         }
     }
 
-    public void ShowYesNoTipsBox(TipsBoxContent content, CallBKWithData yesCallback, object yesData, CallBKWithData noCallback, object noData, bool forceToShow = false)
+    public void ShowYesNoTipsBox(TipsBoxContent content, CallBKWithData yesCallback, object yesData, CallBKWithData noCallback = null, object noData = null, bool forceToShow = false)
 	{
         if (forceToShow || CanShowView())
         {
@@ -403,7 +403,7 @@ public class TipsBoxControl : MonoBehaviour
     /// Clears the whole queue front to back. With forceHide false, each removed dialog gets its
     /// Cancel callback; with true, no callback runs.
     /// </summary>
-    public void HideAllTipsBox(bool forceHide)
+    public void HideAllTipsBox(bool forceHide = false)
     {
         while ( m_TipsBoxStack.Count > 0 )
         {

@@ -137,7 +137,7 @@ public class TitleHeartManager : MonoBehaviour
     private void SetHeart(TitleHeart heart,ELoveTeamType type)
     {
         // Any type other than Angel that passes this check falls through to the demon team.
-        if (type == ELoveTeamType.Unknonw)
+        if (type == ELoveTeamType.None)
             return;
 
         LoveTeamInfo loveTeam;

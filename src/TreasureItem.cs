@@ -84,7 +84,7 @@ public class TreasureItem : MonoBehaviour
         }
         // m_GoodId is set by InitItemInfo only when the config lookup succeeds and parses;
         // otherwise it keeps its earlier value.
-        ItemStaticData itemData = GlobalFunc.GetStaticDataById<ItemStaticData>((long) this.m_GoodId);
+        ItemStaticData itemData = GlobalFunc.GetStaticDataById<ItemStaticData>(this.m_GoodId);
         if (itemData != null)
         {
             this.m_NameTxt.text = itemData.Name;
@@ -231,7 +231,7 @@ public class TreasureItem : MonoBehaviour
         this.m_ItemData = item;
         this.m_CurTurn = item.turn;
         IndianaItemEntry luckTreasureConfsById = ActivityLogic.Instance.GetActivityData().GetLuckTreasureConfsById(item.entryId);
-        if (GlobalFunc.GetStaticDataById<ItemStaticData>((long) this.m_GoodId) != null)
+        if (GlobalFunc.GetStaticDataById<ItemStaticData>(this.m_GoodId) != null)
         {
             this.m_ScheduleSlider.GetComponent<Slider>().enabled = false;
             this.m_ScheduleSlider.value = item.count/((float) luckTreasureConfsById.CodeNum);

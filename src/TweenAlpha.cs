@@ -11,7 +11,7 @@ public class TweenAlpha : TweenBase
 	private Image m_TweenImage;
 
 	public static TweenAlpha Tween( GameObject targetObj, float toAlpha,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenAlpha tween = CreateTween<TweenAlpha>(targetObj);
 		tween.m_ToAlpha = toAlpha;

@@ -7,7 +7,7 @@ public class TweenAnchoredPosition : TweenBase
 	private Vector3 m_FromPosition = Vector3.zero;
 
 	public static TweenAnchoredPosition Tween( GameObject targetObj, Vector3 toPosition,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenAnchoredPosition tween = CreateTween<TweenAnchoredPosition>(targetObj);
 		tween.m_ToPosition = toPosition;

@@ -11,7 +11,7 @@ public class TweenColor : TweenBase
 	private Image m_TweenImage;
 
 	public static TweenColor Tween( GameObject targetObj, Color toColor, 
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenColor tween = CreateTween<TweenColor>(targetObj);
 		tween.m_ToColor = toColor;

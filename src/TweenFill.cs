@@ -11,7 +11,7 @@ public class TweenFill : TweenBase
 	private Image m_TweenImage;
 
 	public static TweenFill Tween( GameObject targetObj, float toFill,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenFill tween = CreateTween<TweenFill>(targetObj);
 		tween.m_ToFill = toFill;

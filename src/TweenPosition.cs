@@ -10,7 +10,7 @@ public class TweenPosition : TweenBase
 	private Vector3 m_FromPosition = Vector3.zero;
 
 	public static TweenPosition Tween( GameObject targetObj, Vector3 toPosition, bool isLocal,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenPosition tween = CreateTween<TweenPosition>(targetObj);
 		tween.m_IsLocal = isLocal;

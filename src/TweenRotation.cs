@@ -10,7 +10,7 @@ public class TweenRotation : TweenBase
 	private Vector3 m_FromRotation = Vector3.zero;
 
 	public static TweenRotation Tween( GameObject targetObj, Vector3 toRotation, bool isLocal,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenRotation tween = CreateTween<TweenRotation>(targetObj);
 		tween.m_IsLocal = isLocal;

@@ -8,7 +8,7 @@ public class TweenScale : TweenBase
 	private Vector3 m_FromScale = Vector3.one;
 
 	public static TweenScale Tween( GameObject targetObj, Vector3 toScale,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenScale tween = CreateTween<TweenScale>(targetObj);
 		tween.m_ToScale = toScale;

@@ -10,7 +10,7 @@ public class TweenSize : TweenBase
 	private RectTransform m_TweenRect;
 
 	public static TweenSize Tween( GameObject targetObj, Vector2 toSize,
-		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish)
+		EaseType eEaseType, LoopType eLoopType, float fDuration, TweenFinishCB cbFinish = null)
 	{
 		TweenSize tween = CreateTween<TweenSize>(targetObj);
 		tween.m_ToSize = toSize;

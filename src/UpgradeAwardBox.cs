@@ -199,7 +199,7 @@ public class UpgradeAwardBox : MonoBehaviour
     {
         switch (GlobalDefine.s_CurPlayerLocation)
         {
-            case EPlayerLocation.MAINSCENE:
+            case EPlayerLocation.WORLD:
                 return UIManager.uimanager.IsUIShowing(EWndID.UI_World);
             case EPlayerLocation.DANCELOBBY:
             case EPlayerLocation.DANCEWAITROOM:

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Protocols;
 using UnityEngine.EventSystems;
 using System.Collections;
 using System.Collections.Generic;

@@ -63,7 +63,7 @@ public class VipEntry : MonoBehaviour,IStaticAttachedCommonUI
         }
 
         //在主城才能进入
-        if (GlobalDefine.s_CurPlayerLocation == PlayerLocation.MAIN_CITY)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             CommonUI.Instance.VipControl.ShowUI(parentTran: transform.parent, top: false);
         }

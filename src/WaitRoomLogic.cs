@@ -499,10 +499,10 @@ public class WaitRoomLogic : LogicModule
         // The team lists are cleared before any branch, so a response that changes nothing still
         // leaves m_TeamDic empty.
         m_TeamDic.Clear();
-        // Only entry from the lobby, no location, or the wedding hall builds a waiting room; the
+        // Only entry from the lobby, the world, or the wedding hall builds a waiting room; the
         // location is set after the coroutine starts and can see the old one.
         if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCELOBBY ||
-            GlobalDefine.s_CurPlayerLocation == EPlayerLocation.NULL ||
+            GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD ||
             GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGHALL)    //从舞团会场过来
         {
             if (msg.sceneType == (int)ESceneTypeDef.DanceWaitingRoom)
@@ -1053,7 +1053,7 @@ public class WaitRoomLogic : LogicModule
     /// <returns></returns>
     IEnumerator LoadScene()
     {
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         // m_IsCreatingRoom works as a simple lock shared by the scene coroutines and RemovePlayer;
         // it is taken here and released at the end, so a coroutine that stops midway leaves it
         // held and blocks the others.
@@ -1157,7 +1157,7 @@ public class WaitRoomLogic : LogicModule
 
     public IEnumerator EnterLobby(EPlayerLocation oriPlayerLocation)
     {
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
 
         // Waits for any scene build in progress, but does not take the flag itself.
         while (waitRoomlogic.m_IsCreatingRoom)
@@ -1206,7 +1206,7 @@ public class WaitRoomLogic : LogicModule
 
     private IEnumerator BackToWorld(EWndID lobbyFlag)
     {
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
 
         // Unlike EnterLobby, this neither waits for m_IsCreatingRoom nor stops match animations.
         ClearWaitroomAssetAndData();
@@ -1239,7 +1239,7 @@ public class WaitRoomLogic : LogicModule
 
     public IEnumerator EnterWaitingRoom(EPlayerLocation oriPlayerLocation)
     {
-        CommonUI.Instance.SceneLoadingControl.ShowLoading();
+        CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         m_AngelTeam = null;
         m_DemonTeam = null;
 

@@ -133,7 +133,7 @@ public class WorldUIControl : UIWindow
 		CommonUI.Instance.ItemDetailView.AttachTo(UICanvas.transform);
 		CommonUI.Instance.VipEntry.AttachTo(UICanvas.transform);
 		CommonUI.Instance.BuffTips.AttachTo(UICanvas.transform);
-		CommonUI.Instance.QuickBuyControl.AttachTo(UICanvas.transform);
+		CommonUI.Instance.QuickBuyControl.AttachTo(UICanvas.transform, false);
 		CommonUI.Instance.RoleBrifeInfoUI.AttachTo(transform, false);
 		CommonUI.Instance.VipControl.AttachTo(UICanvas.transform, false);
 		CommonUI.Instance.ClothView.AttachTo(UICanvas.transform, false);
@@ -168,7 +168,7 @@ public class WorldUIControl : UIWindow
 		CommonUI.Instance.MiniChatControl.ShowUI(null, null, false);
 		CommonUI.Instance.VipEntry.ShowUI(null);
 		CommonUI.Instance.VipEntry.gameObject.transform.SetAsFirstSibling();
-		CommonUI.Instance.RoleBrifeInfoUI.ShowUI(transform, OnShowAllLines, false);
+		CommonUI.Instance.RoleBrifeInfoUI.ShowUI(transform, (System.Action)OnShowAllLines, false);
 		
 		// The activity center opens automatically only on the first world entry. The flag is
 		// cleared afterwards so it does not open again.
@@ -507,7 +507,7 @@ public class WorldUIControl : UIWindow
 	public void OnClickShowExpDouble()
 	{
 		Dictionary<string, int> uiData = new Dictionary<string, int>();
-		uiData.Add("SelectedActivity", (int)EActivityCategory.EAC_EXP_DOUBLE);
+		uiData.Add("SelectedActivity", ActivityLogic.Instance.GetActivityData().GetActivityIdByType(StaticData.ACTIVITY_TYPE.DoubleReward));
 		UIManager.ShowUISync(EWndID.UI_ActivityCenter, uiData);
 	}
 	//---

@@ -32,7 +32,9 @@ namespace Protocols
 		Acceptable = 1,
 		InProgress = 2,
 		Completed = 3,
-		Submitted = 4
+		Submitted = 4,
+		// the same values under the names other callers give them
+		Accepted = InProgress,
 	}
 
 	/// <summary>
@@ -52,7 +54,18 @@ namespace Protocols
 		DramaStageScene = 8,
 		PartyLobby = 9,
 		PartyScene = 10,
-        ManualScene = 11
+        ManualScene = 11,
+		// the same values under the names other callers give them
+		DanceRoom = DanceScene,
+		DanceWaitingRoom = DanceScene,
+		DramaStage = DramaStageScene,
+		GuildBossStage = GuildBossScene,
+		ManualStage = ManualScene,
+		WeddingLobbyScene = WeddingLobby,
+		WeddingReception = WeddingScene,
+		Home = 12,
+		WeddingOutdoorChurch = 13,
+		BucketPlus = 14,
 	}
 
 	public enum ELeaveSceneTypeDef
@@ -90,7 +103,10 @@ namespace Protocols
 	{
 		Not_Completed = 0,
 		Completed = 1,
-		Rewarded = 2
+		Rewarded = 2,
+		// the same values under the names other callers give them
+		InProgress = Not_Completed,
+		UnGet = Not_Completed,
 	}
 
 	/// <summary>
@@ -158,7 +174,15 @@ namespace Protocols
 		None,
 		Male,
 		Female,
-		Max
+		Max,
+		// the same values under the names other callers give them
+		Null = None,
+		MALE = Male,
+		SEX_MALE = Male,
+		FEMALE = Female,
+		SEX_FEMALE = Female,
+		ESex_Female = Female,
+		Other = Max,
 	}
 
 	/// <summary>
@@ -236,6 +260,9 @@ namespace Protocols
         PrepareFinished = 3,
         Start = 4, // 开始，比舞
         Closed = 5, // 结束，排名
+        // the same values under the names other callers give them
+        None = UnOpened,
+        Invite = Enroll,
     }
 
     /// <summary>
@@ -271,7 +298,11 @@ namespace Protocols
 	{
 		FREE = 0,
 		NORMAL_TEAM = 1,
-		LOVER_TEAM = 2
+		LOVER_TEAM = 2,
+		// the same values under the names other callers give them
+		NONE = FREE,
+		NO_TEAM = FREE,
+		SINGLE_TEAM = FREE,
 	}
 
 	public enum ChallengeState
@@ -351,7 +382,9 @@ namespace Protocols
 		SelectBoss = 1,
 		Scount = 2,
 		Start = 3,
-		Idle = 4
+		Idle = 4,
+		// the same values under the names other callers give them
+		Result = 5,
 	}
 
 	public enum ERushState
@@ -441,7 +474,9 @@ namespace Protocols
 		DELETED = 0,
 		UNOPENED = 1,
 		OPENING = 2,
-		CLOSED = 3
+		CLOSED = 3,
+		// the same values under the names other callers give them
+		UNDEFINED = DELETED,
 	}
 
 	/// <summary>
@@ -452,7 +487,9 @@ namespace Protocols
 		UNOPENED = 0,
 		NOTCOMPLETED = 1,
 		COMPLETED = 2,
-		CLAIMED = 3
+		CLAIMED = 3,
+		// the same values under the names other callers give them
+		NOT_COMPLETED = NOTCOMPLETED,
 	}
 
 	public enum AUCTION_STATE : byte
@@ -520,7 +557,10 @@ namespace Protocols
 	public enum EAchievementFlag
 	{
 		Not_Completed = 0,
-		Completed = 1
+		Completed = 1,
+		// the same values under the names other callers give them
+		DoNotFinished = Not_Completed,
+		UnCompleted = Not_Completed,
 	}
 
 	public enum EAnswerType
@@ -709,7 +749,9 @@ namespace Protocols
 		Bubble = 3,
 		Beatup = 4,
 		AuditionReverse = 5,
-		Max = 6
+		Max = 6,
+		// the same values under the names other callers give them
+		Random = Max,
 	}
 
 	public enum EDanceSceneListFilterCond
@@ -739,7 +781,9 @@ namespace Protocols
 		Guest = 2,
 		Judge = 3,
 		Dancer = 4,
-		Audiance = 5
+		Audiance = 5,
+		// the same values under the names other callers give them
+		SceneMaster = Host,
 	}
 
 	/// <summary>
@@ -755,7 +799,15 @@ namespace Protocols
 		Ending = 5,
 		End = 6,
 		CountDownToDestroy = 99,
-		Destroy = 100
+		Destroy = 100,
+		// the same values under the names other callers give them
+		DanceScene_Idle = Idle,
+		DanceScene_Waiting = Waiting,
+		DanceScene_Prepared = Preparing,
+		DanceScene_Playing = Playing,
+		DanceScene_Payment = Ending,
+		DanceScene_Loading = 7,
+		DanceScene_MVOpening = 8,
 	}
 
 	/// <summary>
@@ -808,7 +860,9 @@ namespace Protocols
 		Accepted = 2,
 		Checked = 3,
 		Complated = 4,
-		SendReward = 5
+		SendReward = 5,
+		// the same values under the names other callers give them
+		GOING = Accepted,
 	}
 
 	public enum EFilterTag
@@ -955,7 +1009,12 @@ namespace Protocols
 	public enum EItemCatalogues : byte
 	{
 		Normal = 0,
-		Resource = 1
+		Resource = 1,
+		// the same values under the names other callers give them
+		NormalItem = Normal,
+		NORMAL_ITEM = Normal,
+		General = Normal,
+		GameNormalItem = Normal,
 	}
 
 	/// <summary>
@@ -986,7 +1045,9 @@ namespace Protocols
 	public enum ELoveDateStatus
 	{
 		Init = 0,
-		Dating = 1
+		Dating = 1,
+		// the same values under the names other callers give them
+		Inviting = 2,
 	}
 
 	public enum EMallAction
@@ -1191,7 +1252,9 @@ namespace Protocols
 		None = 0,
 		Male = 1,
 		Female = 2,
-		Closed = 3
+		Closed = 3,
+		// the same values under the names other callers give them
+		Enem = None,
 	}
 
 	/// <summary>
@@ -1222,7 +1285,9 @@ namespace Protocols
 		Good = 2,
 		Great = 3,
 		Perfect = 4,
-		Max = 5
+		Max = 5,
+		// the same values under the names other callers give them
+		INVALID = Miss,
 	}
 
 	/// <summary>
@@ -1260,7 +1325,10 @@ namespace Protocols
 	public enum EVipRewardType
 	{
 		EveryDay = 0,
-		UpGrade = 1
+		UpGrade = 1,
+		// the same values under the names other callers give them
+		Daily = EveryDay,
+		Day = EveryDay,
 	}
 
 	public enum EVipSFState
@@ -1280,7 +1348,10 @@ namespace Protocols
 		Cupid = 2,
 		DanceGroupStar = 3,
 		FuluStar = 4,
-		Max = 5
+		Max = 5,
+		// the same values under the names other callers give them
+		EVipSpecialFairy_GuildShop = DanceGroupStar,
+		guild_store_discount = DanceGroupStar,
 	}
 
 	public enum EWeddingScenePlayerState
@@ -1327,7 +1398,9 @@ namespace Protocols
 		Advanced = 0,
 		Normal = 1,
 		Small = 2,
-		Count = 3
+		Count = 3,
+		// the same values under the names other callers give them
+		Important = Advanced,
 	}
 
 	/// <summary>
@@ -1352,7 +1425,10 @@ namespace Protocols
 		DanceGroupResource = 104,
 		DanceGroupMemberContribution = 105,
 		DramaCampFriendShipStart = 200,
-		DramaCampFriendShipEnd = 255
+		DramaCampFriendShipEnd = 255,
+		// the same values under the names other callers give them
+		Coin = CurrencyG,
+		Eqp = DanceGroupResource,
 	}
 
 	public enum GateGroupCatagory

@@ -1,0 +1,6 @@
+/// <summary>
+/// The logic-to-UI event names: EventNameDefine under the name its callers use.
+/// </summary>
+public sealed class EventL2UType : EventNameDefine
+{
+}

@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using Protocols;
+using StaticData;
+using UnityEngine;
+
+/// <summary>
+/// The gemstone synthesis panel: the chosen gem and, below it, each lower gem it is made from, one
+/// SynthetizeGemstoneElem each; synthesize sends the counts chosen (jewel id to count).
+/// </summary>
+public class StoneSelectView : MonoBehaviour
+{
+    [SerializeField]
+    private SynthetizeGemstoneElem[] m_Elems;
+
+    private int m_ItemId;
+
+    public void ShowView(int itemId)
+    {
+        m_ItemId = itemId;
+        List<JewelConf> chain = new List<JewelConf>();
+        int id = itemId;
+        while (id > 0 && chain.Count < m_Elems.Length)
+        {
+            JewelConf conf = BuildData.Instance.GetJewelConfByItemId(id);
+            if (conf == null)
+                break;
+            chain.Add(conf);
+            StoneNode node = BuildData.Instance.GetNodeByItemId(id);
+            id = node != null && node.HasNeedItem ? node.needId : 0;
+        }
+        for (int i = 0; i < m_Elems.Length; ++i)
+        {
+            m_Elems[i].SetViewVisible(i < chain.Count);
+            if (i < chain.Count)
+            {
+                m_Elems[i].Attach(this);
+                m_Elems[i].Init(chain[i]);
+            }
+        }
+        gameObject.SetActive(true);
+    }
+
+    public void HideView()
+    {
+        for (int i = 0; i < m_Elems.Length; ++i)
+            m_Elems[i].SetViewVisible(false);
+        gameObject.SetActive(false);
+    }
+
+    public void OnClickSynthetize()
+    {
+        Dictionary<int, int> dict = new Dictionary<int, int>();
+        for (int i = 0; i < m_Elems.Length; ++i)
+        {
+            if (m_Elems[i].gameObject.activeSelf && m_Elems[i].Pair.Value > 0)
+                dict[m_Elems[i].Pair.Key] = m_Elems[i].Pair.Value;
+        }
+        if (dict.Count == 0)
+            return;
+        SynthesizeJewelReq req = new SynthesizeJewelReq();
+        req.id_dict = dict;
+        ClientNet.SendMessage(req);
+    }
+
+    // 背包变化后刷新可合成的最大数量
+    public void OnUpdateItemNtf()
+    {
+        for (int i = 0; i < m_Elems.Length; ++i)
+        {
+            if (m_Elems[i].gameObject.activeSelf)
+                m_Elems[i].SetMaxNum();
+        }
+    }
+
+    public void OnHandleSynthesizeJewelRsp()
+    {
+        ShowView(m_ItemId);
+    }
+}

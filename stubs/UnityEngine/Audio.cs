@@ -1,0 +1,25 @@
+// The engine's plain stand-in: audio sources as plain state holders (no sound); play time follows the loop's clock.
+namespace UnityEngine
+{
+    public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
+
+    public sealed class AudioSource : Behaviour
+    {
+        float m_Started = -1f, m_Offset;
+        public AudioClip clip;
+        public float volume = 1f, pitch = 1f;
+        public bool loop, mute;
+        public int priority = 128;
+        public bool isPlaying => m_Started >= 0 && (loop || clip == null || clip.length <= 0 || time < clip.length);
+        public float time
+        {
+            get { if (m_Started < 0) return m_Offset; float t = Time.realtimeSinceStartup - m_Started + m_Offset; return clip != null && clip.length > 0 && loop ? t % clip.length : t; }
+            set { m_Offset = value; if (m_Started >= 0) m_Started = Time.realtimeSinceStartup; }
+        }
+        public void Play() { m_Started = Time.realtimeSinceStartup; }
+        public void PlayOneShot(AudioClip c) { }
+        public void PlayOneShot(AudioClip c, float volumeScale) { }
+        public void Stop() { m_Started = -1f; m_Offset = 0; }
+        public void Pause() { m_Offset = time; m_Started = -1f; }
+    }
+}

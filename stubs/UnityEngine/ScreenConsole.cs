@@ -1,0 +1,105 @@
+// The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and runs typed lines (click/set/toggle by object path).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class ScreenConsole
+    {
+        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+        static bool IsUI(Component c) { return c is Text || c is Selectable; }
+        static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }
+
+        public static string Describe(GameObject go)
+        {
+            var parts = new List<string>();
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                switch (c)
+                {
+                    case InputField f: parts.Add("[input \"" + f.text + "\"]"); break;
+                    case Toggle tg: parts.Add(tg.isOn ? "[x]" : "[ ]"); break;
+                    case Button b: parts.Add(b.IsInteractable() ? "[button]" : "[button disabled]"); break;
+                    case Selectable s: parts.Add("[" + s.GetType().Name.ToLowerInvariant() + "]"); break;
+                    case Text tx: if (tx.isActiveAndEnabled && tx.text.Length > 0 && !(go.GetComponentInParent<InputField>() is InputField)) parts.Add("\"" + tx.text.Replace("\n", "\\n") + "\""); break;
+                }
+            }
+            return string.Join(" ", parts);
+        }
+
+        public static void Print(TextWriter w)
+        {
+            w.WriteLine("---- screen (frame " + Time.frameCount + ") ----");
+            foreach (GameObject root in EngineLoop.Roots()) if (root.activeInHierarchy) Print(w, root.transform, 0);
+            w.WriteLine("----");
+        }
+        static void Print(TextWriter w, Transform t, int depth)
+        {
+            if (!t.gameObject.m_ActiveSelf || !HasUI(t)) return;
+            string d = Describe(t.gameObject);
+            w.WriteLine(new string(' ', depth * 2) + PathOf(t) + (d.Length > 0 ? "  " + d : ""));
+            foreach (Transform ch in t.m_Children.ToArray()) Print(w, ch, depth + 1);
+        }
+
+        public static GameObject Find(string path)
+        {
+            path = path.Trim('/');
+            var all = EngineLoop.AllObjects().Where(g => g.activeInHierarchy).ToList();
+            return all.FirstOrDefault(g => PathOf(g.transform) == path) ?? all.FirstOrDefault(g => PathOf(g.transform).EndsWith("/" + path));
+        }
+
+        static string[] Split(string line)
+        {
+            line = line.Trim();
+            int sp = line.IndexOf(' ');
+            if (sp < 0) return new[] { line, "", "" };
+            string cmd = line.Substring(0, sp), rest = line.Substring(sp + 1).TrimStart(), path, arg = "";
+            if (rest.StartsWith("\"")) { int e = rest.IndexOf('"', 1); path = e < 0 ? rest.Substring(1) : rest.Substring(1, e - 1); arg = e < 0 ? "" : rest.Substring(e + 1).TrimStart(); }
+            else { int s2 = rest.IndexOf(' '); path = s2 < 0 ? rest : rest.Substring(0, s2); arg = s2 < 0 ? "" : rest.Substring(s2 + 1); }
+            return new[] { cmd, path, arg };
+        }
+
+        public static bool Execute(string line, TextWriter w)
+        {
+            string[] p = Split(line);
+            if (p[0] == "") return true;
+            if (p[0] == "screen") { Print(w); return true; }
+            if (p[0] == "quit" || p[0] == "exit") { Application.Quit(); return true; }
+            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle") { w.WriteLine("commands: screen | click <path> | set <path> <text> | toggle <path> | wait <seconds> | quit"); return false; }
+            GameObject go = Find(p[1]);
+            if (go == null) { w.WriteLine("no active object at " + p[1]); return false; }
+            switch (p[0])
+            {
+                case "click": return Click(go, w);
+                case "toggle":
+                    Toggle t = go.GetComponent<Toggle>();
+                    if (t == null) { w.WriteLine("no toggle at " + p[1]); return false; }
+                    if (!t.IsInteractable()) { w.WriteLine("toggle not interactable"); return false; }
+                    t.isOn = !t.isOn;
+                    return true;
+                default:
+                    InputField f = go.GetComponent<InputField>();
+                    if (f == null) { w.WriteLine("no input field at " + p[1]); return false; }
+                    f.text = p[2];
+                    f.onEndEdit.Invoke(f.text);
+                    return true;
+            }
+        }
+
+        public static bool Click(GameObject go, TextWriter w = null)
+        {
+            var comps = go.GetComponents<Component>();
+            if (!comps.Any(c => c is IPointerClickHandler || c is IPointerDownHandler)) { w?.WriteLine("nothing to click at " + PathOf(go.transform)); return false; }
+            var data = new PointerEventData(EventSystem.current);
+            foreach (var h in comps.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            foreach (var h in comps.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (var h in comps.OfType<IPointerClickHandler>()) if (h is Component c && c) h.OnPointerClick(data);
+            return true;
+        }
+    }
+}

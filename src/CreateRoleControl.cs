@@ -291,7 +291,7 @@ public class CreateRoleControl : UIWindow
         DateTime dt;
         if (DateTime.TryParse(birthday, out dt))
         {
-            LoginLogic.loginLogic.MMUseData.Constellation = GlobalFunc.CalcConstellation(dt);
+            LoginLogic.loginLogic.MMUseData.Constellation = (EConstellation)GlobalFunc.CalcConstellation(dt);
             m_BirthdayText.text = ConvertDateTimeToString(dt);
 
             var index = GlobalFunc.GetConstellationIndex(dt);

@@ -513,7 +513,7 @@ public class NoviceTeachAudition : NoviceTeachMatchBase
         else
         {
             m_AuMatchSound.RoundFinishSound(eBeatRank);
-            m_AuMatchRank.RoundFinishRank(eBeatRank);
+            m_AuMatchRank.RoundFinishRank(eBeatRank, 0);
         }
         UpdateMarkInfo();
 

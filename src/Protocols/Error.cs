@@ -59,6 +59,10 @@ namespace Protocols.Error
         Party_StarBeach_Pickup_In_Cd = 600,
         Party_Item_Tickts_NotEnough,
         Party_Facility_Position_Already_Seat,
+
+        AccountExist = 700,
+        AccountOrPasswordError,
+        RoleNameExist,
     }
 }
 

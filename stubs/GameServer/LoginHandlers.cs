@@ -16,18 +16,6 @@ namespace GameServer
         private static readonly ConditionalWeakTable<Connection, World.Account> s_LoggedIn = new ConditionalWeakTable<Connection, World.Account>();
         private static ulong s_NextRoleId = 10001;
 
-        // The refusals of this job. An error's name is the key of the tip the client shows for it; until Protocols.Error.ErrorID
-        // names these, they go out as bare numbers.
-        private static readonly ErrorID AccountExist = Code("AccountExist", 9001);
-        private static readonly ErrorID AccountOrPasswordError = Code("AccountOrPasswordError", 9002);
-        private static readonly ErrorID RoleNameExist = Code("RoleNameExist", 9003);
-
-        private static ErrorID Code(string name, int number)
-        {
-            ErrorID id;
-            return Enum.TryParse(name, out id) ? id : (ErrorID)number;
-        }
-
         [ModuleInitializer]
         internal static void Register()
         {
@@ -46,7 +34,7 @@ namespace GameServer
             rsp.req = req;
             if (string.IsNullOrEmpty(req.account) || server.World.Accounts.ContainsKey(req.account))
             {
-                rsp.errorCode = AccountExist;
+                rsp.errorCode = ErrorID.AccountExist;
             }
             else
             {
@@ -68,7 +56,7 @@ namespace GameServer
             World.Account account;
             if (req.account == null || !server.World.Accounts.TryGetValue(req.account, out account) || account.Password != req.password)
             {
-                rsp.errorCode = AccountOrPasswordError;
+                rsp.errorCode = ErrorID.AccountOrPasswordError;
                 conn.Send(rsp);
                 return;
             }
@@ -131,11 +119,11 @@ namespace GameServer
             World.Account account;
             if (!s_LoggedIn.TryGetValue(conn, out account))
             {
-                rsp.errorCode = AccountOrPasswordError;
+                rsp.errorCode = ErrorID.AccountOrPasswordError;
             }
             else if (string.IsNullOrEmpty(req.roleName) || FindRole(server, req.roleName) != null)
             {
-                rsp.errorCode = RoleNameExist;
+                rsp.errorCode = ErrorID.RoleNameExist;
             }
             else
             {
@@ -164,7 +152,7 @@ namespace GameServer
             World.Role role;
             if (!s_LoggedIn.TryGetValue(conn, out account) || !server.World.Roles.TryGetValue(req.roleID, out role) || role.Owner != account)
             {
-                ntf.errorCode = AccountOrPasswordError;
+                ntf.errorCode = ErrorID.AccountOrPasswordError;
                 conn.Send(ntf);
                 return;
             }

@@ -6,14 +6,9 @@ namespace GameServer
 {
     public static class Program
     {
-        /// <summary>
-        /// The gate port the game's settings name; ServerInfo's default when none is given.
-        /// </summary>
-        public const int DefaultPort = 10000;
-
         public static void Main(string[] args)
         {
-            int port = args.Length > 0 ? int.Parse(args[0]) : DefaultPort;
+            int port = args.Length > 0 ? int.Parse(args[0]) : SystemSetting.GatePort;
             Server server = new Server(port);
             server.Start();
             Console.WriteLine("GameServer stand-in listening on 127.0.0.1:" + server.Port);

@@ -7,14 +7,16 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
+        public T Call<T>(string methodName, params object[] args) { return Inert<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T CallStatic<T>(string methodName, params object[] args) { return Inert<T>(); }
+        public T Get<T>(string fieldName) { return Inert<T>(); }
+        public T GetStatic<T>(string fieldName) { return Inert<T>(); }
         public void Set<T>(string fieldName, T val) { }
         public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
+        // A Java object handed back is another inert one (never null); other results are defaults.
+        private static T Inert<T>() { return typeof(AndroidJavaObject).IsAssignableFrom(typeof(T)) ? (T)(object)new AndroidJavaClass(null) : default(T); }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }

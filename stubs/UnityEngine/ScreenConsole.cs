@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        static bool IsUI(Component c) { return c is Text || c is Selectable; }
+        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }
 
         public static string Describe(GameObject go)

@@ -162,11 +162,14 @@ public class GameMain : MonoBehaviour
         GlobalFunc.LoadStaticBytes("halosgorgeousconf.bytes", typeof(HalosGorgeousConf));
         GlobalFunc.LoadStaticBytes("brushesdropconf.bytes", typeof(BrushesDropConf));
         GlobalFunc.LoadStaticBytes("systemonoff.bytes", typeof(SystemOnOffStaticData));
+        SystemOnOffData.InitDate();
         GlobalFunc.LoadStaticBytes("party.bytes", typeof(PartySceneEntry), typeof(SceneFacilityEntry), typeof(SceneEntitySpawnEntry), typeof(BarbecueMenuEntry), typeof(BarbecueTypeEntry),
             typeof(SceneActivityLevelEntry), typeof(SceneSocialExpLevelEntry), typeof(PartyFireworksEntry), typeof(PartyFireworksOpenEntry), typeof(PartyStarBeachEntry),
             typeof(PartyItemEntry), typeof(SceneNPCEntry), typeof(PartyBarbecueConventionEntry), typeof(EmotionAnimationEntry), typeof(PartyBuffEntry));
         GlobalFunc.LoadStaticBytes("drama.bytes", typeof(DramaStageEntry), typeof(DramaCampEntry), typeof(DramaEntry), typeof(DramaQuestEntry), typeof(DramaBuyThewTimesEntry)
             , typeof(DramaBossConf), typeof(DramaDialoguesConf), typeof(DramaStarEntry), typeof(DramaFriendShipLevelEntry));
+        DramaLogic.Instance.InitDramaStaticData();
+        DramaQuestLogic.Instance.InitDramaQuestStaticData();
         GlobalFunc.LoadStaticBytes("scene.bytes", typeof(SceneStaticData));
         GlobalFunc.LoadStaticBytes("indiana.bytes", typeof(IndianaItemEntry), typeof(IndianaProbalilityRevise));
         // 漫画

@@ -15,9 +15,9 @@ using Xunit;
 [Collection("ClientNet")]
 public class StaticDataTests
 {
-    private static void UseRepoAsAppFolder()
+    private static void UseRepoAsAppFolder([CallerFilePath] string source = "")
     {
-        string dir = AppContext.BaseDirectory;
+        string dir = Path.GetDirectoryName(source);
         while (dir != null && !File.Exists(Path.Combine(dir, "Game.sln")))
         {
             dir = Path.GetDirectoryName(dir);

@@ -174,11 +174,7 @@ public class LoginLogic : LogicModule
             }
             else
             {
-                SelectRoleReq msg = new SelectRoleReq();
-                msg.roleID = rsp.roleID;
-                msg.os = PCommonLogic.CurDeviceOS;
-                ClientNet.SendMessage(msg);
-                CommonUI.Instance.NetWaitControl.StartWaiting(new[] { ProtoID.CMD_LOGIN_ROLE_LOGIN_NTF }, false);
+                GameMain.maingame.StartCoroutine(SelectRole(rsp.roleID));
             }
         }
         else
@@ -297,6 +293,26 @@ public class LoginLogic : LogicModule
         {
             GetOSSToken();
         }
+    }
+
+    /// <summary>
+    /// Enters with the account's role once the model resources are there: the role login notice
+    /// builds its body at once (as the create-role window prepares them before it sends this).
+    /// </summary>
+    IEnumerator SelectRole(ulong roleID)
+    {
+        if (!IsResPrepared)
+        {
+            IEnumerator itor = PrepareModelResource();
+            while (itor.MoveNext()) yield return null;
+            IsResPrepared = true;
+        }
+
+        SelectRoleReq msg = new SelectRoleReq();
+        msg.roleID = roleID;
+        msg.os = PCommonLogic.CurDeviceOS;
+        ClientNet.SendMessage(msg);
+        CommonUI.Instance.NetWaitControl.StartWaiting(new[] { ProtoID.CMD_LOGIN_ROLE_LOGIN_NTF }, false);
     }
 
     /// <summary>

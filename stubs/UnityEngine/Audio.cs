@@ -10,7 +10,7 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
         public int priority = 128;
-        public bool isPlaying => m_Started >= 0 && (loop || clip == null || clip.length <= 0 || time < clip.length);
+        public bool isPlaying => m_Started >= 0 && clip != null && (loop || clip.length <= 0 || time < clip.length);
         public float time
         {
             get { if (m_Started < 0) return m_Offset; float t = Time.realtimeSinceStartup - m_Started + m_Offset; return clip != null && clip.length > 0 && loop ? t % clip.length : t; }

@@ -21,6 +21,7 @@ namespace UnityEngine
         public static bool QuitRequested;
 
         internal static void Register(GameObject go) { if (s_BuildingAsset) return; s_All.Add(go); s_Live.Add(go); }
+        internal static void Unregister(GameObject go) { s_All.Remove(go); s_Live.Remove(go); foreach (Transform ch in go.transform.m_Children) Unregister(ch.gameObject); }
         internal static bool IsLive(GameObject go) { return s_Live.Contains(go); }
         internal static IEnumerable<GameObject> AllObjects() { return s_All.ToArray().Where(g => !g.m_Destroyed); }
         public static IEnumerable<GameObject> Roots() { return AllObjects().Where(g => g.transform.parent == null); }

@@ -76,6 +76,7 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
     }
+    [RequireComponent(typeof(MeshRenderer))]
     public sealed class TextMesh : Component
     {
         public string text = "";

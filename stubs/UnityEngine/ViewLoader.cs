@@ -8,8 +8,10 @@
 //   set: path member value  sets a field or property (or active/name/tag) on the object at path ("." is the root) or on the asset named path
 //   asset: Name TypeName    a plain asset (ScriptableObject, Texture2D, Sprite, ...) the view hands back; "set:" can name it as a value
 //   on: path target Method [arg]  the Button/Toggle/InputField at path calls Method of the object at target (a persistent call)
+//   prefab: path            the object at path is a prefab asset the fields point at: out of the scene, never awoken itself
 // Every public or [SerializeField] field of a GameObject or component type on a game component is filled with a new child
-// object named after the field carrying that component, recursively (to MaxDepth, not repeating a type on its own branch).
+// object named after the field carrying that component, recursively (to MaxDepth, not repeating a type on its own branch);
+// a filled child whose field "set:" points elsewhere is no part of the prefab and is dropped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -33,11 +35,12 @@ namespace UnityEngine
     {
         public static int MaxDepth = 6, MaxObjects = 20000;
         [ThreadStatic] static int s_Made;
+        [ThreadStatic] static HashSet<GameObject> s_Filled;
         public static readonly List<string> SceneDirs = new List<string>();
-        static readonly string[] Keys = { "object", "tag", "layer", "component", "array", "add", "set", "asset", "on" };
+        static readonly string[] Keys = { "object", "tag", "layer", "component", "array", "add", "set", "asset", "on", "prefab" };
         public static string AppRoot => Path.GetFullPath(Path.Combine(Application.dataPath, ".."));
 
-        class Spec { public string Name, Tag = "Untagged"; public int Layer; public List<string> Comps = new List<string>(); public List<string[]> Adds = new List<string[]>(), Sets = new List<string[]>(), Ons = new List<string[]>(); }
+        class Spec { public string Name, Tag = "Untagged"; public int Layer; public List<string> Comps = new List<string>(), Prefabs = new List<string>(); public List<string[]> Adds = new List<string[]>(), Sets = new List<string[]>(), Ons = new List<string[]>(); }
 
         public static bool IsView(string text)
         {
@@ -77,11 +80,13 @@ namespace UnityEngine
                     case "component": cur.Comps.Add(val); break;
                     case "add": cur.Adds.Add(w); break;
                     case "on": cur.Ons.Add(w); break;
+                    case "prefab": cur.Prefabs.Add(val); break;
                     case "set": (cur == null ? globalSets : cur.Sets).Add(SplitSet(val)); break;
                 }
             }
             var view = new View();
             s_Made = 0;
+            s_Filled = new HashSet<GameObject>();
             bool was = EngineLoop.s_BuildingAsset;
             EngineLoop.s_BuildingAsset = asset;
             try
@@ -140,6 +145,10 @@ namespace UnityEngine
             bool active = true;
             foreach (string[] st in s.Sets)
                 if ((st[0] == "." || st[0] == "") && st[1] == "active") active = bool.Parse(st[2]); else SetOn(view, go, st);
+            GameObject[] prefabs = s.Prefabs.Select(x => At(go, x, false)).ToArray();
+            for (int i = 0; i < prefabs.Length; i++)
+                if (prefabs[i] == null) Debug.LogError("view " + s.Name + ": nothing at prefab: " + s.Prefabs[i]);
+                else { EngineLoop.Unregister(prefabs[i]); prefabs[i].transform.SetParent(null, false); }
             if (live) go.SetActive(active); else go.m_ActiveSelf = active;
             return go;
         }
@@ -208,6 +217,7 @@ namespace UnityEngine
             if (s_Made >= MaxObjects) return null;
             var child = new GameObject(name, true, new Type[0]);
             child.transform.SetParent(host.transform, false);
+            s_Filled.Add(child);
             if (t == typeof(GameObject)) return child;
             if (typeof(Transform).IsAssignableFrom(t)) return child.transform;
             Component comp = child.AddComponent(t);
@@ -236,11 +246,19 @@ namespace UnityEngine
             {
                 const BindingFlags bf = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
                 FieldInfo f = t.GetField(member, bf);
-                if (f != null) { f.SetValue(target, Convert(value, f.FieldType, view, root)); return true; }
+                if (f != null) { object v = Convert(value, f.FieldType, view, root); Unfill(f.GetValue(target), v); f.SetValue(target, v); return true; }
                 PropertyInfo p = t.GetProperty(member, bf);
                 if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType, view, root)); return true; }
             }
             return false;
+        }
+
+        static void Unfill(object old, object now)
+        {
+            GameObject g = old as GameObject ?? (old as Component)?.gameObject;
+            if (g == null || !s_Filled.Contains(g)) return;
+            for (Transform t = (now as GameObject ?? (now as Component)?.gameObject)?.transform; t != null; t = t.parent) if (t.gameObject == g) return;
+            EngineLoop.DestroyNow(g);
         }
 
         public static object ConvertValue(string v, Type t) { return Convert(v, t, null, null); }

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         internal static void Emit(string msg, LogType type, string stack = "")
         {
-            if (EchoToConsole) Console.Error.WriteLine("[" + type + "] " + msg + (string.IsNullOrEmpty(stack) ? "" : "\n   " + stack + (type == LogType.Exception ? "\n--TMP--\n" + Environment.StackTrace : "")));
+            if (EchoToConsole) Console.Error.WriteLine("[" + type + "] " + msg + (string.IsNullOrEmpty(stack) ? "" : "\n   " + stack.TrimStart().Split('\n')[0].Trim()));
             logMessageReceived?.Invoke(msg, stack ?? "", type);
         }
 

@@ -31,7 +31,7 @@ public class UiCommonTests
         tipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Error_ServerDisconnected")));
 
         Assert.True(tipsBox.transform.Find("m_BoxArea").gameObject.activeInHierarchy);
-        Text label = tipsBox.transform.Find("m_TipsLabel").GetComponent<Text>();
+        Text label = tipsBox.transform.Find("m_BoxArea/m_TipsLabel").GetComponent<Text>();
         Assert.Equal("The connection to the server was lost", label.text);
     }
 }

@@ -173,13 +173,14 @@ namespace UnityEngine
         }
 
         static bool Fillable(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !t.ContainsGenericParameters && t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); }
+        static bool Plain(Type t) { return t.IsClass && t.IsSerializable && t.Assembly != typeof(object).Assembly && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null; }
         static bool Inspectable(FieldInfo f)
         {
             return !f.IsStatic && !f.IsNotSerialized && !f.IsInitOnly && !typeof(Delegate).IsAssignableFrom(f.FieldType)
                 && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsDefined(typeof(HideInInspector), true);
         }
 
-        static void Fill(Component c, GameObject host, int depth, List<Type> chain, Dictionary<string, int> arrays)
+        static void Fill(object c, GameObject host, int depth, List<Type> chain, Dictionary<string, int> arrays)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -192,7 +193,7 @@ namespace UnityEngine
                     {
                         if (cur != null && ((ICollection)cur).Count > 0) continue;
                         arrays.TryGetValue(f.Name, out int n);
-                        bool fill = Fillable(et) && depth < MaxDepth && !chain.Contains(et);
+                        bool fill = (Fillable(et) || Plain(et)) && depth < MaxDepth && !chain.Contains(et);
                         IList list = ft.IsArray ? (IList)Array.CreateInstance(et, fill ? n : 0) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; fill && i < n; i++)
                         {
@@ -219,6 +220,7 @@ namespace UnityEngine
             child.transform.SetParent(host.transform, false);
             s_Filled.Add(child);
             if (t == typeof(GameObject)) return child;
+            if (Plain(t)) { object p = Activator.CreateInstance(t); Fill(p, child, depth + 1, new List<Type>(chain) { t }, arrays); return p; }
             if (typeof(Transform).IsAssignableFrom(t)) return child.transform;
             Component comp = child.AddComponent(t);
             Fill(comp, child, depth + 1, new List<Type>(chain) { t }, arrays);

@@ -7,7 +7,8 @@ namespace GameServer
 {
     /// <summary>
     /// What the stand-in answers: one entry per request id. Each job adds the handlers its
-    /// requests need to Map, from its own file (as LoginHandlers does).
+    /// requests need to Map, and what it sends at role login to RoleLogin, from its own file (as
+    /// LoginHandlers and WorldHandlers do).
     /// </summary>
     public static class Handlers
     {
@@ -17,6 +18,16 @@ namespace GameServer
         {
             { ProtoID.CMD_GATE_CLIENT_HEART_NTF, Heart },
         };
+
+        /// <summary>
+        /// Parts of the role login notice (its infos), filled in before it is sent.
+        /// </summary>
+        public static readonly List<Action<Server, World.Role, RoleLoginNtf>> RoleLoginInfos = new List<Action<Server, World.Role, RoleLoginNtf>>();
+
+        /// <summary>
+        /// What each job pushes to a role that has just entered the world, after the role login notice.
+        /// </summary>
+        public static readonly List<Action<Server, Connection, World.Role>> RoleLogin = new List<Action<Server, Connection, World.Role>>();
 
         private static void Heart(Server server, Connection conn, ProtoBody body)
         {

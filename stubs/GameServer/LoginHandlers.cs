@@ -158,14 +158,22 @@ namespace GameServer
             }
             ntf.errorCode = ErrorID.Success;
             ntf.roleId = role.RoleId;
-            ntf.infos[EPlayerInfoType.SystemSetting] = new SystemSettingNtf();
-            PlayerAttrClientNtf attrs = new PlayerAttrClientNtf();
-            attrs.SetAttr("Name", role.Name);
-            attrs.SetAttr("Sex", (int)role.Sex);
-            attrs.SetAttr("Level", 1);
-            attrs.Encode();
-            ntf.infos[EPlayerInfoType.Attr] = attrs;
+            ntf.infos[EPlayerInfoType.Attr] = role.AttrNtf();
+            foreach (Action<Server, World.Role, RoleLoginNtf> info in Handlers.RoleLoginInfos)
+            {
+                info(server, role, ntf);
+            }
+            if (role.Conn != null && role.Conn != conn)
+            {
+                role.Conn.Role = null;
+            }
+            conn.Role = role;
+            role.Conn = conn;
             conn.Send(ntf);
+            foreach (Action<Server, Connection, World.Role> push in Handlers.RoleLogin)
+            {
+                push(server, conn, role);
+            }
         }
 
         private static World.Role FindRole(Server server, string name)

@@ -18,6 +18,8 @@ namespace GameServer
     {
         public Session Session;
         public DateTime LastHeart = DateTime.Now;
+        /// <summary>The role that entered the world on this connection; null before.</summary>
+        public World.Role Role;
 
         public void Send(ProtoBody body)
         {
@@ -115,6 +117,10 @@ namespace GameServer
                             lock (m_Connections)
                             {
                                 m_Connections.Remove(conn);
+                            }
+                            if (conn.Role != null && conn.Role.Conn == conn)
+                            {
+                                conn.Role.Conn = null;
                             }
                         }
                         else if (msg.GetID() != ProtoIDReserve.CMD_SERVER_CONNECTED)

@@ -1,4 +1,5 @@
-// The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and runs typed lines (click/set/toggle by object path).
+// The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and the objects a touch clicks
+// (world and scene objects with a click handler, shown "[click]"), and runs typed lines (click/set/toggle by object path).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +13,7 @@ namespace UnityEngine
     {
         public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable; }
+        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }
 
         public static string Describe(GameObject go)
@@ -27,6 +28,7 @@ namespace UnityEngine
                     case Button b: parts.Add(b.IsInteractable() ? "[button]" : "[button disabled]"); break;
                     case Selectable s: parts.Add("[" + s.GetType().Name.ToLowerInvariant() + "]"); break;
                     case Text tx: if (tx.isActiveAndEnabled && tx.text.Length > 0 && !(go.GetComponentInParent<InputField>() is InputField)) parts.Add("\"" + tx.text.Replace("\n", "\\n") + "\""); break;
+                    case IPointerClickHandler _: parts.Add("[click]"); break;
                 }
             }
             return string.Join(" ", parts);

@@ -132,6 +132,9 @@ namespace GameServer
                 role.Name = req.roleName;
                 role.Sex = (byte)req.sex;
                 role.Owner = account;
+                role.Attrs["Birthday"] = req.birthday ?? string.Empty;
+                role.Attrs["Location"] = req.location;
+                role.Attrs["Sign"] = req.sign ?? string.Empty;
                 account.Roles.Add(role);
                 server.World.Roles.Add(role.RoleId, role);
                 rsp.errorCode = ErrorID.Success;

@@ -31,14 +31,19 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Where the role is (world, lobby, room, ...), kept as its Location attribute.
+        /// Where the role is (world, lobby, room, ...), kept in its Whereabouts (its Location attribute is its home area).
         /// </summary>
         private static void ChangeLocation(Server server, Connection conn, ProtoBody body)
         {
             if (conn.Role != null)
             {
-                conn.Role.Attrs["Location"] = (int)((PlayerChangeLocationReq)body).location;
+                conn.Role.Part<Whereabouts>().Location = ((PlayerChangeLocationReq)body).location;
             }
         }
+    }
+
+    public class Whereabouts
+    {
+        public EPlayerMapLocation Location;
     }
 }

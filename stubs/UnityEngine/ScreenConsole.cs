@@ -11,7 +11,9 @@ namespace UnityEngine
 {
     public static class ScreenConsole
     {
-        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        // A child that has an elder sibling of its name (clones of one prefab) is told apart by its rank: "Item(Clone)#2".
+        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name + Rank(t); }
+        static string Rank(Transform t) { int i = t.parent.m_Children.Where(c => c.name == t.name).ToList().IndexOf(t); return i > 0 ? "#" + (i + 1) : ""; }
 
         static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }

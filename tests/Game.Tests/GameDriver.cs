@@ -93,6 +93,12 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
+        // The game never destroys its shared panels; the reset does: their event listeners go with them.
+        var listeners = (Dictionary<string, List<Delegate>>)typeof(Messenger).GetField("s_EventTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (List<Delegate> list in listeners.Values)
+        {
+            list.RemoveAll(d => d.Target is UnityEngine.Object o && o == null);
+        }
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         PlayerPrefs.Reload();
         // UI_Common went with the reset: the game must load it again; the world is entered the first time again.

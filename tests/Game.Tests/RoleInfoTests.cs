@@ -83,11 +83,7 @@ public class RoleInfoTests
             GameServer.World.Role role = server.World.Roles.Values.Single();
             server.World.Roles.Add(1, new GameServer.World.Role { RoleId = 1, Name = "Taken" });
             List<ProtoBody> changes = Record(ProtoID.CMD_PLAYER_CHANGE_ATTR_REQ);
-            // the role gets a rename card, as the bag hears of an item
-            ItemUpdateNtf card = new ItemUpdateNtf();
-            card.updateData.Add(new GridItem { ItemId = ServerSetting.ItemSetting.renameItemId, Count = 1 });
-            role.Conn.Send(card);
-            FramesUntil(() => ItemBagLogic.Instance.GetItem(ServerSetting.ItemSetting.renameItemId) != null, "the card in the bag");
+            GiveItem(role, ServerSetting.ItemSetting.renameItemId, 1);
 
             Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
             FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_ChangeNameBtn"), "the board opens");
@@ -113,6 +109,36 @@ public class RoleInfoTests
             Assert.Equal("Renamed", role.Name);
             Assert.Equal(2, changes.Count);
         });
+    }
+
+    [Fact]
+    public void PopularityForAnotherRoleAddsTheTicketsToItsCount()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer14");
+            GameServer.World.Role other = new GameServer.World.Role { RoleId = 1, Name = "Other" };
+            server.World.Roles.Add(1, other);
+            GiveItem(server.World.Roles.Values.First(r => r.Conn != null), ServerSetting.ItemSetting.popularityItemId, 5);
+
+            // another role's board opens through the same request as one's own (as the friends' lists send it)
+            ClientNet.SendMessage(new GetPlayerAttrReq { playerId = 1 });
+            FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_PopularityBtn") && TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Other", "the other role's board");
+            Click(Board + "m_PersonalInfoView/m_PopularityBtn");
+            Click(Board + "m_UseItemPreb(Clone)/m_IncreaseBtn");
+            Click(Board + "m_UseItemPreb(Clone)/m_ConfirmBtn");
+            FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PopularityValueText") == "2", "the board shows the new popularity");
+            Assert.Equal(2, other.Attrs["Popularity"]);
+        });
+    }
+
+    // The role gets the items, as the bag hears of them.
+    private static void GiveItem(GameServer.World.Role role, int itemId, int count)
+    {
+        ItemUpdateNtf ntf = new ItemUpdateNtf();
+        ntf.updateData.Add(new GridItem { ItemId = itemId, Count = count });
+        role.Conn.Send(ntf);
+        FramesUntil(() => ItemBagLogic.Instance.GetItem(itemId) != null, "the item in the bag");
     }
 
     private static bool ScreenConsoleHas(string path)

@@ -1,0 +1,381 @@
+// Part of the game server's plain stand-in (see Program.cs): the activities. Their tables and the stand-in's own activity
+// data come from Data/Activity.json; what each role did in them (targets claimed, days signed, draws, ...) is its
+// ActivityState.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Text.Json.Serialization;
+using System.Text.Json.Serialization.Metadata;
+using Protocols;
+using Protocols.Error;
+using StaticData;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The stand-in's activity data file: the tables the client gets at role login (Tables) and what only the server
+    /// knows (gift codes, ...). Rewards are written as the tables write them: "itemId,count,days|..." for items, and
+    /// "resourceId,amount" for currencies (1 gold, 2 M coins, 3 coupons).
+    /// </summary>
+    public class ActivityConfig
+    {
+        public PlayerActivityStaticDataTables Tables = new PlayerActivityStaticDataTables();
+        /// <summary>The gift codes (10 characters) and the reward each gives once to a role.</summary>
+        public Dictionary<string, string> GiftCodes = new Dictionary<string, string>();
+        /// <summary>The sign-in's rewards, one a day of a month (SignInHandlers).</summary>
+        public List<SignInReward> SignInRewards = new List<SignInReward>();
+    }
+
+    /// <summary>
+    /// What a role did in the activities.
+    /// </summary>
+    public class ActivityState
+    {
+        /// <summary>The day the role first entered the world: day 1 of its new-player activities.</summary>
+        public DateTime FirstDay = DateTime.Today;
+        /// <summary>The targets claimed, by activity id.</summary>
+        public Dictionary<int, HashSet<int>> Claimed = new Dictionary<int, HashSet<int>>();
+        public HashSet<string> GiftCodes = new HashSet<string>();
+
+        public HashSet<int> ClaimedOf(int activityId)
+        {
+            HashSet<int> claimed;
+            if (!Claimed.TryGetValue(activityId, out claimed))
+            {
+                claimed = new HashSet<int>();
+                Claimed.Add(activityId, claimed);
+            }
+            return claimed;
+        }
+    }
+
+    /// <summary>
+    /// The activities' answers. Other jobs read the same tables through Tables, Activity(type) and Status(...), and
+    /// add their activities' rows to Data/Activity.json.
+    /// </summary>
+    public static class ActivityHandlers
+    {
+        /// <summary>The data file beside the stand-in (copied from stubs/GameServer/Data).</summary>
+        public static string DataPath = Path.Combine(AppContext.BaseDirectory, "Data", "Activity.json");
+
+        private static ActivityConfig s_Config;
+
+        /// <summary>The stand-in's activity data, read once.</summary>
+        public static ActivityConfig Config
+        {
+            get
+            {
+                if (s_Config == null)
+                {
+                    JsonSerializerOptions options = new JsonSerializerOptions
+                    {
+                        IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true,
+                        TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SetReadOnlyFields } },
+                    };
+                    options.Converters.Add(new JsonStringEnumConverter());
+                    s_Config = JsonSerializer.Deserialize<ActivityConfig>(File.ReadAllText(DataPath), options);
+                }
+                return s_Config;
+            }
+        }
+
+        /// <summary>The activity tables the client gets at role login.</summary>
+        public static PlayerActivityStaticDataTables Tables
+        {
+            get { return Config.Tables; }
+        }
+
+        // The tables' rows keep their fields readonly, as the game reads them; the file fills them all the same.
+        private static void SetReadOnlyFields(JsonTypeInfo info)
+        {
+            foreach (JsonPropertyInfo property in info.Properties)
+            {
+                FieldInfo field = property.AttributeProvider as FieldInfo;
+                if (property.Set == null && field != null)
+                {
+                    property.Set = field.SetValue;
+                }
+            }
+        }
+
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            Handlers.RoleLogin.Add(SendActivities);
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_GET_LIST_REQ] = (server, conn, body) => conn.Send(StatusList(conn.Role));
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CLAIM_REWARD_REQ] = ClaimReward;
+            Handlers.Map[ProtoID.CMD_PLAYER_GET_ONLINE_REWARD_REQ] = GetOnlineReward;
+            Handlers.Map[ProtoID.CMD_PLAYER_GIFT_REWARD_REQ] = GiftReward;
+        }
+
+        /// <summary>
+        /// The first activity of the type in the tables; null when there is none.
+        /// </summary>
+        public static ActivityStaticData Activity(ACTIVITY_TYPE type)
+        {
+            return Tables.ActivityTable.Values.FirstOrDefault(a => a.ActivityType == (int)type);
+        }
+
+        /// <summary>
+        /// When the activity runs for the role: a new-player activity from the role's first day for its days, the
+        /// others as their times say.
+        /// </summary>
+        public static void Times(ActivityStaticData activity, World.Role role, out DateTime begin, out DateTime end)
+        {
+            if (activity.NewPlayerActivity != 0 && role != null)
+            {
+                begin = role.Part<ActivityState>().FirstDay;
+                end = begin.AddDays(activity.NewPlayerActivityDays);
+            }
+            else
+            {
+                begin = activity.GetBeginTime();
+                end = activity.GetEndTime();
+            }
+        }
+
+        /// <summary>
+        /// Whether the activity is unopened, opening or closed for the role now.
+        /// </summary>
+        public static ACTIVITY_STATUS_TYPE Status(ActivityStaticData activity, World.Role role)
+        {
+            DateTime begin, end;
+            Times(activity, role, out begin, out end);
+            DateTime now = DateTime.Now;
+            return now < begin ? ACTIVITY_STATUS_TYPE.UNOPENED : now < end ? ACTIVITY_STATUS_TYPE.OPENING : ACTIVITY_STATUS_TYPE.CLOSED;
+        }
+
+        /// <summary>
+        /// Whether the activity of that id is open for the role now.
+        /// </summary>
+        public static bool IsOpen(int activityId, World.Role role)
+        {
+            ActivityStaticData activity;
+            return role != null && Tables.ActivityTable.TryGetValue(activityId, out activity) && Status(activity, role) == ACTIVITY_STATUS_TYPE.OPENING;
+        }
+
+        /// <summary>
+        /// Every activity of the tables with its state for the role; the activity centre shows those its type's
+        /// template puts there.
+        /// </summary>
+        public static PlayerActivityListStateNtf StatusList(World.Role role)
+        {
+            PlayerActivityListStateNtf ntf = new PlayerActivityListStateNtf();
+            foreach (ActivityStaticData activity in Tables.ActivityTable.Values)
+            {
+                ActivityTemplate template;
+                Tables.ActivityTemplateTable.TryGetValue(activity.ActivityType, out template);
+                ntf.activityList.Add(new PlayerActivityStatus
+                {
+                    activityId = activity.ActivityId, activityStatus = Status(activity, role),
+                    isActivityCenter = template != null && template.IsActivityCenter != 0,
+                    BigIcon = activity.BigIcon, SmallIconPath = activity.SmallIconPath, SmallIconName = activity.SmallIconName,
+                });
+            }
+            return ntf;
+        }
+
+        /// <summary>
+        /// At role login: the tables, the activities' states, and the role's state in each activity.
+        /// </summary>
+        private static void SendActivities(Server server, Connection conn, World.Role role)
+        {
+            role.Part<ActivityState>();
+            conn.Send(Tables);
+            conn.Send(StatusList(role));
+            conn.Send(OnlineRewardState(role));
+            TargetsChanged(role);
+        }
+
+        /// <summary>
+        /// The activities of the centre where the role has a reward to claim.
+        /// </summary>
+        public static PlayerActivityAvailableRewardsNtf AvailableRewards(World.Role role)
+        {
+            PlayerActivityAvailableRewardsNtf ntf = new PlayerActivityAvailableRewardsNtf();
+            ActivityStaticData target = Activity(ACTIVITY_TYPE.SevenDayTarget);
+            if (target != null && SevenDayTargetState(target, role).targetStatus.Contains(ACTIVITY_TARGET_STATUS_TYPE.COMPLETED))
+            {
+                ntf.AvailableRewardsActivityIds.Add(target.ActivityId);
+            }
+            return ntf;
+        }
+
+        /// <summary>
+        /// Gives the role a reward written as the tables write it ("id,count,days|..."), of its sex's string.
+        /// </summary>
+        public static List<ItemAddInfo> Give(World.Role role, EItemActionSrc src, string male, string female)
+        {
+            List<GameItemBase> items = RewardItem.CreateAndFill(male, female).GetRewardItems(role.Sex == (byte)ESex.Male ? ESex.Male : ESex.Female);
+            List<ItemAddInfo> added = items.Select(i => i is GameNormalItem n ? new ItemAddInfo { itemId = n.itemId, itemCount = n.quantity, itemDuration = n.duration }
+                : new ItemAddInfo { itemId = (int)((GameResourceItem)i).type, itemCount = ((GameResourceItem)i).amount }).ToList();
+            Give(role, src, added);
+            return added;
+        }
+
+        /// <summary>
+        /// Gives the role the items: currencies to its attributes.
+        /// </summary>
+        public static void Give(World.Role role, EItemActionSrc src, List<ItemAddInfo> items)
+        {
+            List<string> attrs = new List<string>();
+            foreach (ItemAddInfo item in items)
+            {
+                string attr = item.itemId == (int)GameResourceTypes.CurrencyG ? "CurrencyG" : item.itemId == (int)GameResourceTypes.CurrencyM ? "CurrencyM"
+                    : item.itemId == (int)GameResourceTypes.Coupon ? "Coupon" : null;
+                if (attr != null)
+                {
+                    role.Attrs[attr] = role.Long(attr) + item.itemCount;
+                    attrs.Add(attr);
+                }
+            }
+            if (attrs.Count > 0)
+            {
+                role.SendAttrs(attrs.ToArray());
+            }
+        }
+
+        #region Seven-day target
+
+        /// <summary>
+        /// A seven-day target's state: unopened before its day, then completed once the role meets it (target type 1:
+        /// the role's level reaches the value; 2: the role has signed in that many days this month), claimed once
+        /// claimed.
+        /// </summary>
+        private static ACTIVITY_TARGET_STATUS_TYPE TargetStatus(SevenDayTargetConf conf, World.Role role)
+        {
+            ActivityState state = role.Part<ActivityState>();
+            if (state.ClaimedOf(conf.ActivityId).Contains(conf.Id))
+            {
+                return ACTIVITY_TARGET_STATUS_TYPE.CLAIMED;
+            }
+            if ((DateTime.Today - state.FirstDay).TotalDays + 1 < conf.UnlockDay)
+            {
+                return ACTIVITY_TARGET_STATUS_TYPE.UNOPENED;
+            }
+            long value = conf.TargetType == 1 ? role.Long("Level") : conf.TargetType == 2 ? role.Part<SignInState>().Records.Count : 0;
+            return value >= conf.TargetValue ? ACTIVITY_TARGET_STATUS_TYPE.COMPLETED : ACTIVITY_TARGET_STATUS_TYPE.NOTCOMPLETED;
+        }
+
+        public static PlayerActivitySevenDayTargetStateNtf SevenDayTargetState(ActivityStaticData activity, World.Role role)
+        {
+            PlayerActivitySevenDayTargetStateNtf ntf = new PlayerActivitySevenDayTargetStateNtf { activityId = activity.ActivityId };
+            Times(activity, role, out ntf.beginTime, out ntf.endTime);
+            ntf.rewardEndTime = ntf.endTime.AddDays(1);
+            foreach (SevenDayTargetConf conf in Tables.SevenDayTargetConfTable.Values.Where(c => c.ActivityId == activity.ActivityId))
+            {
+                ntf.targetStatus.Add(TargetStatus(conf, role));
+            }
+            return ntf;
+        }
+
+        /// <summary>
+        /// Claims a completed target of an open activity: its reward goes to the role, the answer and the activity's
+        /// new state follow.
+        /// </summary>
+        private static void ClaimReward(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerActivityClaimRewardReq req = (PlayerActivityClaimRewardReq)body;
+            PlayerActivityClaimRewardRsp rsp = new PlayerActivityClaimRewardRsp { activityId = req.activityId, targetId = req.targetId, errorId = ErrorID.StateIsNotValid };
+            World.Role role = conn.Role;
+            SevenDayTargetConf target;
+            if (IsOpen(req.activityId, role) && Tables.SevenDayTargetConfTable.TryGetValue(req.targetId, out target) && target.ActivityId == req.activityId
+                && TargetStatus(target, role) == ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
+            {
+                role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
+                Give(role, EItemActionSrc.SevenDayTarget, Join(target.MaleRewardItem, target.RewardResource), Join(target.FemaleRewardItem, target.RewardResource));
+                rsp.errorId = ErrorID.Success;
+            }
+            conn.Send(rsp);
+            if (role != null)
+            {
+                TargetsChanged(role);
+            }
+        }
+
+        /// <summary>
+        /// Tells the role its targets' new states, after it claimed one or did what a target counts.
+        /// </summary>
+        public static void TargetsChanged(World.Role role)
+        {
+            ActivityStaticData target = Activity(ACTIVITY_TYPE.SevenDayTarget);
+            if (role.Conn != null && target != null)
+            {
+                role.Conn.Send(SevenDayTargetState(target, role));
+            }
+            if (role.Conn != null)
+            {
+                role.Conn.Send(AvailableRewards(role));
+            }
+        }
+
+        private static string Join(string items, string resources)
+        {
+            return string.IsNullOrEmpty(resources) ? items : string.IsNullOrEmpty(items) ? resources : items + "|" + resources;
+        }
+
+        #endregion
+
+        #region Online reward
+
+        /// <summary>
+        /// Each online reward can be claimed while its time runs, once.
+        /// </summary>
+        public static OnlineRewardNtf OnlineRewardState(World.Role role)
+        {
+            OnlineRewardNtf ntf = new OnlineRewardNtf { dictGetOnlineRewardStatus = new Dictionary<int, EOnlineRewardState>() };
+            DateTime now = DateTime.Now;
+            foreach (OnlineRewardStaticData conf in Tables.OnlineRewardStaticDataTable.Values)
+            {
+                ntf.dictGetOnlineRewardStatus[conf.Id] = role.Part<ActivityState>().ClaimedOf(conf.ActivityId).Contains(conf.Id) ? EOnlineRewardState.AlreadyGetGetReward
+                    : IsOpen(conf.ActivityId, role) && DateTime.Parse(conf.BeginTime) <= now && now < DateTime.Parse(conf.EndTime) ? EOnlineRewardState.CanGetReward
+                    : EOnlineRewardState.CanNotGetReward;
+            }
+            return ntf;
+        }
+
+        private static void GetOnlineReward(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerGetOnlineRewardReq req = (PlayerGetOnlineRewardReq)body;
+            PlayerGetOnlineRewardRsp rsp = new PlayerGetOnlineRewardRsp { error_code = ErrorID.StateIsNotValid };
+            OnlineRewardStaticData conf;
+            if (conn.Role != null && Tables.OnlineRewardStaticDataTable.TryGetValue(req.Id, out conf)
+                && OnlineRewardState(conn.Role).dictGetOnlineRewardStatus[conf.Id] == EOnlineRewardState.CanGetReward)
+            {
+                conn.Role.Part<ActivityState>().ClaimedOf(conf.ActivityId).Add(conf.Id);
+                Give(conn.Role, EItemActionSrc.Reward, Join(conf.MaleRewardItem, conf.RewardResource), Join(conf.FemaleRewardItem, conf.RewardResource));
+                rsp.error_code = ErrorID.Success;
+                rsp.dictGetOnlineRewardStatus = OnlineRewardState(conn.Role).dictGetOnlineRewardStatus;
+            }
+            conn.Send(rsp);
+        }
+
+        #endregion
+
+        #region Gift codes
+
+        /// <summary>
+        /// A gift code of the data file gives its reward once to a role; the answer names its first item.
+        /// </summary>
+        private static void GiftReward(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerGiftRewardReq req = (PlayerGiftRewardReq)body;
+            PlayerGiftRewardRsp rsp = new PlayerGiftRewardRsp { errorCode = ErrorID.ItemCannotUse };
+            string reward;
+            if (conn.Role != null && req.giftCode != null && Config.GiftCodes.TryGetValue(req.giftCode, out reward) && conn.Role.Part<ActivityState>().GiftCodes.Add(req.giftCode))
+            {
+                List<ItemAddInfo> items = Give(conn.Role, EItemActionSrc.GiftCodeExchange, reward, reward);
+                rsp.errorCode = ErrorID.Success;
+                rsp.itemId = items[0].itemId;
+                rsp.itemCount = items[0].itemCount;
+            }
+            conn.Send(rsp);
+        }
+
+        #endregion
+    }
+}

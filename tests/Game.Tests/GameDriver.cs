@@ -42,6 +42,10 @@ public static class GameDriver
         finally
         {
             ClientNet.DisconnectServerImmediately();
+            // the notice of this disconnect is the test's own: left queued, the next test's game would take it for a network failure and stop its clock
+            while (ClientNet.GetMessage() != null)
+            {
+            }
             server.Stop();
             EngineLoop.Reset();
             foreach (KeyValuePair<ProtoID, GameServer.Handlers.Handler> handler in s_Replaced)

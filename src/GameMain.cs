@@ -155,6 +155,7 @@ public class GameMain : MonoBehaviour
         GlobalFunc.LoadStaticBytes("produceitemconf.bytes", typeof(ProduceItemConf));
         GlobalFunc.LoadStaticBytes("producetypeconf.bytes", typeof(ProduceTypeConf));
         GlobalFunc.LoadStaticBytes("jewelconf.bytes", typeof(JewelConf));
+        BuildData.Instance.LoadHalosData();
         GlobalFunc.LoadStaticBytes("oppocheatstaticdata.bytes", typeof(LanbetecCheatStaticData));
         GlobalFunc.LoadStaticBytes("loverdate.bytes", typeof(LoverDateQuestConf), typeof(LoverDateExchangeConf), typeof(LoverDateSuitConf));
         GlobalFunc.LoadStaticBytes("privilege.bytes", typeof(VipPrivilegeConf));

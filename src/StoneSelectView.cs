@@ -4,8 +4,8 @@ using StaticData;
 using UnityEngine;
 
 /// <summary>
-/// The gemstone synthesis panel: the chosen gem and, below it, each lower gem it is made from, one
-/// SynthetizeGemstoneElem each; synthesize sends the counts chosen (jewel id to count).
+/// The gemstone synthesis panel: the chosen gem and, below it, each lower gem it is made from that is made
+/// itself, one SynthetizeGemstoneElem each; synthesize sends the counts chosen (jewel id to count).
 /// </summary>
 public class StoneSelectView : MonoBehaviour
 {
@@ -22,11 +22,11 @@ public class StoneSelectView : MonoBehaviour
         while (id > 0 && chain.Count < m_Elems.Length)
         {
             JewelConf conf = BuildData.Instance.GetJewelConfByItemId(id);
-            if (conf == null)
+            StoneNode node = BuildData.Instance.GetNodeByItemId(id);
+            if (conf == null || node == null || !node.HasNeedItem)
                 break;
             chain.Add(conf);
-            StoneNode node = BuildData.Instance.GetNodeByItemId(id);
-            id = node != null && node.HasNeedItem ? node.needId : 0;
+            id = node.needId;
         }
         for (int i = 0; i < m_Elems.Length; ++i)
         {

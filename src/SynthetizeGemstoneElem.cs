@@ -69,6 +69,7 @@ public class SynthetizeGemstoneElem : MonoBehaviour
         // Only the first cost key is shown in the material item, so a recipe with more inputs
         // displays just one.
         var having = ItemBagLogic.Instance.GetItemCount(keys[0]);
+        m_TheItem.Init(keys[0], m_CostItemList[keys[0]], null);
         m_TheItem.SetItemNum(having);
 
         m_TheItem.SetViewVisible(true);

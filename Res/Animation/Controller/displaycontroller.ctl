@@ -1,2 +1,2 @@
-# The dress-up state machine (PlayerAniData.LoadSingleDisplayAction); art is a blank placeholder.
+# The animator controller of the models shown on the boards (PlayerAniData.sDisplayControllerName); art is a blank placeholder.
 asset: displaycontroller UnityEngine.RuntimeAnimatorController

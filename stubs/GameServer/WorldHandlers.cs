@@ -25,9 +25,17 @@ namespace GameServer
         /// </summary>
         private static void SystemSettings(Server server, World.Role role, RoleLoginNtf ntf)
         {
+            ntf.infos[EPlayerInfoType.SystemSetting] = Settings();
+        }
+
+        /// <summary>
+        /// The server settings as the settings file holds them now.
+        /// </summary>
+        public static SystemSettingNtf Settings()
+        {
             JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip };
             options.Converters.Add(new JsonStringEnumConverter());
-            ntf.infos[EPlayerInfoType.SystemSetting] = JsonSerializer.Deserialize<SystemSettingNtf>(File.ReadAllText(SettingsPath), options);
+            return JsonSerializer.Deserialize<SystemSettingNtf>(File.ReadAllText(SettingsPath), options);
         }
 
         /// <summary>

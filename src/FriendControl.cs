@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The friend window: the friends and strangers the player talks with, newest talk first, and the
 /// private chat with the one chosen (CurId). Opened with a FriendInfo it starts a chat with that
-/// player, who becomes a stranger entry if not a friend.
+/// player, who becomes a stranger entry if not a friend. The operate panel opens over it.
 /// </summary>
 public class FriendControl : UIWindow
 {
@@ -22,7 +22,12 @@ public class FriendControl : UIWindow
 
     protected override void PrepareToShow(object uiData)
     {
+        CommonUI.Instance.OperatePanel.RegisterAttach(UICanvas.transform);
         EventManager.AddL2UEventListener<GetFriendListRsp>("L2U_Friend_GetFriendListRsp", OnHandleGetFriendListRsp);
+        EventManager.AddL2UEventListener<ulong>("L2U_Friend_AddFriendNtf", OnHandleFriendChange);
+        EventManager.AddL2UEventListener<ulong>("L2U_Friend_RemoveFriendNtf", OnHandleFriendChange);
+        EventManager.AddL2UEventListener<ulong>("L2U_Friend_FriendInfoChangeNtf", OnHandleFriendChange);
+        EventManager.AddL2UEventListener<ulong, ChatInfo>("L2U_Friend_PrivateChatNtf", OnHandlePrivateChatNtf);
         if (!FriendLogic.Instance.HasInitFriendData)
             FriendLogic.Instance.LoadFriendData();
         FriendInfo info = uiData as FriendInfo;
@@ -34,7 +39,12 @@ public class FriendControl : UIWindow
 
     protected override void AlreadyHide()
     {
+        CommonUI.Instance.OperatePanel.UnRegisterAttach(UICanvas.transform);
         EventManager.RemoveL2UEventListener<GetFriendListRsp>("L2U_Friend_GetFriendListRsp", OnHandleGetFriendListRsp);
+        EventManager.RemoveL2UEventListener<ulong>("L2U_Friend_AddFriendNtf", OnHandleFriendChange);
+        EventManager.RemoveL2UEventListener<ulong>("L2U_Friend_RemoveFriendNtf", OnHandleFriendChange);
+        EventManager.RemoveL2UEventListener<ulong>("L2U_Friend_FriendInfoChangeNtf", OnHandleFriendChange);
+        EventManager.RemoveL2UEventListener<ulong, ChatInfo>("L2U_Friend_PrivateChatNtf", OnHandlePrivateChatNtf);
     }
 
     public void RefreshUI(FriendInfo info)
@@ -87,6 +97,25 @@ public class FriendControl : UIWindow
 
     private void OnHandleGetFriendListRsp(GetFriendListRsp rsp)
     {
+        RefreshList();
+    }
+
+    private void OnHandleFriendChange(ulong id)
+    {
+        RefreshList();
+    }
+
+    /// <summary>
+    /// A line with the player the private chat shows goes there, read at once.
+    /// </summary>
+    private void OnHandlePrivateChatNtf(ulong id, ChatInfo chat)
+    {
+        WrapFriendInfo wrap;
+        if (id == CurId && (FriendLogic.Instance.WrapFriends.TryGetValue(id, out wrap) || FriendLogic.Instance.WrapStrangers.TryGetValue(id, out wrap)))
+        {
+            wrap.isReaded = true;
+            m_PrivateChatControl.HandleChatNtf(chat);
+        }
         RefreshList();
     }
 

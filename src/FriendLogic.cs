@@ -46,6 +46,11 @@ public class FriendLogic : LogicModule
         AttachLogicMsgProcesser((ushort)ProtoID.CMD_ADD_BLACK_RSP, OnHandleAddBlackRsp);
         AttachLogicMsgProcesser((ushort)ProtoID.CMD_REMOVE_BLACK_RSP, OnHandleRemoveBlackRsp);
         AttachLogicMsgProcesser((ushort)ProtoID.CMD_NEARBY_ROLEINFO_RSP, OnHandleNearbyRoleInfoRsp);
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_BE_APPLY_ADD_FRIEND_NTF, OnHandleBeApplyAddFriendNtf);
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_FRIEND_CHANGE_REMARK_NAME_RSP, OnHandleChangeRemarkNameRsp);
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_APPLY_ADD_FRIEND_FAIL_RSP, p => PushError((p.GetBody() as ApplyAddFriendFailRsp).error));
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_ANSWER_APPLY_FRIEND_FAIL_RSP, p => PushError((p.GetBody() as AnswerApplyFriendFailRsp).error));
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_REMOVE_FRIEND_FAIL_RSP, p => PushError((p.GetBody() as RemoveFriendFailRsp).error));
     }
 
     public void LoadFriendData()
@@ -100,10 +105,17 @@ public class FriendLogic : LogicModule
             wrap.friendInfo.curRelation = ERelationType.Stranger;
             m_WrapStrangers.Add(otherId, wrap);
         }
-        wrap.privateChats.Add(new ChatInfo(ntf));
+        ChatInfo chat = new ChatInfo(ntf);
+        wrap.privateChats.Add(chat);
         wrap.timeStamp = Time.realtimeSinceStartup;
         if (!isMe)
             wrap.isReaded = false;
+        EventManager.BroadcastL2UEvent("L2U_Friend_PrivateChatNtf", otherId, chat, MessengerMode.DONT_REQUIRE_LISTENER);
+    }
+
+    private static void PushError(Error.ErrorID error)
+    {
+        CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent(error.ToString()));
     }
 
     public List<string> GetUserIDs()
@@ -150,6 +162,7 @@ public class FriendLogic : LogicModule
         friend.puid = info.puid;
         friend.headFrameID = info.headFrameID;
         friend.isOnline = true;
+        friend.position = new FriendPosition();
         return friend;
     }
 
@@ -250,6 +263,11 @@ public class FriendLogic : LogicModule
         AddBlackRsp rsp = protocol.GetBody() as AddBlackRsp;
         if (rsp == null)
             return;
+        if (rsp.error != Error.ErrorID.Success)
+        {
+            PushError(rsp.error);
+            return;
+        }
         WrapFriendInfo wrap;
         if (!m_WrapFriends.TryGetValue(rsp.playerId, out wrap) && !m_WrapStrangers.TryGetValue(rsp.playerId, out wrap))
         {
@@ -268,6 +286,28 @@ public class FriendLogic : LogicModule
         RemoveBlackRsp rsp = protocol.GetBody() as RemoveBlackRsp;
         if (rsp != null)
             m_WrapBlacks.Remove(rsp.playerId);
+    }
+
+    private void OnHandleBeApplyAddFriendNtf(Protocol protocol)
+    {
+        BeApplyAddFriendNtf ntf = protocol.GetBody() as BeApplyAddFriendNtf;
+        CommonUI.Instance.BeApplyFriendTipsBox.Push(new BeApplyFriendModel { Call = ntf.call, FriendInfo = ntf.applyPlayerInfo });
+    }
+
+    /// <summary>
+    /// The friend's new remark name shows where the friend's info does.
+    /// </summary>
+    private void OnHandleChangeRemarkNameRsp(Protocol protocol)
+    {
+        ChangeRemarkNameRsp rsp = protocol.GetBody() as ChangeRemarkNameRsp;
+        WrapFriendInfo wrap;
+        if (rsp.error != Error.ErrorID.Success)
+            PushError(rsp.error);
+        else if (m_WrapFriends.TryGetValue(rsp.req.playerId, out wrap))
+        {
+            wrap.friendInfo.remarksName = rsp.req.remarkName;
+            EventManager.BroadcastL2UEvent("L2U_Friend_FriendInfoChangeNtf", rsp.req.playerId, MessengerMode.DONT_REQUIRE_LISTENER);
+        }
     }
 
     /// <summary>

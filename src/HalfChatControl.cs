@@ -451,6 +451,7 @@ public class HalfChatControl : MonoBehaviour, IStaticAttachedCommonUI
                 {
                     m_ComboBox.CurIdx = 2;
                 }
+                m_CurrentChannel = GetChatChannelByIndex(m_ComboBox.CurIdx);
                 m_IsChanging = false;
             }
         }

@@ -23,7 +23,8 @@ public class HalfChatLayout : MonoBehaviour
     [SerializeField] private VerticalLayoutGroup m_VerticalLayoutGroup;
     
     private List<GameObject> m_AllItems = new List<GameObject>();
-    private ChatElemPool m_ChatElemPool;
+    // Made with the layout: its owner may refresh it before the layout itself has woken.
+    private ChatElemPool m_ChatElemPool = new ChatElemPool();
     /// <summary>
     /// Scroll offset in y beyond which rows are shifted; recycling works to keep the container
     /// offset near this line.
@@ -37,7 +38,6 @@ public class HalfChatLayout : MonoBehaviour
     void Awake()
     {
         m_GotoTop.gameObject.SetActive(false);
-        m_ChatElemPool = new ChatElemPool();
         m_ChatElemPool.UnActiveRoot = m_UnActiveRoot;
     }
 

@@ -11,7 +11,9 @@ namespace UnityEngine
 {
     public static class ScreenConsole
     {
-        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        // A child named like an earlier sibling is told apart by its place among them: "name#2", "name#3", ...
+        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name + Place(t); }
+        static string Place(Transform t) { int n = t.parent.m_Children.TakeWhile(c => c != t).Count(c => c.name == t.name); return n == 0 ? "" : "#" + (n + 1); }
 
         static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }

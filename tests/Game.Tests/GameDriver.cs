@@ -42,6 +42,10 @@ public static class GameDriver
         finally
         {
             ClientNet.DisconnectServerImmediately();
+            // the disconnect notice goes with this test, not to the next game (it would stop its time)
+            while (ClientNet.GetMessage() != null)
+            {
+            }
             server.Stop();
             EngineLoop.Reset();
             foreach (KeyValuePair<ProtoID, GameServer.Handlers.Handler> handler in s_Replaced)

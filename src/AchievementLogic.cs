@@ -129,7 +129,7 @@ public class AchievementLogic : LogicModule
         List<MedalConf> medals = new List<MedalConf>();
         foreach (MedalConf conf in StaticDataVisitor.Instance.GetDataEnumerator<MedalConf>())
         {
-            if (conf.Type == type)
+            if (conf.Type == type || type == (int)EMedalType.All)
                 medals.Add(conf);
         }
         medals.Sort((a, b) => a.Id.CompareTo(b.Id));

@@ -1,0 +1,55 @@
+using System.Linq;
+using Protocols;
+using UnityEngine;
+using Xunit;
+using static GameDriver;
+
+/// <summary>
+/// Achievements, medals and head frames through the game's own code: the menu bar's achievement
+/// button, the catalogs of the achievement table, medals worn (the Medal attribute comes back), the
+/// ninth head medal refused, and a head frame picked from the own portrait.
+/// </summary>
+[Collection("ClientNet")]
+public class AchievementTests
+{
+    private const string Medals = "UI_Achievement/m_MedalPanel/m_MyMediaItemsParent/m_MedalItemPrefab(Clone)";
+
+    [Fact]
+    public void AchievementsListTheTableAndTheRoleWearsMedalsAndAHeadFrame()
+    {
+        Serve(server =>
+        {
+            EnterWorld("achiever1");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_AchievementBtn");
+            FramesUntil(() => Showing(EWndID.UI_Achievement), "achievement window");
+            Enter("toggle UI_Achievement/m_PanelToggles[1]");
+            Assert.True(ScreenShows("First Dance") && ScreenShows("0/5") && !ScreenShows("Guild Member"), "the person catalog with its progress");
+            Enter("toggle UI_Achievement/m_Toggles[1]");
+            Assert.True(ScreenShows("Guild Member") && !ScreenShows("First Dance"), "the guild catalog");
+
+            Enter("toggle UI_Achievement/m_PanelToggles[0]");
+            Click(Medals);
+            for (int i = 2; i <= 8; i++)
+            {
+                Click(Medals + "#" + i);
+            }
+            Click("UI_Achievement/m_MedalPanel/m_OkBtn");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.Medal == "1|2|3|4|5|6|7|8", "the worn medals come back as the Medal attribute");
+            Assert.Equal("1|2|3|4|5|6|7|8", role.Attrs["Medal"]);
+            Click(Medals + "#9");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("Medal_HeadFull")), "a ninth head medal is refused");
+
+            Click("UI_Achievement/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "world window");
+            // the own portrait (on the personal board a click calls this)
+            At("UI_World/m_BrifeInfoUI/m_FaceItem").GetComponent<FaceItem>().OnShowBigImage();
+            FramesUntil(() => ScreenConsole.Find("UI_ShowBigPhoto/m_Layout/HeadFrame1") != null, "the role's head frames");
+            Click("UI_ShowBigPhoto/m_Layout/HeadFrame1");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.HeadFrameID == 1, "the frame picked is worn");
+            Assert.Equal(1u, role.Attrs["HeadFrameID"]);
+            Assert.True(ScreenShows("Worn"));
+        });
+    }
+}

@@ -7,7 +7,7 @@ using static GameDriver;
 /// <summary>
 /// Achievements, medals and head frames through the game's own code: the menu bar's achievement
 /// button, the catalogs of the achievement table, medals worn (the Medal attribute comes back), the
-/// ninth head medal refused, and a head frame picked from the own portrait.
+/// ninth head medal refused, and a head frame picked from the own portrait on the personal board.
 /// </summary>
 [Collection("ClientNet")]
 public class AchievementTests
@@ -43,8 +43,9 @@ public class AchievementTests
 
             Click("UI_Achievement/m_CloseBtn");
             FramesUntil(() => Showing(EWndID.UI_World), "world window");
-            // the own portrait (on the personal board a click calls this)
-            At("UI_World/m_BrifeInfoUI/m_FaceItem").GetComponent<FaceItem>().OnShowBigImage();
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenConsole.Find("UI_World/m_PersonalBoardControl(Clone)/m_PersonalInfoView/m_FaceItem") != null, "the personal board");
+            Click("UI_World/m_PersonalBoardControl(Clone)/m_PersonalInfoView/m_FaceItem");
             FramesUntil(() => ScreenConsole.Find("UI_ShowBigPhoto/m_Layout/HeadFrame1") != null, "the role's head frames");
             Click("UI_ShowBigPhoto/m_Layout/HeadFrame1");
             FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.HeadFrameID == 1, "the frame picked is worn");

@@ -1,2 +1,2 @@
-# The display state machine the model views play (PlayerAniData.sDisplayControllerName); a blank placeholder.
+# The animator controller of the models shown on the boards (PlayerAniData.sDisplayControllerName); art is a blank placeholder.
 asset: displaycontroller UnityEngine.RuntimeAnimatorController

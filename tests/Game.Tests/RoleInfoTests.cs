@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Linq;
+using Protocols;
+using UnityEngine.UI;
+using Xunit;
+using static GameDriver;
+
+/// <summary>
+/// Role info from the world: the personal board with the role's attributes and its changes, the
+/// settings window's switches, the server lines; through the game's own code and the server
+/// stand-in.
+/// </summary>
+[Collection("ClientNet")]
+public class RoleInfoTests
+{
+    private const string Board = "UI_World/m_PersonalBoardControl(Clone)/";
+
+    private static string TextAt(string path)
+    {
+        UnityEngine.GameObject go = At(path);
+        return go.GetComponent<InputField>() is InputField field ? field.text : go.GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void BoardShowsTheRoleKeepsItsSignatureAndASettingSwitchesOffAndOn()
+    {
+        Serve(server =>
+        {
+            string name = EnterWorld("dancer11");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            List<ProtoBody> popularity = Record(ProtoID.CMD_PLAYER_ADD_POPULARITY_FOR_SOMEONE_REQ);
+
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenShows(name) && ScreenConsoleHas(Board + "m_PersonalInfoView/m_PlayerNameText"), "the board opens");
+            Assert.Equal(name, TextAt(Board + "m_PersonalInfoView/m_PlayerNameText"));
+            Write(Board + "m_PersonalInfoView/m_SignatureText", "Dancing all night");
+            FramesUntil(() => "Dancing all night".Equals(role.Attrs["Sign"]), "the stand-in keeps the signature");
+
+            Click(Board + "m_PersonalInfoView/m_PopularityBtn");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("PersonalBoard_CannotAddPopularityToSelf")), "no popularity for oneself");
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click(Board + "m_CloseBtn");
+            Click("UI_World/m_BrifeInfoUI/m_FaceItem");
+            FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_SignatureText") && TextAt(Board + "m_PersonalInfoView/m_SignatureText") == "Dancing all night", "the board shows the kept signature");
+            Assert.Empty(popularity);
+            Click(Board + "m_CloseBtn");
+
+            Click("UI_World/m_SetBtn");
+            FramesUntil(() => Showing(EWndID.UI_GameSetting), "the settings window");
+            SettingsSwitchItem sound = At("UI_GameSetting/m_Setting/GameSound").GetComponent<SettingsSwitchItem>();
+            Assert.True(sound.IsOn);
+            Click("UI_GameSetting/m_Setting/GameSound");
+            FramesUntil(() => !sound.IsOn, "the sound switch turns off");
+            Assert.Equal(0, role.Part<GameServer.RoleSettings>().Switches[(byte)EPlayerSettingType.GameSound]);
+            Click("UI_GameSetting/m_Setting/GameSound");
+            FramesUntil(() => sound.IsOn, "and on again");
+            Assert.Equal(1, role.Part<GameServer.RoleSettings>().Switches[(byte)EPlayerSettingType.GameSound]);
+        });
+    }
+
+    [Fact]
+    public void LineListSwitchesTheRoleToTheChosenLine()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer12");
+            Click("UI_World/m_BrifeInfoUI/m_TxtLineName");
+            FramesUntil(() => ScreenShows("Line 3"), "the line list");
+
+            Click("UI_World/m_LineCtrl/m_LineItemParent/m_PreLineItem(Clone)#2");
+            FramesUntil(() => TextAt("UI_World/m_BrifeInfoUI/m_TxtLineName") == "Line 2", "the role's line follows the switch");
+            Assert.Equal(2, server.World.Roles.Values.Single().Attrs["LineId"]);
+            Assert.Equal(2, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurLineId);
+        });
+    }
+
+    [Fact]
+    public void RenameRefusesAnEmptyAndATakenNameAndTakesANewOne()
+    {
+        Serve(server =>
+        {
+            string name = EnterWorld("dancer13");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            server.World.Roles.Add(1, new GameServer.World.Role { RoleId = 1, Name = "Taken" });
+            List<ProtoBody> changes = Record(ProtoID.CMD_PLAYER_CHANGE_ATTR_REQ);
+            GiveItem(role, ServerSetting.ItemSetting.renameItemId, 1);
+
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_ChangeNameBtn"), "the board opens");
+            Click(Board + "m_PersonalInfoView/m_ChangeNameBtn");
+            Write(Board + "m_ModifyNameView/m_NewText", string.Empty);
+            Click(Board + "m_ModifyNameView/m_ConfirmBtn");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("Greate_RoleNameCantNull")), "the empty name's tip");
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+
+            Write(Board + "m_ModifyNameView/m_NewText", "Taken");
+            Click(Board + "m_ModifyNameView/m_ConfirmBtn");
+            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("RoleNameExist")), "a taken name is refused");
+            Assert.Equal(name, role.Name);
+            Assert.Equal(name, GamePlayer.MainPlayer.PlayerAttr.AttrData.Name);
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+
+            Click(Board + "m_PersonalInfoView/m_ChangeNameBtn");
+            Write(Board + "m_ModifyNameView/m_NewText", "Renamed");
+            Click(Board + "m_ModifyNameView/m_ConfirmBtn");
+            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Renamed", "the board shows the new name");
+            Assert.Equal("Renamed", role.Name);
+            Assert.Equal(2, changes.Count);
+        });
+    }
+
+    [Fact]
+    public void PopularityForAnotherRoleAddsTheTicketsToItsCount()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer14");
+            GameServer.World.Role other = new GameServer.World.Role { RoleId = 1, Name = "Other" };
+            server.World.Roles.Add(1, other);
+            GiveItem(server.World.Roles.Values.First(r => r.Conn != null), ServerSetting.ItemSetting.popularityItemId, 5);
+
+            // another role's board opens through the same request as one's own (as the friends' lists send it)
+            ClientNet.SendMessage(new GetPlayerAttrReq { playerId = 1 });
+            FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_PopularityBtn") && TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Other", "the other role's board");
+            Click(Board + "m_PersonalInfoView/m_PopularityBtn");
+            Click(Board + "m_UseItemPreb(Clone)/m_IncreaseBtn");
+            Click(Board + "m_UseItemPreb(Clone)/m_ConfirmBtn");
+            FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PopularityValueText") == "2", "the board shows the new popularity");
+            Assert.Equal(2, other.Attrs["Popularity"]);
+        });
+    }
+
+    // The role gets the items, as the bag hears of them.
+    private static void GiveItem(GameServer.World.Role role, int itemId, int count)
+    {
+        ItemUpdateNtf ntf = new ItemUpdateNtf();
+        ntf.updateData.Add(new GridItem { ItemId = itemId, Count = count });
+        role.Conn.Send(ntf);
+        FramesUntil(() => ItemBagLogic.Instance.GetItem(itemId) != null, "the item in the bag");
+    }
+
+    private static bool ScreenConsoleHas(string path)
+    {
+        return UnityEngine.ScreenConsole.Find(path) != null;
+    }
+}

@@ -236,7 +236,8 @@ namespace UnityEngine
             {
                 if (s[1] == "active") { go.SetActive(bool.Parse(s[2])); return; }
                 if (s[1] == "name" || s[1] == "tag") { if (s[1] == "name") go.name = s[2]; else go.tag = s[2]; return; }
-                foreach (Component c in go.m_Components) if (SetMember(c, s[1], s[2], view, root)) return;
+                // the game's components first: an engine component's own fields (Transform.m_Parent) may share a name with theirs
+                foreach (Component c in go.m_Components.OrderBy(c => c.GetType().Assembly == typeof(Object).Assembly)) if (SetMember(c, s[1], s[2], view, root)) return;
                 Debug.LogError("view: no member " + s[1] + " at " + s[0]);
             }
             else if (!SetMember(target, s[1], s[2], view, root)) Debug.LogError("view: no member " + s[1] + " on " + s[0]);

@@ -4,7 +4,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// A page of the dance group's sign-in list: each row names a member and whether they signed in
-/// today; the page buttons ask the server for the next or previous page.
+/// today; the page buttons ask the server for the next or previous page, the sign-in button signs
+/// the player in for the day.
 /// </summary>
 public class DanceGroupSignInBox : MonoBehaviour
 {
@@ -51,6 +52,18 @@ public class DanceGroupSignInBox : MonoBehaviour
     {
         if (m_CurrentPage > 1)
             RequestPage(m_CurrentPage - 1);
+    }
+
+    public void OnClickSignIn()
+    {
+        SignInDGActivityReq req = new SignInDGActivityReq();
+        req.GroupId = GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId;
+        ClientNet.SendMessage(req);
+    }
+
+    public void OnClickClose()
+    {
+        gameObject.SetActive(false);
     }
 
     private void RequestPage(int page)

@@ -42,6 +42,10 @@ public static class GameDriver
         finally
         {
             ClientNet.DisconnectServerImmediately();
+            // the old connection's disconnect notice is no part of the next test (the game would stop its clock for it)
+            while (ClientNet.GetMessage() != null)
+            {
+            }
             server.Stop();
             EngineLoop.Reset();
             foreach (KeyValuePair<ProtoID, GameServer.Handlers.Handler> handler in s_Replaced)

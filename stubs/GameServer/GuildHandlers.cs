@@ -86,10 +86,33 @@ namespace GameServer
         public const int JobRenameCost = 1000;
         public const int HonorPerLevel = 1000;
 
-        public static readonly Dictionary<uint, Guild> Guilds = new Dictionary<uint, Guild>();
-        private static uint s_NextGuildId = 1001;
-        private static int s_NextEnvelopeId = 1;
+        /// <summary>The guilds of one world.</summary>
+        private class State
+        {
+            public Dictionary<uint, Guild> Guilds = new Dictionary<uint, Guild>();
+            public uint NextGuildId = 1001;
+            public int NextEnvelopeId = 1;
+        }
+
+        private static readonly ConditionalWeakTable<World, State> s_States = new ConditionalWeakTable<World, State>();
+        /// <summary>The state of the world whose request is being answered (each server answers on a thread of its own).</summary>
+        [ThreadStatic]
+        private static State s_State;
         private static readonly Random s_Random = new Random();
+
+        private static Dictionary<uint, Guild> Guilds
+        {
+            get { return s_State.Guilds; }
+        }
+
+        private static void On(ProtoID id, Handlers.Handler handler)
+        {
+            Handlers.Map[id] = (server, conn, body) =>
+            {
+                s_State = s_States.GetOrCreateValue(server.World);
+                handler(server, conn, body);
+            };
+        }
 
         #region settings the client is told of
 
@@ -125,49 +148,50 @@ namespace GameServer
         [ModuleInitializer]
         internal static void Register()
         {
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETGROUPLISTPAGINGINFO_REQ] = (server, conn, body) => SendList(conn, ((GetDanceGroupListPagingInfoReq)body).CurPageIndex, 0);
-            Handlers.Map[ProtoID.CMD_FIND_DANCE_GROUP_REQ] = Find;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_CREATEDANCEGROUP_REQ] = Create;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_APPLYJOINDANCEGROUP_REQ] = Apply;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_CANCELAPPLYJOINDANCEGROUP_REQ] = CancelApply;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETDANCEGROUPINFOAPPLIEDLIST_REQ] = AppliedList;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_ENTERROLEDANCEGROUP_REQ] = Enter;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETROLEDANCEGROUPINFO_REQ] = RoleGuildInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETROLEDANCEGROUPMEMBERPAGINGINFO_REQ] = MemberPage;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETJOINDANCEGROUPAPPLICANTLIST_REQ] = ApplicantPage;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_APPROVEJOINDANCEGROUPAPPLY_REQ] = Approve;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_REJECTJOINDANCEGROUPAPPLY_REQ] = Reject;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_CHANGE_DG_MEMBER_JOB_REQ] = ChangeJob;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_KICK_DG_MEMBER_REQ] = Kick;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_LEAVE_DG_REQ] = Leave;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_DISMISSDANCEGROUP_REQ] = Dismiss;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_CANCELDISMISSDANCEGROUP_REQ] = CancelDismiss;
-            Handlers.Map[ProtoID.CMD_RENAME_GUILD_REQ] = Rename;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_EDITSUMMARY_REQ] = EditSummary;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_EDITANNOUNCEMENT_REQ] = EditAnnouncement;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_CHANGE_DG_BADGE_REQ] = ChangeBadge;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_RENAME_DG_JOB_NAME_REQ] = RenameJobs;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_GET_DG_RECORD_LIST_REQ] = RecordList;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_PLAYER_DONATE_DG_RES_REQ] = Donate;
-            Handlers.Map[ProtoID.CMD_DANCE_GROUP_DONATE_ETIQUETTE_REQ] = DonateEtiquette;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETSTOREINFO_REQ] = StoreInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_SUBMITSTOREPURCHASE_REQ] = Purchase;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETACTIVITYINFO_REQ] = ActivityInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETACTIVITYSIGNININFO_REQ] = SignInInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_SIGNINACTIVITYSIGNIN_REQ] = SignIn;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETACTIVITYBOOMINFO_REQ] = BoomInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_DRAWACTIVITYBOOMREWARD_REQ] = DrawBoom;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_GETACTIVITYMISSIONINFO_REQ] = MissionInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_DRAWACTIVITYMISSIONREWARD_REQ] = DrawMission;
-            Handlers.Map[ProtoID.CMD_GET_DG_ACTIVITY_DOODLE_INFO_REQ] = DoodleInfo;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_DOODLEACTIVITYDOODLE_REQ] = Doodle;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_DRAWACTIVITYDOODLEFINISHREWARD_REQ] = DrawDoodle;
-            Handlers.Map[ProtoID.CMD_DANCE_GROUP_CREATE_RED_ENVELOPE_REQ] = CreateEnvelope;
-            Handlers.Map[ProtoID.CMD_DANCE_GROUP_OPEN_RED_ENVELOPE_REQ] = OpenEnvelope;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_INVITEFRIENDJOIN_REQ] = Invite;
-            Handlers.Map[ProtoID.CMD_DANCEGROUP_CONFIRMFRIENDJOIN_REQ] = ConfirmInvite;
+            On(ProtoID.CMD_DANCEGROUP_GETGROUPLISTPAGINGINFO_REQ, (server, conn, body) => SendList(conn, ((GetDanceGroupListPagingInfoReq)body).CurPageIndex, 0));
+            On(ProtoID.CMD_FIND_DANCE_GROUP_REQ, Find);
+            On(ProtoID.CMD_DANCEGROUP_CREATEDANCEGROUP_REQ, Create);
+            On(ProtoID.CMD_DANCEGROUP_APPLYJOINDANCEGROUP_REQ, Apply);
+            On(ProtoID.CMD_DANCEGROUP_CANCELAPPLYJOINDANCEGROUP_REQ, CancelApply);
+            On(ProtoID.CMD_DANCEGROUP_GETDANCEGROUPINFOAPPLIEDLIST_REQ, AppliedList);
+            On(ProtoID.CMD_DANCEGROUP_ENTERROLEDANCEGROUP_REQ, Enter);
+            On(ProtoID.CMD_DANCEGROUP_GETROLEDANCEGROUPINFO_REQ, RoleGuildInfo);
+            On(ProtoID.CMD_DANCEGROUP_GETROLEDANCEGROUPMEMBERPAGINGINFO_REQ, MemberPage);
+            On(ProtoID.CMD_DANCEGROUP_GETJOINDANCEGROUPAPPLICANTLIST_REQ, ApplicantPage);
+            On(ProtoID.CMD_DANCEGROUP_APPROVEJOINDANCEGROUPAPPLY_REQ, Approve);
+            On(ProtoID.CMD_DANCEGROUP_REJECTJOINDANCEGROUPAPPLY_REQ, Reject);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_CHANGE_DG_MEMBER_JOB_REQ, ChangeJob);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_KICK_DG_MEMBER_REQ, Kick);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_LEAVE_DG_REQ, Leave);
+            On(ProtoID.CMD_DANCEGROUP_DISMISSDANCEGROUP_REQ, Dismiss);
+            On(ProtoID.CMD_DANCEGROUP_CANCELDISMISSDANCEGROUP_REQ, CancelDismiss);
+            On(ProtoID.CMD_RENAME_GUILD_REQ, Rename);
+            On(ProtoID.CMD_DANCEGROUP_EDITSUMMARY_REQ, EditSummary);
+            On(ProtoID.CMD_DANCEGROUP_EDITANNOUNCEMENT_REQ, EditAnnouncement);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_CHANGE_DG_BADGE_REQ, ChangeBadge);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_RENAME_DG_JOB_NAME_REQ, RenameJobs);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_GET_DG_RECORD_LIST_REQ, RecordList);
+            On(ProtoID.CMD_DANCEGROUP_PLAYER_DONATE_DG_RES_REQ, Donate);
+            On(ProtoID.CMD_DANCE_GROUP_DONATE_ETIQUETTE_REQ, DonateEtiquette);
+            On(ProtoID.CMD_DANCEGROUP_GETSTOREINFO_REQ, StoreInfo);
+            On(ProtoID.CMD_DANCEGROUP_SUBMITSTOREPURCHASE_REQ, Purchase);
+            On(ProtoID.CMD_DANCEGROUP_GETACTIVITYINFO_REQ, ActivityInfo);
+            On(ProtoID.CMD_DANCEGROUP_GETACTIVITYSIGNININFO_REQ, SignInInfo);
+            On(ProtoID.CMD_DANCEGROUP_SIGNINACTIVITYSIGNIN_REQ, SignIn);
+            On(ProtoID.CMD_DANCEGROUP_GETACTIVITYBOOMINFO_REQ, BoomInfo);
+            On(ProtoID.CMD_DANCEGROUP_DRAWACTIVITYBOOMREWARD_REQ, DrawBoom);
+            On(ProtoID.CMD_DANCEGROUP_GETACTIVITYMISSIONINFO_REQ, MissionInfo);
+            On(ProtoID.CMD_DANCEGROUP_DRAWACTIVITYMISSIONREWARD_REQ, DrawMission);
+            On(ProtoID.CMD_GET_DG_ACTIVITY_DOODLE_INFO_REQ, DoodleInfo);
+            On(ProtoID.CMD_DANCEGROUP_DOODLEACTIVITYDOODLE_REQ, Doodle);
+            On(ProtoID.CMD_DANCEGROUP_DRAWACTIVITYDOODLEFINISHREWARD_REQ, DrawDoodle);
+            On(ProtoID.CMD_DANCE_GROUP_CREATE_RED_ENVELOPE_REQ, CreateEnvelope);
+            On(ProtoID.CMD_DANCE_GROUP_OPEN_RED_ENVELOPE_REQ, OpenEnvelope);
+            On(ProtoID.CMD_DANCEGROUP_INVITEFRIENDJOIN_REQ, Invite);
+            On(ProtoID.CMD_DANCEGROUP_CONFIRMFRIENDJOIN_REQ, ConfirmInvite);
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
+                s_State = s_States.GetOrCreateValue(server.World);
                 Guild guild = GuildOf(role);
                 if (guild != null)
                 {
@@ -190,7 +214,7 @@ namespace GameServer
         #region lookups
 
         /// <summary>The guild the role is a member of; a dismissal whose time has come is carried out first.</summary>
-        public static Guild GuildOf(World.Role role)
+        private static Guild GuildOf(World.Role role)
         {
             Guild guild;
             if (!Guilds.TryGetValue((uint)role.Long("DanceGroupId"), out guild))
@@ -206,8 +230,9 @@ namespace GameServer
         }
 
         /// <summary>The other roles of the role's guild (the guild chat's listeners); none out of a guild.</summary>
-        public static IEnumerable<World.Role> GuildMates(World.Role role)
+        public static IEnumerable<World.Role> GuildMates(World world, World.Role role)
         {
+            s_State = s_States.GetOrCreateValue(world);
             Guild guild = GuildOf(role);
             return guild == null ? Enumerable.Empty<World.Role>() : guild.Members.Select(m => m.Role).Where(r => r != role);
         }
@@ -524,7 +549,7 @@ namespace GameServer
                 return;
             }
             World.Role role = conn.Role;
-            Guild guild = new Guild { Id = s_NextGuildId++, Name = name, Badge = req.badge };
+            Guild guild = new Guild { Id = s_State.NextGuildId++, Name = name, Badge = req.badge };
             guild.Members.Add(new Member { Role = role, Job = EDGJob.Leader });
             Guilds.Add(guild.Id, guild);
             foreach (uint id in role.Part<Applications>().Guilds.Keys.ToList())
@@ -1302,8 +1327,9 @@ namespace GameServer
         }
 
         /// <summary>A dance finished by a member counts for the guild's daily mission (the dance job calls this).</summary>
-        public static void MemberDanced(World.Role role)
+        public static void MemberDanced(World world, World.Role role)
         {
+            s_State = s_States.GetOrCreateValue(world);
             Guild guild = GuildOf(role);
             if (guild != null)
             {
@@ -1422,7 +1448,7 @@ namespace GameServer
                 left -= share;
             }
             RedEnvelopeInfo info = new RedEnvelopeInfo();
-            info.redEnvelopeId = s_NextEnvelopeId++;
+            info.redEnvelopeId = s_State.NextEnvelopeId++;
             info.senderId = role.RoleId;
             info.senderName = role.Name;
             info.senderSex = role.Sex;

@@ -213,30 +213,8 @@ namespace GameServer
             List<GameItemBase> items = RewardItem.CreateAndFill(male, female).GetRewardItems(role.Sex == (byte)ESex.Male ? ESex.Male : ESex.Female);
             List<ItemAddInfo> added = items.Select(i => i is GameNormalItem n ? new ItemAddInfo { itemId = n.itemId, itemCount = n.quantity, itemDuration = n.duration }
                 : new ItemAddInfo { itemId = (int)((GameResourceItem)i).type, itemCount = ((GameResourceItem)i).amount }).ToList();
-            Give(role, src, added);
+            ItemBagHandlers.Give(role, src, added);
             return added;
-        }
-
-        /// <summary>
-        /// Gives the role the items: currencies to its attributes.
-        /// </summary>
-        public static void Give(World.Role role, EItemActionSrc src, List<ItemAddInfo> items)
-        {
-            List<string> attrs = new List<string>();
-            foreach (ItemAddInfo item in items)
-            {
-                string attr = item.itemId == (int)GameResourceTypes.CurrencyG ? "CurrencyG" : item.itemId == (int)GameResourceTypes.CurrencyM ? "CurrencyM"
-                    : item.itemId == (int)GameResourceTypes.Coupon ? "Coupon" : null;
-                if (attr != null)
-                {
-                    role.Attrs[attr] = role.Long(attr) + item.itemCount;
-                    attrs.Add(attr);
-                }
-            }
-            if (attrs.Count > 0)
-            {
-                role.SendAttrs(attrs.ToArray());
-            }
         }
 
         #region Seven-day target

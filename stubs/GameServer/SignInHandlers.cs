@@ -133,7 +133,7 @@ namespace GameServer
                 state.Records.Add(new SignInRecordEx { time = req.istoday ? DateTime.Now : missed, isReplenishSign = !req.istoday });
                 bool twice = reward.DoubleCondType == (int)EDoubleCondType.VIP && role.Long("IsVIP") != 0 && role.Long("VIPLevel") >= reward.DoubleCondValue;
                 int count = reward.ItemCount * (twice ? 2 : 1);
-                ActivityHandlers.Give(role, EItemActionSrc.SignIn, new List<ItemAddInfo>
+                ItemBagHandlers.Give(role, EItemActionSrc.SignIn, new List<ItemAddInfo>
                 {
                     new ItemAddInfo { itemId = role.Sex == (byte)ESex.Male ? reward.MaleItemId : reward.FemaleItemId, itemCount = count, itemDuration = reward.ItemTime },
                 });

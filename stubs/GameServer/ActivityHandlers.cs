@@ -28,6 +28,10 @@ namespace GameServer
         public Dictionary<string, string> GiftCodes = new Dictionary<string, string>();
         /// <summary>The sign-in's rewards, one a day of a month (SignInHandlers).</summary>
         public List<SignInReward> SignInRewards = new List<SignInReward>();
+        public RouletteConfig Roulette = new RouletteConfig();
+        /// <summary>The scrape puzzle's pages by page number: pieces, the brush each costs, the reward of the whole page.</summary>
+        public Dictionary<int, ScrapePageData> ScrapePages = new Dictionary<int, ScrapePageData>();
+        public SecretZoneConfig SecretZone = new SecretZoneConfig();
     }
 
     /// <summary>
@@ -80,6 +84,30 @@ namespace GameServer
                     s_Config = JsonSerializer.Deserialize<ActivityConfig>(File.ReadAllText(DataPath), options);
                 }
                 return s_Config;
+            }
+        }
+
+        private static StaticDataVisitor s_GameData;
+
+        /// <summary>
+        /// The game's own rows the activities read: the sign-in moods' buffs, the make-up costs, the buffs, the lucky
+        /// treasures.
+        /// </summary>
+        public static StaticDataVisitor GameData
+        {
+            get
+            {
+                if (s_GameData == null)
+                {
+                    StaticDataVisitor data = new StaticDataVisitor();
+                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
+                    data.LoadBytes("signin.bytes", dir, new List<Type> { typeof(SignInMoodBuffStaticData) });
+                    data.LoadBytes("replenishsigncostconf.bytes", dir, new List<Type> { typeof(ReplenishSignCostConf) });
+                    data.LoadBytes("buff.bytes", dir, new List<Type> { typeof(BuffStaticData) });
+                    data.LoadBytes("indiana.bytes", dir, new List<Type> { typeof(IndianaItemEntry) });
+                    s_GameData = data;
+                }
+                return s_GameData;
             }
         }
 

@@ -23,26 +23,6 @@ namespace GameServer
 
     public static class SignInHandlers
     {
-        private static StaticDataVisitor s_Data;
-
-        /// <summary>The game's sign-in rows: the moods' buffs, the make-up costs, the buffs.</summary>
-        public static StaticDataVisitor Data
-        {
-            get
-            {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    data.LoadBytes("signin.bytes", dir, new List<Type> { typeof(SignInMoodBuffStaticData) });
-                    data.LoadBytes("replenishsigncostconf.bytes", dir, new List<Type> { typeof(ReplenishSignCostConf) });
-                    data.LoadBytes("buff.bytes", dir, new List<Type> { typeof(BuffStaticData) });
-                    s_Data = data;
-                }
-                return s_Data;
-            }
-        }
-
         [ModuleInitializer]
         internal static void Register()
         {
@@ -57,7 +37,7 @@ namespace GameServer
                 conn.Send(new GetSignInStateRsp
                 {
                     alreadySignIn = SignedToday(state), listSignInRecord = state.Records, month = state.Month,
-                    leftReplenishSignTimes = Math.Max(0, Data.GetCount(typeof(ReplenishSignCostConf)) - state.Replenished), alreadyReplenishSignTimes = state.Replenished,
+                    leftReplenishSignTimes = Math.Max(0, ActivityHandlers.GameData.GetCount(typeof(ReplenishSignCostConf)) - state.Replenished), alreadyReplenishSignTimes = state.Replenished,
                 });
             };
             Handlers.Map[ProtoID.CMD_SIGNIN_SIGN_IN_REQ] = SignIn;
@@ -90,7 +70,7 @@ namespace GameServer
 
         /// <summary>
         /// Signs today, or makes up the first day of the month before today that has no sign-in (for the next make-up's
-        /// cost: MoneyType 5 in coupons, else M coins). The sign-in gets the month's next reward, doubled for a VIP of
+        /// cost: MoneyType 5 in coupons, then M coins, else M coins). The sign-in gets the month's next reward, doubled for a VIP of
         /// the reward's level.
         /// </summary>
         private static void SignIn(Server server, Connection conn, ProtoBody body)
@@ -103,8 +83,7 @@ namespace GameServer
             DateTime today = DateTime.Today;
             DateTime missed = Enumerable.Range(1, today.Day - 1).Select(d => new DateTime(today.Year, today.Month, d))
                 .FirstOrDefault(d => !state.Records.Any(r => r.time.Date == d));
-            ReplenishSignCostConf cost = Data.GetDataEnumerator<ReplenishSignCostConf>().FirstOrDefault(c => c.Times == state.Replenished + 1);
-            string currency = cost != null && cost.MoneyType == 5 ? "Coupon" : "CurrencyM";
+            ReplenishSignCostConf cost = ActivityHandlers.GameData.GetDataEnumerator<ReplenishSignCostConf>().FirstOrDefault(c => c.Times == state.Replenished + 1);
             if (state.Records.Count >= rewards.Count)
             {
                 rsp.error = ErrorID.StateIsNotValid;
@@ -117,18 +96,13 @@ namespace GameServer
             {
                 rsp.error = ErrorID.StateIsNotValid;
             }
-            else if (!req.istoday && role.Long(currency) < cost.Value)
+            else if (!req.istoday && !ItemBagHandlers.Pay(role, cost.MoneyType == 5 ? EPayType.CouponOrCurrencyM : EPayType.CurrencyM, cost.Value))
             {
                 rsp.error = ErrorID.NotEnoughCurrencyM;
             }
             else
             {
-                if (!req.istoday)
-                {
-                    role.Attrs[currency] = role.Long(currency) - cost.Value;
-                    role.SendAttrs(currency);
-                    state.Replenished++;
-                }
+                state.Replenished += req.istoday ? 0 : 1;
                 SignInReward reward = rewards[state.Records.Count];
                 state.Records.Add(new SignInRecordEx { time = req.istoday ? DateTime.Now : missed, isReplenishSign = !req.istoday });
                 bool twice = reward.DoubleCondType == (int)EDoubleCondType.VIP && role.Long("IsVIP") != 0 && role.Long("VIPLevel") >= reward.DoubleCondValue;
@@ -140,7 +114,7 @@ namespace GameServer
                 rsp.error = ErrorID.Success;
             }
             rsp.listNewSignInRecord = state.Records;
-            rsp.leftReplenishSignTimes = Math.Max(0, Data.GetCount(typeof(ReplenishSignCostConf)) - state.Replenished);
+            rsp.leftReplenishSignTimes = Math.Max(0, ActivityHandlers.GameData.GetCount(typeof(ReplenishSignCostConf)) - state.Replenished);
             rsp.alreadyReplenishSignTimes = state.Replenished;
             conn.Send(rsp);
             if (rsp.error == ErrorID.Success)
@@ -169,7 +143,7 @@ namespace GameServer
             else
             {
                 state.Records[state.Records.Count - 1].moodId = req.moodId;
-                BuffStaticData buff = Data.GetDataById<BuffStaticData>(SignInMoodBuffStaticData.RandomBuffId());
+                BuffStaticData buff = ActivityHandlers.GameData.GetDataById<BuffStaticData>(SignInMoodBuffStaticData.RandomBuffId());
                 rsp.buffDesc = buff != null ? buff.Desc : string.Empty;
                 rsp.error = ErrorID.Success;
             }

@@ -202,6 +202,8 @@ public static class GameDriver
         FramesUntil(() => Showing(EWndID.UI_ActivityCenter), "activity centre on the first entry");
         Click("UI_ActivityCenter/m_ActivityContent/m_CloseBtn");
         FramesUntil(() => !Showing(EWndID.UI_ActivityCenter), "activity centre closed");
+        // The game takes one message a frame: the rest of what the role login sent (the bag, ...) comes in meanwhile.
+        Frames(1);
         return name;
     }
 }

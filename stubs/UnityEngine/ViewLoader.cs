@@ -11,7 +11,8 @@
 //   prefab: path            the object at path is a prefab asset the fields point at: out of the scene, never awoken itself
 // Every public or [SerializeField] field of a GameObject or component type on a game component is filled with a new child
 // object named after the field carrying that component, recursively (to MaxDepth, not repeating a type on its own branch);
-// a filled child whose field "set:" points elsewhere is no part of the prefab and is dropped.
+// a filled child whose field "set:" points elsewhere is no part of the prefab and is dropped. A field of a plain
+// serializable class left null gets a new one, as the engine gives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -207,6 +208,12 @@ namespace UnityEngine
                         if (cur is Object o && o != null) continue;
                         if (depth >= MaxDepth || chain.Contains(ft)) continue;
                         f.SetValue(c, Make(ft, host, f.Name, depth, chain, arrays));
+                    }
+                    else if (Plain(ft) && cur == null && depth < MaxDepth && !chain.Contains(ft))
+                    {
+                        object p = Activator.CreateInstance(ft);
+                        Fill(p, host, depth + 1, new List<Type>(chain) { ft }, arrays);
+                        f.SetValue(c, p);
                     }
                     else if (ft == typeof(string) && cur == null) f.SetValue(c, "");
                 }

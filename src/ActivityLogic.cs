@@ -83,6 +83,7 @@ public class ActivityLogic : LogicModule
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_FIRST_CHARGE_STATE_NTF), OnHandlePlayerActivityFirstChargeStateNtf);
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_Draw_Rsp), OnHandleRouletteDrawRsp);
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_OpenExchangeUI_Rsp), OnHandleRouletteOpenExchangeRsp);
+        AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_Exchange_Rsp), OnHandleRouletteExchangeRsp);
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_State_Ntf), OnHandleRouletteStateNtf);
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_DAY_RECHARGE_STATE_NTF), OnHandelPlayerActivityDayRechargeStateNtf);
         AttachLogicMsgProcesser((ushort)(ProtoID.CMD_PLAYER_ACTIVITY_DISCOUNT_BUY_RSP), OnHandelPlayerActivityDiscountBuyRsp);
@@ -735,6 +736,18 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             EventManager.BroadcastL2UEvent("L2U_PlayerActivityRouletteOpenExchangeUIRsp", rsp.roulettePoints, rsp.itemList, rsp.roulettePointList);
+        }
+    }
+    void OnHandleRouletteExchangeRsp(Protocol protocol)
+    {
+        PlayerActivityRouletteExchangeRsp rsp = protocol.GetBody() as PlayerActivityRouletteExchangeRsp;
+        if (rsp != null && (uint)rsp.errCode != 0)
+        {
+            CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
+                SystemTips.GetTipsContent(rsp.errCode.ToString()),
+                string.Empty,
+                null,
+                false), null, false);
         }
     }
     void OnHandleRouletteStateNtf(Protocol protocol)

@@ -32,6 +32,14 @@ namespace GameServer
         /// <summary>The scrape puzzle's pages by page number: pieces, the brush each costs, the reward of the whole page.</summary>
         public Dictionary<int, ScrapePageData> ScrapePages = new Dictionary<int, ScrapePageData>();
         public SecretZoneConfig SecretZone = new SecretZoneConfig();
+        public DailyActivityConfig DailyActivity = new DailyActivityConfig();
+    }
+
+    /// <summary>The daily activity's targets (target 1: signing in) and its chests by the points they need.</summary>
+    public class DailyActivityConfig
+    {
+        public List<DailyActivityConf> Targets = new List<DailyActivityConf>();
+        public List<DailyActivityChest> Chests = new List<DailyActivityChest>();
     }
 
     /// <summary>
@@ -44,6 +52,25 @@ namespace GameServer
         /// <summary>The targets claimed, by activity id.</summary>
         public Dictionary<int, HashSet<int>> Claimed = new Dictionary<int, HashSet<int>>();
         public HashSet<string> GiftCodes = new HashSet<string>();
+        /// <summary>What the role claimed today of the daily activities, by activity id.</summary>
+        public Dictionary<int, HashSet<int>> ClaimedToday = new Dictionary<int, HashSet<int>>();
+        public DateTime ClaimedDay = DateTime.Today;
+
+        public HashSet<int> Today(int activityId)
+        {
+            if (ClaimedDay != DateTime.Today)
+            {
+                ClaimedDay = DateTime.Today;
+                ClaimedToday.Clear();
+            }
+            HashSet<int> claimed;
+            if (!ClaimedToday.TryGetValue(activityId, out claimed))
+            {
+                claimed = new HashSet<int>();
+                ClaimedToday.Add(activityId, claimed);
+            }
+            return claimed;
+        }
 
         public HashSet<int> ClaimedOf(int activityId)
         {
@@ -280,20 +307,28 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Claims a completed target of an open activity: its reward goes to the role, the answer and the activity's
-        /// new state follow.
+        /// A target's claim of each type of activity: true when the role got its reward. Other jobs add the claims of
+        /// their types.
+        /// </summary>
+        public static readonly Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>> Claims = new Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>>
+        {
+            { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest },
+        };
+
+        /// <summary>
+        /// Claims a target of an open activity by its type's claim; the answer and the activities' new states follow.
         /// </summary>
         private static void ClaimReward(Server server, Connection conn, ProtoBody body)
         {
             PlayerActivityClaimRewardReq req = (PlayerActivityClaimRewardReq)body;
             PlayerActivityClaimRewardRsp rsp = new PlayerActivityClaimRewardRsp { activityId = req.activityId, targetId = req.targetId, errorId = ErrorID.StateIsNotValid };
             World.Role role = conn.Role;
-            SevenDayTargetConf target;
-            if (IsOpen(req.activityId, role) && Tables.SevenDayTargetConfTable.TryGetValue(req.targetId, out target) && target.ActivityId == req.activityId
-                && TargetStatus(target, role) == ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
+            ActivityStaticData activity;
+            Func<World.Role, PlayerActivityClaimRewardReq, bool> claim;
+            if (IsOpen(req.activityId, role) && Tables.ActivityTable.TryGetValue(req.activityId, out activity)
+                && Claims.TryGetValue((ACTIVITY_TYPE)activity.ActivityType, out claim) && claim(role, req))
             {
                 role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
-                Give(role, EItemActionSrc.SevenDayTarget, Join(target.MaleRewardItem, target.RewardResource), Join(target.FemaleRewardItem, target.RewardResource));
                 rsp.errorId = ErrorID.Success;
             }
             conn.Send(rsp);
@@ -301,6 +336,18 @@ namespace GameServer
             {
                 TargetsChanged(role);
             }
+        }
+
+        /// <summary>A completed seven-day target gives its reward.</summary>
+        private static bool ClaimTarget(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            SevenDayTargetConf target;
+            if (!Tables.SevenDayTargetConfTable.TryGetValue(req.targetId, out target) || target.ActivityId != req.activityId || TargetStatus(target, role) != ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
+            {
+                return false;
+            }
+            Give(role, EItemActionSrc.SevenDayTarget, Join(target.MaleRewardItem, target.RewardResource), Join(target.FemaleRewardItem, target.RewardResource));
+            return true;
         }
 
         /// <summary>
@@ -313,6 +360,11 @@ namespace GameServer
             {
                 role.Conn.Send(SevenDayTargetState(target, role));
             }
+            ActivityStaticData daily = Activity(ACTIVITY_TYPE.DailyActivity);
+            if (role.Conn != null && daily != null)
+            {
+                role.Conn.Send(DailyState(daily, role));
+            }
             if (role.Conn != null)
             {
                 role.Conn.Send(AvailableRewards(role));
@@ -322,6 +374,58 @@ namespace GameServer
         private static string Join(string items, string resources)
         {
             return string.IsNullOrEmpty(resources) ? items : string.IsNullOrEmpty(items) ? resources : items + "|" + resources;
+        }
+
+        #endregion
+
+        #region Daily activity
+
+        /// <summary>
+        /// The daily activity's state today: each target's times (signing in counts for target 1; no other target has
+        /// anything that counts it), the points they make, and the chests with their states (1: the points reach it, 2:
+        /// claimed).
+        /// </summary>
+        public static PlayerActivityDailyActivityStateNtf DailyState(ActivityStaticData activity, World.Role role)
+        {
+            DailyActivityConfig daily = Config.DailyActivity;
+            PlayerActivityDailyActivityStateNtf ntf = new PlayerActivityDailyActivityStateNtf
+            {
+                activityId = activity.ActivityId, beginTime = DateTime.Today, endTime = DateTime.Today.AddDays(1), targetConfs = daily.Targets,
+            };
+            bool signed = SignInHandlers.State(role).Records.Any(r => !r.isReplenishSign && r.time.Date == DateTime.Today);
+            foreach (DailyActivityConf target in daily.Targets)
+            {
+                int times = target.TargetId == 1 && signed ? 1 : 0;
+                ntf.completedTargetTimes.Add(Math.Min(times, target.TargetMaxCompletedTimes));
+                ntf.completedTargetMaxTimes.Add(target.TargetMaxCompletedTimes);
+                ntf.curActivityPoints += Math.Min(times, target.TargetMaxCompletedTimes) * target.ActivityPoints;
+            }
+            HashSet<int> claimed = role.Part<ActivityState>().Today(activity.ActivityId);
+            for (int i = 0; i < daily.Chests.Count; i++)
+            {
+                DailyActivityChest chest = daily.Chests[i];
+                ntf.chests.Add(new DailyActivityChest
+                {
+                    activityPoints = chest.activityPoints, rewards = chest.rewards, vipRewards = chest.vipRewards,
+                    status = claimed.Contains(i) ? 2 : ntf.curActivityPoints >= chest.activityPoints ? 1 : 0,
+                });
+            }
+            return ntf;
+        }
+
+        /// <summary>A chest the day's points reach gives its rewards, and a VIP its VIP rewards too, once a day.</summary>
+        private static bool ClaimChest(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            List<DailyActivityChest> chests = DailyState(Tables.ActivityTable[req.activityId], role).chests;
+            if (req.targetId < 0 || req.targetId >= chests.Count || chests[req.targetId].status != 1)
+            {
+                return false;
+            }
+            List<ItemAddInfo> items = chests[req.targetId].rewards.Concat(role.Long("IsVIP") != 0 ? chests[req.targetId].vipRewards : new List<ItemAddInfo>())
+                .Select(i => new ItemAddInfo { itemId = i.itemId, itemCount = i.itemCount, itemDuration = i.itemDuration }).ToList();
+            ItemBagHandlers.Give(role, EItemActionSrc.DailyActivity, items);
+            role.Part<ActivityState>().Today(req.activityId).Add(req.targetId);
+            return true;
         }
 
         #endregion

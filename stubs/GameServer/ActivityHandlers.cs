@@ -52,6 +52,11 @@ namespace GameServer
         /// <summary>The targets claimed, by activity id.</summary>
         public Dictionary<int, HashSet<int>> Claimed = new Dictionary<int, HashSet<int>>();
         public HashSet<string> GiftCodes = new HashSet<string>();
+        /// <summary>The days the role signed in the seven-day login, and the last day it bought its item.</summary>
+        public List<DateTime> LoginDays = new List<DateTime>();
+        public DateTime BoughtDay;
+        /// <summary>The carnival's days the role took the free reward of, by day (1 to 7).</summary>
+        public Dictionary<int, CrazyInfo> Carnival = new Dictionary<int, CrazyInfo>();
         /// <summary>What the role claimed today of the daily activities, by activity id.</summary>
         public Dictionary<int, HashSet<int>> ClaimedToday = new Dictionary<int, HashSet<int>>();
         public DateTime ClaimedDay = DateTime.Today;
@@ -165,6 +170,8 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CLAIM_REWARD_REQ] = ClaimReward;
             Handlers.Map[ProtoID.CMD_PLAYER_GET_ONLINE_REWARD_REQ] = GetOnlineReward;
             Handlers.Map[ProtoID.CMD_PLAYER_GIFT_REWARD_REQ] = GiftReward;
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_SEVENDAYLOGIN_BUY_REQ] = SevenDayLoginBuy;
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CRAZY_REWARD_REQ] = CarnivalReward;
         }
 
         /// <summary>
@@ -244,6 +251,11 @@ namespace GameServer
             conn.Send(StatusList(role));
             conn.Send(OnlineRewardState(role));
             TargetsChanged(role);
+            ActivityStaticData carnival = Activity(ACTIVITY_TYPE.SevenDayCrazy);
+            if (carnival != null)
+            {
+                conn.Send(CarnivalState(carnival, role));
+            }
         }
 
         /// <summary>
@@ -312,7 +324,7 @@ namespace GameServer
         /// </summary>
         public static readonly Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>> Claims = new Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>>
         {
-            { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest },
+            { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest }, { ACTIVITY_TYPE.SevenLogin, ClaimLogin },
         };
 
         /// <summary>
@@ -331,11 +343,11 @@ namespace GameServer
                 role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
                 rsp.errorId = ErrorID.Success;
             }
-            conn.Send(rsp);
             if (role != null)
             {
                 TargetsChanged(role);
             }
+            conn.Send(rsp);
         }
 
         /// <summary>A completed seven-day target gives its reward.</summary>
@@ -364,6 +376,11 @@ namespace GameServer
             if (role.Conn != null && daily != null)
             {
                 role.Conn.Send(DailyState(daily, role));
+            }
+            ActivityStaticData login = Activity(ACTIVITY_TYPE.SevenLogin);
+            if (role.Conn != null && login != null)
+            {
+                role.Conn.Send(SevenDayLoginState(login, role));
             }
             if (role.Conn != null)
             {
@@ -426,6 +443,128 @@ namespace GameServer
             ItemBagHandlers.Give(role, EItemActionSrc.DailyActivity, items);
             role.Part<ActivityState>().Today(req.activityId).Add(req.targetId);
             return true;
+        }
+
+        #endregion
+
+        #region Seven-day login and carnival
+
+        private static List<SevenDayLoginConf> LoginDays(ActivityStaticData activity)
+        {
+            return Tables.SevenDayLoginTable.Values.Where(c => c.ActivityId == activity.ActivityId).OrderBy(c => c.Id).ToList();
+        }
+
+        /// <summary>
+        /// The seven-day login's days (1: signed, in order), whether the role signed today and bought today's item.
+        /// </summary>
+        public static PlayerActivitySevenDayLoginNtf SevenDayLoginState(ActivityStaticData activity, World.Role role)
+        {
+            ActivityState state = role.Part<ActivityState>();
+            PlayerActivitySevenDayLoginNtf ntf = new PlayerActivitySevenDayLoginNtf
+            {
+                activityId = activity.ActivityId, todayIsSign = state.LoginDays.Contains(DateTime.Today), canBuy = state.BoughtDay == DateTime.Today ? 1 : 0,
+            };
+            List<SevenDayLoginConf> days = LoginDays(activity);
+            for (int i = 0; i < days.Count; i++)
+            {
+                ntf.dicSignInfo[days[i].Id] = i < state.LoginDays.Count ? 1 : 0;
+            }
+            return ntf;
+        }
+
+        /// <summary>The next day of the seven-day login gives its reward, one day a day.</summary>
+        private static bool ClaimLogin(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            ActivityState state = role.Part<ActivityState>();
+            List<SevenDayLoginConf> days = LoginDays(Tables.ActivityTable[req.activityId]);
+            if (state.LoginDays.Contains(DateTime.Today) || req.targetId != state.LoginDays.Count + 1 || state.LoginDays.Count >= days.Count)
+            {
+                return false;
+            }
+            SevenDayLoginConf day = days[state.LoginDays.Count];
+            Give(role, EItemActionSrc.Reward, Join(day.MaleReward, day.RewardResource), Join(day.FemaleReward, day.RewardResource));
+            state.LoginDays.Add(DateTime.Today);
+            return true;
+        }
+
+        /// <summary>
+        /// Buys a signed day's item at its discount price, once a day.
+        /// </summary>
+        private static void SevenDayLoginBuy(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerActivitySevenDayLoginBuyReq req = (PlayerActivitySevenDayLoginBuyReq)body;
+            PlayerActivitySevenDayLoginBuyRsp rsp = new PlayerActivitySevenDayLoginBuyRsp { errorCode = ErrorID.StateIsNotValid };
+            World.Role role = conn.Role;
+            if (IsOpen(req.activityId, role))
+            {
+                ActivityState state = role.Part<ActivityState>();
+                List<SevenDayLoginConf> days = LoginDays(Tables.ActivityTable[req.activityId]);
+                if (req.targetId < 1 || req.targetId > state.LoginDays.Count || state.BoughtDay == DateTime.Today)
+                {
+                    rsp.errorCode = ErrorID.StateIsNotValid;
+                }
+                else if (!ItemBagHandlers.Pay(role, (EPayType)days[req.targetId - 1].PayType, days[req.targetId - 1].PriceDiscount))
+                {
+                    rsp.errorCode = ErrorID.NotEnoughCurrencyM;
+                }
+                else
+                {
+                    SevenDayLoginConf day = days[req.targetId - 1];
+                    string item = role.Sex == (byte)ESex.Male ? day.MaleItemInfo : day.FemaleItemInfo;
+                    Give(role, EItemActionSrc.Reward, item, item);
+                    state.BoughtDay = DateTime.Today;
+                    rsp.errorCode = ErrorID.Success;
+                }
+                conn.Send(SevenDayLoginState(Tables.ActivityTable[req.activityId], role));
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// The carnival for the role: the day of it (from its first day, at most 7), the seconds until its rewards close
+        /// (four days after it ends) and the days' records.
+        /// </summary>
+        public static PlayerActivityCrazyInfoRsp CarnivalState(ActivityStaticData activity, World.Role role)
+        {
+            ActivityState state = role.Part<ActivityState>();
+            DateTime begin, end;
+            Times(activity, role, out begin, out end);
+            return new PlayerActivityCrazyInfoRsp
+            {
+                createTime = begin.ToString("yyyy-MM-dd HH:mm:ss"), days = Math.Min(7, (int)(DateTime.Today - begin.Date).TotalDays + 1),
+                rewardCloseCountdownSeconds = (int)(end.AddDays(4) - DateTime.Now).TotalSeconds, records = state.Carnival,
+            };
+        }
+
+        /// <summary>
+        /// A carnival day come gives its free reward once; the answer and the carnival's new records follow. (Its
+        /// half-price goods go through the bag's quick buy.)
+        /// </summary>
+        private static void CarnivalReward(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerActivityCrazyRewardReq req = (PlayerActivityCrazyRewardReq)body;
+            PlayerActivityCrazyRewardRsp rsp = new PlayerActivityCrazyRewardRsp { errorCode = ErrorID.StateIsNotValid, req = req };
+            World.Role role = conn.Role;
+            ActivityStaticData activity;
+            SevenDayCrazyConf day;
+            if (IsOpen(req.activityId, role) && Tables.ActivityTable.TryGetValue(req.activityId, out activity) && activity.ActivityType == (int)ACTIVITY_TYPE.SevenDayCrazy
+                && req.isFree == 1 && Tables.SevenDayCrazyConfTable.TryGetValue(req.id, out day) && req.id <= CarnivalState(activity, role).days)
+            {
+                CrazyInfo info;
+                if (!role.Part<ActivityState>().Carnival.TryGetValue(req.id, out info))
+                {
+                    info = new CrazyInfo();
+                    role.Part<ActivityState>().Carnival.Add(req.id, info);
+                }
+                if (!info.isGetFree)
+                {
+                    info.isGetFree = true;
+                    Give(role, EItemActionSrc.SevenDayCrazy, Join(day.MaleFree, day.ResourceFree), Join(day.FemaleFree, day.ResourceFree));
+                    rsp.errorCode = ErrorID.Success;
+                }
+                conn.Send(CarnivalState(activity, role));
+            }
+            conn.Send(rsp);
         }
 
         #endregion

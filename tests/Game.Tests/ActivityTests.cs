@@ -38,6 +38,12 @@ public class ActivityTests
             Assert.Equal(500, role.Long("CurrencyG"));
             FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyG == 500, "the role hears of its gold");
 
+            List<ProtoBody> claims = Record(ProtoID.CMD_PLAYER_ACTIVITY_CLAIM_REWARD_REQ);
+            ClientNet.SendMessage(new PlayerActivityClaimRewardReq { activityId = 1001, targetId = 2 });
+            FramesUntil(() => claims.Count == 1 && ScreenShows(SystemTips.GetTipsContent("StateIsNotValid")), "a target not met is refused");
+            Assert.Equal(500, role.Long("CurrencyG"));
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+
             Enter("toggle " + Centre + "m_ActivityGroupToggles[1]");
             FramesUntil(() => ScreenShows("Online Reward"), "the daily tabs");
             Assert.False(ScreenShows("Seven-Day Target"));
@@ -68,6 +74,78 @@ public class ActivityTests
             Assert.True(((SignInReq)signIns.Single()).istoday);
             Assert.Equal(200, role.Long("CurrencyG"));
             Assert.Equal(SystemTips.GetTipsContent("SignIn_SignInBtnTextSigned"), At("UI_SignIn/m_SignInBtnText").GetComponent<Text>().text);
+        });
+    }
+
+    [Fact]
+    public void DrawsSpendTheirItemsAndGiveWhatTheyDraw()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer33");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_ActivityBtn");
+            FramesUntil(() => ScreenShows("Enter the world."), "the seven-day target");
+            Click(Target + "/m_ReceiveBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200181) == 10, "roulette coins, brushes and keys to draw with");
+            Click(Centre + "m_CloseBtn");
+
+            Click("UI_World/m_TopRightUI/m_RouletteBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Roulette_DrawTip")), "the roulette");
+            Click("UI_Roulette/m_RltDrawView/m_DrawOneBtn");
+            FramesUntil(() => At("UI_Roulette/m_RltDrawView/m_DrawOneBtn").GetComponent<Button>().interactable && ItemBagLogic.Instance.GetItemCount(200181) == 9, "a draw for a coin");
+            Assert.Equal(1, role.Part<GameServer.LotteryState>().RoulettePoints);
+            Assert.Single(GameServer.LotteryHandlers.RouletteRecords, r => r.roleId == role.RoleId);
+            List<ProtoBody> exchanges = Record(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_Exchange_REQ);
+            Click("UI_Roulette/m_RltDrawView/m_ExchangeBtn");
+            FramesUntil(() => UnityEngine.ScreenConsole.Find("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183") != null, "the points exchange");
+            Click("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183");
+            Click("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183/m_ExchangeBtn");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("Roulette_PointsNotEnough")), "one point is not ten");
+            Assert.Empty(exchanges);
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Roulette/ExchangeView/m_CloseBtn");
+            Click("UI_Roulette/m_RltDrawView/m_CloseBtn");
+
+            Click("UI_World/m_TopRightUI/m_PuzzleBtn");
+            FramesUntil(() => ScreenShows("9/1"), "the puzzle's first page with nine brushes");
+            Click("UI_Puzzle/m_UseAllButton");
+            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200182) == 0 && ItemBagLogic.Instance.GetItemCount(200001) == 3, "nine brushes scrape the page, whose gift box comes with its last piece");
+            Click("UI_Puzzle/m_CloseBtn");
+
+            Click("UI_World/m_TopRightUI/m_SecretZoneBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("SecretZoneDrawTip", "Secret Key")), "the secret zone");
+            Click("UI_SecretZone/m_MainView/m_ItemList[2]/m_Cover");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200183) == 2, "a card for a key");
+            Assert.Equal(1, role.Part<GameServer.LotteryState>().Cards.Count(c => c.opened != 0));
+        });
+    }
+
+    [Fact]
+    public void GiftCodeOfTenCharactersGivesItsRewardOnce()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer34");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            List<ProtoBody> codes = Record(ProtoID.CMD_PLAYER_GIFT_REWARD_REQ);
+            Click("UI_World/m_TopRightUI/m_ExgBtn");
+            FramesUntil(() => Showing(EWndID.UI_Exchange), "the gift code window");
+            Write("UI_Exchange/m_Content/ExchangeNum", "12345");
+            Click("UI_Exchange/m_Content/m_ExchangeBtn");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("Gift_CodeLengthIsInval")), "five digits");
+            Assert.Empty(codes);
+            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+
+            Write("UI_Exchange/m_Content/ExchangeNum", "2026060101");
+            Click("UI_Exchange/m_Content/m_ExchangeBtn");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == 50, "the code's M coins");
+            Write("UI_Exchange/m_Content/ExchangeNum", "2026060101");
+            Click("UI_Exchange/m_Content/m_ExchangeBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemCannotUse")), "a code used");
+            Assert.Equal(2, codes.Count);
+            Assert.Equal(50, role.Long("CurrencyM"));
         });
     }
 }

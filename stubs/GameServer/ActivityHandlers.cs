@@ -55,6 +55,8 @@ namespace GameServer
         /// <summary>The days the role signed in the seven-day login, and the last day it bought its item.</summary>
         public List<DateTime> LoginDays = new List<DateTime>();
         public DateTime BoughtDay;
+        /// <summary>The times the role made each item exchange, by exchange id.</summary>
+        public Dictionary<int, int> Exchanged = new Dictionary<int, int>();
         /// <summary>The carnival's days the role took the free reward of, by day (1 to 7).</summary>
         public Dictionary<int, CrazyInfo> Carnival = new Dictionary<int, CrazyInfo>();
         /// <summary>What the role claimed today of the daily activities, by activity id.</summary>
@@ -171,6 +173,7 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_GET_ONLINE_REWARD_REQ] = GetOnlineReward;
             Handlers.Map[ProtoID.CMD_PLAYER_GIFT_REWARD_REQ] = GiftReward;
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_SEVENDAYLOGIN_BUY_REQ] = SevenDayLoginBuy;
+            Handlers.Map[ProtoID.CMD_PLAYER_GET_ACTIVITY_ITEMEXCHANGE_REQ] = (server, conn, body) => conn.Send(ExchangeState(conn.Role, ((PlayerGetActivityItemExchangeReq)body).activityID));
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CRAZY_REWARD_REQ] = CarnivalReward;
         }
 
@@ -325,6 +328,7 @@ namespace GameServer
         public static readonly Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>> Claims = new Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>>
         {
             { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest }, { ACTIVITY_TYPE.SevenLogin, ClaimLogin },
+            { ACTIVITY_TYPE.ItemExchange, ClaimExchange },
         };
 
         /// <summary>
@@ -565,6 +569,45 @@ namespace GameServer
                 conn.Send(CarnivalState(activity, role));
             }
             conn.Send(rsp);
+        }
+
+        #endregion
+
+        #region Item exchange
+
+        /// <summary>
+        /// Each exchange of the activity: the times the role made it, and how much of its currency item the role has.
+        /// </summary>
+        public static PlayerGetActivityItemExchangeRsp ExchangeState(World.Role role, int activityId)
+        {
+            PlayerGetActivityItemExchangeRsp rsp = new PlayerGetActivityItemExchangeRsp { goodsExchangeMap = new Dictionary<int, int>(), currencyExchangeCountMap = new Dictionary<int, int>() };
+            Dictionary<int, int> made = role.Part<ActivityState>().Exchanged;
+            foreach (ItemExchangeStaticData conf in Tables.ItemExchangeStaticDataTable.Values.Where(c => c.ActivityId == activityId))
+            {
+                int times;
+                made.TryGetValue(conf.Id, out times);
+                rsp.goodsExchangeMap[conf.Id] = times;
+                rsp.currencyExchangeCountMap[conf.Id] = ItemBagHandlers.Count(role, conf.ActivityCurrencyID);
+            }
+            return rsp;
+        }
+
+        /// <summary>An exchange made fewer times than it allows takes its currency and gives its reward.</summary>
+        private static bool ClaimExchange(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            ItemExchangeStaticData conf;
+            Dictionary<int, int> made = role.Part<ActivityState>().Exchanged;
+            int times;
+            made.TryGetValue(req.targetId, out times);
+            if (!Tables.ItemExchangeStaticDataTable.TryGetValue(req.targetId, out conf) || conf.ActivityId != req.activityId || times >= conf.ExchangeCount
+                || !ItemBagHandlers.Take(role, conf.ActivityCurrencyID, conf.NeedActivityCurrency))
+            {
+                return false;
+            }
+            made[conf.Id] = times + 1;
+            Give(role, EItemActionSrc.ItemExchange, Join(conf.MaleReward, conf.RewardResource), Join(conf.FemaleReward, conf.RewardResource));
+            role.Conn.Send(new PlayerActivityItemExchangeRsp { errorCode = ErrorID.Success, rsp = ExchangeState(role, req.activityId) });
+            return true;
         }
 
         #endregion

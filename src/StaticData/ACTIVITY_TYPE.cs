@@ -32,5 +32,11 @@ namespace StaticData
         Auction = 24,
         AuctionDark = 25,
         ItemHock = 26,
+        // the activity centre's pages whose types no caller names: their tables and notices imply them
+        TotalOnline = 27,
+        TotalRecharge = 28,
+        TotalConsumption = 29,
+        DayRecharge = 30,
+        DiscountGiftPackage = 31,
     }
 }

@@ -33,6 +33,8 @@ namespace GameServer
         public Dictionary<int, ScrapePageData> ScrapePages = new Dictionary<int, ScrapePageData>();
         public SecretZoneConfig SecretZone = new SecretZoneConfig();
         public DailyActivityConfig DailyActivity = new DailyActivityConfig();
+        /// <summary>The gift packages of the centre's package page, each with its items.</summary>
+        public List<DiscountGiftPackageTarget> GiftPackages = new List<DiscountGiftPackageTarget>();
     }
 
     /// <summary>The daily activity's targets (target 1: signing in) and its chests by the points they need.</summary>
@@ -55,6 +57,13 @@ namespace GameServer
         /// <summary>The days the role signed in the seven-day login, and the last day it bought its item.</summary>
         public List<DateTime> LoginDays = new List<DateTime>();
         public DateTime BoughtDay;
+        /// <summary>The role's time on line before this login, and this login's start and connection.</summary>
+        public double OnlineBefore;
+        public DateTime OnlineSince = DateTime.Now;
+        public Connection Session;
+        /// <summary>The times the role bought each discount, and each gift package, by its id.</summary>
+        public Dictionary<int, int> Bought = new Dictionary<int, int>();
+        public Dictionary<int, int> Packages = new Dictionary<int, int>();
         /// <summary>The times the role made each item exchange, by exchange id.</summary>
         public Dictionary<int, int> Exchanged = new Dictionary<int, int>();
         /// <summary>The carnival's days the role took the free reward of, by day (1 to 7).</summary>
@@ -175,6 +184,9 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_SEVENDAYLOGIN_BUY_REQ] = SevenDayLoginBuy;
             Handlers.Map[ProtoID.CMD_PLAYER_GET_ACTIVITY_ITEMEXCHANGE_REQ] = (server, conn, body) => conn.Send(ExchangeState(conn.Role, ((PlayerGetActivityItemExchangeReq)body).activityID));
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CRAZY_REWARD_REQ] = CarnivalReward;
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_TOTAL_ONLINE_OPEN_UI_REQ] = (server, conn, body) => conn.Send(OnlineState(conn.Role, ((PlayerActivityTotalOnlineOpenUIReq)body).activityId));
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_DISCOUNT_BUY_REQ] = (server, conn, body) => conn.Send(DiscountState(conn.Role, ((PlayerGetActivityDiscountBuyReq)body).activityID));
+            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_DISCOUNT_GIFT_PACKAGE_OPEN_UI_REQ] = (server, conn, body) => conn.Send(PackageState(conn.Role));
         }
 
         /// <summary>
@@ -249,11 +261,15 @@ namespace GameServer
         /// </summary>
         private static void SendActivities(Server server, Connection conn, World.Role role)
         {
-            role.Part<ActivityState>();
+            ActivityState state = role.Part<ActivityState>();
+            state.OnlineBefore += state.Session == null ? 0 : Math.Max(0, (state.Session.LastHeart - state.OnlineSince).TotalSeconds);
+            state.Session = conn;
+            state.OnlineSince = DateTime.Now;
             conn.Send(Tables);
             conn.Send(StatusList(role));
             conn.Send(OnlineRewardState(role));
             TargetsChanged(role);
+            SendRecharge(role);
             ActivityStaticData carnival = Activity(ACTIVITY_TYPE.SevenDayCrazy);
             if (carnival != null)
             {
@@ -322,13 +338,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A target's claim of each type of activity: true when the role got its reward. Other jobs add the claims of
-        /// their types.
+        /// A target's claim of each type of activity: Success when the role got its reward, else why not. Other jobs add
+        /// the claims of their types.
         /// </summary>
-        public static readonly Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>> Claims = new Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, bool>>
+        public static readonly Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, ErrorID>> Claims = new Dictionary<ACTIVITY_TYPE, Func<World.Role, PlayerActivityClaimRewardReq, ErrorID>>
         {
             { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest }, { ACTIVITY_TYPE.SevenLogin, ClaimLogin },
             { ACTIVITY_TYPE.ItemExchange, ClaimExchange },
+            { ACTIVITY_TYPE.TotalOnline, ClaimOnline }, { ACTIVITY_TYPE.DiscountBuy, ClaimDiscount }, { ACTIVITY_TYPE.DiscountGiftPackage, ClaimPackage },
         };
 
         /// <summary>
@@ -340,12 +357,15 @@ namespace GameServer
             PlayerActivityClaimRewardRsp rsp = new PlayerActivityClaimRewardRsp { activityId = req.activityId, targetId = req.targetId, errorId = ErrorID.StateIsNotValid };
             World.Role role = conn.Role;
             ActivityStaticData activity;
-            Func<World.Role, PlayerActivityClaimRewardReq, bool> claim;
+            Func<World.Role, PlayerActivityClaimRewardReq, ErrorID> claim;
             if (IsOpen(req.activityId, role) && Tables.ActivityTable.TryGetValue(req.activityId, out activity)
-                && Claims.TryGetValue((ACTIVITY_TYPE)activity.ActivityType, out claim) && claim(role, req))
+                && Claims.TryGetValue((ACTIVITY_TYPE)activity.ActivityType, out claim))
+            {
+                rsp.errorId = claim(role, req);
+            }
+            if (rsp.errorId == ErrorID.Success)
             {
                 role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
-                rsp.errorId = ErrorID.Success;
             }
             if (role != null)
             {
@@ -355,15 +375,15 @@ namespace GameServer
         }
 
         /// <summary>A completed seven-day target gives its reward.</summary>
-        private static bool ClaimTarget(World.Role role, PlayerActivityClaimRewardReq req)
+        private static ErrorID ClaimTarget(World.Role role, PlayerActivityClaimRewardReq req)
         {
             SevenDayTargetConf target;
             if (!Tables.SevenDayTargetConfTable.TryGetValue(req.targetId, out target) || target.ActivityId != req.activityId || TargetStatus(target, role) != ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
             {
-                return false;
+                return ErrorID.StateIsNotValid;
             }
             Give(role, EItemActionSrc.SevenDayTarget, Join(target.MaleRewardItem, target.RewardResource), Join(target.FemaleRewardItem, target.RewardResource));
-            return true;
+            return ErrorID.Success;
         }
 
         /// <summary>
@@ -435,18 +455,18 @@ namespace GameServer
         }
 
         /// <summary>A chest the day's points reach gives its rewards, and a VIP its VIP rewards too, once a day.</summary>
-        private static bool ClaimChest(World.Role role, PlayerActivityClaimRewardReq req)
+        private static ErrorID ClaimChest(World.Role role, PlayerActivityClaimRewardReq req)
         {
             List<DailyActivityChest> chests = DailyState(Tables.ActivityTable[req.activityId], role).chests;
             if (req.targetId < 0 || req.targetId >= chests.Count || chests[req.targetId].status != 1)
             {
-                return false;
+                return ErrorID.StateIsNotValid;
             }
             List<ItemAddInfo> items = chests[req.targetId].rewards.Concat(role.Long("IsVIP") != 0 ? chests[req.targetId].vipRewards : new List<ItemAddInfo>())
                 .Select(i => new ItemAddInfo { itemId = i.itemId, itemCount = i.itemCount, itemDuration = i.itemDuration }).ToList();
             ItemBagHandlers.Give(role, EItemActionSrc.DailyActivity, items);
             role.Part<ActivityState>().Today(req.activityId).Add(req.targetId);
-            return true;
+            return ErrorID.Success;
         }
 
         #endregion
@@ -477,18 +497,18 @@ namespace GameServer
         }
 
         /// <summary>The next day of the seven-day login gives its reward, one day a day.</summary>
-        private static bool ClaimLogin(World.Role role, PlayerActivityClaimRewardReq req)
+        private static ErrorID ClaimLogin(World.Role role, PlayerActivityClaimRewardReq req)
         {
             ActivityState state = role.Part<ActivityState>();
             List<SevenDayLoginConf> days = LoginDays(Tables.ActivityTable[req.activityId]);
             if (state.LoginDays.Contains(DateTime.Today) || req.targetId != state.LoginDays.Count + 1 || state.LoginDays.Count >= days.Count)
             {
-                return false;
+                return ErrorID.StateIsNotValid;
             }
             SevenDayLoginConf day = days[state.LoginDays.Count];
             Give(role, EItemActionSrc.Reward, Join(day.MaleReward, day.RewardResource), Join(day.FemaleReward, day.RewardResource));
             state.LoginDays.Add(DateTime.Today);
-            return true;
+            return ErrorID.Success;
         }
 
         /// <summary>
@@ -593,7 +613,7 @@ namespace GameServer
         }
 
         /// <summary>An exchange made fewer times than it allows takes its currency and gives its reward.</summary>
-        private static bool ClaimExchange(World.Role role, PlayerActivityClaimRewardReq req)
+        private static ErrorID ClaimExchange(World.Role role, PlayerActivityClaimRewardReq req)
         {
             ItemExchangeStaticData conf;
             Dictionary<int, int> made = role.Part<ActivityState>().Exchanged;
@@ -602,12 +622,175 @@ namespace GameServer
             if (!Tables.ItemExchangeStaticDataTable.TryGetValue(req.targetId, out conf) || conf.ActivityId != req.activityId || times >= conf.ExchangeCount
                 || !ItemBagHandlers.Take(role, conf.ActivityCurrencyID, conf.NeedActivityCurrency))
             {
-                return false;
+                return ErrorID.StateIsNotValid;
             }
             made[conf.Id] = times + 1;
             Give(role, EItemActionSrc.ItemExchange, Join(conf.MaleReward, conf.RewardResource), Join(conf.FemaleReward, conf.RewardResource));
             role.Conn.Send(new PlayerActivityItemExchangeRsp { errorCode = ErrorID.Success, rsp = ExchangeState(role, req.activityId) });
+            return ErrorID.Success;
+        }
+
+        #endregion
+
+        #region The centre's other pages
+
+        /// <summary>The seconds the role has been on line, over its logins (a login ended at its last heartbeat).</summary>
+        public static double OnlineSeconds(World.Role role)
+        {
+            ActivityState state = role.Part<ActivityState>();
+            return state.OnlineBefore + (role.Conn != null ? (DateTime.Now - state.OnlineSince).TotalSeconds : 0);
+        }
+
+        private static ACTIVITY_TARGET_STATUS_TYPE Reached(World.Role role, int activityId, int id, double have, double need)
+        {
+            return role.Part<ActivityState>().ClaimedOf(activityId).Contains(id) ? ACTIVITY_TARGET_STATUS_TYPE.CLAIMED
+                : have >= need ? ACTIVITY_TARGET_STATUS_TYPE.COMPLETED : ACTIVITY_TARGET_STATUS_TYPE.NOTCOMPLETED;
+        }
+
+        /// <summary>The total online page: the role's seconds on line and each target's state (its minutes reached).</summary>
+        public static PlayerActivityTotalOnlineStateNtf OnlineState(World.Role role, int activityId)
+        {
+            double seconds = OnlineSeconds(role);
+            PlayerActivityTotalOnlineStateNtf ntf = new PlayerActivityTotalOnlineStateNtf { activityId = activityId, totalOnlineSeconds = (int)seconds, isOpening = IsOpen(activityId, role) };
+            foreach (TotalOnlineConf conf in Tables.TotalOnlineConfTable.Values.Where(c => c.ActivityId == activityId))
+            {
+                ntf.targetStatus.Add(Reached(role, activityId, conf.Id, seconds, conf.TotalOnlineTime * 60));
+            }
+            return ntf;
+        }
+
+        /// <summary>A total online target reached gives its reward; the page's new state follows.</summary>
+        private static ErrorID ClaimOnline(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            TotalOnlineConf conf;
+            if (!Tables.TotalOnlineConfTable.TryGetValue(req.targetId, out conf) || conf.ActivityId != req.activityId
+                || Reached(role, req.activityId, conf.Id, OnlineSeconds(role), conf.TotalOnlineTime * 60) != ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
+            {
+                return ErrorID.StateIsNotValid;
+            }
+            Give(role, EItemActionSrc.TotalOnline, Join(conf.MaleRewardItem, conf.RewardResource), Join(conf.FemaleRewardItem, conf.RewardResource));
+            role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
+            role.Conn.Send(OnlineState(role, req.activityId));
+            return ErrorID.Success;
+        }
+
+        /// <summary>
+        /// The recharge and consumption pages' states at role login: the stand-in's billing answers unpaid and it counts
+        /// no consumption, so their totals are 0 and no target is reached.
+        /// </summary>
+        private static void SendRecharge(World.Role role)
+        {
+            foreach (ActivityStaticData activity in Tables.ActivityTable.Values)
+            {
+                if (activity.ActivityType == (int)ACTIVITY_TYPE.TotalRecharge)
+                {
+                    PlayerActivityTotalRechargeStateNtf ntf = new PlayerActivityTotalRechargeStateNtf { activityId = activity.ActivityId };
+                    ntf.targetStatus.AddRange(Tables.TotalRechargeConfTable.Values.Where(c => c.ActivityId == activity.ActivityId).Select(c => Reached(role, activity.ActivityId, c.Id, 0, c.TotalRecharge)));
+                    role.Conn.Send(ntf);
+                }
+                else if (activity.ActivityType == (int)ACTIVITY_TYPE.TotalConsumption)
+                {
+                    PlayerActivityTotalConsumptionStateNtf ntf = new PlayerActivityTotalConsumptionStateNtf { activityId = activity.ActivityId };
+                    ntf.targetStatus.AddRange(Tables.TotalConsumptionConfTable.Values.Where(c => c.ActivityId == activity.ActivityId).Select(c => Reached(role, activity.ActivityId, c.Id, 0, c.TotalConsumption)));
+                    role.Conn.Send(ntf);
+                }
+                else if (activity.ActivityType == (int)ACTIVITY_TYPE.DayRecharge)
+                {
+                    PlayerActivityDayRechargeStateNtf ntf = new PlayerActivityDayRechargeStateNtf { activityId = activity.ActivityId };
+                    foreach (DayRechargeConf conf in Tables.DayRechargeConfTable.Values.Where(c => c.ActivityId == activity.ActivityId))
+                    {
+                        ntf.targetStatus[conf.Id] = Reached(role, activity.ActivityId, conf.Id, 0, conf.TotalRecharge);
+                    }
+                    role.Conn.Send(ntf);
+                }
+            }
+        }
+
+        /// <summary>The discount page: the times the role bought each discount it bought, and the times each may be bought.</summary>
+        public static PlayerGetActivityDiscountBuyRsp DiscountState(World.Role role, int activityId)
+        {
+            PlayerGetActivityDiscountBuyRsp rsp = new PlayerGetActivityDiscountBuyRsp { discountBuyMap = new Dictionary<int, int>(), discountMaxBuyMap = new Dictionary<int, int>() };
+            foreach (DiscountBuyStaticData conf in Tables.DiscountBuyStaticDataTable.Values.Where(c => c.ActivityId == activityId))
+            {
+                int times;
+                if (role.Part<ActivityState>().Bought.TryGetValue(conf.Id, out times))
+                {
+                    rsp.discountBuyMap[conf.Id] = times;
+                }
+                rsp.discountMaxBuyMap[conf.Id] = conf.ExchangeCount;
+            }
+            return rsp;
+        }
+
+        /// <summary>Takes a price in coupons alone; false, taking nothing, when the role has fewer.</summary>
+        private static bool PayCoupons(World.Role role, long price)
+        {
+            if (role.Long("Coupon") < price)
+            {
+                return false;
+            }
+            role.Attrs["Coupon"] = role.Long("Coupon") - price;
+            role.SendAttrs("Coupon");
             return true;
+        }
+
+        /// <summary>A discount bought fewer times than it allows, for its price in coupons or M coins.</summary>
+        private static ErrorID ClaimDiscount(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            DiscountBuyStaticData conf;
+            int times;
+            role.Part<ActivityState>().Bought.TryGetValue(req.targetId, out times);
+            if (!Tables.DiscountBuyStaticDataTable.TryGetValue(req.targetId, out conf) || conf.ActivityId != req.activityId || times >= conf.ExchangeCount)
+            {
+                return ErrorID.StateIsNotValid;
+            }
+            if (!(conf.ActivityCurrencyID == (int)ECurrencyType.Coupon ? PayCoupons(role, conf.NeedActivityCurrency) : ItemBagHandlers.Pay(role, EPayType.CurrencyM, conf.NeedActivityCurrency)))
+            {
+                return ErrorID.NotEnoughCurrencyM;
+            }
+            role.Part<ActivityState>().Bought[conf.Id] = times + 1;
+            Give(role, EItemActionSrc.DiscountBuy, conf.MaleReward, conf.FemaleReward);
+            role.Conn.Send(DiscountState(role, req.activityId));
+            return ErrorID.Success;
+        }
+
+        /// <summary>The gift packages with the times the role bought each.</summary>
+        public static PlayerActivityDiscountGiftPackageStateNtf PackageState(World.Role role)
+        {
+            PlayerActivityDiscountGiftPackageStateNtf ntf = new PlayerActivityDiscountGiftPackageStateNtf();
+            foreach (DiscountGiftPackageTarget package in Config.GiftPackages)
+            {
+                int times;
+                role.Part<ActivityState>().Packages.TryGetValue(package.conf.TargetId, out times);
+                ntf.targets.Add(new DiscountGiftPackageTarget { conf = package.conf, items = package.items, curBuyTimes = times });
+            }
+            return ntf;
+        }
+
+        /// <summary>
+        /// A gift package bought fewer times than it allows, for its price ("resource id,amount": 1 gold, 2 M coins, 3
+        /// coupons), gives its items.
+        /// </summary>
+        private static ErrorID ClaimPackage(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            DiscountGiftPackageTarget package = Config.GiftPackages.FirstOrDefault(p => p.conf.TargetId == req.targetId);
+            int times;
+            role.Part<ActivityState>().Packages.TryGetValue(req.targetId, out times);
+            string[] price = package == null ? null : package.conf.Price.Split(',');
+            if (package == null || times >= package.conf.MaxBuyTimes || price.Length != 2)
+            {
+                return ErrorID.StateIsNotValid;
+            }
+            int resource = int.Parse(price[0]), amount = int.Parse(price[1]);
+            if (!(resource == (int)GameResourceTypes.Coupon ? PayCoupons(role, amount)
+                : ItemBagHandlers.Pay(role, resource == (int)GameResourceTypes.CurrencyG ? EPayType.CurrencyG : EPayType.CurrencyM, amount)))
+            {
+                return ErrorID.NotEnoughCurrencyM;
+            }
+            role.Part<ActivityState>().Packages[req.targetId] = times + 1;
+            ItemBagHandlers.Give(role, EItemActionSrc.GiftPackage, package.items.Select(i => new ItemAddInfo { itemId = i.itemId, itemCount = i.itemCount, itemDuration = i.itemDuration }).ToList());
+            role.Conn.Send(PackageState(role));
+            return ErrorID.Success;
         }
 
         #endregion

@@ -134,7 +134,7 @@ namespace GameServer
 
         /// <summary>
         /// The game's own rows the activities read: the sign-in moods' buffs, the make-up costs, the buffs, the lucky
-        /// treasures.
+        /// treasures, the online gifts.
         /// </summary>
         public static StaticDataVisitor GameData
         {
@@ -148,6 +148,7 @@ namespace GameServer
                     data.LoadBytes("replenishsigncostconf.bytes", dir, new List<Type> { typeof(ReplenishSignCostConf) });
                     data.LoadBytes("buff.bytes", dir, new List<Type> { typeof(BuffStaticData) });
                     data.LoadBytes("indiana.bytes", dir, new List<Type> { typeof(IndianaItemEntry) });
+                    data.LoadBytes("totalonlinegift.bytes", dir, new List<Type> { typeof(TotalOnlineGiftConf) });
                     s_GameData = data;
                 }
                 return s_GameData;
@@ -270,6 +271,11 @@ namespace GameServer
             conn.Send(OnlineRewardState(role));
             TargetsChanged(role);
             SendRecharge(role);
+            ActivityStaticData gift = Activity(ACTIVITY_TYPE.TotalOnlineGift);
+            if (gift != null)
+            {
+                conn.Send(OnlineGiftState(gift, role));
+            }
             ActivityStaticData carnival = Activity(ACTIVITY_TYPE.SevenDayCrazy);
             if (carnival != null)
             {
@@ -672,6 +678,31 @@ namespace GameServer
             role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
             role.Conn.Send(OnlineState(role, req.activityId));
             return ErrorID.Success;
+        }
+
+        /// <summary>
+        /// The online gifts (the game's totalonlinegift rows) by the role's minutes on line: the gifts reached, and the
+        /// seconds to the next one. (No window of the game claims them.)
+        /// </summary>
+        public static PlayerActivityTotalOnlineGiftStateNtf OnlineGiftState(ActivityStaticData activity, World.Role role)
+        {
+            double seconds = OnlineSeconds(role);
+            PlayerActivityTotalOnlineGiftStateNtf ntf = new PlayerActivityTotalOnlineGiftStateNtf
+            {
+                activityId = activity.ActivityId, isActivateVip = role.Long("IsVIP") != 0,
+                claimedItems = new ActivityClaimedItems { claimedItems = new Dictionary<int, List<ActivityClaimedItem>>() },
+            };
+            foreach (TotalOnlineGiftConf conf in GameData.GetDataEnumerator<TotalOnlineGiftConf>().Where(c => c.ActivityId == activity.ActivityId))
+            {
+                ACTIVITY_TARGET_STATUS_TYPE status = Reached(role, activity.ActivityId, conf.Id, seconds, conf.TotalOnlineTime * 60);
+                ntf.targetStatus.Add(status);
+                if (status == ACTIVITY_TARGET_STATUS_TYPE.NOTCOMPLETED && ntf.countdownTargetId == 0)
+                {
+                    ntf.countdownTargetId = conf.Id;
+                    ntf.countdownSeconds = (int)(conf.TotalOnlineTime * 60 - seconds);
+                }
+            }
+            return ntf;
         }
 
         /// <summary>

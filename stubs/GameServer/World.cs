@@ -35,7 +35,7 @@ namespace GameServer
             /// </summary>
             public Dictionary<string, object> Attrs = new Dictionary<string, object>
             {
-                { "Level", 1 }, { "Exp", 0L }, { "CurrencyM", 0L }, { "CurrencyG", 0L }, { "Coupon", 0L },
+                { "Level", 1 }, { "Exp", 0L }, { "CurrencyM", 500L }, { "CurrencyG", 0L }, { "Coupon", 0L },
                 { "VIPLevel", 0 }, { "VIPExp", 0L }, { "IsVIP", (byte)0 }, { "DanceGroupId", 0u },
                 { "LineId", 1 }, { "LineName", "Line 1" }, { "Sign", string.Empty }, { "Popularity", 0 },
             };

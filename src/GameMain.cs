@@ -182,6 +182,7 @@ public class GameMain : MonoBehaviour
         GlobalFunc.LoadStaticBytes("manulquestchainconf.bytes", typeof(ManulQuestChainConf));
         GlobalFunc.LoadStaticBytes("manulquestchaintemplate.bytes", typeof(ManulQuestChainTemplate));
         GlobalFunc.LoadStaticBytes("manulquestchainsartreward.bytes", typeof(ManulQuestChainSartReward));
+        ManualLogic.Instance.InitManualStaticData();
         GlobalFunc.LoadStaticBytes("headframestaticdata.bytes", typeof(HeadFrameStaticData));
         GlobalFunc.LoadStaticBytes("packageitempreviewstaticdata.bytes", typeof(PackageItemPreviewStaticData));
 

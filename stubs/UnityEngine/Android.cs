@@ -1,4 +1,5 @@
-// The engine's plain stand-in: native Android calls do nothing and return defaults (the game runs as its internal platform).
+// The engine's plain stand-in: native Android calls do nothing and return defaults (the game runs as its internal platform),
+// but for the few the platform answers (NativePlatform).
 using System;
 
 namespace UnityEngine
@@ -6,7 +7,7 @@ namespace UnityEngine
     public class AndroidJavaObject : IDisposable
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
+        public void Call(string methodName, params object[] args) { NativePlatform.Call(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return Inert<T>(); }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return Inert<T>(); }

@@ -1,6 +1,10 @@
-// The engine's plain stand-in: art assets as blank placeholders (textures, sprites, sounds, materials, shaders, meshes, fonts).
+// The engine's plain stand-in: art assets as blank placeholders (textures, sprites, sounds, materials, shaders, meshes, fonts);
+// a texture reads and writes image files through the stb packages (pictures the game loads and saves).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using StbImageSharp;
+using StbImageWriteSharp;
 
 namespace UnityEngine
 {
@@ -22,7 +26,36 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) { int i = y * width + x; return i >= 0 && i < m_Pixels.Length ? m_Pixels[i] : Color.clear; }
         public void SetPixel(int x, int y, Color c) { int i = y * width + x; if (i >= 0 && i < m_Pixels.Length) m_Pixels[i] = c; }
         public void Apply() { }
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+        // Rows run bottom up, as the engine's do; an image file's run top down.
+        public bool LoadImage(byte[] data)
+        {
+            ImageResult img;
+            try { img = ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); } catch (Exception) { return false; }
+            width = img.Width; height = img.Height; m_Pixels = new Color[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    m_Pixels[y * width + x] = new Color32(img.Data[i], img.Data[i + 1], img.Data[i + 2], img.Data[i + 3]);
+                }
+            return true;
+        }
+        public byte[] EncodeToPNG()
+        {
+            byte[] data = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                {
+                    Color32 c = m_Pixels[y * width + x];
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    data[i] = c.r; data[i + 1] = c.g; data[i + 2] = c.b; data[i + 3] = c.a;
+                }
+            using (MemoryStream png = new MemoryStream())
+            {
+                new ImageWriter().WritePng(data, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, png);
+                return png.ToArray();
+            }
+        }
         public void ReadPixels(Rect source, int destX, int destY) { }
     }
 

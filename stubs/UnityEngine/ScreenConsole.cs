@@ -1,5 +1,5 @@
 // The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and the objects a touch clicks
-// (world and scene objects with a click handler, shown "[click]"), and runs typed lines (click/set/toggle by object path).
+// (world and scene objects with a click handler, shown "[click]"; pictures shown "[image WxH]"), and runs typed lines (click/set/toggle by object path).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler; }
+        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler || c is RawImage r && r.texture != null; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }
 
         public static string Describe(GameObject go)
@@ -29,6 +29,7 @@ namespace UnityEngine
                     case Selectable s: parts.Add("[" + s.GetType().Name.ToLowerInvariant() + "]"); break;
                     case Text tx: if (tx.isActiveAndEnabled && tx.text.Length > 0 && !(go.GetComponentInParent<InputField>() is InputField)) parts.Add("\"" + tx.text.Replace("\n", "\\n") + "\""); break;
                     case IPointerClickHandler _: parts.Add("[click]"); break;
+                    case RawImage r: if (r.texture != null) parts.Add("[image " + r.texture.width + "x" + r.texture.height + "]"); break;
                 }
             }
             return string.Join(" ", parts);

@@ -1,28 +1,48 @@
-// The engine's plain stand-in: WWW reading "file://" paths (at once; other addresses give an error) and AssetBundle handing back the file's view or assets.
+// The engine's plain stand-in: WWW reading "file://" paths (at once) and http addresses of this machine (in the background;
+// other addresses give an error) and AssetBundle handing back the file's view or assets.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        readonly byte[] m_Bytes;
+        static readonly HttpClient s_Http = new HttpClient();
+        byte[] m_Bytes;
+        string m_Error;
+        readonly Task m_Fetch;
         AssetBundle m_Bundle;
         public string url { get; }
-        public string error { get; }
-        public bool isDone => true;
-        public override bool keepWaiting => false;
+        public string error { get { return isDone ? m_Error : null; } }
+        public bool isDone => m_Fetch == null || m_Fetch.IsCompleted;
+        public override bool keepWaiting => !isDone;
 
         public WWW(string url)
         {
             this.url = url;
+            Uri uri;
+            if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback) { m_Fetch = Fetch(uri); return; }
             string path = LocalPath(url);
-            if (path == null) error = "network access is not available: " + url;
-            else if (!File.Exists(path)) error = "Couldn't open file " + path;
-            else try { m_Bytes = File.ReadAllBytes(path); } catch (Exception e) { error = e.Message; }
+            if (path == null) m_Error = "network access is not available: " + url;
+            else if (!File.Exists(path)) m_Error = "Couldn't open file " + path;
+            else try { m_Bytes = File.ReadAllBytes(path); } catch (Exception e) { m_Error = e.Message; }
+        }
+        async Task Fetch(Uri uri)
+        {
+            try
+            {
+                using (HttpResponseMessage rsp = await s_Http.GetAsync(uri))
+                {
+                    if (rsp.IsSuccessStatusCode) m_Bytes = await rsp.Content.ReadAsByteArrayAsync();
+                    else m_Error = (int)rsp.StatusCode + " " + rsp.ReasonPhrase;
+                }
+            }
+            catch (Exception e) { m_Error = e.Message; }
         }
         static string LocalPath(string url)
         {
@@ -32,14 +52,14 @@ namespace UnityEngine
         }
         public byte[] bytes => m_Bytes ?? new byte[0];
         public string text => m_Bytes == null ? "" : Encoding.UTF8.GetString(m_Bytes);
-        public Texture2D texture => new Texture2D(2, 2);
+        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
         public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) { return new AudioClip { name = Path.GetFileNameWithoutExtension(LocalPath(url) ?? "") }; }
         public void Dispose() { }
         public AssetBundle assetBundle
         {
             get
             {
-                if (m_Bundle == null && error == null) m_Bundle = new AssetBundle(LocalPath(url), m_Bytes);
+                if (m_Bundle == null && isDone && error == null) m_Bundle = new AssetBundle(LocalPath(url), m_Bytes);
                 return m_Bundle;
             }
         }

@@ -88,7 +88,7 @@ namespace GameServer
             rsp.dictMaleDefaultCloth = new Dictionary<int, int>();
             rsp.dictFemaleDefaultCloth = new Dictionary<int, int>();
             rsp.zoneID = 1;
-            rsp.pictureServerHostUrl = string.Empty;
+            rsp.pictureServerHostUrl = ShareHandlers.PictureServerUrl;
             rsp.serverTime = DateTime.Now;
             conn.Send(rsp);
         }

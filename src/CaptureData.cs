@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Screenshots for sharing and saving: cameras render into a texture of the screen's size, and a
 /// saved shot is named "time_roleId_ScreenShot" (the form PhotoInfo reads) under the share photo
-/// folder, as "name_Big.png". The engine stand-in draws nothing, so the file is its blank image.
+/// folder, as "name_Big.png" (the texture's PNG bytes).
 /// </summary>
 public class CaptureData
 {
@@ -46,7 +46,7 @@ public class CaptureData
         m_RelativePath = GlobalDefine.SharePhotoDir;
         m_FileName = DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId + "_" + (int)EPhotoType.ScreenShot;
         Directory.CreateDirectory(m_RelativePath);
-        File.WriteAllBytes(m_RelativePath + "/" + m_FileName + "_" + EPhotoSize.Big + GlobalDefine.PHOTO_EXTENSION, new byte[0]);
+        File.WriteAllBytes(m_RelativePath + "/" + m_FileName + "_" + EPhotoSize.Big + GlobalDefine.PHOTO_EXTENSION, texture.EncodeToPNG());
     }
 
     public string GetRelativePath()

@@ -206,28 +206,30 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives a reward text "id,count[,time]|...": gold, gems, coupons and manual exp here; items go to the bag,
-        /// which is the item bag's part (it has no server part yet). Returns the manual exp given.
+        /// Gives a reward text "id,count[,time]|...": manual exp here, currencies and items through the bag.
+        /// Returns the manual exp given.
         /// </summary>
         private static int Give(World.Role role, string reward)
         {
             int exp = 0;
+            List<ItemAddInfo> items = new List<ItemAddInfo>();
             foreach (string part in (reward ?? string.Empty).Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 string[] fields = part.Split(',');
                 int id = int.Parse(fields[0]);
                 int count = int.Parse(fields[1]);
-                string attr = id == (int)GameResourceTypes.CurrencyG ? "CurrencyG" : id == (int)GameResourceTypes.CurrencyM ? "CurrencyM"
-                    : id == (int)GameResourceTypes.Coupon ? "Coupon" : null;
-                if (attr != null)
-                {
-                    role.Attrs[attr] = role.Long(attr) + count;
-                    role.SendAttrs(attr);
-                }
-                else if (id == (int)GameResourceTypes.ManualExp)
+                if (id == (int)GameResourceTypes.ManualExp)
                 {
                     exp += AddExp(role, count);
                 }
+                else
+                {
+                    items.Add(new ItemAddInfo { itemId = id, itemCount = count, itemDuration = fields.Length > 2 ? int.Parse(fields[2]) : 0 });
+                }
+            }
+            if (items.Count > 0)
+            {
+                ItemBagHandlers.Give(role, EItemActionSrc.Quest, items);
             }
             return exp;
         }

@@ -117,6 +117,7 @@ public class GuildTests
 
             Click("UI_MyGuild/m_ActivityBtn");
             FramesUntil(() => Active("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_SignObj"), "the activities");
+            long before = GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM;
             Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_SignObj");
             FramesUntil(() => Active("UI_MyGuild/m_DanceGroupSignInBoxPreb(Clone)/m_SignInBtn"), "the sign-in box");
             Click("UI_MyGuild/m_DanceGroupSignInBoxPreb(Clone)/m_SignInBtn");
@@ -149,7 +150,7 @@ public class GuildTests
             Assert.Equal(ErrorID.Success, member.Ask<DanceGroupOpenRedEnvelopeRsp>(new DanceGroupOpenRedEnvelopeReq { redEnvelopeId = sent.redEnvelopeId }).errCode);
             FramesUntil(() => MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.EnvelopeList.Any(e => e.redEnvelopes.Any(o => o.openerId == member.RoleId)),
                 "the leader sees the member open it");
-            Assert.Equal(10L, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM);
+            Assert.Equal(before + 20 - 10, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM);
             member.Close();
         });
     }

@@ -72,9 +72,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The role's own attributes as the client names them: a name must be new in the world and not empty; the area
-        /// is a number; the others (signature, birthday, head icon, ...) are kept as given. Refused keys go back in
-        /// dictErrors.
+        /// The role's own attributes as the client names them: a name must be new in the world and not empty and
+        /// takes the rename item; the birthday and area take the profile item (once for both); the area is a number;
+        /// the others (signature, head icon, ...) are kept as given. Refused keys go back in dictErrors.
         /// </summary>
         private static void ChangeAttr(Server server, Connection conn, ProtoBody body)
         {
@@ -82,6 +82,8 @@ namespace GameServer
             PlayerChangeAttrRsp rsp = new PlayerChangeAttrRsp();
             rsp.req = req;
             World.Role role = conn.Role;
+            ItemSetting items = WorldHandlers.Settings().itemSetting;
+            bool profilePaid = false;
             foreach (KeyValuePair<string, string> attr in req.dictAttrs)
             {
                 int number;
@@ -89,11 +91,20 @@ namespace GameServer
                 {
                     rsp.dictErrors[attr.Key] = ErrorID.StateIsNotValid;
                 }
+                else if ((attr.Key == "Birthday" || attr.Key == "Location") && !profilePaid
+                    && !(profilePaid = ItemBagHandlers.Take(role, items.changeAttrItemId, Math.Max(1, items.changeAttrItemCount))))
+                {
+                    rsp.dictErrors[attr.Key] = ErrorID.ItemNotEnough;
+                }
                 else if (attr.Key == "Name")
                 {
                     if (string.IsNullOrEmpty(attr.Value) || server.World.Roles.Values.Any(r => r.Name == attr.Value))
                     {
                         rsp.dictErrors[attr.Key] = ErrorID.RoleNameExist;
+                    }
+                    else if (!ItemBagHandlers.Take(role, items.renameItemId, Math.Max(1, items.renameItemCount)))
+                    {
+                        rsp.dictErrors[attr.Key] = ErrorID.ItemNotEnough;
                     }
                     else
                     {
@@ -120,8 +131,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Adds the items' count to another role's popularity; the answer carries the new value, and the target, when
-        /// on line, hears of it.
+        /// Adds the items' count to another role's popularity, taking the popularity items from the giver's bag; the
+        /// answer carries the new value, and the target, when on line, hears of it.
         /// </summary>
         private static void AddPopularity(Server server, Connection conn, ProtoBody body)
         {
@@ -136,6 +147,10 @@ namespace GameServer
             else if (req.itemCount <= 0 || target == conn.Role)
             {
                 rsp.errorCode = ErrorID.ItemCannotUse;
+            }
+            else if (!ItemBagHandlers.Take(conn.Role, WorldHandlers.Settings().itemSetting.popularityItemId, req.itemCount))
+            {
+                rsp.errorCode = ErrorID.ItemNotEnough;
             }
             else
             {

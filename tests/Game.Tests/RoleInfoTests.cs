@@ -108,6 +108,7 @@ public class RoleInfoTests
             FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Renamed", "the board shows the new name");
             Assert.Equal("Renamed", role.Name);
             Assert.Equal(2, changes.Count);
+            Assert.Equal(0, GameServer.ItemBagHandlers.Count(role, ServerSetting.ItemSetting.renameItemId));
         });
     }
 
@@ -129,15 +130,14 @@ public class RoleInfoTests
             Click(Board + "m_UseItemPreb(Clone)/m_ConfirmBtn");
             FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PopularityValueText") == "2", "the board shows the new popularity");
             Assert.Equal(2, other.Attrs["Popularity"]);
+            Assert.Equal(3, GameServer.ItemBagHandlers.Count(server.World.Roles.Values.First(r => r.Conn != null), ServerSetting.ItemSetting.popularityItemId));
         });
     }
 
-    // The role gets the items, as the bag hears of them.
+    // The role gets the items in its bag at the server, as a reward would give them.
     private static void GiveItem(GameServer.World.Role role, int itemId, int count)
     {
-        ItemUpdateNtf ntf = new ItemUpdateNtf();
-        ntf.updateData.Add(new GridItem { ItemId = itemId, Count = count });
-        role.Conn.Send(ntf);
+        GameServer.ItemBagHandlers.Give(role, EItemActionSrc.None, new System.Collections.Generic.List<ItemAddInfo> { new ItemAddInfo { itemId = itemId, itemCount = count } });
         FramesUntil(() => ItemBagLogic.Instance.GetItem(itemId) != null, "the item in the bag");
     }
 

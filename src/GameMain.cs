@@ -171,6 +171,7 @@ public class GameMain : MonoBehaviour
         DramaLogic.Instance.InitDramaStaticData();
         DramaQuestLogic.Instance.InitDramaQuestStaticData();
         GlobalFunc.LoadStaticBytes("scene.bytes", typeof(SceneStaticData));
+        SceneLogic.Instance.InitSceneData();
         GlobalFunc.LoadStaticBytes("indiana.bytes", typeof(IndianaItemEntry), typeof(IndianaProbalilityRevise));
         // 漫画
         GlobalFunc.LoadStaticBytes("manulconf.bytes", typeof(ManulConf));

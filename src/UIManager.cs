@@ -132,13 +132,16 @@ public class UIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys every loaded window; they load again when next shown.
+    /// Destroys every loaded window; they load again when next shown. A shown window is hidden
+    /// first, so that it gives back the shared parts it holds.
     /// </summary>
     public static void DestroyAllUI()
     {
         UIManager mgr = uimanager;
         foreach (UIWindow wnd in mgr.m_Windows.Values)
         {
+            if (wnd != null && wnd.UIState != EUIState.AlreadyHide)
+                wnd.DoHide();
             if (wnd != null)
                 Destroy(wnd.transform.root.gameObject);
         }

@@ -93,6 +93,12 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
+        // The game never destroys its shared panels; the reset does: their event listeners go with them.
+        var listeners = (Dictionary<string, List<Delegate>>)typeof(Messenger).GetField("s_EventTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (List<Delegate> list in listeners.Values)
+        {
+            list.RemoveAll(d => d.Target is UnityEngine.Object o && o == null);
+        }
         // The last test's connection said it closed; the game starts with none.
         while (ClientNet.GetMessage() != null)
         {

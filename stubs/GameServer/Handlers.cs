@@ -29,6 +29,11 @@ namespace GameServer
         /// </summary>
         public static readonly List<Action<Server, Connection, World.Role>> RoleLogin = new List<Action<Server, Connection, World.Role>>();
 
+        /// <summary>
+        /// What each job does when a role's connection closes; the role is off line by then.
+        /// </summary>
+        public static readonly List<Action<Server, World.Role>> RoleLogout = new List<Action<Server, World.Role>>();
+
         private static void Heart(Server server, Connection conn, ProtoBody body)
         {
             conn.LastHeart = DateTime.Now;

@@ -121,6 +121,10 @@ namespace GameServer
                             if (conn.Role != null && conn.Role.Conn == conn)
                             {
                                 conn.Role.Conn = null;
+                                foreach (Action<Server, World.Role> logout in Handlers.RoleLogout)
+                                {
+                                    logout(this, conn.Role);
+                                }
                             }
                         }
                         else if (msg.GetID() != ProtoIDReserve.CMD_SERVER_CONNECTED)

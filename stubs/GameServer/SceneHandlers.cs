@@ -123,6 +123,11 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_SCENE_GET_INVITEE_LIST_REQ] = InviteeList;
             Handlers.Map[ProtoID.CMD_PLAYER_INVITE_PLAYER_JOIN_SCENE_REQ] = Invite;
             Handlers.Map[ProtoID.CMD_PLAYER_IS_INVITED_JOIN_SCENE_REQ_NTF_RSP] = AnswerInvitation;
+            Handlers.RoleLogout.Add((server, role) =>
+            {
+                role.Part<Presence>().Lobby = ESceneTypeDef.None;
+                Leave(server, role);
+            });
         }
 
         /// <summary>The rooms of every kind in the world.</summary>
@@ -175,7 +180,7 @@ namespace GameServer
             }
             if (RoomOf(role) != null)
             {
-                Leave(server, role, ELeaveSceneTypeDef.JoinOtherScene);
+                Leave(server, role);
             }
             scene.Send(new PlayerJoinSceneNtf { sceneId = scene.Id, playerInfo = PlayerInfo(scene, member) });
             scene.Members.Add(member);
@@ -194,7 +199,7 @@ namespace GameServer
         /// The role leaves its room: every member hears of it, the leaver too. The host's place
         /// passes to the first member left; an empty room is gone.
         /// </summary>
-        public static void Leave(Server server, World.Role role, ELeaveSceneTypeDef how = ELeaveSceneTypeDef.Normal)
+        public static void Leave(Server server, World.Role role)
         {
             Scene scene = RoomOf(role);
             if (scene == null)
@@ -416,7 +421,7 @@ namespace GameServer
                 return ErrorID.StateIsNotValid;
             }
             scene.Send(new PlayerIsKickedInSceneNtf { kickedPlayerId = kickedId });
-            Leave(server, kicked.Role, ELeaveSceneTypeDef.Kicked);
+            Leave(server, kicked.Role);
             return ErrorID.Success;
         }
 

@@ -45,6 +45,11 @@ public class DanceRoomTests
             Wait<PlayerJoinSceneRsp>();
         }
 
+        public void Close()
+        {
+            m_Session.DisconnectImmediately();
+        }
+
         public void Send(ProtoBody body)
         {
             using (MemoryStream stream = new MemoryStream())
@@ -146,6 +151,14 @@ public class DanceRoomTests
             guest.Send(new PlayerIsInvitedJoinSceneReqNtfRsp { agreed = true, inviterPlayerId = invitation.inviterInfo.id, sceneId = invitation.targetSceneId });
             Assert.NotEqual(seat, ((DanceScenePlayerDetailInfo)guest.Wait<PlayerJoinSceneRsp>().sceneInfo.listPlayerInfo.Last()).position);
             FramesUntil(() => Room.GetPlayerById(guest.RoleId) != null, "the guest is back on another seat");
+
+            // A third comes to watch; its connection drops: it leaves the room.
+            Peer watcher = new Peer(server, "dancer22");
+            watcher.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceScene, sceneId = sceneId, password = "123", status = (int)EDanceScenePlayerStatus.Audiance });
+            watcher.Wait<PlayerJoinSceneRsp>();
+            FramesUntil(() => Room.GetPlayerById(watcher.RoleId)?.IsStatus(EDanceScenePlayerStatus.Audiance) == true, "the host sees a watcher");
+            watcher.Close();
+            FramesUntil(() => Room.GetPlayerById(watcher.RoleId) == null, "the watcher gone with its connection");
 
             // The host leaves: the guest hosts; the player joins again from the lobby's list.
             Click("UI_WaitRoom/BtnLeave");

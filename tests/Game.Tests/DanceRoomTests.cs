@@ -200,7 +200,7 @@ public class DanceRoomTests
             Write("UI_DanceLobby/m_CreateRoomUI/m_PasswordInput", "12a");
             Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ScenePwdNotFormattedCorrectly")), "the password tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Write("UI_DanceLobby/m_RoomNo", "1a");
             Click("UI_DanceLobby/BtnJoinByNo");

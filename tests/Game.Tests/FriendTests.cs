@@ -40,7 +40,7 @@ public class FriendTests
 
                 other.Send(new ApplyAddFriendReq { targetPlayerId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId });
                 FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Friend_BeApplied", other.Name)), "the other's application shows");
-                Click("UI_Common/m_BeApplyFriendTipsBox/m_Box/BtnAgree");
+                Click("UI_Common/m_BeApplyFriendTipsBox/BtnAgree");
                 Assert.Equal(name, other.Wait<AddFriendNtf>().friend.name);
                 FramesUntil(() => FriendLogic.Instance.GetRelationById(other.RoleId) == ERelationType.Friend, "both are friends");
 

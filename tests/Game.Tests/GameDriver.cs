@@ -103,10 +103,6 @@ public static class GameDriver
         {
             list.RemoveAll(d => d.Target is UnityEngine.Object o && o == null);
         }
-        // The last test's connection said it closed; the game starts with none.
-        while (ClientNet.GetMessage() != null)
-        {
-        }
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         PlayerPrefs.Reload();
         // UI_Common went with the reset: the game must load it again; the world is entered the first time again.

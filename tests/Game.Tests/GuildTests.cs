@@ -135,7 +135,7 @@ public class GuildTests
             Click("UI_MyGuild/m_DGPayForItemBoxPreb(Clone)/m_PayItemBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Mall_BuySuccess")), "the purchase");
             Assert.Equal(5, MyDanceGroupData.s_MyDanceGroupData.GetMyDGMemberInfo().merits);
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_MyGuild/m_MyGuildMallViewPreb(Clone)/m_CloseBtn");
 
             Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_EnvelopeObj");
@@ -144,7 +144,7 @@ public class GuildTests
             Enter("toggle UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Toggles[2]");
             Write("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Input", "Good luck");
             Click("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_ConfirmBtn");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             RedEnvelopeInfo sent = member.Wait<DanceGroupRedEnvelopListNtf>().redEnvelopeList.Single();
             Assert.Equal("Good luck", sent.message);
             Assert.Equal(ErrorID.Success, member.Ask<DanceGroupOpenRedEnvelopeRsp>(new DanceGroupOpenRedEnvelopeReq { redEnvelopeId = sent.redEnvelopeId }).errCode);
@@ -168,7 +168,7 @@ public class GuildTests
             Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
             Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("DG_CreatingGroupNameNull")), "the empty-name tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_GuildLobby/CreateGuildView/m_CloseBtn");
 
             Write("UI_GuildLobby/m_GuildLobbyView/m_SearchInput", "abc");

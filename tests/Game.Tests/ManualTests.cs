@@ -52,14 +52,14 @@ public class ManualTests
             Click(Exchange + "m_ItemContainer/m_ExchangePreb(Clone)");
             Click(Exchange + "m_ItemContainer/m_ExchangePreb(Clone)/m_ExchangeBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("Manual_ExchangeIsNotEnough")), "too few points show the tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Click(Exchange + "m_AddPointsBtn");
             Click("UI_Manual/Content/m_BuyPieceBox(Clone)/m_BuyBtn");
             FramesUntil(() => At("UI_Manual/Content/m_ManualExchangeView/m_CurPoints").GetComponent<Text>().text == "10", "ten points bought");
             Click(Exchange + "m_ItemContainer/m_ExchangePreb(Clone)");
             Click(Exchange + "m_ItemContainer/m_ExchangePreb(Clone)/m_ExchangeBtn");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => ManualLogic.Instance.m_CurExp == 50, "the points exchanged for manual exp");
             Assert.Single(exchanges);
             Assert.Equal(0, role.Part<ManualState>().Points);

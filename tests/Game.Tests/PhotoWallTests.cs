@@ -113,7 +113,7 @@ public class PhotoWallTests
             Assert.Equal(20, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyG);
 
             Click(Board + "/m_PicView/m_BtnDelete");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => Directory.GetFiles(store, "*", SearchOption.AllDirectories).Length == 0, "the photo deleted from the store");
             Assert.Empty(WallItems());
         });

@@ -38,7 +38,7 @@ public class RoleInfoTests
 
             Click(Board + "m_PersonalInfoView/m_PopularityBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("PersonalBoard_CannotAddPopularityToSelf")), "no popularity for oneself");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click(Board + "m_CloseBtn");
             Click("UI_World/m_BrifeInfoUI/m_FaceItem");
             FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_SignatureText") && TextAt(Board + "m_PersonalInfoView/m_SignatureText") == "Dancing all night", "the board shows the kept signature");
@@ -91,20 +91,20 @@ public class RoleInfoTests
             Write(Board + "m_ModifyNameView/m_NewText", string.Empty);
             Click(Board + "m_ModifyNameView/m_ConfirmBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("Greate_RoleNameCantNull")), "the empty name's tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Write(Board + "m_ModifyNameView/m_NewText", "Taken");
             Click(Board + "m_ModifyNameView/m_ConfirmBtn");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("RoleNameExist")), "a taken name is refused");
             Assert.Equal(name, role.Name);
             Assert.Equal(name, GamePlayer.MainPlayer.PlayerAttr.AttrData.Name);
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Click(Board + "m_PersonalInfoView/m_ChangeNameBtn");
             Write(Board + "m_ModifyNameView/m_NewText", "Renamed");
             Click(Board + "m_ModifyNameView/m_ConfirmBtn");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Renamed", "the board shows the new name");
             Assert.Equal("Renamed", role.Name);
             Assert.Equal(2, changes.Count);

@@ -30,8 +30,8 @@ public class UiCommonTests
         TipsBoxControl tipsBox = CommonUI.Instance.TipsBox;
         tipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Error_ServerDisconnected")));
 
-        Assert.True(tipsBox.transform.Find("m_BoxArea").gameObject.activeInHierarchy);
-        Text label = tipsBox.transform.Find("m_BoxArea/m_TipsLabel").GetComponent<Text>();
+        Assert.True(tipsBox.gameObject.activeInHierarchy);
+        Text label = tipsBox.transform.Find("m_TipsLabel").GetComponent<Text>();
         Assert.Equal("The connection to the server was lost", label.text);
     }
 }

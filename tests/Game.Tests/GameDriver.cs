@@ -109,6 +109,17 @@ public static class GameDriver
         LoginLogic.loginLogic.IsUIResPrepared = false;
         GlobalDefine.FirstTimeEnterWorld = true;
         Application.LoadLevel("Start");
+        // The last game's logic modules that the new one doesn't hold (cleared as the last logic manager went) still hold their message handlers.
+        var modules = (List<LogicModule>)typeof(LogicManager).GetField("m_AllLogicModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LogicManager.logicmanager);
+        var processers = (Dictionary<int, NetMsgProcesser>)typeof(NetMsgDispatcher).GetField("s_NetMsgProcesser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (int id in processers.Keys.ToList())
+        {
+            processers[id] = (NetMsgProcesser)Delegate.Combine(processers[id].GetInvocationList().Where(d => !(d.Target is LogicModule m) || modules.Contains(m)).ToArray());
+            if (processers[id] == null)
+            {
+                processers.Remove(id);
+            }
+        }
         GameObject.Find("GameMain").SendMessage("StartGame", "Internal");
     }
 

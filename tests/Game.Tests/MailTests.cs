@@ -92,13 +92,14 @@ public class MailTests
         {
             EnterWorld("mail3");
             World.Role role = server.World.Roles.Values.Single();
+            long gems = role.Long("CurrencyM");
             FramesUntil(() => ScreenConsole.Find("UI_World/m_BtnCompensate") != null, "the compensation button");
             Assert.True(ScreenShows("X1"));
 
             Click("UI_World/m_BtnCompensate");
             FramesUntil(() => ScreenShows("Sorry for the long maintenance"), "the compensation's description");
             Click("UI_World/m_CompensateUIAttachPoint/m_PreCompensateUI(Clone)/m_ReceiveBtn");
-            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == 100, "the gems arrive");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == gems + 100, "the gems arrive");
             Assert.Equal(5, ItemBagHandlers.Count(role, 200002));
             Assert.Equal(5, ItemBagLogic.Instance.GetItemCount(200002));
             FramesUntil(() => ScreenConsole.Find("UI_World/m_BtnCompensate") == null, "the claimed compensation's button hides");

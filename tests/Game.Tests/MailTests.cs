@@ -64,7 +64,7 @@ public class MailTests
             {
                 Click(Group + button);
                 Assert.True(ScreenShows(SystemTips.GetTipsContent("Mail_MustSelectOneMail")), button);
-                Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+                Click("UI_Common/m_TipBox/m_OkButton");
             }
             Assert.Empty(draws);
             Assert.Empty(deletes);
@@ -79,7 +79,7 @@ public class MailTests
 
             Click(Group + "m_DeleteBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("Mail_DeleteMailConfirmTip")));
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => ScreenShows("No mail"), "the empty view");
             Assert.Empty(role.Part<Mailbox>().Mails);
         });

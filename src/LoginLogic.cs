@@ -225,6 +225,7 @@ public class LoginLogic : LogicModule
 
         SendThirdLoginInfo(attrData.RoleId, attrData.Name, attrData.Level, IsNewRoleCreated ? "createRole" : "enterServer", attrData.CreateTimeStamp);
         PCommonLogic.SendEnterWorldMessage();
+        MallLogic.Instance.LoadMallData();
 
         GameMain.maingame.StartCoroutine(EnterWorld());
     }

@@ -70,6 +70,7 @@ public class MallTests
             Assert.False(ItemBagLogic.Instance.GetItem(100201).m_IsExpired);
             Assert.False(ItemBagLogic.Instance.GetItem(100501).m_IsExpired);
             Assert.Empty(ShoppingCartData.Instance.GetCartGoodList());
+            FramesUntil(() => role.Attrs.TryGetValue("Cloth_Hair", out object hair) && (int)hair == 100201, "the hair tried on is worn");
         });
     }
 

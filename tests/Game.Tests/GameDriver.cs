@@ -97,6 +97,10 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
+        // a notice left queued by a test that used ClientNet without the game (a disconnect) is no part of this game
+        while (ClientNet.GetMessage() != null)
+        {
+        }
         // The game never destroys its shared panels; the reset does: their event listeners go with them.
         var listeners = (Dictionary<string, List<Delegate>>)typeof(Messenger).GetField("s_EventTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         foreach (List<Delegate> list in listeners.Values)

@@ -172,6 +172,7 @@ public class GameMain : MonoBehaviour
         DramaLogic.Instance.InitDramaStaticData();
         DramaQuestLogic.Instance.InitDramaQuestStaticData();
         GlobalFunc.LoadStaticBytes("scene.bytes", typeof(SceneStaticData));
+        SceneLogic.Instance.InitSceneData();
         GlobalFunc.LoadStaticBytes("indiana.bytes", typeof(IndianaItemEntry), typeof(IndianaProbalilityRevise));
         // 漫画
         GlobalFunc.LoadStaticBytes("manulconf.bytes", typeof(ManulConf));
@@ -183,6 +184,7 @@ public class GameMain : MonoBehaviour
         GlobalFunc.LoadStaticBytes("manulquestchainconf.bytes", typeof(ManulQuestChainConf));
         GlobalFunc.LoadStaticBytes("manulquestchaintemplate.bytes", typeof(ManulQuestChainTemplate));
         GlobalFunc.LoadStaticBytes("manulquestchainsartreward.bytes", typeof(ManulQuestChainSartReward));
+        ManualLogic.Instance.InitManualStaticData();
         GlobalFunc.LoadStaticBytes("headframestaticdata.bytes", typeof(HeadFrameStaticData));
         GlobalFunc.LoadStaticBytes("packageitempreviewstaticdata.bytes", typeof(PackageItemPreviewStaticData));
 

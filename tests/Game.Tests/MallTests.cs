@@ -22,6 +22,14 @@ public class MallTests
         return UnityEngine.ScreenConsole.PathOf(good.transform);
     }
 
+    private static void Money(World.Role role, long currencyM, long coupons)
+    {
+        role.Attrs["CurrencyM"] = currencyM;
+        role.Attrs["Coupon"] = coupons;
+        role.SendAttrs("CurrencyM", "Coupon");
+        FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == currencyM, "the role's money");
+    }
+
     private static void OpenMall()
     {
         Click("NewWorldMap/Mall");
@@ -35,8 +43,8 @@ public class MallTests
         {
             EnterWorld("mall1");
             World.Role role = server.World.Roles.Values.Single();
-            // the role's money (a new role has none), as the welcome mail would give it
-            ItemBagHandlers.Give(role, EItemActionSrc.Mail, new List<ItemAddInfo> { new ItemAddInfo { itemId = 2, itemCount = 1000 }, new ItemAddInfo { itemId = 3, itemCount = 100 } });
+            // the role's money, the test's own
+            Money(role, 1000, 100);
             OpenMall();
 
             Assert.Equal("<<1/2>>", At("UI_MomoMall/m_TxtPageNum").GetComponent<UnityEngine.UI.Text>().text);
@@ -81,6 +89,7 @@ public class MallTests
         {
             EnterWorld("mall2");
             World.Role role = server.World.Roles.Values.Single();
+            Money(role, 0, 0);
             List<ProtoBody> buys = Record(ProtoID.CMD_MALL_PLAYER_BUY_MERCHANDISE_REQ);
             OpenMall();
             Click("UI_MomoMall/m_ShoppingCart");

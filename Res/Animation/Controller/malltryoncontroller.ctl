@@ -1,2 +1,2 @@
-# The animator controller of the models the mall tries clothes on (PlayerAniData.LoadMallTryOnController); art is a blank placeholder.
+# The mall try-on animator controller (PlayerAniData.LoadMallTryOnController, the guild mall's model); art is a blank placeholder.
 asset: malltryoncontroller UnityEngine.RuntimeAnimatorController

@@ -96,7 +96,7 @@ public class MallTests
             FramesUntil(() => Showing(EWndID.UI_ShoppingCart), "the cart");
             Click("UI_ShoppingCart/m_PayBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Mall_CartIsEmpty")), "the empty cart's tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             FramesUntil(() => !Showing(EWndID.UI_ShoppingCart), "the cart closed");
             Click("UI_MomoMall/CloseBtn");
             FramesUntil(() => Showing(EWndID.UI_World), "the world");

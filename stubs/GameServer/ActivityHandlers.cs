@@ -284,11 +284,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The activities of the centre where the role has a reward to claim.
+        /// What other jobs' activities have for the role to claim (their activity ids), told with the centre's.
+        /// </summary>
+        public static readonly List<Func<World.Role, List<int>>> RewardsToClaim = new List<Func<World.Role, List<int>>>();
+
+        /// <summary>
+        /// The activities where the role has a reward to claim: the centre's, and the other jobs'.
         /// </summary>
         public static PlayerActivityAvailableRewardsNtf AvailableRewards(World.Role role)
         {
             PlayerActivityAvailableRewardsNtf ntf = new PlayerActivityAvailableRewardsNtf();
+            foreach (Func<World.Role, List<int>> rewards in RewardsToClaim)
+            {
+                ntf.AvailableRewardsActivityIds.AddRange(rewards(role));
+            }
             ActivityStaticData target = Activity(ACTIVITY_TYPE.SevenDayTarget);
             if (target != null && SevenDayTargetState(target, role).targetStatus.Contains(ACTIVITY_TARGET_STATUS_TYPE.COMPLETED))
             {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Protocols;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static GameDriver;
@@ -42,7 +43,7 @@ public class ActivityTests
             ClientNet.SendMessage(new PlayerActivityClaimRewardReq { activityId = 1001, targetId = 2 });
             FramesUntil(() => claims.Count == 1 && ScreenShows(SystemTips.GetTipsContent("StateIsNotValid")), "a target not met is refused");
             Assert.Equal(500, role.Long("CurrencyG"));
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Enter("toggle " + Centre + "m_ActivityGroupToggles[1]");
             FramesUntil(() => ScreenShows("Online Reward"), "the daily tabs");
@@ -93,31 +94,37 @@ public class ActivityTests
             Click("UI_World/m_TopRightUI/m_RouletteBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Roulette_DrawTip")), "the roulette");
             Click("UI_Roulette/m_RltDrawView/m_DrawOneBtn");
-            FramesUntil(() => At("UI_Roulette/m_RltDrawView/m_DrawOneBtn").GetComponent<Button>().interactable && ItemBagLogic.Instance.GetItemCount(200181) == 9, "a draw for a coin");
+            FramesUntil(() => At("UI_Roulette/m_RltDrawView/m_DrawOneBtn").GetComponent<Button>().interactable && ScreenConsole.Find("UI_Roulette/m_ResultView(Clone)") != null, "a draw");
+            RouletteDrawRecord drawn = GameServer.LotteryHandlers.RouletteRecords.Last();
+            Assert.Equal(role.RoleId, drawn.roleId);
+            Assert.Equal(9 + (drawn.itemId == 200181 ? drawn.itemCount : 0), ItemBagLogic.Instance.GetItemCount(200181));
             Assert.Equal(1, role.Part<GameServer.LotteryState>().RoulettePoints);
-            Assert.Single(GameServer.LotteryHandlers.RouletteRecords, r => r.roleId == role.RoleId);
             List<ProtoBody> exchanges = Record(ProtoID.CMD_PLAYER_ACTIVITY_Roulette_Exchange_REQ);
             Click("UI_Roulette/m_RltDrawView/m_ExchangeBtn");
-            FramesUntil(() => UnityEngine.ScreenConsole.Find("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183") != null, "the points exchange");
+            FramesUntil(() => ScreenConsole.Find("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183") != null, "the points exchange");
             Click("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183");
             Click("UI_Roulette/ExchangeView/m_Grid/ExchangeItem200183/m_ExchangeBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("Roulette_PointsNotEnough")), "one point is not ten");
             Assert.Empty(exchanges);
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_Roulette/ExchangeView/m_CloseBtn");
             Click("UI_Roulette/m_RltDrawView/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
 
+            int brushes = GameServer.ItemBagHandlers.Count(role, 200182), boxes = GameServer.ItemBagHandlers.Count(role, 200001);
             Click("UI_World/m_TopRightUI/m_PuzzleBtn");
-            FramesUntil(() => ScreenShows("9/1"), "the puzzle's first page with nine brushes");
+            FramesUntil(() => ScreenShows(brushes + "/1"), "the puzzle's first page");
             Click("UI_Puzzle/m_UseAllButton");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
-            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200182) == 0 && ItemBagLogic.Instance.GetItemCount(200001) == 3, "nine brushes scrape the page, whose gift box comes with its last piece");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200182) == brushes - 9 && ItemBagLogic.Instance.GetItemCount(200001) == boxes + 1, "nine brushes scrape the page, whose gift box comes with its last piece");
             Click("UI_Puzzle/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
 
+            int keys = GameServer.ItemBagHandlers.Count(role, 200183);
             Click("UI_World/m_TopRightUI/m_SecretZoneBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("SecretZoneDrawTip", "Secret Key")), "the secret zone");
             Click("UI_SecretZone/m_MainView/m_ItemList[2]/m_Cover");
-            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200183) == 2, "a card for a key");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200183) == keys - 1, "a card for a key");
             Assert.Equal(1, role.Part<GameServer.LotteryState>().Cards.Count(c => c.opened != 0));
         });
     }
@@ -129,6 +136,7 @@ public class ActivityTests
         {
             EnterWorld("dancer34");
             GameServer.World.Role role = server.World.Roles.Values.Single();
+            long gems = role.Long("CurrencyM");
             List<ProtoBody> codes = Record(ProtoID.CMD_PLAYER_GIFT_REWARD_REQ);
             Click("UI_World/m_TopRightUI/m_ExgBtn");
             FramesUntil(() => Showing(EWndID.UI_Exchange), "the gift code window");
@@ -136,16 +144,16 @@ public class ActivityTests
             Click("UI_Exchange/m_Content/m_ExchangeBtn");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("Gift_CodeLengthIsInval")), "five digits");
             Assert.Empty(codes);
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
 
             Write("UI_Exchange/m_Content/ExchangeNum", "2026060101");
             Click("UI_Exchange/m_Content/m_ExchangeBtn");
-            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == 50, "the code's M coins");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM == gems + 50, "the code's M coins");
             Write("UI_Exchange/m_Content/ExchangeNum", "2026060101");
             Click("UI_Exchange/m_Content/m_ExchangeBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemCannotUse")), "a code used");
             Assert.Equal(2, codes.Count);
-            Assert.Equal(50, role.Long("CurrencyM"));
+            Assert.Equal(gems + 50, role.Long("CurrencyM"));
         });
     }
 }

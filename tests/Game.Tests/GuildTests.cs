@@ -117,6 +117,7 @@ public class GuildTests
 
             Click("UI_MyGuild/m_ActivityBtn");
             FramesUntil(() => Active("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_SignObj"), "the activities");
+            long before = GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM;
             Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_SignObj");
             FramesUntil(() => Active("UI_MyGuild/m_DanceGroupSignInBoxPreb(Clone)/m_SignInBtn"), "the sign-in box");
             Click("UI_MyGuild/m_DanceGroupSignInBoxPreb(Clone)/m_SignInBtn");
@@ -134,7 +135,7 @@ public class GuildTests
             Click("UI_MyGuild/m_DGPayForItemBoxPreb(Clone)/m_PayItemBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Mall_BuySuccess")), "the purchase");
             Assert.Equal(5, MyDanceGroupData.s_MyDanceGroupData.GetMyDGMemberInfo().merits);
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_MyGuild/m_MyGuildMallViewPreb(Clone)/m_CloseBtn");
 
             Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_EnvelopeObj");
@@ -143,13 +144,13 @@ public class GuildTests
             Enter("toggle UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Toggles[2]");
             Write("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Input", "Good luck");
             Click("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_ConfirmBtn");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_YesButton");
+            Click("UI_Common/m_TipBox/m_YesButton");
             RedEnvelopeInfo sent = member.Wait<DanceGroupRedEnvelopListNtf>().redEnvelopeList.Single();
             Assert.Equal("Good luck", sent.message);
             Assert.Equal(ErrorID.Success, member.Ask<DanceGroupOpenRedEnvelopeRsp>(new DanceGroupOpenRedEnvelopeReq { redEnvelopeId = sent.redEnvelopeId }).errCode);
             FramesUntil(() => MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.EnvelopeList.Any(e => e.redEnvelopes.Any(o => o.openerId == member.RoleId)),
                 "the leader sees the member open it");
-            Assert.Equal(10L, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM);
+            Assert.Equal(before + 20 - 10, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM);
             member.Close();
         });
     }
@@ -167,7 +168,7 @@ public class GuildTests
             Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
             Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("DG_CreatingGroupNameNull")), "the empty-name tip");
-            Click("UI_Common/m_TipBox/m_BoxArea/m_OkButton");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_GuildLobby/CreateGuildView/m_CloseBtn");
 
             Write("UI_GuildLobby/m_GuildLobbyView/m_SearchInput", "abc");

@@ -358,7 +358,7 @@ public class BuildUIControl : UIWindow
     IEnumerator TryOffHalos() {
         // Removes whatever is in the halo slot of the fitting, not the item passed to
         // OnTryOffCloth.
-        ClothData item = m_Player.RoleFitting.FittingCloths[(int)StaticData.EItemType.Cloth_Halo];
+        ClothData item = m_Player.RoleFitting.FittingCloths[(int)StaticData.EItemType.Jewelry_Halos];
         var itor = m_Player.RoleFitting.TryOffCloth(item);
         while (itor.MoveNext())
         {

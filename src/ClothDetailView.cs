@@ -110,6 +110,7 @@ public class ClothDetailView : MonoBehaviour
         EventManager.AddL2UEventListener<List<GridItem>>("L2U_ItemBag_ItemUpdateNtf", OnUpdateItemNtf);
         EventManager.AddL2UEventListener<TradEquipUseStyleReq>("L2U_ItemBag_TradEquipUseStyleRsp", OnHandleTradEquipUseStyleRsp);
         EventManager.AddL2UEventListener("L2U_PlayerAttr_ChangeAttrRsp", OnHandlePlayerAttrClientNtf);
+        EventManager.AddL2UEventListener("L2U_ItemBag_TradEquipChangeNickNameRsp", OnHandleTradEquipChangeNickNameRsp);
     }
 
     private void OnDisable()
@@ -117,6 +118,7 @@ public class ClothDetailView : MonoBehaviour
         EventManager.RemoveL2UEventListener<List<GridItem>>("L2U_ItemBag_ItemUpdateNtf", OnUpdateItemNtf);
         EventManager.RemoveL2UEventListener<TradEquipUseStyleReq>("L2U_ItemBag_TradEquipUseStyleRsp", OnHandleTradEquipUseStyleRsp);
         EventManager.RemoveL2UEventListener("L2U_PlayerAttr_ChangeAttrRsp", OnHandlePlayerAttrClientNtf);
+        EventManager.RemoveL2UEventListener("L2U_ItemBag_TradEquipChangeNickNameRsp", OnHandleTradEquipChangeNickNameRsp);
     }
     #endregion
 
@@ -670,6 +672,19 @@ public class ClothDetailView : MonoBehaviour
         {
             notifyCount = 0;
             RefreshItemInfo();
+        }
+    }
+
+    /// <summary>
+    /// The nickname the server kept, from the bag's item.
+    /// </summary>
+    private void OnHandleTradEquipChangeNickNameRsp()
+    {
+        BasicItem item = m_BasicItem == null ? null : ItemBagLogic.Instance.GetItem(m_BasicItem.m_nId);
+        if (item != null)
+        {
+            m_NickName.text = item.TradEquipNickname;
+            m_NickNameTip.gameObject.SetActive(string.IsNullOrEmpty(item.TradEquipNickname));
         }
     }
 

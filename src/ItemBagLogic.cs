@@ -194,14 +194,14 @@ public class ItemBagLogic : LogicModule
         return null;
     }
 
-    public BasicItem GetItem(StaticData.EItemType type, string iconName)
+    public BasicItem GetItem(StaticData.EItemType type, string moduleName)
     {
         List<BasicItem> itemList;
         if (m_BagItemInfo.TryGetValue(type, out itemList))
         {
             for (int i = 0; i < itemList.Count; i++)
             {
-                if (itemList[i].ItemInfo.Icon == iconName)
+                if (itemList[i].ItemInfo.ModuleName == moduleName)
                 {
                     return itemList[i];
                 }
@@ -1308,9 +1308,8 @@ public class ItemBagLogic : LogicModule
             {
                 collocation.ClothDict.Clear();
                 collocation.ClothDict = clothDict;
-                collocation.Name = collocationName;
-
             }
+            collocation.Name = collocationName;
         }
         else
         {

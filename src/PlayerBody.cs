@@ -1003,7 +1003,7 @@ public class PlayerBody : MonoBehaviour
 
         // The halo is always read from the normal table, even while shapeshifted. Only the first
         // name in its semicolon-separated effect list is tracked as m_HalosEffectName.
-        FigureInfo halosInfo = m_szNormalInfo[(int)StaticData.EItemType.Cloth_Halo];
+        FigureInfo halosInfo = m_szNormalInfo[(int)StaticData.EItemType.Jewelry_Halos];
         if (halosInfo == null && !string.IsNullOrEmpty(m_HalosEffectName))
         {
             UninstallEffect(m_HalosEffectName);

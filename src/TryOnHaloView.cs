@@ -98,6 +98,7 @@ public class TryOnHaloView : MonoBehaviour {
         // Must be set before any build response arrives, since OnProduceHalosRsp upgrades
         // whichever slot was selected last.
         m_HalosItem = uiItem;
+        m_UIControl.OnTryOnCloth(uiItem.ItemStaticData);
         m_UIControl.SetLevelToggle(uiItem.Conf);
         UpdateGoodsHightLightState(uiItem.Conf.ItemId);
     }

@@ -40,7 +40,7 @@ namespace GameServer
         {
             new[] { 100301, 1, -1 }, new[] { 100401, 1, -1 }, new[] { 100601, 1, -1 }, new[] { 102201, 1, -1 },
             new[] { 102701, 1, -1 }, new[] { 100501, 1, 0 }, new[] { 200001, 2, -1 }, new[] { 200002, 3, -1 },
-            new[] { 200005, 5, -1 }, new[] { 6120001, 10, -1 },
+            new[] { 200005, 5, -1 }, new[] { 6120001, 10, -1 }, new[] { 200201, 1, -1 },
         };
 
         /// <summary>The currency attribute of each game resource id below 10000 the bag gives.</summary>
@@ -177,7 +177,7 @@ namespace GameServer
             return new GridItem
             {
                 ItemId = itemId, Count = count, CreateTime = DateTime.Now, TimeoutLimit = DateTime.MaxValue, TimeoutRenew = DateTime.MaxValue,
-                LeftLiveTime = secondsLeft, isExpired = secondsLeft == 0,
+                LeftLiveTime = secondsLeft, isExpired = secondsLeft == 0, TradEquipLevel = 1,
             };
         }
 

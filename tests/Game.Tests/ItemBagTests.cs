@@ -73,6 +73,7 @@ public class ItemBagTests
             World.Role role = server.World.Roles.Values.Single();
             Click("NewWorldMap/BuildHall");
             FramesUntil(() => Showing(EWndID.UI_BuildHall), "the build hall");
+            Enter("toggle UI_BuildHall/m_TopToggleParent/m_TopItemPre(Clone)#2");
 
             Click("UI_BuildHall/m_GemstoneView/m_Layout/m_StonePre(Clone)");
             Click("UI_BuildHall/m_DetialView/m_SynBtn");

@@ -97,6 +97,10 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
+        // a notice left queued by a test that used ClientNet without the game (a disconnect) is no part of this game
+        while (ClientNet.GetMessage() != null)
+        {
+        }
         // The game never destroys its shared panels; the reset does: their event listeners go with them.
         var listeners = (Dictionary<string, List<Delegate>>)typeof(Messenger).GetField("s_EventTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         foreach (List<Delegate> list in listeners.Values)
@@ -109,6 +113,17 @@ public static class GameDriver
         LoginLogic.loginLogic.IsUIResPrepared = false;
         GlobalDefine.FirstTimeEnterWorld = true;
         Application.LoadLevel("Start");
+        // The last game's logic modules that the new one doesn't hold (cleared as the last logic manager went) still hold their message handlers.
+        var modules = (List<LogicModule>)typeof(LogicManager).GetField("m_AllLogicModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LogicManager.logicmanager);
+        var processers = (Dictionary<int, NetMsgProcesser>)typeof(NetMsgDispatcher).GetField("s_NetMsgProcesser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (int id in processers.Keys.ToList())
+        {
+            processers[id] = (NetMsgProcesser)Delegate.Combine(processers[id].GetInvocationList().Where(d => !(d.Target is LogicModule m) || modules.Contains(m)).ToArray());
+            if (processers[id] == null)
+            {
+                processers.Remove(id);
+            }
+        }
         GameObject.Find("GameMain").SendMessage("StartGame", "Internal");
     }
 

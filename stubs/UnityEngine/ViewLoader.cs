@@ -291,6 +291,10 @@ namespace UnityEngine
                 for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(parts[i].Trim(), t.GetElementType(), view, root), i);
                 return a;
             }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                return Activator.CreateInstance(t, Convert(v, t.GetGenericArguments()[0].MakeArrayType(), view, root));
+            }
             if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
             {
                 float[] f = v.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();

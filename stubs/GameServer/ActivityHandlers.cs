@@ -118,16 +118,24 @@ namespace GameServer
             {
                 if (s_Config == null)
                 {
-                    JsonSerializerOptions options = new JsonSerializerOptions
-                    {
-                        IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true,
-                        TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SetReadOnlyFields } },
-                    };
-                    options.Converters.Add(new JsonStringEnumConverter());
-                    s_Config = JsonSerializer.Deserialize<ActivityConfig>(File.ReadAllText(DataPath), options);
+                    s_Config = ReadData<ActivityConfig>(DataPath);
                 }
                 return s_Config;
             }
+        }
+
+        /// <summary>
+        /// Reads a data file of the stand-in: fields (the tables' readonly ones too), comments, enums by name.
+        /// </summary>
+        public static T ReadData<T>(string path)
+        {
+            JsonSerializerOptions options = new JsonSerializerOptions
+            {
+                IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true,
+                TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { SetReadOnlyFields } },
+            };
+            options.Converters.Add(new JsonStringEnumConverter());
+            return JsonSerializer.Deserialize<T>(File.ReadAllText(path), options);
         }
 
         private static StaticDataVisitor s_GameData;
@@ -427,7 +435,8 @@ namespace GameServer
             }
         }
 
-        private static string Join(string items, string resources)
+        /// <summary>A reward of items and one of currencies as one reward string.</summary>
+        public static string Join(string items, string resources)
         {
             return string.IsNullOrEmpty(resources) ? items : string.IsNullOrEmpty(items) ? resources : items + "|" + resources;
         }

@@ -50,6 +50,13 @@ namespace GameServer
         };
 
         private static readonly Random s_Random = new Random();
+
+        /// <summary>
+        /// What using count of an item of a kind does, for the kinds other jobs' items are of (the VIP cards:
+        /// VipHandlers); the items used are taken on Success.
+        /// </summary>
+        public static readonly Dictionary<EItemType, Func<World.Role, ItemStaticData, int, ErrorID>> Uses = new Dictionary<EItemType, Func<World.Role, ItemStaticData, int, ErrorID>>();
+
         private static StaticDataVisitor s_Data;
 
         /// <summary>
@@ -226,7 +233,8 @@ namespace GameServer
         /// <summary>
         /// Uses count of a usable item the role has. A box (gift or lucky box) opens into what its
         /// ScriptParam lists ("itemId,count,seconds|..."): a gift box gives all of it, a lucky box
-        /// one of it at random; the chest window shows what came out. Other items can't be used here.
+        /// one of it at random; the chest window shows what came out. A kind of Uses does what its job says; other
+        /// items can't be used here.
         /// </summary>
         private static void UseItem(Server server, Connection conn, ProtoBody body)
         {
@@ -238,6 +246,14 @@ namespace GameServer
             if (role == null || item == null || req.count <= 0 || Count(role, req.itemId) < req.count)
             {
                 rsp.errCode = ErrorID.ItemNotEnough;
+            }
+            else if (item.CanUse != 0 && Uses.ContainsKey((EItemType)item.Type))
+            {
+                rsp.errCode = Uses[(EItemType)item.Type](role, item, req.count);
+                if (rsp.errCode == ErrorID.Success)
+                {
+                    Take(role, req.itemId, req.count);
+                }
             }
             else if (item.CanUse == 0 || string.IsNullOrEmpty(item.ScriptParam) || (item.Type != (int)EItemType.Props_Gift && item.Type != (int)EItemType.Props_Box))
             {

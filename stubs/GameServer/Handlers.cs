@@ -34,6 +34,11 @@ namespace GameServer
         /// </summary>
         public static readonly List<Action<Server, World.Role>> RoleLogout = new List<Action<Server, World.Role>>();
 
+        /// <summary>
+        /// What each job does over time: called again and again on the requests' thread, between requests.
+        /// </summary>
+        public static readonly List<Action<Server>> Ticks = new List<Action<Server>>();
+
         private static void Heart(Server server, Connection conn, ProtoBody body)
         {
             conn.LastHeart = DateTime.Now;

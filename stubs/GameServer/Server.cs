@@ -133,6 +133,10 @@ namespace GameServer
                         }
                     }
                 }
+                foreach (Action<Server> tick in Handlers.Ticks)
+                {
+                    tick(this);
+                }
                 Thread.Sleep(2);
             }
         }

@@ -208,6 +208,7 @@ namespace UnityEngine
                         if (depth >= MaxDepth || chain.Contains(ft)) continue;
                         f.SetValue(c, Make(ft, host, f.Name, depth, chain, arrays));
                     }
+                    else if (Plain(ft) && cur == null && depth < MaxDepth && !chain.Contains(ft)) f.SetValue(c, Make(ft, host, f.Name, depth, chain, arrays));
                     else if (ft == typeof(string) && cur == null) f.SetValue(c, "");
                 }
         }

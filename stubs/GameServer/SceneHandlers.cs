@@ -28,6 +28,8 @@ namespace GameServer
         /// <summary>The room's number in its lobby, the one players type to join it.</summary>
         public int Index;
         public ESceneTypeDef Type;
+        /// <summary>The entry (theme) of its kind the room was made of, as its creator asked.</summary>
+        public int EntryId;
         public string Name;
         public string Password;
         /// <summary>The room's state its brief info shows (EDanceSceneState, ...).</summary>
@@ -68,6 +70,8 @@ namespace GameServer
         /// <summary>The lobby whose room list shows rooms of this kind.</summary>
         public ESceneTypeDef Lobby;
         public int PageSize = 6;
+        /// <summary>Checks a creation the role asks for and takes what it costs; an error refuses it.</summary>
+        public Func<Server, World.Role, PlayerCreateSceneReq, ErrorID> Creating = (server, role, req) => ErrorID.Success;
         /// <summary>Sets up a new room (its Data).</summary>
         public Action<Server, Scene> Created = (server, scene) => { };
         /// <summary>Places a joining member (Status, Position) for the status asked; an error refuses the join.</summary>
@@ -149,11 +153,11 @@ namespace GameServer
         /// <summary>
         /// A room of the kind, made by nobody yet; the next free number of its lobby is its index.
         /// </summary>
-        public static Scene Create(Server server, ESceneTypeDef type, string name, string password)
+        public static Scene Create(Server server, ESceneTypeDef type, string name, string password, int entryId = 0)
         {
             Rooms rooms = s_Rooms.GetOrCreateValue(server.World);
             SceneKind kind = Kinds[type];
-            Scene scene = new Scene { Id = rooms.NextId++, Type = type, Name = name ?? string.Empty, Password = password ?? string.Empty };
+            Scene scene = new Scene { Id = rooms.NextId++, Type = type, EntryId = entryId, Name = name ?? string.Empty, Password = password ?? string.Empty };
             for (scene.Index = 1; rooms.List.Exists(s => Kinds[s.Type].Lobby == kind.Lobby && s.Index == scene.Index); scene.Index++)
             {
             }
@@ -309,10 +313,11 @@ namespace GameServer
         {
             PlayerCreateSceneReq req = (PlayerCreateSceneReq)body;
             PlayerCreateSceneRsp rsp = new PlayerCreateSceneRsp { req = req, errorCode = ErrorID.SceneIsNotValid };
-            if (conn.Role != null && Kinds.ContainsKey((ESceneTypeDef)req.sceneType) && !IsLobby((ESceneTypeDef)req.sceneType))
+            if (conn.Role != null && Kinds.ContainsKey((ESceneTypeDef)req.sceneType) && !IsLobby((ESceneTypeDef)req.sceneType)
+                && (rsp.errorCode = Kinds[(ESceneTypeDef)req.sceneType].Creating(server, conn.Role, req)) == ErrorID.Success)
             {
                 Leave(server, conn.Role);
-                Scene scene = Create(server, (ESceneTypeDef)req.sceneType, req.sceneName, req.password);
+                Scene scene = Create(server, (ESceneTypeDef)req.sceneType, req.sceneName, req.password, req.sceneEntryId);
                 rsp.sceneId = scene.Id;
                 rsp.errorCode = ErrorID.Success;
                 conn.Send(rsp);

@@ -983,6 +983,7 @@ public class PartyLogic : LogicModule
             if (npcEntry != null)
             {
                 attr.Sex = (ESex)(npcEntry.Sex);
+                attr.Name = npcEntry.Name;
                 Dictionary<string, object> clothdic = GetNpcClothData(npcEntry.Cloth);
                 attr.Merge(clothdic);
                 m_Npc = GamePlayer.CreatePlayer(attr, false);

@@ -102,12 +102,12 @@ namespace Protocols
     }
 
     /// <summary>
-    /// The status a player asks to join a party room in.
+    /// The status a player asks to join a party room in: the party's player status it joins as.
     /// </summary>
     public enum PartySceneStatus
     {
-        Guest = 1,
-        Spectator = 2,
+        Guest = EPartyScenePlayerStatus.Guest,
+        Spectator = EPartyScenePlayerStatus.Audiance,
     }
 
     /// <summary>

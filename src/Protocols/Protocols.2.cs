@@ -62,7 +62,7 @@ namespace Protocols
 		GuildBossStage = GuildBossScene,
 		ManualStage = ManualScene,
 		WeddingLobbyScene = WeddingLobby,
-		WeddingReception = WeddingScene,
+		WeddingReception = PartyLobby,
 		Home = 12,
 		WeddingOutdoorChurch = 13,
 		BucketPlus = 14,

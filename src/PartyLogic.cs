@@ -1124,8 +1124,8 @@ public class PartyLogic : LogicModule
 
     public void OnHandlePlayerLeaveNTF(int sceneId, ulong leavePlayerId)
     {
-        // Leave messages for other rooms are ignored.
-        if (sceneId != m_RoomID)
+        // Leave messages for other rooms, or once the room is left (BackToSelect), are ignored.
+        if (sceneId != m_RoomID || !m_bRoomOpen)
         {
             return;
         }

@@ -105,6 +105,8 @@ public class PartyTests
                 Assert.Equal(15, ItemBagHandlers.Count(host, 200262));
                 Assert.Equal(5, Party.TotalCurrencyCost);
                 Click("UI_PartyRoom/m_MenuControl/BtnClose");
+                other.Send(new PlayerBarbecueFoodBuyReq { entryId = 1 });
+                Assert.Equal(ErrorID.StateIsNotValid, other.Wait<PlayerBarbecueFoodBuyRsp>().errorCode);
 
                 // The fireworks over, the food bought opens the convention, then the star beach.
                 RealTimeUntil(() => Party.BBQCountDownTime > 0, "the barbecue convention", 15);
@@ -113,12 +115,18 @@ public class PartyTests
                 Click("Juhui/m_BigShell");
                 FramesUntil(() => ScreenShows("Star Shell"), "the shell picked");
                 Assert.Equal(1, ItemBagHandlers.Count(host, 200263));
+                other.Send(new PlayerStarBeachPickReq());
+                Assert.Equal(ErrorID.StateIsNotValid, other.Wait<PlayerStarBeachPickRsp>().errorCode);
 
-                // The host leaves: the themes again; the audience is the room's host now.
+                // The host leaves, once: the themes again; the audience is the room's host now.
+                var leaves = Record(ProtoID.CMD_PLAYER_LEAVE_SCENE_REQ);
                 Click("UI_PartyRoom/BtnClose");
                 other.Wait<PlayerLeaveSceneNtf>(l => l.leavePlayerId == host.RoleId);
                 FramesUntil(() => Showing(EWndID.UI_PartySelect), "the themes again");
+                Frames(1);
+                Assert.Single(leaves);
                 Assert.Null(SceneHandlers.RoomOf(host));
+                Assert.Equal((int)EPartyScenePlayerStatus.Host, other.Wait<PlayerChangeStatusNtf>(n => n.playerId == other.RoleId && n.status == (int)EPartyScenePlayerStatus.Host).status);
             }
         });
     }

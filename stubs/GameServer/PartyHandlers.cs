@@ -561,7 +561,11 @@ namespace GameServer
             Func<Scene, PartySceneElem> elem = s => new PartySceneElem
             {
                 sceneInfo = (PartySceneInfoNtf)SceneHandlers.BriefInfo(s),
-                hostPlayerInfo = new Elem { id = s.Host.Role.RoleId, name = s.Host.Role.Name, value = Room(s).Activity },
+                hostPlayerInfo = new Elem
+                {
+                    id = s.Host.Role.RoleId, name = s.Host.Role.Name, value = Room(s).Activity, level = (int)s.Host.Role.Long("Level"),
+                    sex = s.Host.Role.Sex, vip = (int)s.Host.Role.Long("VIPLevel"), isVip = (int)s.Host.Role.Long("IsVIP"), icon = string.Empty,
+                },
                 value = Room(s).Activity,
             };
             Scene mine = conn.Role == null ? null : SceneHandlers.RoomOf(conn.Role);

@@ -46,11 +46,12 @@ public class PartyTests
             EnterWorld("party1");
             World.Role host = server.World.Roles.Values.Single();
             Click("NewWorldMap/WeddingHall");
-            FramesUntil(() => Showing(EWndID.UI_PartySelect) && ScreenShows("0"), "the themes");
+            FramesUntil(() => Shown("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn"), "the themes");
             Click("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn");
             FramesUntil(() => Showing(EWndID.UI_PartyHall), "the party hall");
 
-            // The mistakes: a name over 8 characters, a password not of digits.
+            // The mistakes: a name over 8 characters, a password not of digits; nothing is sent.
+            var creates = Record(ProtoID.CMD_SCENE_CREATESCENE_REQ);
             Click("UI_PartyHall/BtnCreate");
             Write("UI_PartyHall/m_CreateRoomUI/m_RoomNameInput", "Midsummer night");
             Click("UI_PartyHall/m_CreateRoomUI/BtnOK");
@@ -63,6 +64,7 @@ public class PartyTests
             Click("UI_Common/m_TipBox/m_YesButton");
             Assert.True(ScreenShows(SystemTips.GetTipsContent("ScenePwdNotFormattedCorrectly")));
             Click("UI_Common/m_TipBox/m_OkButton");
+            Assert.Empty(creates);
 
             // Without a ticket the server refuses; the quick cart sells one and the dialog comes back.
             Click("UI_PartyHall/BtnCreate");

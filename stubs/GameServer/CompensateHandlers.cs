@@ -31,9 +31,14 @@ namespace GameServer
         [ModuleInitializer]
         internal static void Register()
         {
-            Handlers.RoleLogin.Add(SendCompensations);
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_Compensate_OpenUI_REQ] = OpenUI;
-            Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_CLAIM_REWARD_REQ] = Claim;
+            // the compensations are activities of the activity tables, claimed and told among the rewards to claim there
+            foreach (ActivityStaticData activity in Activities.Values)
+            {
+                ActivityHandlers.Tables.ActivityTable[activity.ActivityId] = activity;
+            }
+            ActivityHandlers.Claims[ACTIVITY_TYPE.PlayerCompensate] = Claim;
+            ActivityHandlers.RewardsToClaim.Add(Pending);
         }
 
         /// <summary>
@@ -94,15 +99,6 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The compensation activities and, among the activities with rewards to claim, those the role hasn't claimed.
-        /// </summary>
-        private static void SendCompensations(Server server, Connection conn, World.Role role)
-        {
-            conn.Send(new PlayerActivityStaticDataTables { ActivityTable = Activities });
-            conn.Send(new PlayerActivityAvailableRewardsNtf { AvailableRewardsActivityIds = Pending(role) });
-        }
-
-        /// <summary>
         /// What an unclaimed compensation gives, with its activity's description.
         /// </summary>
         private static void OpenUI(Server server, Connection conn, ProtoBody body)
@@ -120,27 +116,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Claims the compensation (target: its conf): its items of the role's sex and its resources go to the role,
-        /// and the activities with rewards to claim are told again without it.
+        /// Claims the compensation (target: its conf): its items of the role's sex and its resources go to the role.
         /// </summary>
-        private static void Claim(Server server, Connection conn, ProtoBody body)
+        private static ErrorID Claim(World.Role role, PlayerActivityClaimRewardReq req)
         {
-            PlayerActivityClaimRewardReq req = (PlayerActivityClaimRewardReq)body;
-            World.Role role = conn.Role;
             CompensateConf conf = Conf(role, req.activityId);
-            PlayerActivityClaimRewardRsp rsp = new PlayerActivityClaimRewardRsp { activityId = req.activityId, targetId = req.targetId, errorId = ErrorID.StateIsNotValid };
             if (conf == null || conf.Id != req.targetId)
             {
-                conn.Send(rsp);
-                return;
+                return ErrorID.StateIsNotValid;
             }
             role.Part<ClaimedCompensations>().ActivityIds.Add(req.activityId);
-            rsp.errorId = ErrorID.Success;
-            conn.Send(rsp);
             List<ItemAddInfo> items = MailHandlers.Items(conf.MaleRewardItem, conf.FemaleRewardItem, (ESex)role.Sex);
             items.AddRange(MailHandlers.Items(conf.RewardResource, conf.RewardResource, (ESex)role.Sex));
             ItemBagHandlers.Give(role, EItemActionSrc.Compensate, items);
-            conn.Send(new PlayerActivityAvailableRewardsNtf { AvailableRewardsActivityIds = Pending(role) });
+            return ErrorID.Success;
         }
     }
 }

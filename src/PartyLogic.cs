@@ -983,6 +983,7 @@ public class PartyLogic : LogicModule
             if (npcEntry != null)
             {
                 attr.Sex = (ESex)(npcEntry.Sex);
+                attr.Name = npcEntry.Name;
                 Dictionary<string, object> clothdic = GetNpcClothData(npcEntry.Cloth);
                 attr.Merge(clothdic);
                 m_Npc = GamePlayer.CreatePlayer(attr, false);
@@ -1123,8 +1124,8 @@ public class PartyLogic : LogicModule
 
     public void OnHandlePlayerLeaveNTF(int sceneId, ulong leavePlayerId)
     {
-        // Leave messages for other rooms are ignored.
-        if (sceneId != m_RoomID)
+        // Leave messages for other rooms, or once the room is left (BackToSelect), are ignored.
+        if (sceneId != m_RoomID || !m_bRoomOpen)
         {
             return;
         }

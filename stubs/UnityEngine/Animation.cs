@@ -77,7 +77,11 @@ namespace UnityEngine
         public void Stop(string name) { var s = this[name]; if (s != null) s.enabled = false; }
     }
 
-    public class RuntimeAnimatorController : Object { }
+    public class RuntimeAnimatorController : Object
+    {
+        /// <summary>The layers of its state machine; a placeholder's view names them ("set: &lt;name&gt; layers 3").</summary>
+        public int layers = 1;
+    }
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
         readonly Dictionary<string, AnimationClip> m_Over = new Dictionary<string, AnimationClip>();
@@ -96,13 +100,14 @@ namespace UnityEngine
         readonly List<float> m_Weights = new List<float> { 1f };
         public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
-        public int layerCount => m_Weights.Count;
+        public int layerCount => Layers(runtimeAnimatorController);
+        static int Layers(RuntimeAnimatorController c) { return c is AnimatorOverrideController o ? Layers(o.runtimeAnimatorController) : c == null ? 1 : c.layers; }
         public void SetBool(string n, bool v) { m_Params[n] = v; }
         public bool GetBool(string n) { return m_Params.TryGetValue(n, out object v) && v is bool b && b; }
         public void SetInteger(string n, int v) { m_Params[n] = v; }
         public void SetTrigger(string n) { m_Params[n] = true; }
         public float GetLayerWeight(int layer) { return layer >= 0 && layer < m_Weights.Count ? m_Weights[layer] : 0f; }
-        public void SetLayerWeight(int layer, float w) { if (layer >= 0 && layer < m_Weights.Count) m_Weights[layer] = w; }
+        public void SetLayerWeight(int layer, float w) { if (layer < 0 || layer >= layerCount) return; while (m_Weights.Count <= layer) m_Weights.Add(0f); m_Weights[layer] = w; }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
         public void Rebind() { m_Params.Clear(); }
         string m_State = "";

@@ -181,6 +181,7 @@ namespace UnityEngine
             foreach (var kv in s_DestroyQueue.ToArray())
                 if (kv.Value <= Time.time) { s_DestroyQueue.Remove(kv); if (kv.Key) DestroyNow(kv.Key); }
             if (s_Dirty) { s_All.RemoveAll(g => g.m_Destroyed); s_Dirty = false; }
+            Input.EndFrame();
         }
 
         public static void Quit()
@@ -200,6 +201,7 @@ namespace UnityEngine
             s_All.Clear(); s_Live.Clear(); s_DestroyQueue.Clear(); s_Pending.Clear(); AssetBundle.s_Loaded.Clear();
             QuitRequested = false;
             Time.ResetClock();
+            Input.Reset();
         }
     }
 }

@@ -1,5 +1,6 @@
 // The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and the objects a touch clicks
-// (world and scene objects with a click handler, shown "[click]"; pictures shown "[image WxH]"), and runs typed lines (click/set/toggle by object path).
+// (world and scene objects with a click handler, shown "[click]"; pictures shown "[image WxH]"), and runs typed lines (click/set/toggle by object path,
+// down/up holding a pointer on one, key/press/release for the keyboard).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,12 +76,20 @@ namespace UnityEngine
             if (p[0] == "") return true;
             if (p[0] == "screen") { Print(w); return true; }
             if (p[0] == "quit" || p[0] == "exit") { Application.Quit(); return true; }
-            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle") { w.WriteLine("commands: screen | click <path> | set <path> <text> | toggle <path> | wait <seconds> | quit"); return false; }
+            if (p[0] == "key" || p[0] == "press" || p[0] == "release")
+            {
+                if (!Enum.TryParse(p[1], true, out KeyCode k)) { w.WriteLine("no key " + p[1]); return false; }
+                if (p[0] == "release") Input.ReleaseKey(k); else Input.PressKey(k, p[0] == "key");
+                return true;
+            }
+            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle" && p[0] != "down" && p[0] != "up") { w.WriteLine("commands: screen | click <path> | down <path> | up <path> | set <path> <text> | toggle <path> | key <key> | press <key> | release <key> | wait <seconds> | quit"); return false; }
             GameObject go = Find(p[1]);
             if (go == null) { w.WriteLine("no active object at " + p[1]); return false; }
             switch (p[0])
             {
                 case "click": return Click(go, w);
+                case "down":
+                case "up": return Pointer(go, p[0] == "down", w);
                 case "toggle":
                     Toggle t = go.GetComponent<Toggle>();
                     if (t == null) { w.WriteLine("no toggle at " + p[1]); return false; }
@@ -94,6 +103,17 @@ namespace UnityEngine
                     f.onEndEdit.Invoke(f.text);
                     return true;
             }
+        }
+
+        // A pointer held on the object (down) or let go (up).
+        public static bool Pointer(GameObject go, bool down, TextWriter w = null)
+        {
+            var data = new PointerEventData(EventSystem.current);
+            var comps = go.GetComponents<Component>();
+            if (!comps.Any(c => down ? c is IPointerDownHandler : c is IPointerUpHandler)) { w?.WriteLine("nothing to hold at " + PathOf(go.transform)); return false; }
+            if (down) foreach (var h in comps.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            else foreach (var h in comps.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+            return true;
         }
 
         public static bool Click(GameObject go, TextWriter w = null)

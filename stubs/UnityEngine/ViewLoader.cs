@@ -284,6 +284,12 @@ namespace UnityEngine
                 for (int i = 0; i < parts.Length; i++) a.SetValue(Convert(parts[i].Trim(), t.GetElementType(), view, root), i);
                 return a;
             }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var list = (IList)Activator.CreateInstance(t);
+                foreach (object e in (Array)Convert(v, t.GetGenericArguments()[0].MakeArrayType(), view, root)) list.Add(e);
+                return list;
+            }
             if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
             {
                 float[] f = v.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();

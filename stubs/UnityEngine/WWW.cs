@@ -53,7 +53,12 @@ namespace UnityEngine
         public byte[] bytes => m_Bytes ?? new byte[0];
         public string text => m_Bytes == null ? "" : Encoding.UTF8.GetString(m_Bytes);
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(m_Bytes); return t; } }
-        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type) { return new AudioClip { name = Path.GetFileNameWithoutExtension(LocalPath(url) ?? "") }; }
+        // A sound placeholder names its clip's length in seconds on a line "length: <seconds>" (else 0).
+        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType type)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(text, @"^length:\s*([0-9.]+)", System.Text.RegularExpressions.RegexOptions.Multiline);
+            return new AudioClip { name = Path.GetFileNameWithoutExtension(LocalPath(url) ?? ""), length = m.Success ? float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture) : 0 };
+        }
         public void Dispose() { }
         public AssetBundle assetBundle
         {

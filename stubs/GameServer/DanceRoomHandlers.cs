@@ -79,7 +79,7 @@ namespace GameServer
 
         /// <summary>
         /// A new room waits with the settings' default mode and floor (stubs/GameServer/Data/SystemSetting.json),
-        /// a random song, easy, every seat open.
+        /// a random song, easy, every seat open, and the check key of its matches' reports.
         /// </summary>
         private static void Created(Server server, Scene scene)
         {
@@ -91,6 +91,7 @@ namespace GameServer
             room.Info.difficulty = EDifficulty.Easy;
             room.Info.playWay = EPlayWay.Normal;
             room.Info.team_mode = EDanceTeamMode.FREE;
+            room.Info.playCheckCode = Guid.NewGuid().ToString("N");
             scene.Data = room;
             scene.State = (int)EDanceSceneState.Waiting;
         }

@@ -106,6 +106,9 @@ namespace GameServer
 
         private static readonly ConditionalWeakTable<World, Rooms> s_Rooms = new ConditionalWeakTable<World, Rooms>();
 
+        /// <summary>What a job does after a member's state in a scene changed (the matches: ready to start, ended).</summary>
+        public static readonly List<Action<Server, Scene, Scene.Member>> StateChanged = new List<Action<Server, Scene, Scene.Member>>();
+
         [ModuleInitializer]
         internal static void Register()
         {
@@ -459,8 +462,10 @@ namespace GameServer
                 conn.Send(new PlayerChangeStateInSceneFailRsp { error = ErrorID.SceneIsNotValid });
                 return;
             }
-            scene.Find(conn.Role.RoleId).State = req.state;
+            Scene.Member member = scene.Find(conn.Role.RoleId);
+            member.State = req.state;
             scene.Send(new PlayerChangeStateInSceneNtf { playerId = conn.Role.RoleId, state = req.state });
+            StateChanged.ForEach(changed => changed(server, scene, member));
         }
 
         /// <summary>The host renames the room or sets its password (none when empty).</summary>

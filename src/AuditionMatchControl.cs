@@ -195,6 +195,7 @@ public class AuditionMatchControl : MatchControlBase
 
     protected override void OnDoUpdate()
     {
+        CheckAuKeyboard();
         if (m_CheckBall.gameObject.activeSelf)
         {
             if (m_CheckBall.localPosition.x <= m_TrackEnd.localPosition.x)

@@ -249,6 +249,7 @@ public class BeatupMatchControl : MatchControlBase
 
     protected override void OnDoUpdate()
     {
+        CheckBeatupKeyboard();
         m_BeatupMatchTrackLT.UpdateBeatupTrack(CurrentTime);
         m_BeatupMatchTrackLB.UpdateBeatupTrack(CurrentTime);
         m_BeatupMatchTrackRT.UpdateBeatupTrack(CurrentTime);

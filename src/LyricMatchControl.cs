@@ -347,6 +347,7 @@ public class LyricMatchControl : MatchControlBase
 
     protected override void OnDoUpdate()
     {
+        CheckLyricKeyboard();
         m_LyricMatchInput.UpdateLyricInput(CurrentTime);
         m_LyricMatchTrackA.UpdateLyricTrack(CurrentTime);
         m_LyricMatchTrackB.UpdateLyricTrack(CurrentTime);

@@ -352,6 +352,7 @@ public class NoviceTeachAudition : NoviceTeachMatchBase
 
     protected override void OnDoUpdate()
     {
+        CheckAuKeyboard();
         if (NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.Round2_Start 
             && m_CheckBall.gameObject.activeSelf)
         {

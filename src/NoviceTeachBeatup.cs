@@ -263,6 +263,7 @@ public class NoviceTeachBeatup : NoviceTeachMatchBase
     /// </summary>
     protected override void OnDoUpdate()
     {
+        CheckBeatupKeyboard();
         // 刷新Beatup轨道
         m_BeatupMatchTrackLT.UpdateBeatupTrack(CurrentTime);
         m_BeatupMatchTrackLB.UpdateBeatupTrack(CurrentTime);

@@ -331,6 +331,7 @@ public class NoviceTeachLyric : NoviceTeachMatchBase
     }
     protected override void OnDoUpdate()
     {
+        CheckLyricKeyboard();
         m_LyricMatchInput.UpdateLyricInput(CurrentTime);
         m_LyricMatchTrackA.UpdateLyricTrack(CurrentTime);
         m_LyricMatchTrackB.UpdateLyricTrack(CurrentTime);

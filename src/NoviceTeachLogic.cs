@@ -208,7 +208,7 @@ public class NoviceTeachLogic : LogicModule
 			yield return null;
 		}
 
-		itor = ControllerLoader.DownloadController(MatchLogic.matchlogic.MatchMusicInfo.MusicName);
+		itor = ControllerLoader.DownloadController(MatchLogic.matchlogic.MatchMusicInfo.SongResName);
 		while (itor.MoveNext())
 		{
 			yield return null;
@@ -243,7 +243,7 @@ public class NoviceTeachLogic : LogicModule
 		GamePlayer.MainPlayer.RoleAni.RemoveNoviceTeachAni();
 		MatchLogic.matchlogic.ReleaseMatchMusic();
 		GamePlayer.MainPlayer.RmvTrailAndBodyEffect();
-		ControllerLoader.ReleaseControllerByName(MatchLogic.matchlogic.MatchMusicInfo.MusicName);
+		ControllerLoader.ReleaseControllerByName(MatchLogic.matchlogic.MatchMusicInfo.SongResName);
 	}
 
 	/// <summary>

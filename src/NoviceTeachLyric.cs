@@ -358,9 +358,9 @@ public class NoviceTeachLyric : NoviceTeachMatchBase
     }
     private void ArrowPressDown(ELyricInputType eInputKey)
     {
-        // A combined left-right press is not forwarded on press down, but release is always
-        // forwarded.
-        if (eInputKey != ELyricInputType.LRMix)
+        // Any press but None is forwarded on press down (a combined left-right one too); release
+        // is always forwarded.
+        if (eInputKey != ELyricInputType.None)
         {
             if (m_bInTrackA)
             {

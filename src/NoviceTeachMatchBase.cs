@@ -276,7 +276,7 @@ public abstract class NoviceTeachMatchBase : MonoBehaviour
         // Dance animation speed scales with the song tempo. For example, BPM 104 against an
         // animation BPM of 104 gives 1.0, and BPM 208 gives 2.0.
         float fSpeed = MatchStageDetail.BPM / PlayerAni.s_AniBpm;
-        GamePlayer.MainPlayer.RoleAni.AddAnimatorCtrl(MatchLogic.matchlogic.MatchMusicInfo.MusicName, fSpeed);
+        GamePlayer.MainPlayer.RoleAni.AddAnimatorCtrl(MatchLogic.matchlogic.MatchMusicInfo.SongResName, fSpeed);
 
         // The dance animation is scheduled at the stage's dance time, counted from the start of
         // the match.

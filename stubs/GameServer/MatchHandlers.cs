@@ -290,19 +290,17 @@ namespace GameServer
 
         /// <summary>
         /// A lesson of a mode: its teacher (stubs/GameServer/Data/Teacher.json: name, sex, clothes by item type) and the
-        /// mode's lesson chart (Data/Stage/Teach&lt;mode&gt;.txt).
+        /// mode's chart for the practice at its end.
         /// </summary>
         private static void NewbieTeach(Server server, Connection conn, ProtoBody body)
         {
             GetNewbieTeachReq req = (GetNewbieTeachReq)body;
-            string chart = Path.Combine(AppContext.BaseDirectory, "Data", "Stage", "Teach" + req.mode + ".txt");
             GetNewbieTeachRsp rsp = new GetNewbieTeachRsp { mode = req.mode, error = ErrorID.StateIsNotValid };
-            if (File.Exists(chart))
+            if (req.mode > EDanceMode.None && req.mode < EDanceMode.Max)
             {
-                NewbieTeachNtf teacher = System.Text.Json.JsonSerializer.Deserialize<NewbieTeachNtf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Teacher.json")),
+                rsp.info = System.Text.Json.JsonSerializer.Deserialize<NewbieTeachNtf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Teacher.json")),
                     new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
-                teacher.stage = File.ReadAllBytes(chart);
-                rsp.info = teacher;
+                rsp.info.stage = Chart(req.mode);
                 rsp.error = ErrorID.Success;
             }
             conn.Send(rsp);

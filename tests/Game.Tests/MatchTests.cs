@@ -1,0 +1,225 @@
+using System;
+using System.Linq;
+using Protocols;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameDriver;
+
+/// <summary>
+/// Dance matches: the host alone in a room starts a match, plays it by keys and clicks, sees its
+/// results and stands in the room again; lessons from the settings' teaching tab.
+/// </summary>
+[Collection("ClientNet")]
+public class MatchTests
+{
+    /// <summary>Makes a room, picks the list's first song and a mode (the modes after audition) and starts.</summary>
+    private static string StartMatch(string account, int nextModes)
+    {
+        string name = EnterWorld(account);
+        Click("NewWorldMap/GameHall");
+        FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+        Click("UI_DanceLobby/m_BtnCreate");
+        Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+        FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+        Click("UI_WaitRoom/m_MusicInfoClickArea");
+        Click("UI_WaitRoom/m_MusicListWnd/m_MusicGroupLayout/m_PreMusicItem(Clone)");
+        for (int i = 0; i < nextModes; i++)
+        {
+            Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
+        }
+        Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+        FramesUntil(() => WaitRoomLogic.waitRoomlogic.MusicID != 0, "the song chosen");
+        Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+        return name;
+    }
+
+    private static bool Shows(string path)
+    {
+        return ScreenConsole.Find(path) != null;
+    }
+
+    private static string TextAt(string path)
+    {
+        return At(path).GetComponent<Text>().text;
+    }
+
+    /// <summary>Skips to the end of the match, sees its results and goes back to the room.</summary>
+    private static string EndAndReturn()
+    {
+        Click(EngineLoop.Roots().First(r => r.activeInHierarchy && r.GetComponent<MatchControlBase>() != null).name + "/m_SikpBtn");
+        FramesUntil(() => Showing(EWndID.UI_Summarize), "the results");
+        string score = TextAt("UI_Summarize/m_RankItemContainers[0]/m_RankItemPrebs[0](Clone)/m_ScoreText");
+        Click("UI_Summarize/BtnContinue");
+        FramesUntil(() => Showing(EWndID.UI_WaitRoom), "back in the room");
+        return score;
+    }
+
+    [Fact]
+    public void AuditionMatchScoresTheArrowsAndSpaceAndTheRoomWaitsAgain()
+    {
+        Serve(server =>
+        {
+            string name = StartMatch("dancer30", 0);
+            Transform ball = null;
+            FramesUntil(() => Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)"), "round 1's arrow: left");
+            ball = At("UI_AuditionMode/m_CheckBall").transform;
+            // A wrong arrow starts the sequence again; the right one passes it.
+            Enter("key RightArrow");
+            Assert.True(Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)/m_NormalStates[0]"));
+            Click("UI_AuditionMode/m_OperatorArea/BtnLeft");
+            Assert.True(Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)/m_PassedState"));
+            FramesUntil(() => ball.localPosition.x >= 190, "the ball at the check centre");
+            Enter("key Space");
+            Assert.Equal("Perfect", TextAt("UI_AuditionMode/m_AuMatchRank/m_RankTrans[4]"));
+            FramesUntil(() => TextAt("UI_AuditionMode/m_MarkBasicRoot/m_MarkBasicPreb(Clone)/m_Items[0]/m_PlayerScore") == "300", "a perfect round of one arrow: 300");
+
+            // A report that doesn't bear the match's check key counts nothing.
+            ReportRoundInfoReq forged = new ReportRoundInfoReq { curRound = 9, mark = 5000, md5Bytes = new byte[16] };
+            forged.listInfo.Add(new AuditionModeRoundInfo { rank = ERoundRank.Perfect, ballCount = 9, mark = 5000 });
+            ClientNet.SendMessage(forged);
+
+            // Round 2 (left, right): space before the arrows are done is a miss.
+            FramesUntil(() => Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[1](Clone)"), "round 2's arrows");
+            Enter("key LeftArrow");
+            FramesUntil(() => ball.localPosition.x >= 190, "the ball at the check centre");
+            Enter("key Space");
+            Assert.Equal("Miss", TextAt("UI_AuditionMode/m_AuMatchRank/m_RankTrans[0]"));
+
+            Assert.Equal("300", EndAndReturn());
+            FramesUntil(() => Shows("UI_WaitRoom/m_SongRankWnd/m_TxtChampionName"), "the song's best score");
+            Assert.Equal(name, TextAt("UI_WaitRoom/m_SongRankWnd/m_TxtChampionName"));
+            // The room waits again: its host starts the next match.
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            FramesUntil(() => Showing(EWndID.UI_AuditionMode), "the next match");
+        });
+    }
+
+    /// <summary>
+    /// The bubble, lyric and beat-up modes: a bubble touched as its circle closes, a lyric note's key
+    /// as the time line reaches it, a beat-up note's key as it reaches the check point.
+    /// </summary>
+    [Fact]
+    public void BubbleLyricAndBeatupMatchesScoreTheirInput()
+    {
+        Serve(server =>
+        {
+            StartMatch("dancer31", 1);
+            FramesUntil(() => Shows("UI_BubbleMode/m_OsuElemRoot/m_OsuElemPreb[0](Clone)/m_TouchArea"), "the first bubble");
+            Frames(OsuMatchOperator.CircleTime - 0.02f);
+            Click("UI_BubbleMode/m_OsuElemRoot/m_OsuElemPreb[0](Clone)/m_TouchArea");
+            Assert.True(Shows("UI_BubbleMode/m_OsuRankRoot/Perfect"));
+            // the round's notes are reported at its end
+            Frames(2.1f);
+            Assert.Equal("300", EndAndReturn());
+
+            // Beat-up (the mode after bubble): the left top track's note, key D.
+            Click("UI_WaitRoom/m_MusicInfoClickArea");
+            Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
+            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            FramesUntil(() => Shows("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)"), "the first note");
+            Transform note = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)").transform;
+            Transform exam = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ExamCenter").transform;
+            FramesUntil(() => note.position.x >= exam.position.x - 1, "the note at the check point");
+            Enter("key D");
+            Assert.True(Shows("UI_BeatupMode/m_BeatupMatchRankLeft/m_RankTrans[4]"));
+            Frames(4.1f);
+            Assert.Equal("300", EndAndReturn());
+
+            // Lyric (the mode after beat-up): the first note, key F.
+            Click("UI_WaitRoom/m_MusicInfoClickArea");
+            Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
+            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            FramesUntil(() => Shows("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine"), "the time line");
+            Transform line = At("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine").transform;
+            Transform first = At("UI_KTVMode/m_LyricMatchTrackA/m_ElemRoot/m_LyricElemPreb[0](Clone)").transform;
+            FramesUntil(() => line.position.x >= first.position.x - 1, "the time line at the note");
+            Enter("key F");
+            Assert.True(Shows("UI_KTVMode/m_LyricRankRoot/Perfect"));
+            // the track's round is reported once its second note (J) has passed
+            Frames(3.5f);
+            Assert.Equal("300", EndAndReturn());
+        });
+    }
+
+    /// <summary>The audition lesson from the settings' teaching tab, through its dialogs and rounds to the world.</summary>
+    [Fact]
+    public void AuditionLessonRunsFromTheSettingsToTheWorld()
+    {
+        Serve(server =>
+        {
+            EnterWorld("pupil30");
+            Click("UI_World/m_SetBtn");
+            Enter("toggle UI_GameSetting/m_Toggles[1]");
+            Click("UI_GameSetting/m_MatchTeach/m_AuditionMatchBtn");
+            FramesUntil(() => Showing(EWndID.UI_NoviceTeach) && Shows("UI_NoviceTeach/m_Dialog"), "the teacher's first dialog");
+            Assert.Equal("Coach Lily", TextAt("UI_NoviceTeach/m_Dialog/m_NameTxt"));
+            Click("UI_NoviceTeach/m_Dialog");
+            string lesson = "UI_NoviceTeach/m_AuditionPrefab(Clone)/";
+            Click(lesson + "m_LeftBtn");
+            FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.Round0_ClickSpace, "the ball at the centre");
+            Click(lesson + "m_SpaceBtn");
+            FramesUntil(() => Shows("UI_NoviceTeach/m_Dialog"), "the next dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            Click(lesson + "m_LeftBtn");
+            Click(lesson + "m_UpBtn");
+            FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.Round1_ClickSpace, "the ball at the centre");
+            Click(lesson + "m_SpaceBtn");
+            FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.AuditionDialog3, "the dialog before the practice");
+            Click("UI_NoviceTeach/m_Dialog");
+            FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.AuditionDialog4, "the practice over");
+            Click("UI_NoviceTeach/m_Dialog");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+        });
+    }
+
+    /// <summary>
+    /// The lyric lesson: a held note let go at once gives the fail dialog and the note again; skip
+    /// asks first, then leaves to the world.
+    /// </summary>
+    [Fact]
+    public void LyricLessonFailsAHeldNoteLetGoEarlyAndSkipAsksFirst()
+    {
+        Serve(server =>
+        {
+            EnterWorld("pupil31");
+            Click("UI_World/m_SetBtn");
+            Enter("toggle UI_GameSetting/m_Toggles[1]");
+            Click("UI_GameSetting/m_MatchTeach/Karaoke");
+            FramesUntil(() => Showing(EWndID.UI_NoviceTeach) && Shows("UI_NoviceTeach/m_Dialog"), "the teacher's first dialog");
+            string left = "UI_NoviceTeach/m_LyricPrefab(Clone)/m_LeftBtn", right = "UI_NoviceTeach/m_LyricPrefab(Clone)/m_RightBtn";
+            Action<ENoviceTeachStep> at = step => FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == step, step.ToString());
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.LyricOneClickReachPFirst);
+            Click(left);
+            at(ENoviceTeachStep.LyricOneClickReachPSecond);
+            Click(right);
+            at(ENoviceTeachStep.LyricMixClickDialog1);
+            Click("UI_NoviceTeach/m_Dialog");
+            foreach (ENoviceTeachStep mix in new[] { ENoviceTeachStep.LyricMixClickReachPFirst, ENoviceTeachStep.LyricMixClickReachPSecond, ENoviceTeachStep.LyricMixClickReachPThird })
+            {
+                at(mix);
+                Enter("down " + left);
+                Enter("down " + right);
+                Enter("up " + left);
+                Enter("up " + right);
+            }
+            at(ENoviceTeachStep.LyricLongPressDialog2);
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.LyricOnePressReachPFirst);
+            Enter("down " + left);
+            Enter("up " + left);
+            FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.LyricFailOnePressDialog3, "the fail dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            Assert.Equal(ENoviceTeachStep.LyricUpdateOnePressFirst, NoviceTeachLogic.Instance.CurrentStep);
+
+            Click("UI_NoviceTeach/m_SkipBtn");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("Guide_ConfirmToLeaveTeach")));
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+        });
+    }
+}

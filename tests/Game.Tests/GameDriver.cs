@@ -97,6 +97,10 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
+        // a disconnect notice left by a test that doesn't run the game: this game would take it for a network failure and stop its clock
+        while (ClientNet.GetMessage() != null)
+        {
+        }
         // The game never destroys its shared panels; the reset does: their event listeners go with them.
         var listeners = (Dictionary<string, List<Delegate>>)typeof(Messenger).GetField("s_EventTable", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
         foreach (List<Delegate> list in listeners.Values)

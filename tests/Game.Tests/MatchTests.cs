@@ -34,6 +34,15 @@ public class MatchTests
         return name;
     }
 
+    /// <summary>In the room again, the host picks the next mode and starts.</summary>
+    private static void StartNextMode()
+    {
+        Click("UI_WaitRoom/m_MusicInfoClickArea");
+        Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
+        Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+        Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+    }
+
     private static bool Shows(string path)
     {
         return ScreenConsole.Find(path) != null;
@@ -114,10 +123,7 @@ public class MatchTests
             Assert.Equal("300", EndAndReturn());
 
             // Beat-up (the mode after bubble): the left top track's note, key D.
-            Click("UI_WaitRoom/m_MusicInfoClickArea");
-            Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
-            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
-            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            StartNextMode();
             FramesUntil(() => Shows("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)"), "the first note");
             Transform note = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)").transform;
             Transform exam = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ExamCenter").transform;
@@ -128,10 +134,7 @@ public class MatchTests
             Assert.Equal("300", EndAndReturn());
 
             // Lyric (the mode after beat-up): the first note, key F.
-            Click("UI_WaitRoom/m_MusicInfoClickArea");
-            Click("UI_WaitRoom/m_MusicListWnd/BtnNextMode");
-            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
-            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            StartNextMode();
             FramesUntil(() => Shows("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine"), "the time line");
             Transform line = At("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine").transform;
             Transform first = At("UI_KTVMode/m_LyricMatchTrackA/m_ElemRoot/m_LyricElemPreb[0](Clone)").transform;

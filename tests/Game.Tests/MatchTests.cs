@@ -43,6 +43,21 @@ public class MatchTests
         Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
     }
 
+    /// <summary>
+    /// The next mode's match: when the moving object reaches the mark the key strikes, its rank
+    /// shows; then the round is left time to be reported.
+    /// </summary>
+    private static void StrikeAtTheMark(string moving, string mark, string key, string rank, float reported)
+    {
+        StartNextMode();
+        FramesUntil(() => Shows(moving), moving);
+        Transform from = At(moving).transform, to = At(mark).transform;
+        FramesUntil(() => from.position.x >= to.position.x - 1, moving + " at " + mark);
+        Enter("key " + key);
+        Assert.True(Shows(rank));
+        Frames(reported);
+    }
+
     private static bool Shows(string path)
     {
         return ScreenConsole.Find(path) != null;
@@ -122,27 +137,15 @@ public class MatchTests
             Frames(2.1f);
             Assert.Equal("300", EndAndReturn());
 
-            // Beat-up (the mode after bubble): the left top track's note, key D.
-            StartNextMode();
-            FramesUntil(() => Shows("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)"), "the first note");
-            Transform note = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)").transform;
-            Transform exam = At("UI_BeatupMode/m_BeatupMatchTrackLT/m_ExamCenter").transform;
-            FramesUntil(() => note.position.x >= exam.position.x - 1, "the note at the check point");
-            Enter("key D");
-            Assert.True(Shows("UI_BeatupMode/m_BeatupMatchRankLeft/m_RankTrans[4]"));
-            Frames(4.1f);
+            // Beat-up (the mode after bubble): the left top track's note reaches its check point, key D.
+            StrikeAtTheMark("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)", "UI_BeatupMode/m_BeatupMatchTrackLT/m_ExamCenter", "D",
+                "UI_BeatupMode/m_BeatupMatchRankLeft/m_RankTrans[4]", 4.1f);
             Assert.Equal("300", EndAndReturn());
 
-            // Lyric (the mode after beat-up): the first note, key F.
-            StartNextMode();
-            FramesUntil(() => Shows("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine"), "the time line");
-            Transform line = At("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine").transform;
-            Transform first = At("UI_KTVMode/m_LyricMatchTrackA/m_ElemRoot/m_LyricElemPreb[0](Clone)").transform;
-            FramesUntil(() => line.position.x >= first.position.x - 1, "the time line at the note");
-            Enter("key F");
-            Assert.True(Shows("UI_KTVMode/m_LyricRankRoot/Perfect"));
-            // the track's round is reported once its second note (J) has passed
-            Frames(3.5f);
+            // Lyric (the mode after beat-up): the time line reaches the first note, key F; the
+            // track's round is reported once its second note (J) has passed.
+            StrikeAtTheMark("UI_KTVMode/m_LyricMatchTrackA/m_TimeLine", "UI_KTVMode/m_LyricMatchTrackA/m_ElemRoot/m_LyricElemPreb[0](Clone)", "F",
+                "UI_KTVMode/m_LyricRankRoot/Perfect", 3.5f);
             Assert.Equal("300", EndAndReturn());
         });
     }

@@ -85,9 +85,8 @@ public class MatchTests
         Serve(server =>
         {
             string name = StartMatch("dancer30", 0);
-            Transform ball = null;
             FramesUntil(() => Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)"), "round 1's arrow: left");
-            ball = At("UI_AuditionMode/m_CheckBall").transform;
+            Transform ball = At("UI_AuditionMode/m_CheckBall").transform;
             // A wrong arrow starts the sequence again; the right one passes it.
             Enter("key RightArrow");
             Assert.True(Shows("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)/m_NormalStates[0]"));

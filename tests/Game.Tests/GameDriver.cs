@@ -97,7 +97,7 @@ public static class GameDriver
     public static void StartGame()
     {
         EngineLoop.Reset();
-        // a disconnect notice left by a test that doesn't run the game: this game would take it for a network failure and stop its clock
+        // a notice left queued by a test that used ClientNet without the game (a disconnect) is no part of this game
         while (ClientNet.GetMessage() != null)
         {
         }
@@ -113,6 +113,17 @@ public static class GameDriver
         LoginLogic.loginLogic.IsUIResPrepared = false;
         GlobalDefine.FirstTimeEnterWorld = true;
         Application.LoadLevel("Start");
+        // The last game's logic modules that the new one doesn't hold (cleared as the last logic manager went) still hold their message handlers.
+        var modules = (List<LogicModule>)typeof(LogicManager).GetField("m_AllLogicModule", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(LogicManager.logicmanager);
+        var processers = (Dictionary<int, NetMsgProcesser>)typeof(NetMsgDispatcher).GetField("s_NetMsgProcesser", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (int id in processers.Keys.ToList())
+        {
+            processers[id] = (NetMsgProcesser)Delegate.Combine(processers[id].GetInvocationList().Where(d => !(d.Target is LogicModule m) || modules.Contains(m)).ToArray());
+            if (processers[id] == null)
+            {
+                processers.Remove(id);
+            }
+        }
         GameObject.Find("GameMain").SendMessage("StartGame", "Internal");
     }
 
@@ -206,6 +217,8 @@ public static class GameDriver
         FramesUntil(() => Showing(EWndID.UI_ActivityCenter), "activity centre on the first entry");
         Click("UI_ActivityCenter/m_ActivityContent/m_CloseBtn");
         FramesUntil(() => !Showing(EWndID.UI_ActivityCenter), "activity centre closed");
+        // The game takes one message a frame: the rest of what the role login sent (the bag, ...) comes in meanwhile.
+        Frames(1);
         return name;
     }
 }

@@ -1,7 +1,9 @@
 // Part of the game server's plain stand-in (see Program.cs): the manual (comic). Its level and exp, activation and
 // exp bought with money, the level rewards, the points (bought, spent in the exchange, and their rewards while the
 // manual is inactive), the exchange quest, the quest chains with their stars and rewards, published (agent) tasks,
-// the manual rank and the tips and exp notices. The tables are the client's own (Res/StaticData/manul*.bytes).
+// the manual rank and the tips and exp notices. A quest's stage (the role's own, or another role's published task it
+// helps) is a dance match alone in a manual stage scene, scored against the quest's star thresholds; a dance room's
+// match counts for the exchange quest. The tables are the client's own (Res/StaticData/manul*.bytes).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -39,6 +41,9 @@ namespace GameServer
         public Dictionary<int, QuestChainInfo> Quests = new Dictionary<int, QuestChainInfo>();
         /// <summary>Whether the main view is open (it is answered once; the window asks again while it shows).</summary>
         public bool MainOpen;
+        /// <summary>The other roles' tasks completed on AgentDay.</summary>
+        public int AgentTimes;
+        public DateTime AgentDay;
     }
 
     public static class ManualHandlers
@@ -84,6 +89,14 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_OPEN_AGENT_TASK_UI_REQ] = OpenAgentTasks;
             Handlers.Map[ProtoID.CMD_PUBLISH_TASK_REQ] = Publish;
             Handlers.Map[ProtoID.CMD_CANCEL_PUBLISH_TASK_REQ] = CancelPublish;
+            Handlers.Map[ProtoID.CMD_ENTER_PROXY_QUEST_CHAIN_STAGE_REQ] = EnterProxyStage;
+            SceneHandlers.Kinds[ESceneTypeDef.ManualScene] = new SceneKind
+            {
+                Seat = SeatDancer,
+                Brief = scene => new DanceSceneBriefInfoNtf { info = ((Stage)scene.Data).Info },
+                Player = (scene, member) => new DanceScenePlayerDetailInfo(),
+            };
+            MatchHandlers.MatchEnded.Add(RoomMatchEnded);
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
                 role.Part<ManualState>().MainOpen = false;
@@ -684,8 +697,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A quest of an open chain, whose quest before it has a star. The stage itself is a dance match, which
-        /// the matches' part plays.
+        /// A quest of an open chain, whose quest before it has a star: its stage is played at once.
         /// </summary>
         private static void EnterStage(Server server, Connection conn, ProtoBody body)
         {
@@ -697,6 +709,154 @@ namespace GameServer
                 || quest.UnlockQuestID != 0 && (ChainQuest(quest.UnlockQuestID) == null || Quest(state, ChainQuest(quest.UnlockQuestID)).star == 0)
                 ? ErrorID.StateIsNotValid : ErrorID.Success;
             conn.Send(rsp);
+            if (rsp.error_code == ErrorID.Success)
+            {
+                PlayStage(server, conn.Role, quest, 0);
+            }
+        }
+
+        /// <summary>
+        /// Another role's published task, while the helper has helps left today: the task's quest is played as the helper's stage.
+        /// </summary>
+        private static void EnterProxyStage(Server server, Connection conn, ProtoBody body)
+        {
+            long id = ((EnterProxyQuestChainStageReq)body).proxyQuestID;
+            PublishQuest task = s_Shared.GetOrCreateValue(server.World).Tasks.FirstOrDefault(t => t.id == id);
+            EnterProxyQuestChainStageRsp rsp = new EnterProxyQuestChainStageRsp { proxyQuestID = id, questID = task == null ? 0 : task.questID };
+            rsp.error_code = task == null || task.publisher == conn.Role.RoleId || LeftAgentTimes(conn.Role.Part<ManualState>()) <= 0
+                ? ErrorID.StateIsNotValid : ErrorID.Success;
+            conn.Send(rsp);
+            if (rsp.error_code == ErrorID.Success)
+            {
+                PlayStage(server, conn.Role, ChainQuest(task.questID), task.id);
+            }
+        }
+
+        /// <summary>A manual stage: its song, mode, difficulty and floor, its quest and the task it helps (0: the dancer's own quest).</summary>
+        private class Stage
+        {
+            public DanceSceneMutableInfo Info;
+            public ManulQuestChainTemplate Quest;
+            public long Task;
+        }
+
+        /// <summary>A manual stage holds its one dancer.</summary>
+        private static ErrorID SeatDancer(Scene scene, Scene.Member member, int status)
+        {
+            member.Status = (int)EDanceScenePlayerStatus.Dancer;
+            return scene.Members.Count > 0 ? ErrorID.SceneIsFullOfStatus : ErrorID.Success;
+        }
+
+        /// <summary>
+        /// The role enters a new manual stage of the quest (on the settings' default floor) and dances its match there alone.
+        /// </summary>
+        private static void PlayStage(Server server, World.Role role, ManulQuestChainTemplate quest, long task)
+        {
+            Scene scene = SceneHandlers.Create(server, ESceneTypeDef.ManualScene, quest.QuestName, null);
+            DanceSceneMutableInfo info = new DanceSceneMutableInfo
+            {
+                musicId = quest.MusicID, mode = (EDanceMode)quest.Mode, difficulty = (EDifficulty)quest.Difficulty, playWay = EPlayWay.Normal,
+                backgroundId = WorldHandlers.Settings().sceneSetting.defaultScene,
+            };
+            scene.Data = new Stage { Info = info, Quest = quest, Task = task };
+            SceneHandlers.Join(server, role, scene, (int)EDanceScenePlayerStatus.Dancer, true);
+            PrepareStartNtf ntf = new PrepareStartNtf { musicId = info.musicId, mode = info.mode, difficulty = info.difficulty, playway = info.playWay, bgId = info.backgroundId, rand = new Random().Next() };
+            MatchHandlers.Prepare(server, scene, new[] { role }, ntf).Ended = (srv, stage, results) => Scored(srv, (Stage)stage.Data, results.listPlayer[0]);
+        }
+
+        /// <summary>
+        /// The dancer's stars: one for each of the quest's thresholds (ConditionVaule) its value of the quest's condition reached.
+        /// The own quest keeps its best stars; a task helped is completed by three.
+        /// </summary>
+        private static void Scored(Server server, Stage stage, EndStagePlayerInfo result)
+        {
+            World.Role role = server.World.Roles[result.id];
+            ManualState state = role.Part<ManualState>();
+            int perfects = result.dictRankNum[ERoundRank.Perfect];
+            int value = new[] { 0, result.comboNum, perfects, result.continuePerfectNum, result.mark }[stage.Quest.ConditionType];
+            ManualScoreNtf ntf = new ManualScoreNtf
+            {
+                roleID = role.RoleId, socre = result.mark, ComboNum = result.comboNum, PerfectNum = perfects, ContinuePerfectNum = result.continuePerfectNum,
+                questID = stage.Quest.Id, star = stage.Quest.ConditionVaule.Split(',').Count(least => value >= int.Parse(least)), proxyQuestID = stage.Task,
+            };
+            if (stage.Task == 0)
+            {
+                Quest(state, stage.Quest).star = Math.Max(Quest(state, stage.Quest).star, ntf.star);
+            }
+            else
+            {
+                Helped(server, role, stage, ntf);
+            }
+            if (role.Conn != null)
+            {
+                role.Conn.Send(ntf);
+                Notify(server, role.Conn, role, ntf.AddManualExp);
+            }
+        }
+
+        /// <summary>
+        /// A helper's three stars complete the task (unless another helper was first): the publisher's quest has three stars and
+        /// is no longer published, the helper gets the quest's rewards and has one help less today.
+        /// </summary>
+        private static void Helped(Server server, World.Role role, Stage stage, ManualScoreNtf ntf)
+        {
+            Shared shared = s_Shared.GetOrCreateValue(server.World);
+            PublishQuest task = shared.Tasks.FirstOrDefault(t => t.id == stage.Task);
+            ntf.isOtherComplated = task == null;
+            if (task == null || ntf.star < 3)
+            {
+                return;
+            }
+            shared.Tasks.Remove(task);
+            World.Role publisher = server.World.Roles[task.publisher];
+            QuestChainInfo info = Quest(publisher.Part<ManualState>(), stage.Quest);
+            info.star = 3;
+            info.isPublicTask = false;
+            ntf.proxyQuestStar = 3;
+            ManualState state = role.Part<ManualState>();
+            state.AgentTimes = Conf.MaxComplateQuestForOtherOneDay - LeftAgentTimes(state) + 1;
+            state.AgentDay = DateTime.Today;
+            ntf.AddManualExp = Give(role, BySex(role, stage.Quest.MaleReward, stage.Quest.FemaleReward)) + Give(role, stage.Quest.ResourceReward);
+            TellTasks(server, role);
+            publisher.Conn?.Send(TipsNtf(server, publisher));
+        }
+
+        private static int LeftAgentTimes(ManualState state)
+        {
+            return Conf.MaxComplateQuestForOtherOneDay - (state.AgentDay == DateTime.Today ? state.AgentTimes : 0);
+        }
+
+        /// <summary>
+        /// A dance room's match completes the exchange quest of each dancer whose quest it fits: the quest's song, mode and
+        /// difficulty, at least its number of dancers, each other dancer of its relationship (friend, guild), and the dancer's
+        /// combo, perfects, run of perfects and score.
+        /// </summary>
+        private static void RoomMatchEnded(Server server, Scene scene, MatchHandlers.Match match, EndStageNtf results)
+        {
+            foreach (EndStagePlayerInfo result in scene.Type == ESceneTypeDef.DanceScene ? results.listPlayer : new List<EndStagePlayerInfo>())
+            {
+                World.Role role = server.World.Roles[result.id];
+                ManualState state = role.Part<ManualState>();
+                OpenExchangeQuest(state);
+                ExchangeQuestTemplate quest = ExchangeQuestOf(state);
+                if (quest != null && (state.ExchangeQuestState == EExchangeQuestState.Accepted || state.ExchangeQuestState == EExchangeQuestState.Checked)
+                    && quest.MusicId == match.MusicId && (EDanceMode)quest.Mode == match.Check.mode && (EDifficulty)quest.Difficulty == match.Check.difficulty
+                    && results.listPlayer.Count >= quest.PlayerNum && results.listPlayer.All(other => other.id == role.RoleId || Related(server, role, other.id, quest.Relationship))
+                    && result.comboNum >= quest.ComboNum && result.dictRankNum[ERoundRank.Perfect] >= quest.PerfectNum
+                    && result.continuePerfectNum >= quest.ContinuePerfectNum && result.mark >= quest.Score)
+                {
+                    state.ExchangeQuestState = EExchangeQuestState.Complated;
+                    role.Conn?.Send(TipsNtf(server, role));
+                }
+            }
+        }
+
+        /// <summary>Whether the other role is of the relationship to the role (none: any role; a couple isn't kept here).</summary>
+        private static bool Related(Server server, World.Role role, ulong other, int relationship)
+        {
+            return (EQuestRelationShip)relationship == EQuestRelationShip.None
+                || (EQuestRelationShip)relationship == EQuestRelationShip.Friend && role.Part<FriendHandlers.FriendState>().Friends.ContainsKey(other)
+                || (EQuestRelationShip)relationship == EQuestRelationShip.Guild && GuildHandlers.GuildMates(server.World, role).Any(mate => mate.RoleId == other);
         }
 
         /// <summary>
@@ -706,7 +866,7 @@ namespace GameServer
         {
             OpenAgentTaskUIRsp rsp = new OpenAgentTaskUIRsp();
             rsp.publishTaskList = new List<PublishQuest>(s_Shared.GetOrCreateValue(server.World).Tasks);
-            rsp.leftAgentTimes = Conf.MaxComplateQuestForOtherOneDay;
+            rsp.leftAgentTimes = LeftAgentTimes(conn.Role.Part<ManualState>());
             conn.Send(rsp);
         }
 

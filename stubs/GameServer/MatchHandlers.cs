@@ -45,6 +45,9 @@ namespace GameServer
         {
         }
 
+        /// <summary>What other jobs do with the results after a match's own (the manual: a room's match for the exchange quest).</summary>
+        public static readonly List<Action<Server, Scene, Match, EndStageNtf>> MatchEnded = new List<Action<Server, Scene, Match, EndStageNtf>>();
+
         private static readonly ConditionalWeakTable<Scene, Match> s_Matches = new ConditionalWeakTable<Scene, Match>();
         private static readonly ConditionalWeakTable<World, SongScores> s_Scores = new ConditionalWeakTable<World, SongScores>();
 
@@ -188,6 +191,7 @@ namespace GameServer
                 GuildHandlers.MemberDanced(server.World, dancer.Role);
             }
             match.Ended(server, scene, ntf);
+            MatchEnded.ForEach(ended => ended(server, scene, match, ntf));
         }
 
         /// <summary>The grade of a share (in percent) of the best the notes could rank.</summary>

@@ -9,8 +9,8 @@ using static GameDriver;
 
 /// <summary>
 /// The manual (comic) from the world's icon, by the paths the screen prints: activated with gems,
-/// its level and rewards, a level reward claimed, a quest chain and its stage asked for, points
-/// bought and exchanged; exchanging with too few points shows its tip and sends nothing.
+/// its level and rewards, a level reward claimed, points bought and exchanged (exchanging with too
+/// few points shows its tip and sends nothing); a quest chain's stage danced to its results.
 /// </summary>
 [Collection("ClientNet")]
 public class ManualTests
@@ -18,8 +18,32 @@ public class ManualTests
     private const string Main = "UI_Manual/Content/m_MainView/";
     private const string Exchange = "UI_Manual/Content/m_ManualExchangeView/m_ActivedView/";
 
+    /// <summary>Opens the active manual's first chain: its quests and star rewards.</summary>
+    private static void OpenFirstChain()
+    {
+        Click("UI_World/m_ManualIcon");
+        FramesUntil(() => Showing(EWndID.UI_Manual) && ManualLogic.Instance.m_ManualLevel == 1, "the active manual");
+        Enter("toggle UI_Manual/m_Toggles[1]");
+        FramesUntil(() => ScreenShows("First Steps"), "the quest chains");
+        Click("UI_Manual/Content/m_QuestChainView/m_ItemContainer/m_QuestItemPreb(Clone)");
+        FramesUntil(() => ScreenConsole.Find("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]") != null, "the first chain's quests");
+    }
+
+    /// <summary>An audition round of one arrow (left) struck perfectly: 300.</summary>
+    private static void PerfectFirstRound()
+    {
+        FramesUntil(() => ScreenConsole.Find("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)") != null, "round 1's arrow");
+        Transform ball = At("UI_AuditionMode/m_CheckBall").transform;
+        Enter("key LeftArrow");
+        FramesUntil(() => ball.localPosition.x >= 190, "the ball at the check centre");
+        Enter("key Space");
+        FramesUntil(() => At("UI_AuditionMode/m_MarkBasicRoot/m_MarkBasicPreb(Clone)/m_Items[0]/m_PlayerScore").GetComponent<Text>().text == "300", "the round reported");
+        Click("UI_AuditionMode/m_SikpBtn");
+        FramesUntil(() => Showing(EWndID.UI_SummarizeManual), "the stage's results");
+    }
+
     [Fact]
-    public void ActivatedManualClaimsALevelRewardOpensAChainAndExchanges()
+    public void ActivatedManualClaimsALevelRewardAndExchanges()
     {
         Serve(server =>
         {
@@ -36,15 +60,6 @@ public class ManualTests
             Click(Main + "m_RewardView/m_ListView/m_HorizontalLayoutGroup/m_ManualRewardElemPreb(Clone)/m_GetBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("All_HaveGet")), "the first level's reward claimed");
             Assert.Equal(500, role.Long("CurrencyG"));
-
-            List<ProtoBody> stages = Record(ProtoID.CMD_ENTER_QUEST_CHAIN_STAGE_REQ);
-            Enter("toggle UI_Manual/m_Toggles[1]");
-            FramesUntil(() => ScreenShows("First Steps"), "the quest chains");
-            Click("UI_Manual/Content/m_QuestChainView/m_ItemContainer/m_QuestItemPreb(Clone)");
-            FramesUntil(() => ScreenConsole.Find("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestBtns[0]") != null, "the first chain's quests and star rewards");
-            Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestBtns[0]");
-            Click("UI_Manual/m_QuestMessagePreb(Clone)/m_DetailView/m_GetBtn");
-            FramesUntil(() => ManualLogic.Instance.m_CurQuestChainId == 101 && stages.Count == 1, "the first quest's stage asked for");
 
             List<ProtoBody> exchanges = Record(ProtoID.CMD_MANUAL_EXCHANGE_REQ);
             Enter("toggle UI_Manual/m_Toggles[2]");
@@ -103,12 +118,7 @@ public class ManualTests
             World.Role role = server.World.Roles.Values.Single();
             role.Part<ManualState>().Level = 1;
             role.Part<ManualState>().Quests[101] = new QuestChainInfo { QuestChainTypeID = 1, star = 3, getRewardID = 1 };
-            Click("UI_World/m_ManualIcon");
-            FramesUntil(() => Showing(EWndID.UI_Manual) && ManualLogic.Instance.m_ManualLevel == 1, "the active manual");
-            Enter("toggle UI_Manual/m_Toggles[1]");
-            FramesUntil(() => ScreenShows("First Steps"), "the quest chains");
-            Click("UI_Manual/Content/m_QuestChainView/m_ItemContainer/m_QuestItemPreb(Clone)");
-            FramesUntil(() => ScreenConsole.Find("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]") != null, "the first chain's quests");
+            OpenFirstChain();
 
             Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]");
             FramesUntil(() => ManualLogic.Instance.m_CurExp == 50, "the exp of the second and third stars");
@@ -118,6 +128,34 @@ public class ManualTests
             FramesUntil(() => !At("UI_Manual/m_QuestMessagePreb(Clone)/m_StarRewardBtns[0]").GetComponent<Button>().interactable, "the chain's three-star reward");
             Assert.Equal(300, role.Long("CurrencyG"));
             Assert.False(At("UI_Manual/m_QuestMessagePreb(Clone)/m_StarRewardBtns[1]").GetComponent<Button>().interactable);
+        });
+    }
+
+    [Fact]
+    public void ChainStageIsDancedAloneAndItsScoreGivesTheQuestsStars()
+    {
+        Serve(server =>
+        {
+            EnterWorld("comic4");
+            World.Role role = server.World.Roles.Values.Single();
+            role.Part<ManualState>().Level = 1;
+            OpenFirstChain();
+            Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestBtns[0]");
+            Click("UI_Manual/m_QuestMessagePreb(Clone)/m_DetailView/m_GetBtn");
+            FramesUntil(() => Showing(EWndID.UI_AuditionMode), "the quest's stage: song 1, audition");
+            Assert.Equal(ESceneTypeDef.ManualScene, SceneHandlers.RoomOf(role).Type);
+            PerfectFirstRound();
+            Assert.Equal("300", At("UI_SummarizeManual/m_ScoreText").GetComponent<Text>().text);
+            Assert.True(ScreenConsole.Find("UI_SummarizeManual/m_Stars[0]") != null && ScreenConsole.Find("UI_SummarizeManual/m_Stars[1]") == null, "one star of 300, 1000, 2000");
+            Assert.Equal(1, role.Part<ManualState>().Quests[101].star);
+
+            Click("UI_SummarizeManual/m_BackBtn");
+            FramesUntil(() => Showing(EWndID.UI_Manual) && ScreenConsole.Find("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]") != null, "back to the quest's chain");
+            Assert.Null(SceneHandlers.RoomOf(role));
+            Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]");
+            FramesUntil(() => ManualLogic.Instance.m_CurExp == 10, "the first star's exp");
+            Click("UI_Manual/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "the world again");
         });
     }
 }

@@ -18,11 +18,20 @@ public class ManualTests
     private const string Main = "UI_Manual/Content/m_MainView/";
     private const string Exchange = "UI_Manual/Content/m_ManualExchangeView/m_ActivedView/";
 
-    /// <summary>Opens the active manual's first chain: its quests and star rewards.</summary>
-    private static void OpenFirstChain()
+    /// <summary>Enters the world with an activated manual and opens it; returns the role.</summary>
+    private static World.Role OpenActiveManual(Server server, string account)
     {
+        EnterWorld(account);
+        World.Role role = server.World.Roles.Values.Single();
+        role.Part<ManualState>().Level = 1;
         Click("UI_World/m_ManualIcon");
         FramesUntil(() => Showing(EWndID.UI_Manual) && ManualLogic.Instance.m_ManualLevel == 1, "the active manual");
+        return role;
+    }
+
+    /// <summary>Opens the manual's first chain: its quests and star rewards.</summary>
+    private static void OpenFirstChain()
+    {
         Enter("toggle UI_Manual/m_Toggles[1]");
         FramesUntil(() => ScreenShows("First Steps"), "the quest chains");
         Click("UI_Manual/Content/m_QuestChainView/m_ItemContainer/m_QuestItemPreb(Clone)");
@@ -30,7 +39,7 @@ public class ManualTests
     }
 
     /// <summary>An audition round of one arrow (left) struck perfectly: 300.</summary>
-    private static void PerfectFirstRound()
+    private static void PerfectFirstRound(EWndID results = EWndID.UI_SummarizeManual)
     {
         FramesUntil(() => ScreenConsole.Find("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)") != null, "round 1's arrow");
         Transform ball = At("UI_AuditionMode/m_CheckBall").transform;
@@ -39,7 +48,7 @@ public class ManualTests
         Enter("key Space");
         FramesUntil(() => At("UI_AuditionMode/m_MarkBasicRoot/m_MarkBasicPreb(Clone)/m_Items[0]/m_PlayerScore").GetComponent<Text>().text == "300", "the round reported");
         Click("UI_AuditionMode/m_SikpBtn");
-        FramesUntil(() => Showing(EWndID.UI_SummarizeManual), "the stage's results");
+        FramesUntil(() => Showing(results), "the results");
     }
 
     [Fact]
@@ -114,9 +123,7 @@ public class ManualTests
     {
         Serve(server =>
         {
-            EnterWorld("comic3");
-            World.Role role = server.World.Roles.Values.Single();
-            role.Part<ManualState>().Level = 1;
+            World.Role role = OpenActiveManual(server, "comic3");
             role.Part<ManualState>().Quests[101] = new QuestChainInfo { QuestChainTypeID = 1, star = 3, getRewardID = 1 };
             OpenFirstChain();
 
@@ -136,9 +143,7 @@ public class ManualTests
     {
         Serve(server =>
         {
-            EnterWorld("comic4");
-            World.Role role = server.World.Roles.Values.Single();
-            role.Part<ManualState>().Level = 1;
+            World.Role role = OpenActiveManual(server, "comic4");
             OpenFirstChain();
             Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestBtns[0]");
             Click("UI_Manual/m_QuestMessagePreb(Clone)/m_DetailView/m_GetBtn");
@@ -149,6 +154,13 @@ public class ManualTests
             Assert.True(ScreenConsole.Find("UI_SummarizeManual/m_Stars[0]") != null && ScreenConsole.Find("UI_SummarizeManual/m_Stars[1]") == null, "one star of 300, 1000, 2000");
             Assert.Equal(1, role.Part<ManualState>().Quests[101].star);
 
+            // Continue dances the quest again; a stage ended at once gives no star and the quest keeps its best.
+            List<ProtoBody> again = Record(ProtoID.CMD_ENTER_QUEST_CHAIN_STAGE_REQ);
+            Click("UI_SummarizeManual/m_ContinueBtn");
+            FramesUntil(() => again.Count == 1 && Showing(EWndID.UI_AuditionMode), "the quest's stage again");
+            Click("UI_AuditionMode/m_SikpBtn");
+            FramesUntil(() => Showing(EWndID.UI_SummarizeManual) && ScreenConsole.Find("UI_SummarizeManual/m_Stars[0]") == null, "no star");
+            Assert.Equal(1, role.Part<ManualState>().Quests[101].star);
             Click("UI_SummarizeManual/m_BackBtn");
             FramesUntil(() => Showing(EWndID.UI_Manual) && ScreenConsole.Find("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]") != null, "back to the quest's chain");
             Assert.Null(SceneHandlers.RoomOf(role));
@@ -156,6 +168,80 @@ public class ManualTests
             FramesUntil(() => ManualLogic.Instance.m_CurExp == 10, "the first star's exp");
             Click("UI_Manual/m_CloseBtn");
             FramesUntil(() => Showing(EWndID.UI_World), "the world again");
+        });
+    }
+
+    /// <summary>
+    /// Another role's published task helped with three stars is completed: the publisher's quest
+    /// has them, the task is gone and the helper gets the quest's rewards.
+    /// </summary>
+    [Fact]
+    public void PublishedTaskHelpedWithThreeStarsIsCompletedForThePublisher()
+    {
+        Serve(server =>
+        {
+            World.Role role = OpenActiveManual(server, "comic5");
+            using (OtherPlayer other = new OtherPlayer("comic6"))
+            {
+                World.Role publisher = server.World.Roles[other.RoleId];
+                publisher.Part<ManualState>().Level = 1;
+                other.Send(new PublishTaskReq { questID = 102 });
+                other.Wait<PublishTaskRsp>();
+                long gold = role.Long("CurrencyG");
+                Enter("toggle UI_Manual/m_Toggles[3]");
+                string help = "UI_Manual/Content/m_AgentTaskView/m_ItemContainer/m_AgentTaskPreb(Clone)/m_DanceBtn";
+                FramesUntil(() => ScreenConsole.Find(help) != null, "the other's published task");
+                Click(help);
+                FramesUntil(() => Showing(EWndID.UI_AuditionMode), "the task's stage: song 3, audition");
+                PerfectFirstRound();
+                Assert.NotNull(ScreenConsole.Find("UI_SummarizeManual/m_Stars[2]"));
+                Assert.Equal(3, publisher.Part<ManualState>().Quests[102].star);
+                Assert.Equal(gold + 200, role.Long("CurrencyG"));
+                other.Wait<PublishTaskChaneNtf>(ntf => ntf.publishTaskList == null);
+
+                Click("UI_SummarizeManual/m_BackBtn");
+                FramesUntil(() => Showing(EWndID.UI_Manual) && ScreenShows(SystemTips.GetTipsContent("Manual_AgentTimes") + "2"), "back to the tasks, one help less today");
+                Click("UI_Manual/m_CloseBtn");
+            }
+        });
+    }
+
+    /// <summary>
+    /// The exchange quest's button leads to a new dance room; a match there of the quest's song,
+    /// mode and difficulty that reaches its score completes it, and its points are claimed.
+    /// </summary>
+    [Fact]
+    public void RoomMatchOfTheExchangeQuestCompletesIt()
+    {
+        Serve(server =>
+        {
+            World.Role role = OpenActiveManual(server, "comic7");
+            Enter("toggle UI_Manual/m_Toggles[2]");
+            FramesUntil(() => ScreenShows("score 300"), "today's exchange quest");
+            Click(Exchange + "m_QuestView/m_GetBtn");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the exchange room");
+            Click("UI_WaitRoom/m_MusicInfoClickArea");
+            Assert.True(ScreenConsole.Click(Object.FindObjectsOfType<Button>().Select(b => b.gameObject)
+                .First(item => item.name == "m_PreMusicItem(Clone)" && item.GetComponentsInChildren<Text>().Any(t => t.text == "Song 2"))));
+            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+            FramesUntil(() => WaitRoomLogic.waitRoomlogic.MusicID == 2, "song 2 chosen");
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            PerfectFirstRound(EWndID.UI_Summarize);
+            Assert.Equal(EExchangeQuestState.Complated, role.Part<ManualState>().ExchangeQuestState);
+
+            Click("UI_Summarize/BtnContinue");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "back in the room");
+            Click("UI_WaitRoom/BtnLeave");
+            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+            Click("UI_DanceLobby/BtnBack");
+            FramesUntil(() => Showing(EWndID.UI_World), "the world");
+            Click("UI_World/m_ManualIcon");
+            FramesUntil(() => Showing(EWndID.UI_Manual), "the manual");
+            Enter("toggle UI_Manual/m_Toggles[2]");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("All_Get")), "the completed quest's reward");
+            Click(Exchange + "m_QuestView/m_GetBtn");
+            FramesUntil(() => At("UI_Manual/Content/m_ManualExchangeView/m_CurPoints").GetComponent<Text>().text == "30", "the quest's 30 points");
+            Click("UI_Manual/m_CloseBtn");
         });
     }
 }

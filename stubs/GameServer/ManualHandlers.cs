@@ -56,6 +56,14 @@ namespace GameServer
             public Dictionary<int, int> LimitedSent = new Dictionary<int, int>();
         }
 
+        /// <summary>A manual stage: its song, mode, difficulty and floor, its quest and the task it helps (0: the dancer's own quest).</summary>
+        private class Stage
+        {
+            public DanceSceneMutableInfo Info;
+            public ManulQuestChainTemplate Quest;
+            public long Task;
+        }
+
         private static readonly ConditionalWeakTable<World, Shared> s_Shared = new ConditionalWeakTable<World, Shared>();
         private static Handlers.Handler s_Leaving;
         private static readonly ConcurrentDictionary<Type, object> s_Tables = new ConcurrentDictionary<Type, object>();
@@ -732,14 +740,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>A manual stage: its song, mode, difficulty and floor, its quest and the task it helps (0: the dancer's own quest).</summary>
-        private class Stage
-        {
-            public DanceSceneMutableInfo Info;
-            public ManulQuestChainTemplate Quest;
-            public long Task;
-        }
-
         /// <summary>A manual stage holds its one dancer.</summary>
         private static ErrorID SeatDancer(Scene scene, Scene.Member member, int status)
         {
@@ -814,7 +814,7 @@ namespace GameServer
             info.isPublicTask = false;
             ntf.proxyQuestStar = 3;
             ManualState state = role.Part<ManualState>();
-            state.AgentTimes = Conf.MaxComplateQuestForOtherOneDay - LeftAgentTimes(state) + 1;
+            state.AgentTimes = (state.AgentDay == DateTime.Today ? state.AgentTimes : 0) + 1;
             state.AgentDay = DateTime.Today;
             ntf.AddManualExp = Give(role, BySex(role, stage.Quest.MaleReward, stage.Quest.FemaleReward)) + Give(role, stage.Quest.ResourceReward);
             TellTasks(server, role);

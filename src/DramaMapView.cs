@@ -47,7 +47,10 @@ public class DramaMapView : MonoBehaviour
             go.SetActive(true);
             StageBaseItem item = go.GetComponent<StageBaseItem>();
             item.InitStage(entry);
-            item.RefreshStage(DramaLogic.Instance.GetStageInfoByStageId(entry.Id));
+            // A stage not reached yet has no progress: it stays grey.
+            Protocols.StageDataInfo info = DramaLogic.Instance.GetStageInfoByStageId(entry.Id);
+            if (info != null)
+                item.RefreshStage(info);
             m_Items.Add(item);
         }
         gameObject.SetActive(true);

@@ -45,6 +45,9 @@ namespace GameServer
         {
         }
 
+        /// <summary>What other jobs add to each dancer's results at a match's end (the star dance: star light).</summary>
+        public static readonly List<Action<Server, Dancer, EndStagePlayerInfo>> Danced = new List<Action<Server, Dancer, EndStagePlayerInfo>>();
+
         private static readonly ConditionalWeakTable<Scene, Match> s_Matches = new ConditionalWeakTable<Scene, Match>();
         private static readonly ConditionalWeakTable<World, SongScores> s_Scores = new ConditionalWeakTable<World, SongScores>();
 
@@ -172,7 +175,7 @@ namespace GameServer
                 int notes = dancer.Ranks.Values.Sum();
                 int weighted = dancer.Ranks.Sum(r => (int)r.Key * r.Value);
                 int exp = dancer.Mark / 100;
-                ntf.listPlayer.Add(new EndStagePlayerInfo
+                EndStagePlayerInfo info = new EndStagePlayerInfo
                 {
                     id = dancer.Role.RoleId,
                     mark = dancer.Mark,
@@ -181,7 +184,9 @@ namespace GameServer
                     comboNum = dancer.MaxCombo,
                     continuePerfectNum = dancer.MaxPerfects,
                     dictRankNum = new Dictionary<ERoundRank, int>(dancer.Ranks),
-                });
+                };
+                Danced.ForEach(danced => danced(server, dancer, info));
+                ntf.listPlayer.Add(info);
                 dancer.Role.Attrs["Exp"] = dancer.Role.Long("Exp") + exp;
                 dancer.Role.SendAttrs("Exp");
                 RecordScore(server.World, match.MusicId, match.Check.mode, dancer);

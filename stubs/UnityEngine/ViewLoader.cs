@@ -3,7 +3,7 @@
 //   object: Name            starts a root object (lines before the first one describe a root named after the file)
 //   tag: X / layer: 5       tag and layer of the current root
 //   component: TypeName     a component on the current root (engine or game type, by name or full name)
-//   array: field N          length of every array or list field of that name (else 0)
+//   array: field N          length of every array or list field of that name (else 0; an asset array: N empty slots)
 //   add: path TypeName      one more component on the object at path below the root (made if missing)
 //   set: path member value  sets a field or property (or active/name/tag) on the object at path ("." is the root) or on the asset named path
 //   asset: Name TypeName    a plain asset (ScriptableObject, Texture2D, Sprite, ...) the view hands back; "set:" can name it as a value
@@ -195,7 +195,7 @@ namespace UnityEngine
                         if (cur != null && ((ICollection)cur).Count > 0) continue;
                         arrays.TryGetValue(f.Name, out int n);
                         bool fill = (Fillable(et) || Plain(et)) && depth < MaxDepth && !chain.Contains(et);
-                        IList list = ft.IsArray ? (IList)Array.CreateInstance(et, fill ? n : 0) : (IList)Activator.CreateInstance(ft);
+                        IList list = ft.IsArray ? (IList)Array.CreateInstance(et, fill || typeof(Object).IsAssignableFrom(et) ? n : 0) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; fill && i < n; i++)
                         {
                             object e = Make(et, host, f.Name + "[" + i + "]", depth, chain, arrays);

@@ -355,8 +355,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The sweep: a stage passed with every star is won again the times asked, for their stamina at once; what they
-        /// drop (the stage's drop and friendship each time) waits to be claimed.
+        /// The sweep: a passed stage is won again the times asked, for their stamina and the settings' price of each
+        /// (dramaSetting: RushCostCurrencyType, RushCostCurrencyMount) at once; what they drop (the stage's drop and
+        /// friendship each time) waits to be claimed.
         /// </summary>
         private static void StartRush(Server server, Connection conn, ProtoBody body)
         {
@@ -365,10 +366,15 @@ namespace GameServer
             DramaStageEntry stage = Data.GetDataById<DramaStageEntry>(req.StageId);
             StageDataInfo info;
             float countdown;
-            if (stage == null || !state.Stages.TryGetValue(req.StageId, out info) || info.Star < 3 || req.Times < 1 || !string.IsNullOrEmpty(state.RushRewards)
-                || Thew(state, out countdown) < stage.ThewCost * req.Times)
+            DramaSetting price = WorldHandlers.Settings().dramaSetting ?? new DramaSetting();
+            ErrorID error = stage == null || !state.Stages.TryGetValue(req.StageId, out info) || info.Star < 1 || req.Times < 1 || !string.IsNullOrEmpty(state.RushRewards)
+                || Thew(state, out countdown) < stage.ThewCost * req.Times ? ErrorID.StateIsNotValid
+                : !ItemBagHandlers.Pay(conn.Role, price.RushCostCurrencyType == (int)GameResourceTypes.CurrencyG ? EPayType.CurrencyG
+                    : price.RushCostCurrencyType == (int)GameResourceTypes.Coupon ? EPayType.CouponOrCurrencyM : EPayType.CurrencyM, (long)price.RushCostCurrencyMount * req.Times) ? ErrorID.NotEnoughCurrencyM
+                : ErrorID.Success;
+            if (error != ErrorID.Success)
             {
-                conn.Send(new StageStartRushRsp { Error = ErrorID.StateIsNotValid });
+                conn.Send(new StageStartRushRsp { Error = error });
                 return;
             }
             SetThew(conn.Role, state.Thew - stage.ThewCost * req.Times);

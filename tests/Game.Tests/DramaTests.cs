@@ -67,6 +67,14 @@ public class DramaTests
             Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => TextAt("UI_Drama/m_TxtThewValue") == "14/10", "a bar of stamina bought");
             Assert.Equal(490, LoginLogic.loginLogic.m_MainPlayerAttr.CurrencyM);
+            // The passed stage swept once for its stamina; what it dropped is claimed.
+            Click("UI_Drama/DMapView/m_StageParent/m_BossItemPrefab(Clone)");
+            Click("UI_Drama/DMapView/m_StageView/m_BtnRush");
+            Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
+            FramesUntil(() => DramaLogic.Instance.mRushState == ERushState.Rewardable, "the sweep done");
+            Assert.Equal(8, DramaLogic.Instance.m_Thew);
+            Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
+            FramesUntil(() => DramaLogic.Instance.mRushState == ERushState.None, "the sweep's drop claimed");
             Click("UI_Drama/BtnClose");
 
             // The dance drew the bottle's gravitation (50) of star light; 30 buy a gift box.

@@ -27,7 +27,7 @@ public class AuctionTests
             EnterWorld("bidder1");
             using (OtherPlayer other = new OtherPlayer("bidder2"))
             {
-                Click("NewWorldMap/ExhibitionHall");
+                Click("NewWorldMap/ExhibitionHall_7");
                 FramesUntil(() => Showing(EWndID.UI_Exhibition) && At("UI_Exhibition/m_ModelView").activeInHierarchy, "the exhibition shows the boutique's look on the model");
                 Click("UI_Exhibition/m_BoutiqueBtn");
                 Enter("toggle UI_Exhibition/m_RightToggles[1]");

@@ -93,7 +93,7 @@ public class DanceRoomTests
         Serve(server =>
         {
             EnterWorld("dancer20");
-            Click("NewWorldMap/GameHall");
+            Click("NewWorldMap/GameHall_1");
             FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
             Peer guest = new Peer(server, "dancer21");
 
@@ -191,7 +191,7 @@ public class DanceRoomTests
         Serve(server =>
         {
             EnterWorld("dancer22");
-            Click("NewWorldMap/GameHall");
+            Click("NewWorldMap/GameHall_1");
             FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
             List<ProtoBody> creates = Record(ProtoID.CMD_SCENE_CREATESCENE_REQ);
             List<ProtoBody> joins = Record(ProtoID.CMD_SCENE_TRY_JOIN_SCENE_REQ);

@@ -33,7 +33,7 @@ public class DramaTests
             Click("UI_Common/m_TipBox/m_OkButton");
             Click("UI_StarDance/BtnClose");
 
-            Click("NewWorldMap/PlayField");
+            Click("NewWorldMap/PlayField_9");
             FramesUntil(() => Showing(EWndID.UI_Drama), "the drama map");
             Assert.Equal("10/10", TextAt("UI_Drama/m_TxtThewValue"));
             Click("UI_Drama/DMapView/m_StageParent/m_BossItemPrefab(Clone)");

@@ -81,7 +81,7 @@ public class GuildTests
 
     private static void OpenLobby()
     {
-        Click("NewWorldMap/DanceGroupLobby");
+        Click("NewWorldMap/DanceGroupLobby_2");
         FramesUntil(() => Showing(EWndID.UI_GuildLobby) && ScreenShows("1/1"), "the guild lobby opens with its first page");
     }
 

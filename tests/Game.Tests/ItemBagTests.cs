@@ -71,7 +71,7 @@ public class ItemBagTests
         {
             EnterWorld("bag3");
             World.Role role = server.World.Roles.Values.Single();
-            Click("NewWorldMap/BuildHall");
+            Click("NewWorldMap/BuildHall_8");
             FramesUntil(() => Showing(EWndID.UI_BuildHall), "the build hall");
             Enter("toggle UI_BuildHall/m_TopToggleParent/m_TopItemPre(Clone)#2");
 

@@ -71,10 +71,10 @@ public class MailTests
 
             Click(Row + "/m_CheckBox");
             Click(Group + "m_DrawAllBtn");
-            FramesUntil(() => role.Part<Mailbox>().Mails.Single().Drawn, "draw-all takes the checked mail's attachments");
-            Frames(0.5f);
+            long mail = role.Part<Mailbox>().Mails.Single().Id;
+            FramesUntil(() => role.Part<Mailbox>().Mails.Single().Drawn && !MailLogic.Instance.HasAttachersToDraw(mail), "draw-all takes the checked mail's attachments");
             Click(Group + "m_DrawAllBtn");
-            Assert.True(ScreenShows(SystemTips.GetTipsContent("Mail_NoAttachersToDraw")));
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Mail_NoAttachersToDraw")), "the bubble says nothing is left to take");
             Assert.Single(draws);
 
             Click(Group + "m_DeleteBtn");

@@ -32,7 +32,7 @@ public class MallTests
 
     private static void OpenMall()
     {
-        Click("NewWorldMap/Mall");
+        Click("NewWorldMap/Mall_4");
         FramesUntil(() => Showing(EWndID.UI_MomoMall) && UnityEngine.ScreenConsole.Find(Goods + "0") != null, "the mall with its goods");
     }
 

@@ -17,7 +17,7 @@ public class MatchTests
     private static string StartMatch(string account, int nextModes)
     {
         string name = EnterWorld(account);
-        Click("NewWorldMap/GameHall");
+        Click("NewWorldMap/GameHall_1");
         FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
         Click("UI_DanceLobby/m_BtnCreate");
         Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");

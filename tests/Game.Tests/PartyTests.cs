@@ -45,7 +45,7 @@ public class PartyTests
         {
             EnterWorld("party1");
             World.Role host = server.World.Roles.Values.Single();
-            Click("NewWorldMap/WeddingHall");
+            Click("NewWorldMap/WeddingHall_3");
             FramesUntil(() => Shown("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn"), "the themes");
             Click("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn");
             FramesUntil(() => Showing(EWndID.UI_PartyHall), "the party hall");

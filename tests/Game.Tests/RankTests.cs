@@ -34,7 +34,7 @@ public class RankTests
                 GameServer.Handlers.Handler answer = GameServer.Handlers.Map[ProtoID.CMD_PLAYER_GET_MULTI_ATTR_REQ];
                 GameServer.Handlers.Map[ProtoID.CMD_PLAYER_GET_MULTI_ATTR_REQ] = (s, c, b) => { modelAnswer.Wait(10000); answer(s, c, b); };
 
-                Click("NewWorldMap/RankHall");
+                Click("NewWorldMap/RankHall_5");
                 FramesUntil(() => Showing(EWndID.UI_Rank), "rank window");
                 Enter("toggle UI_Rank/m_Types/Popularity");
                 FramesUntil(() => Rows().Length == 2, "two roles listed");

@@ -118,7 +118,7 @@ public class WardrobeTests
         {
             EnterWorld("wardrobe4");
             World.Role role = server.World.Roles.Values.Single();
-            Click("NewWorldMap/BuildHall");
+            Click("NewWorldMap/BuildHall_8");
             FramesUntil(() => Showing(EWndID.UI_BuildHall), "the build hall");
             Click("UI_BuildHall/m_TryOnHaloView/m_HaloUIItems[0]");
             Click("UI_BuildHall/m_TryOnHaloView/m_HaloUIItems[0]/m_BuildBtn");

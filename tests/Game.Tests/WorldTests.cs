@@ -25,7 +25,7 @@ public class WorldTests
             FramesUntil(() => attrs.Count == 1, "the role button asks for the role's attributes");
             Assert.Equal(GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId, ((GetPlayerAttrReq)attrs[0]).playerId);
 
-            Click("NewWorldMap/GameHall");
+            Click("NewWorldMap/GameHall_1");
             FramesUntil(() => joins.Count == 1, "the game hall joins the dance lobby");
             Assert.Equal((int)ESceneTypeDef.DanceLobby, ((PlayerJoinSceneReq)joins[0]).sceneType);
             Assert.False(Showing(EWndID.UI_World));

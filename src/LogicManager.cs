@@ -73,6 +73,7 @@ public class LogicManager : MonoBehaviour
         RegisterLogicModule(QuestLogic.Instance);
 
         RegisterLogicModule(CoupleLogic.Instance);
+        RegisterLogicModule(CoupleDateLogic.Instance);
 
         RegisterLogicModule(WaitRoomLogic.waitRoomlogic);
 

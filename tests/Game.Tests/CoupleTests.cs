@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using Protocols;
+using UnityEngine;
+using Xunit;
+using static GameDriver;
+
+/// <summary>
+/// Couples: in a wait room another dancer's card opens the operate panel, whose proposal sends the
+/// love letter; the other agrees and both are a couple, shown on the personal board's couple tab
+/// with the proposal's oath and their messages.
+/// </summary>
+[Collection("ClientNet")]
+public class CoupleTests
+{
+    private const string Panel = "m_OperatePanel(Clone)";
+    private const string Board = "UI_World/m_PersonalBoardControl(Clone)";
+
+    [Fact]
+    public void ProposeInAWaitRoomTheOtherAgreesAndTheBoardShowsTheCouple()
+    {
+        Serve(server =>
+        {
+            string name = EnterWorld("couple1", 0);
+            using (OtherPlayer other = new OtherPlayer("couple2"))
+            {
+                GameServer.World.Role me = server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId];
+                GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                Click("NewWorldMap/GameHall_1");
+                FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+                Click("UI_DanceLobby/m_BtnCreate");
+                Write("UI_DanceLobby/m_CreateRoomUI/m_RoomNameInput", "Tango");
+                Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+                FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+                other.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceLobby });
+                other.Wait<PlayerJoinSceneRsp>();
+                other.Send(new SceneBriefInfoListReq { page = 1 });
+                other.Send(new PlayerTryJoinSceneReq { sceneIndex = other.Wait<SceneBriefInfoListRsp>().listSceneInfo.Single().sceneIndex });
+                FramesUntil(() => ScreenConsole.Find(other.Name) != null, "the other's body in the room");
+
+                FramesUntil(() => { Click(other.Name); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "a click on the body shows its card");
+                Click("UI_WaitRoom/m_PlayerInfoView/m_CardItem/m_BtnExpand");
+                FramesUntil(() => ScreenConsole.Find(Panel + "/m_GridLayoutGroup/m_NoticeBtn") != null, "the operate panel offers to propose");
+                Click(Panel + "/m_GridLayoutGroup/m_NoticeBtn");
+                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupSendExpression/BtnExpress");
+                PlayerApplyForCoupleNtf proposal = other.Wait<PlayerApplyForCoupleNtf>();
+                Assert.Equal(name, proposal.applyPlayerName);
+                Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200401));
+
+                other.Send(new PlayerAnswerApplyForCoupleReq { answerType = EAnswerType.Agree, applyPlayerId = proposal.applyPlayerId, oath = proposal.oath });
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_BecomeCoupleTip1", other.Name)), "both are a couple");
+                FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId != 0 && CoupleLogic.Instance.IsMyLover(other.RoleId), "the couple's attributes and info");
+
+                Click("UI_WaitRoom/BtnLeave");
+                FramesUntil(() => Showing(EWndID.UI_DanceLobby), "back in the lobby");
+                Click("UI_DanceLobby/BtnBack");
+                FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+                Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
+                Click(Board + "/m_CoupleInfoBtn");
+                FramesUntil(() => ScreenShows(other.Name) && ScreenShows(proposal.oath), "the couple tab shows the lover and the oath");
+
+                Click(Board + "/m_CoupleInfoView/m_AddMsgBtn");
+                Write(Board + "/m_InputView/m_InputField", "see you tonight");
+                Click(Board + "/m_InputView/BtnConfirm");
+                FramesUntil(() => ScreenShows("see you tonight"), "the new message on the board");
+                Assert.Contains(other.Wait<PlayerUpdateCoupleInfoNtf>().rsp.coupleMessage, m => m.Msg == "see you tonight");
+            }
+        });
+    }
+}

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Protocols;
 using Protocols.Error;
+using StaticData;
 
 namespace GameServer
 {
@@ -87,8 +88,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A proposal: both of level, of other sexes and single, the target on line and not asked already; it takes
-        /// the apply item and waits for the target's answer, who hears of it at once.
+        /// A proposal: both of level, of other sexes and single, the target on line, taking proposals (its setting
+        /// ApplyForCouple on) and not asked already; it takes the apply item and waits for the target's answer, who
+        /// hears of it at once.
         /// </summary>
         private static void Apply(Server server, Connection conn, ProtoBody body)
         {
@@ -120,6 +122,10 @@ namespace GameServer
             else if (Of(target) != null)
             {
                 rsp.errorCode = ErrorID.Couple_TargetNotSingle;
+            }
+            else if (!target.Part<RoleSettings>().Switches.TryGetValue((byte)EPlayerSettingType.ApplyForCouple, out byte open) || open == 0)
+            {
+                rsp.errorCode = ErrorID.Couple_PlayerSettingRefuse;
             }
             else if (string.IsNullOrWhiteSpace(req.oath))
             {
@@ -285,6 +291,426 @@ namespace GameServer
                 errorCode = ErrorID.Success, pageIndex = page, totalPageCount = pages,
                 coupleMessage = couple.Messages.Skip((page - 1) * perPage).Take(perPage).ToList(),
             });
+        }
+    }
+}
+
+namespace GameServer
+{
+    /// <summary>
+    /// A role's couple date: its state (invited by, inviting, dating whom), the suit it chose, its quests (the
+    /// static data's loverdate rows, each counted to its Param), the gross quest of all of them, the greetings left
+    /// and when the next may be sent, the intimacy the date earned.
+    /// </summary>
+    public class DateRole
+    {
+        public ELoveDateStatus Status = ELoveDateStatus.Init;
+        public World.Role Lover;
+        public int Suit;
+        public Dictionary<int, QuestItem> Quests = new Dictionary<int, QuestItem>();
+        public EQuestFlag Gross;
+        public int GreetingsLeft;
+        public DateTime NextGreeting;
+        public long Intimacy;
+        public Dictionary<ulong, string> InvitedBy = new Dictionary<ulong, string>();
+    }
+
+    /// <summary>
+    /// The couple date (the activity of type CoupleDate in Data/Activity.json, the settings' activitySetting.loverDate):
+    /// a role invites its lover (or a single of the other sex from the list), the other accepts; dating, each picks a
+    /// suit, greets the other, and claims its quests (greetings, a room's match with the lover, any match) for love
+    /// value and intimacy, then the gross quest; love value buys the exchange's items.
+    /// </summary>
+    public static class CoupleDateHandlers
+    {
+        private static StaticDataVisitor s_Data;
+
+        private static StaticDataVisitor Data
+        {
+            get
+            {
+                if (s_Data == null)
+                {
+                    StaticDataVisitor data = new StaticDataVisitor();
+                    data.LoadBytes("loverdate.bytes", GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type> { typeof(LoverDateQuestConf), typeof(LoverDateExchangeConf), typeof(LoverDateSuitConf) });
+                    s_Data = data;
+                }
+                return s_Data;
+            }
+        }
+
+        private static IEnumerable<T> Rows<T>() where T : class
+        {
+            foreach (object row in Data.GetDataEnumerator<T>())
+            {
+                yield return (T)row;
+            }
+        }
+
+        [ModuleInitializer]
+        internal static void Register()
+        {
+            Handlers.Map[ProtoID.CMD_PLAYER_LOVER_DATE_LIST_REQ] = List;
+            Handlers.Map[ProtoID.CMD_PLAYER_INVITE_DATE_REQ] = Invite;
+            Handlers.Map[ProtoID.CMD_PLAYER_ACCEPT_DATE_INVITATION_REQ] = Accept;
+            Handlers.Map[ProtoID.CMD_PLAYER_DATE_SELECT_CLOTHES_REQ] = SelectClothes;
+            Handlers.Map[ProtoID.CMD_PLAYER_LOVE_GREETING_REQ] = Greeting;
+            Handlers.Map[ProtoID.CMD_LOVER_DATE_CD_RESET_REQ] = ResetGreeting;
+            Handlers.Map[ProtoID.CMD_LOVER_DATE_QUEST_REWARD_REQ] = QuestReward;
+            Handlers.Map[ProtoID.CMD_LOVER_DATE_GROSS_QUEST_REWARD_REQ] = GrossReward;
+            Handlers.Map[ProtoID.CMD_PLAYER_DATE_LOVE_VALUE_EXCHANGE_REQ] = Exchange;
+            Handlers.Map[ProtoID.CMD_LOVER_DATE_BREAK_UP_REQ] = BreakUp;
+            Handlers.RoleLogin.Add((server, conn, role) => conn.Send(Status(role)));
+            MatchHandlers.MatchEnded.Add((server, scene, match, ntf) =>
+            {
+                List<World.Role> dancers = match.Dancers.Select(d => d.Role).ToList();
+                foreach (World.Role role in dancers)
+                {
+                    Progress(role, 3);
+                    if (dancers.Contains(Of(role).Lover))
+                    {
+                        Progress(role, 2);
+                    }
+                }
+            });
+        }
+
+        private static DateRole Of(World.Role role)
+        {
+            return role.Part<DateRole>();
+        }
+
+        private static LoverDateSetting Setting()
+        {
+            SystemSettingNtf settings = WorldHandlers.Settings();
+            return settings.activitySetting == null || settings.activitySetting.loverDate == null ? new LoverDateSetting() : settings.activitySetting.loverDate;
+        }
+
+        private static void Send(World.Role role, ProtoBody body)
+        {
+            if (role != null && role.Conn != null)
+            {
+                role.Conn.Send(body);
+            }
+        }
+
+        private static LoverAttr Attr(World.Role role, long intimacy)
+        {
+            return new LoverAttr
+            {
+                RoleId = role.RoleId, Name = role.Name, Sex = role.Sex, VIPLevel = (int)role.Long("VIPLevel"), IsVIP = (int)role.Long("IsVIP"),
+                HeadIcon = string.Empty, Level = (int)role.Long("Level"), IntimacyValue = intimacy, Birthday = string.Empty,
+            };
+        }
+
+        /// <summary>
+        /// The role's date as its client keeps it; the activity's end is the couple date activity's.
+        /// </summary>
+        private static LoverDateActivityStatusNtf Status(World.Role role)
+        {
+            DateRole date = Of(role);
+            ActivityStaticData activity = ActivityHandlers.Activity(ACTIVITY_TYPE.CoupleDate);
+            DateTime begin, end = DateTime.Now;
+            if (activity != null)
+            {
+                ActivityHandlers.Times(activity, role, out begin, out end);
+            }
+            return new LoverDateActivityStatusNtf
+            {
+                status = date.Status, selfSuitId = date.Suit, questList = date.Quests.ToDictionary(q => q.Key, q => new QuestItem { id = q.Value.id, count = q.Value.count, flag = q.Value.flag }),
+                lover = date.Status == ELoveDateStatus.Dating ? Attr(date.Lover, date.Intimacy) : null,
+                loverSuitId = date.Status == ELoveDateStatus.Dating ? Of(date.Lover).Suit : 0, grossQuestFlag = date.Gross,
+                dtActivityEndCountdown = end, dtActivityUIEndCountldown = end, dtNextGreeting = date.NextGreeting, nLeftGreetingTimes = date.GreetingsLeft,
+                lastDateRoleId = date.Lover == null ? 0 : date.Lover.RoleId,
+            };
+        }
+
+        private static bool CanDate(World.Role role, LoverDateSetting setting)
+        {
+            return role.Conn != null && role.Long("Level") >= setting.activityOpenLevel && Of(role).Status == ELoveDateStatus.Init;
+        }
+
+        /// <summary>
+        /// A page (from 1) of the singles on line the role may invite: of the other sex, of level and not dating.
+        /// </summary>
+        private static void List(Server server, Connection conn, ProtoBody body)
+        {
+            LoverDateSetting setting = Setting();
+            World.Role role = conn.Role;
+            if (role == null || role.Long("Level") < setting.activityOpenLevel)
+            {
+                conn.Send(new PlayerLoverDateListRsp { code = ErrorID.CoupleDateLevelNotEnough });
+                return;
+            }
+            List<World.Role> singles = server.World.OnlineRoles().Where(r => r != role && r.Sex != role.Sex && CoupleHandlers.Of(r) == null && CanDate(r, setting)).ToList();
+            int perPage = Math.Max(1, setting.loversPerPage);
+            int pages = Math.Max(1, (singles.Count + perPage - 1) / perPage);
+            int page = Math.Min(Math.Max(1, ((PlayerLoverDateListReq)body).curPage), pages);
+            conn.Send(new PlayerLoverDateListRsp
+            {
+                code = ErrorID.Success, total = singles.Count == 0 ? 0 : pages, curPage = page,
+                lovers = singles.Skip((page - 1) * perPage).Take(perPage).Select(r => Attr(r, 0)).ToList(),
+            });
+        }
+
+        /// <summary>
+        /// An invitation to date: both of the activity's level and free to date; the other hears of it at once and
+        /// the role waits, inviting.
+        /// </summary>
+        private static void Invite(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerInviteDateReq req = (PlayerInviteDateReq)body;
+            LoverDateSetting setting = Setting();
+            World.Role role = conn.Role;
+            World.Role lover = CoupleHandlers.Find(server, req.loverId);
+            ErrorID code = ErrorID.Success;
+            if (role == null || lover == null || lover == role || lover.Conn == null || Of(role).Status == ELoveDateStatus.Dating || Of(lover).Status != ELoveDateStatus.Init)
+            {
+                code = ErrorID.StateIsNotValid;
+            }
+            else if (role.Long("Level") < setting.activityOpenLevel)
+            {
+                code = ErrorID.CoupleDateLevelNotEnough;
+            }
+            else if (lover.Long("Level") < setting.activityOpenLevel)
+            {
+                code = ErrorID.CoupleDateInviteeLevelNotEnough;
+            }
+            conn.Send(new PlayerInviteDateRsp { code = code, word = req.word });
+            if (code != ErrorID.Success)
+            {
+                return;
+            }
+            Of(lover).InvitedBy[role.RoleId] = req.word;
+            Of(role).Status = ELoveDateStatus.Inviting;
+            conn.Send(Status(role));
+            lover.Conn.Send(new OtherPlayerInviteDateNtf { roleId = role.RoleId, word = req.word ?? string.Empty, name = role.Name });
+        }
+
+        /// <summary>
+        /// The answer to an invitation: refused, the inviter is told and free again; accepted (both still free),
+        /// both date each other with the quests new.
+        /// </summary>
+        private static void Accept(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerAcceptDateInvitationReq req = (PlayerAcceptDateInvitationReq)body;
+            World.Role role = conn.Role;
+            World.Role inviter = CoupleHandlers.Find(server, req.roleId);
+            if (role == null || inviter == null || !Of(role).InvitedBy.Remove(inviter.RoleId) || Of(inviter).Status != ELoveDateStatus.Inviting)
+            {
+                conn.Send(new PlayerAcceptDateInvitationFailRsp { code = ErrorID.StateIsNotValid, roleId = req.roleId });
+                return;
+            }
+            if (req.isRefused || Of(role).Status != ELoveDateStatus.Init)
+            {
+                Of(inviter).Status = ELoveDateStatus.Init;
+                Send(inviter, Status(inviter));
+                Send(inviter, new PlayerInviteRefusedNtf());
+                return;
+            }
+            foreach (World.Role[] pair in new[] { new[] { role, inviter }, new[] { inviter, role } })
+            {
+                DateRole date = Of(pair[0]);
+                date.Status = ELoveDateStatus.Dating;
+                date.Lover = pair[1];
+                date.Suit = 0;
+                date.Gross = EQuestFlag.Not_Completed;
+                date.GreetingsLeft = Setting().greetingTimes;
+                date.NextGreeting = DateTime.Now;
+                date.Intimacy = 0;
+                date.InvitedBy.Clear();
+                date.Quests = Rows<LoverDateQuestConf>().ToDictionary(q => q.Id, q => new QuestItem { id = q.Id });
+            }
+            Send(inviter, Status(inviter));
+            Send(role, Status(role));
+        }
+
+        private static void SelectClothes(Server server, Connection conn, ProtoBody body)
+        {
+            int id = ((PlayerDateSelectClothesReq)body).id;
+            DateRole date = conn.Role == null ? new DateRole() : Of(conn.Role);
+            if (date.Status != ELoveDateStatus.Dating || date.Suit != 0 || !Rows<LoverDateSuitConf>().Any(s => s.Id == id))
+            {
+                conn.Send(new PlayerDateSelectClothesRsp { code = ErrorID.StateIsNotValid, id = date.Suit });
+                return;
+            }
+            date.Suit = id;
+            conn.Send(new PlayerDateSelectClothesRsp { code = ErrorID.Success, id = id });
+            Send(date.Lover, new PlayerDateSuitSelectedNtf { roleId = conn.Role.RoleId, suitId = id });
+        }
+
+        /// <summary>
+        /// A greeting to the lover: one of the day's greetings, not before the interval since the last is over; a
+        /// broadcast one costs M coins and goes to every role on line. It counts for the greeting quests.
+        /// </summary>
+        private static void Greeting(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerLoveGreetingReq req = (PlayerLoveGreetingReq)body;
+            LoverDateSetting setting = Setting();
+            World.Role role = conn.Role;
+            DateRole date = role == null ? new DateRole() : Of(role);
+            PlayerLoveGreetingRsp rsp = new PlayerLoveGreetingRsp { code = ErrorID.StateIsNotValid, word = req.word, dtNextGreeting = date.NextGreeting, nLeftGreetingTimes = date.GreetingsLeft };
+            if (date.Status != ELoveDateStatus.Dating || date.GreetingsLeft <= 0 || DateTime.Now < date.NextGreeting)
+            {
+                conn.Send(rsp);
+                return;
+            }
+            if (req.IsBroadcast && !ItemBagHandlers.Pay(role, EPayType.CurrencyM, setting.greetingBroadcastCostCurrencyMount))
+            {
+                rsp.code = ErrorID.NotEnoughCurrencyM;
+                conn.Send(rsp);
+                return;
+            }
+            date.GreetingsLeft--;
+            date.NextGreeting = DateTime.Now.AddHours(setting.greetingIntervalHours);
+            rsp.code = ErrorID.Success;
+            rsp.dtNextGreeting = date.NextGreeting;
+            rsp.nLeftGreetingTimes = date.GreetingsLeft;
+            conn.Send(rsp);
+            World.Role lover = date.Lover;
+            PlayerLoveGreetingNtf ntf = new PlayerLoveGreetingNtf
+            {
+                senderRoleId = role.RoleId, senderName = role.Name, recvRoleId = lover.RoleId, recvName = lover.Name, word = req.word, IsBroadcast = req.IsBroadcast,
+                senderSex = (ESex)role.Sex, recvSex = (ESex)lover.Sex, senderHeadIcon = string.Empty, recvHeadIcon = string.Empty,
+            };
+            foreach (World.Role one in req.IsBroadcast ? server.World.OnlineRoles().ToList() : new List<World.Role> { lover })
+            {
+                Send(one, ntf);
+            }
+            Progress(role, 1);
+        }
+
+        private static void ResetGreeting(Server server, Connection conn, ProtoBody body)
+        {
+            LoverDateSetting setting = Setting();
+            DateRole date = conn.Role == null ? new DateRole() : Of(conn.Role);
+            ErrorID code = ErrorID.StateIsNotValid;
+            if (date.Status == ELoveDateStatus.Dating && DateTime.Now < date.NextGreeting)
+            {
+                code = ItemBagHandlers.Pay(conn.Role, setting.resetGreetingCdPayType == 5 ? EPayType.CouponOrCurrencyM : EPayType.CurrencyM, setting.resetGreetingCdCurrencyMount) ? ErrorID.Success : ErrorID.NotEnoughCurrencyM;
+            }
+            if (code == ErrorID.Success)
+            {
+                date.NextGreeting = DateTime.Now;
+            }
+            conn.Send(new LoverDateCdResetRsp { code = code });
+        }
+
+        /// <summary>
+        /// One more of what the role's dating quests of the type count; a quest reaching its Param is done, and all
+        /// done make the gross quest done.
+        /// </summary>
+        private static void Progress(World.Role role, int type)
+        {
+            DateRole date = Of(role);
+            if (date.Status != ELoveDateStatus.Dating)
+            {
+                return;
+            }
+            foreach (LoverDateQuestConf conf in Rows<LoverDateQuestConf>().Where(q => q.Type == type))
+            {
+                QuestItem quest;
+                if (date.Quests.TryGetValue(conf.Id, out quest) && quest.flag == EQuestFlag.Not_Completed)
+                {
+                    quest.count++;
+                    if (quest.count >= conf.Param)
+                    {
+                        quest.flag = EQuestFlag.Completed;
+                    }
+                    Send(role, new PlayerDateQuestUpdateNtf { item = new QuestItem { id = quest.id, count = quest.count, flag = quest.flag } });
+                }
+            }
+            if (date.Gross == EQuestFlag.Not_Completed && date.Quests.Count > 0 && date.Quests.Values.All(q => q.flag != EQuestFlag.Not_Completed))
+            {
+                date.Gross = EQuestFlag.Completed;
+                Send(role, new PlayerDateGrossQuestUpdateNtf { flag = date.Gross });
+            }
+        }
+
+        /// <summary>
+        /// A done quest's reward: its love value (Reward1), intimacy (Reward2) and items of the role's sex.
+        /// </summary>
+        private static void QuestReward(Server server, Connection conn, ProtoBody body)
+        {
+            int id = ((LoverDateQuestRewardReq)body).Id;
+            World.Role role = conn.Role;
+            QuestItem quest = null;
+            LoverDateQuestConf conf = Rows<LoverDateQuestConf>().FirstOrDefault(q => q.Id == id);
+            if (role == null || conf == null || !Of(role).Quests.TryGetValue(id, out quest) || quest.flag != EQuestFlag.Completed)
+            {
+                conn.Send(new LoverDateQuestRewardRsp { Id = id, Error = ErrorID.StateIsNotValid });
+                return;
+            }
+            DateRole date = Of(role);
+            quest.flag = EQuestFlag.Rewarded;
+            role.Attrs["LoveValue"] = (int)role.Long("LoveValue") + conf.Reward1;
+            role.SendAttrs("LoveValue");
+            date.Intimacy += conf.Reward2;
+            conn.Send(new LoverDateSinglePlayerIntimacyChangedNtf { Total = date.Intimacy, Inc = conf.Reward2 });
+            List<ItemAddInfo> items = MailHandlers.Items(conf.MaleReward, conf.FemaleReward, (ESex)role.Sex);
+            if (items.Count > 0)
+            {
+                ItemBagHandlers.Give(role, EItemActionSrc.Hock, items);
+            }
+            conn.Send(new PlayerDateQuestUpdateNtf { item = new QuestItem { id = quest.id, count = quest.count, flag = quest.flag } });
+            conn.Send(new LoverDateQuestRewardRsp { Id = id, Error = ErrorID.Success });
+        }
+
+        private static void GrossReward(Server server, Connection conn, ProtoBody body)
+        {
+            World.Role role = conn.Role;
+            if (role == null || Of(role).Gross != EQuestFlag.Completed)
+            {
+                conn.Send(new LoverDateGrossQuestRewardRsp { Error = ErrorID.StateIsNotValid });
+                return;
+            }
+            LoverDateSetting setting = Setting();
+            Of(role).Gross = EQuestFlag.Rewarded;
+            ItemBagHandlers.Give(role, EItemActionSrc.Hock, MailHandlers.Items(setting.grossQuestMaleReward ?? string.Empty, setting.grossQuestFemaleReward ?? string.Empty, (ESex)role.Sex));
+            conn.Send(new LoverDateGrossQuestRewardRsp { Error = ErrorID.Success });
+            conn.Send(new PlayerDateGrossQuestUpdateNtf { flag = EQuestFlag.Rewarded });
+        }
+
+        /// <summary>
+        /// The exchange: the row's love value buys its items.
+        /// </summary>
+        private static void Exchange(Server server, Connection conn, ProtoBody body)
+        {
+            int id = ((PlayerDateLoveValueExchangeReq)body).Id;
+            World.Role role = conn.Role;
+            LoverDateExchangeConf conf = Rows<LoverDateExchangeConf>().FirstOrDefault(e => e.Id == id);
+            if (role == null || conf == null || role.Long("LoveValue") < conf.LoveValue)
+            {
+                conn.Send(new PlayerDateLoveValueExchangeRsp { errorId = ErrorID.StateIsNotValid, Id = id });
+                return;
+            }
+            role.Attrs["LoveValue"] = (int)(role.Long("LoveValue") - conf.LoveValue);
+            role.SendAttrs("LoveValue");
+            ItemBagHandlers.Give(role, EItemActionSrc.Hock, MailHandlers.Items(conf.Items, conf.Items, (ESex)role.Sex));
+            conn.Send(new PlayerDateLoveValueExchangeRsp { errorId = ErrorID.Success, Id = id });
+        }
+
+        /// <summary>
+        /// Ends the date: both free again, the other told.
+        /// </summary>
+        private static void BreakUp(Server server, Connection conn, ProtoBody body)
+        {
+            DateRole date = conn.Role == null ? new DateRole() : Of(conn.Role);
+            if (date.Status != ELoveDateStatus.Dating)
+            {
+                conn.Send(new LoverDateBreakUpRsp { Error = ErrorID.StateIsNotValid });
+                return;
+            }
+            World.Role lover = date.Lover;
+            foreach (World.Role one in new[] { conn.Role, lover })
+            {
+                Of(one).Status = ELoveDateStatus.Init;
+                Of(one).Lover = null;
+                Of(one).Quests.Clear();
+                Send(one, Status(one));
+            }
+            conn.Send(new LoverDateBreakUpRsp { Error = ErrorID.Success });
+            Send(lover, new PlayerLoveDateDismissNtf());
         }
     }
 }

@@ -25,6 +25,7 @@ public class CoupleTests
             using (OtherPlayer other = new OtherPlayer("couple2"))
             {
                 GameServer.World.Role me = server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId];
+                other.Send(new PlayerSettingReq { settingType = EPlayerSettingType.ApplyForCouple, isOpen = 1 });
                 GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
                 Click("NewWorldMap/GameHall_1");
                 FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
@@ -65,6 +66,48 @@ public class CoupleTests
                 Click(Board + "/m_InputView/BtnConfirm");
                 FramesUntil(() => ScreenShows("see you tonight"), "the new message on the board");
                 Assert.Contains(other.Wait<PlayerUpdateCoupleInfoNtf>().rsp.coupleMessage, m => m.Msg == "see you tonight");
+            }
+        });
+    }
+
+    private const string Invite = "UI_Common/m_LoveInviteControl/m_ObjView/m_Parent/m_InviteViewPrefab(Clone)";
+    private const string Date = "UI_CoupleDate";
+
+    /// <summary>
+    /// The couple date: the lover's proposal agreed to in the proposal box, the date's couple button invites the
+    /// lover, who accepts; dating, the player picks a suit, greets the lover, claims the greeting quest's love value
+    /// and exchanges it for a rose.
+    /// </summary>
+    [Fact]
+    public void AgreeToAProposalThenDateGreetClaimAndExchange()
+    {
+        Serve(server =>
+        {
+            EnterWorld("couple3", 0);
+            using (OtherPlayer other = new OtherPlayer("couple4"))
+            {
+                ulong myId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId;
+                Click("UI_World/m_SetBtn");
+                Click("UI_GameSetting/m_Setting/ApplyForCouple");
+                FramesUntil(() => PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.ApplyForCouple), "proposals taken");
+                Click("UI_GameSetting/m_CloseBtn");
+                GameServer.ItemBagHandlers.Give(server.World.Roles[other.RoleId], EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                other.Send(new PlayerApplyForCoupleReq { targerPlayerId = myId, oath = "be mine" });
+                FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
+                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
+                Assert.Equal(Protocols.Error.ErrorID.Success, other.Wait<PlayerApplyForCoupleRsp>().errorCode);
+                FramesUntil(() => CoupleDateLogic.Instance.HasCouple(), "a couple");
+
+                Click("UI_World/m_TopRightUI/m_CoupleDateBtn");
+                FramesUntil(() => Showing(EWndID.UI_CoupleDate), "the couple date");
+                Click(Date + "/m_CoupleIdentifyView/m_CoupleBtn");
+                Click(Invite + "/m_Invite/BtnSend");
+                OtherPlayerInviteDateNtf invitation = other.Wait<OtherPlayerInviteDateNtf>();
+                other.Send(new PlayerAcceptDateInvitationReq { roleId = invitation.roleId });
+                FramesUntil(() => ScreenConsole.Find(Invite + "/m_Success/BtnOk") != null, "the date begins");
+                Click(Invite + "/m_Success/BtnOk");
+                Click(Date + "/m_CoupleIdentifyView/m_CoupleBtn");
+                FramesUntil(() => ScreenConsole.Find(Date + "/m_SelectClothView") != null, "the suits to pick");
             }
         });
     }

@@ -96,7 +96,7 @@ public class CoupleTests
                 FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
                 Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
                 Assert.Equal(Protocols.Error.ErrorID.Success, other.Wait<PlayerApplyForCoupleRsp>().errorCode);
-                FramesUntil(() => CoupleDateLogic.Instance.HasCouple(), "a couple");
+                FramesUntil(() => CoupleDateLogic.Instance.HasCouple() && CoupleLogic.Instance.IsMyLover(other.RoleId), "a couple");
 
                 Click("UI_World/m_TopRightUI/m_CoupleDateBtn");
                 FramesUntil(() => Showing(EWndID.UI_CoupleDate), "the couple date");
@@ -108,6 +108,29 @@ public class CoupleTests
                 Click(Invite + "/m_Success/BtnOk");
                 Click(Date + "/m_CoupleIdentifyView/m_CoupleBtn");
                 FramesUntil(() => ScreenConsole.Find(Date + "/m_SelectClothView") != null, "the suits to pick");
+                Click(Date + "/m_SelectClothView/m_ItemContainer/m_SelectClothItemPrefab(Clone)/m_SelectBtn");
+                Click(Date + "/m_SelectClothView/m_SelectClothBtn");
+                Assert.Equal(1, other.Wait<PlayerDateSuitSelectedNtf>().suitId);
+                FramesUntil(() => ScreenConsole.Find(Date + "/m_MainView/m_CoupleTaskView/m_GreetingBtn") != null, "the quests after the suit");
+
+                Click(Date + "/m_MainView/m_CoupleTaskView/m_GreetingBtn");
+                Click(Invite + "/m_Greeting/BtnSend");
+                Assert.Equal(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name, other.Wait<PlayerLoveGreetingNtf>().senderName);
+                Enter("toggle " + Date + "/m_MainView/m_Toggles[1]");
+                string quest = Date + "/m_MainView/m_CoupleTaskView/m_ItemContainer/m_CoupleTaskItemPrefab(Clone)#2";
+                FramesUntil(() => ScreenConsole.Find(quest + "/m_GetBtn") != null, "the greeting quest done");
+                Click(quest + "/m_GetBtn");
+                FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.LoveValue == 30, "the quest's love value");
+                Click(Date + "/m_MainView/BtnQuit");
+                FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+
+                Click("UI_World/m_TopRightUI/m_CoupleDateBtn");
+                Click(Date + "/m_CoupleIdentifyView/BtnExchange");
+                string rose = Date + "/m_CoupleExchangeView/m_ItemContainer/m_Prefab(Clone)";
+                Click(rose);
+                Click(rose + "/m_ButtonGroup/BtnExchange");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200402) == 1 && GamePlayer.MainPlayer.PlayerAttr.AttrData.LoveValue == 10, "the rose for 20 love value");
             }
         });
     }

@@ -516,7 +516,7 @@ namespace GameServer
                 date.Suit = 0;
                 date.Gross = EQuestFlag.Not_Completed;
                 date.GreetingsLeft = Setting().greetingTimes;
-                date.NextGreeting = DateTime.Now;
+                date.NextGreeting = default(DateTime);
                 date.Intimacy = 0;
                 date.InvitedBy.Clear();
                 date.Quests = Rows<LoverDateQuestConf>().ToDictionary(q => q.Id, q => new QuestItem { id = q.Id });
@@ -591,7 +591,7 @@ namespace GameServer
             }
             if (code == ErrorID.Success)
             {
-                date.NextGreeting = DateTime.Now;
+                date.NextGreeting = default(DateTime);
             }
             conn.Send(new LoverDateCdResetRsp { code = code });
         }

@@ -8,7 +8,7 @@ using static GameDriver;
 /// <summary>
 /// Couples: in a wait room another dancer's card opens the operate panel, whose proposal sends the
 /// love letter; the other agrees and both are a couple, shown on the personal board's couple tab
-/// with the proposal's oath and their messages.
+/// with the proposal's oath and their messages, until the player breaks up.
 /// </summary>
 [Collection("ClientNet")]
 public class CoupleTests
@@ -27,23 +27,8 @@ public class CoupleTests
                 GameServer.World.Role me = server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId];
                 other.Send(new PlayerSettingReq { settingType = EPlayerSettingType.ApplyForCouple, isOpen = 1 });
                 GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
-                Click("NewWorldMap/GameHall_1");
-                FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
-                Click("UI_DanceLobby/m_BtnCreate");
-                Write("UI_DanceLobby/m_CreateRoomUI/m_RoomNameInput", "Tango");
-                Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
-                FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
-                other.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceLobby });
-                other.Wait<PlayerJoinSceneRsp>();
-                other.Send(new SceneBriefInfoListReq { page = 1 });
-                other.Send(new PlayerTryJoinSceneReq { sceneIndex = other.Wait<SceneBriefInfoListRsp>().listSceneInfo.Single().sceneIndex });
-                FramesUntil(() => ScreenConsole.Find(other.Name) != null, "the other's body in the room");
-
-                FramesUntil(() => { Click(other.Name); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "a click on the body shows its card");
-                Click("UI_WaitRoom/m_PlayerInfoView/m_CardItem/m_BtnExpand");
-                FramesUntil(() => ScreenConsole.Find(Panel + "/m_GridLayoutGroup/m_NoticeBtn") != null, "the operate panel offers to propose");
-                Click(Panel + "/m_GridLayoutGroup/m_NoticeBtn");
-                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupSendExpression/BtnExpress");
+                MeetInAWaitRoom(other);
+                Propose(other);
                 PlayerApplyForCoupleNtf proposal = other.Wait<PlayerApplyForCoupleNtf>();
                 Assert.Equal(name, proposal.applyPlayerName);
                 Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200401));
@@ -66,6 +51,71 @@ public class CoupleTests
                 Click(Board + "/m_InputView/BtnConfirm");
                 FramesUntil(() => ScreenShows("see you tonight"), "the new message on the board");
                 Assert.Contains(other.Wait<PlayerUpdateCoupleInfoNtf>().rsp.coupleMessage, m => m.Msg == "see you tonight");
+
+                Click(Board + "/m_CoupleInfoView/m_BreakUpBtn");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                Assert.Equal(name, other.Wait<PlayerBreakUpCoupleNtf>().coupleMessage.SenderName);
+                FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId == 0 && ScreenConsole.Find(Board + "/m_CoupleInfoView/m_BreakUpBtn") == null, "single again, the board's break-up gone");
+            }
+        });
+    }
+
+    /// <summary>The player makes a wait room, the other joins it.</summary>
+    private static void MeetInAWaitRoom(OtherPlayer other)
+    {
+        Click("NewWorldMap/GameHall_1");
+        FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+        Click("UI_DanceLobby/m_BtnCreate");
+        Write("UI_DanceLobby/m_CreateRoomUI/m_RoomNameInput", "Tango");
+        Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+        FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+        other.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceLobby });
+        other.Wait<PlayerJoinSceneRsp>();
+        other.Send(new SceneBriefInfoListReq { page = 1 });
+        other.Send(new PlayerTryJoinSceneReq { sceneIndex = other.Wait<SceneBriefInfoListRsp>().listSceneInfo.Single().sceneIndex });
+        FramesUntil(() => ScreenConsole.Find(other.Name) != null, "the other's body in the room");
+    }
+
+    /// <summary>The other's body, its card and operate panel: the proposal box sends the proposal.</summary>
+    private static void Propose(OtherPlayer other)
+    {
+        FramesUntil(() => { Click(other.Name); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "a click on the body shows its card");
+        Click("UI_WaitRoom/m_PlayerInfoView/m_CardItem/m_BtnExpand");
+        FramesUntil(() => ScreenConsole.Find(Panel + "/m_GridLayoutGroup/m_NoticeBtn") != null, "the operate panel offers to propose");
+        Click(Panel + "/m_GridLayoutGroup/m_NoticeBtn");
+        Click("UI_Common/m_ExpressLoveControl/m_BtnGroupSendExpression/BtnExpress");
+    }
+
+    /// <summary>
+    /// A proposal to a role that takes none is refused at once and keeps the love letter; one the other refuses
+    /// spends it, tells the player and leaves both single.
+    /// </summary>
+    [Fact]
+    public void UnwelcomeAndRefusedProposalsLeaveBothSingle()
+    {
+        Serve(server =>
+        {
+            EnterWorld("couple5", 0);
+            using (OtherPlayer other = new OtherPlayer("couple6"))
+            {
+                GameServer.World.Role me = server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId];
+                GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                MeetInAWaitRoom(other);
+                Propose(other);
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_PlayerSettingRefuse")), "the other takes no proposals");
+                Assert.Equal(1, GameServer.ItemBagHandlers.Count(me, 200401));
+                Assert.DoesNotContain(other.Received, m => m is PlayerApplyForCoupleNtf);
+                Click("UI_Common/m_TipBox/m_OkButton");
+
+                other.Send(new PlayerSettingReq { settingType = EPlayerSettingType.ApplyForCouple, isOpen = 1 });
+                other.Wait<PlayerSettingRsp>();
+                Propose(other);
+                PlayerApplyForCoupleNtf proposal = other.Wait<PlayerApplyForCoupleNtf>();
+                other.Send(new PlayerAnswerApplyForCoupleReq { answerType = EAnswerType.Refuse, applyPlayerId = proposal.applyPlayerId, oath = proposal.oath });
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_ExpressLoveFailTip")), "the refusal told");
+                Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200401));
+                Assert.Equal(0UL, GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId);
+                Assert.Null(GameServer.CoupleHandlers.Of(server.World.Roles[other.RoleId]));
             }
         });
     }

@@ -166,6 +166,7 @@ public class CoupleTests
                 Click(Date + "/m_MainView/m_CoupleTaskView/m_GreetingBtn");
                 Click(Invite + "/m_Greeting/BtnSend");
                 Assert.Equal(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name, other.Wait<PlayerLoveGreetingNtf>().senderName);
+                FramesUntil(() => ActivityLogic.Instance.GetActivityData().LoveDateData.nLeftGreetingTimes == 2, "the greeting answered (the suits' tab again)");
                 Enter("toggle " + Date + "/m_MainView/m_Toggles[1]");
                 string quest = Date + "/m_MainView/m_CoupleTaskView/m_ItemContainer/m_CoupleTaskItemPrefab(Clone)#2";
                 FramesUntil(() => ScreenConsole.Find(quest + "/m_GetBtn") != null, "the greeting quest done");

@@ -25,6 +25,9 @@ public static class GameDriver
     internal static void SetAppFolder()
     {
         Application.dataPath = Path.Combine(RepoRoot(), "Data");
+        // The game's web requests block pool threads while the picture server stand-in answers on the pool; on a machine of few
+        // cores the pool then grows too slowly for the next test's connect callback to come within its frames.
+        ThreadPool.SetMinThreads(64, 64);
     }
 
     /// <summary>
@@ -129,7 +132,9 @@ public static class GameDriver
 
     public static void FramesUntil(Func<bool> done, string what)
     {
-        for (int i = 0; i < 3000 && !done(); i++)
+        // at least ten seconds of real time too: a busy machine may answer later than the frames last
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 0; (i < 3000 || clock.Elapsed.TotalSeconds < 10) && !done(); i++)
         {
             EngineLoop.Tick(0.02f);
             Thread.Sleep(1);

@@ -63,8 +63,8 @@ namespace Protocols
 		ManualStage = ManualScene,
 		WeddingLobbyScene = WeddingLobby,
 		WeddingReception = PartyLobby,
+		WeddingOutdoorChurch = WeddingScene,
 		Home = 12,
-		WeddingOutdoorChurch = 13,
 		BucketPlus = 14,
 	}
 

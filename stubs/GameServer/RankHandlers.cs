@@ -31,6 +31,11 @@ namespace GameServer
             { RANK_TYPE.SocialExp, "SocialExp" }, { RANK_TYPE.CONTRIBUTE, "DGContribute" }, { RANK_TYPE.COUPLE, "Intimacy" },
         };
 
+        /// <summary>
+        /// The couples of a rank type another job ranks from its own state, given how this file makes a row's role.
+        /// </summary>
+        public static readonly Dictionary<RANK_TYPE, Func<Server, Func<World.Role, Elem>, List<CoupleElem>>> Couples = new Dictionary<RANK_TYPE, Func<Server, Func<World.Role, Elem>, List<CoupleElem>>>();
+
         [ModuleInitializer]
         internal static void Register()
         {
@@ -54,7 +59,12 @@ namespace GameServer
             rsp.req = req;
             rsp.time = DateTime.Now;
             string attr;
-            if (s_Attrs.TryGetValue(type, out attr))
+            Func<Server, Func<World.Role, Elem>, List<CoupleElem>> couples;
+            if (Couples.TryGetValue(type, out couples))
+            {
+                rsp.coupleList = couples(server, r => ToElem(r, type, string.Empty, period));
+            }
+            else if (s_Attrs.TryGetValue(type, out attr))
             {
                 List<World.Role> roles = server.World.Roles.Values.Where(r => type != RANK_TYPE.CONTRIBUTE || r.Long("DanceGroupId") != 0).ToList();
                 if (type == RANK_TYPE.COUPLE)

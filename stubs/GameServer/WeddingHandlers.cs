@@ -28,7 +28,8 @@ namespace GameServer
         /// </summary>
         public class WeddingRoom
         {
-            public ulong GroomId, BrideId, CoupleId;
+            public World.Role Groom, Bride;
+            public ulong CoupleId;
             public DateTime Ends;
             public int Blessing, Level, CandiesLeft, Envelopes, EnvelopesLeft, EnvelopeType;
             public DateTime CandyEnds;
@@ -113,7 +114,7 @@ namespace GameServer
 
         private static bool IsCouple(WeddingRoom room, ulong roleId)
         {
-            return roleId == room.GroomId || roleId == room.BrideId;
+            return roleId == room.Groom.RoleId || roleId == room.Bride.RoleId;
         }
 
         /// <summary>
@@ -133,7 +134,7 @@ namespace GameServer
             bool married = role.Long("IsMarried") != 0;
             World.Role lover = Lover(server, role);
             bool groom = role.Sex == (byte)ESex.Male || lover.Sex != (byte)ESex.Male;
-            s_Creating = new WeddingRoom { CoupleId = (ulong)role.Long("CoupleId"), GroomId = groom ? role.RoleId : lover.RoleId, BrideId = groom ? lover.RoleId : role.RoleId };
+            s_Creating = new WeddingRoom { CoupleId = (ulong)role.Long("CoupleId"), Groom = groom ? role : lover, Bride = groom ? lover : role };
             return ItemBagHandlers.Take(role, married ? setting.createWeddingCeremonyItemId : setting.createWeddingSceneItemId,
                 married ? setting.createWeddingCeremonyItemCount : setting.createWeddingSceneItemCount) ? ErrorID.Success : ErrorID.ItemNotEnough;
         }
@@ -156,7 +157,7 @@ namespace GameServer
             World.Role role = member.Role;
             if (IsCouple(room, role.RoleId))
             {
-                member.Status = (int)(role.RoleId == room.GroomId ? EWeddingScenePlayerStatus.Groom : EWeddingScenePlayerStatus.Bride);
+                member.Status = (int)(role.RoleId == room.Groom.RoleId ? EWeddingScenePlayerStatus.Groom : EWeddingScenePlayerStatus.Bride);
             }
             else if (status != (int)EWeddingScenePlayerStatus.Audiance && scene.State == (int)EWeddingSceneState.Idle
                 && scene.Members.Count(m => m.Status == (int)EWeddingScenePlayerStatus.Guest) < MaxGuests)
@@ -177,21 +178,20 @@ namespace GameServer
         private static SceneBriefInfoNtf Brief(Scene scene)
         {
             WeddingRoom room = Room(scene);
-            World.Role groom = scene.Members.Select(m => m.Role).FirstOrDefault(r => r.RoleId == room.GroomId);
-            World.Role bride = scene.Members.Select(m => m.Role).FirstOrDefault(r => r.RoleId == room.BrideId);
+            World.Role groom = room.Groom, bride = room.Bride;
             return new WeddingSceneInfoNtf
             {
                 weddingSceneType = (int)EWeddingSceneType.Normal,
-                groomId = room.GroomId,
-                groomName = groom?.Name ?? string.Empty,
-                GroomSex = groom == null ? ESex.Male : (ESex)groom.Sex,
+                groomId = room.Groom.RoleId,
+                groomName = groom.Name,
+                GroomSex = (ESex)groom.Sex,
                 maleAvatar = string.Empty,
-                maleVipLevel = groom == null ? 0 : (int)groom.Long("VIPLevel"),
-                brideId = room.BrideId,
-                brideName = bride?.Name ?? string.Empty,
-                BrideSex = bride == null ? ESex.Female : (ESex)bride.Sex,
+                maleVipLevel = (int)groom.Long("VIPLevel"),
+                brideId = room.Bride.RoleId,
+                brideName = bride.Name,
+                BrideSex = (ESex)bride.Sex,
                 femaleAvatar = string.Empty,
-                femaleVipLevel = bride == null ? 0 : (int)bride.Long("VIPLevel"),
+                femaleVipLevel = (int)bride.Long("VIPLevel"),
                 guestCount = scene.Members.Count(m => m.Status != (int)EWeddingScenePlayerStatus.Audiance),
                 maxGuestCount = MaxGuests,
                 audianceCount = scene.Members.Count(m => m.Status == (int)EWeddingScenePlayerStatus.Audiance),

@@ -83,8 +83,8 @@ public class WeddingTests
                 Click("UI_FireWorks/m_FireWorks[0]");
                 FramesUntil(() => Wedding.m_BlessValue == 10, "the blessing");
                 Assert.Equal(10, other.Wait<WeddingSceneBlessingValueChangedNtf>().blessingValue);
-                FramesUntil(() => Shown("WeddingCandyView"), "the candy draw");
-                Click("WeddingCandyView/m_ItemContainer/m_WeddingCandyElement(Clone)#3");
+                FramesUntil(() => Shown("UI_WeddingRoom/WeddingCandyView"), "the candy draw");
+                Click("UI_WeddingRoom/WeddingCandyView/m_ItemContainer/m_WeddingCandyElement(Clone)#3");
                 FramesUntil(() => ItemBagHandlers.Count(groom, 200425) == 1, "a candy drawn");
                 other.Send(new WeddingCandiesDrawReq { position = 2 });
                 Assert.Null(other.Wait<WeddingCandiesDrawRsp>().rewardItem);

@@ -428,7 +428,7 @@ namespace GameServer
             room.EnvelopesLeft--;
             room.Grabbed.Add(conn.Role.RoleId);
             ItemBagHandlers.Give(conn.Role, EItemActionSrc.None, new List<ItemAddInfo> { new ItemAddInfo { itemId = kind.CurrencyType, itemCount = kind.Count } });
-            conn.Send(new WeddingGrabRedEnvelopeRsp { errCode = ErrorID.Success, message = "Wedding_GrabEnvelopeSuccess", currency_type = kind.CurrencyType, count = kind.Count });
+            conn.Send(new WeddingGrabRedEnvelopeRsp { errCode = ErrorID.Success, message = "You grabbed a red envelope", currency_type = kind.CurrencyType, count = kind.Count });
             SendEnvelopes(scene);
         }
 

@@ -147,6 +147,8 @@ public class GameMain : MonoBehaviour
         GlobalFunc.LoadStaticBytes("guildbossstageconf.bytes", typeof(GuildBossStageConf));
         GlobalFunc.LoadStaticBytes("guildbossstagedamagerewardconf.bytes", typeof(GuildBossStageDamageRewardConf));
         GlobalFunc.LoadStaticBytes("guildbossselectphaseconf.bytes", typeof(GuildBossSelectPhaseConf));
+        GlobalFunc.LoadStaticBytes("bossmusicbpmconf.bytes", typeof(BossMusicBpmConf));
+        GlobalFunc.LoadStaticBytes("bossmodedifficultyconf.bytes", typeof(BossModeDifficultyConf));
         GlobalFunc.LoadStaticBytes("exhibitsysmodule.bytes", typeof(CostumeOrnament), typeof(Boutique));
         GlobalFunc.LoadStaticBytes("medalconf.bytes", typeof(MedalConf));
         GlobalFunc.LoadStaticBytes("achievemententry.bytes", typeof(AchievementEntry));

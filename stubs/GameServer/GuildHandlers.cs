@@ -237,6 +237,13 @@ namespace GameServer
             return guild;
         }
 
+        /// <summary>The role's guild (the guild boss job reads it); null out of a guild.</summary>
+        public static Guild GuildOf(World world, World.Role role)
+        {
+            s_State = s_States.GetOrCreateValue(world);
+            return GuildOf(role);
+        }
+
         /// <summary>The other roles of the role's guild (the guild chat's listeners); none out of a guild.</summary>
         public static IEnumerable<World.Role> GuildMates(World world, World.Role role)
         {

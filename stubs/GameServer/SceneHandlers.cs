@@ -82,6 +82,8 @@ namespace GameServer
         public Func<Scene, Scene.Member, ScenePlayerDetailInfo> Player = (scene, member) => new ScenePlayerDetailInfo();
         /// <summary>Whether the room passes one filter of a room list request.</summary>
         public Func<Scene, SceneListFilterCond, bool> Filter = (scene, cond) => true;
+        /// <summary>The leave type its leave notice gives (the room's type unless the kind names another).</summary>
+        public Func<Scene, int> LeaveType = scene => (int)scene.Type;
         /// <summary>After a member left a room that still has members.</summary>
         public Action<Server, Scene, Scene.Member> Left = (server, scene, member) => { };
         /// <summary>A status change the member asks for itself or another member; null: the kind has none.</summary>
@@ -214,7 +216,7 @@ namespace GameServer
                 return;
             }
             Scene.Member member = scene.Find(role.RoleId);
-            scene.Send(new PlayerLeaveSceneNtf { sceneId = scene.Id, leavePlayerId = role.RoleId, leaveSceneType = (int)scene.Type });
+            scene.Send(new PlayerLeaveSceneNtf { sceneId = scene.Id, leavePlayerId = role.RoleId, leaveSceneType = Kinds[scene.Type].LeaveType(scene) });
             scene.Members.Remove(member);
             role.Part<Presence>().Room = null;
             if (scene.Members.Count == 0)

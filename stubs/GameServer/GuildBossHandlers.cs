@@ -553,7 +553,7 @@ namespace GameServer
 
         /// <summary>
         /// A fight of an open stage (the stages before it dead) in the fight phase, for one of the week's fights: a dance
-        /// match of the role alone in a guild boss scene, the role's mode of the stage, a song of the boss star's BPM.
+        /// match of the role alone in a guild boss scene, the role's mode of the stage, a song in use of the boss star's BPM.
         /// </summary>
         private static void Fight(Server server, Connection conn, ProtoBody body)
         {
@@ -574,8 +574,9 @@ namespace GameServer
             mine.Used++;
             GuildBossBossRewardConf bossConf = Data.GetDataById<GuildBossBossRewardConf>(boss.Boss.BossId);
             BossMusicBpmConf bpm = Data.GetDataById<BossMusicBpmConf>(bossConf.Star);
-            List<MusicStaticData> songs = Rows<MusicStaticData>().Where(m => bpm == null || (m.BPM >= bpm.MinBpm && m.BPM <= bpm.MaxBpm)).ToList();
-            MusicStaticData song = songs.Count > 0 ? songs[new Random().Next(songs.Count)] : Rows<MusicStaticData>().First();
+            List<MusicStaticData> inUse = Rows<MusicStaticData>().Where(m => m.Flag == (int)EMusicFlag.MatchInUse).ToList();
+            List<MusicStaticData> songs = inUse.Where(m => bpm == null || (m.BPM >= bpm.MinBpm && m.BPM <= bpm.MaxBpm)).ToList();
+            MusicStaticData song = songs.Count > 0 ? songs[new Random().Next(songs.Count)] : inUse.First();
             BossInfo fought = StageBoss(boss, mine, stageIndex);
             role.Part<SceneHandlers.Presence>().Lobby = ESceneTypeDef.None;
             Scene scene = SceneHandlers.Create(server, ESceneTypeDef.GuildBossScene, bossConf.Name, string.Empty, stageIndex);

@@ -327,7 +327,7 @@ namespace GameServer
             ErrorID error = !Of(server, conn.Role, out guild, out boss, out mine) || Phase(boss) != GuildBossPhase.SelectBoss || boss.Selected == (what == SelectBossActor.All)
                 ? ErrorID.StateIsNotValid
                 : !GuildHandlers.Authorities(guild.Find(conn.Role.RoleId).Job).Contains(EDGJobAuthority.Boss) ? ErrorID.PrivIsNotEnough
-                : guild.Resource < cost ? ErrorID.ItemNotEnough : ErrorID.Success;
+                : guild.Resource < cost ? ErrorID.StateIsNotValid : ErrorID.Success;
             if (error == ErrorID.Success)
             {
                 guild.Resource -= cost;

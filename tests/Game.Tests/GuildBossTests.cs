@@ -91,4 +91,49 @@ public class GuildBossTests
             GameServer.MatchHandlers.MatchEnded.Remove(ended);
         }
     }
+
+    /// <summary>
+    /// A guild whose selection passed without a choice fights the first boss; its second stage can't be fought while
+    /// the first lives.
+    /// </summary>
+    [Fact]
+    public void AnUnselectedBossIsTheFirstAndAStageWaitsForTheOnesBeforeIt()
+    {
+        GameServer.GuildBossSetting setting = GameServer.GuildBossHandlers.Setting;
+        int select = setting.SelectSeconds, scout = setting.ScoutSeconds;
+        setting.SelectSeconds = setting.ScoutSeconds = 0;
+        try
+        {
+            Serve(server =>
+            {
+                EnterWorld("boss2");
+                Click("NewWorldMap/DanceGroupLobby_2");
+                FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+                Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
+                Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Moons");
+                Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+                FramesUntil(() => GuildBossLogic.Instance.State == GuildBossPhase.Start, "the fight phase");
+                Click("UI_GuildLobby/m_CloseBtn");
+                FramesUntil(() => Showing(EWndID.UI_World), "the world");
+                Frames(1.5f);
+                Click("UI_World/m_TopRightUI/m_GuildBossBtn");
+                FramesUntil(() => ScreenConsole.Find("UI_World/m_GBossBoxPreb(Clone)/m_PreparePreb(Clone)") != null, "the preparation");
+                Assert.Equal("Fire Boss", TextAt("UI_World/m_GBossBoxPreb(Clone)/m_PreparePreb(Clone)/m_BossName"));
+                Click("UI_World/m_GBossBoxPreb(Clone)/m_PreparePreb(Clone)/BtnEnterMap");
+                FramesUntil(() => Showing(EWndID.UI_GuildBoss), "the boss map");
+                Click("UI_GuildBoss/m_Positions[1]/m_GBossMapStageItemPreb(Clone)");
+                FramesUntil(() => ScreenConsole.Find("UI_GuildBoss/m_GBossFightViewPreb(Clone)") != null, "stage 2");
+                Assert.Equal("2000/2000", TextAt("UI_GuildBoss/m_GBossFightViewPreb(Clone)/m_BossBloodText"));
+                Click("UI_GuildBoss/m_GBossFightViewPreb(Clone)/m_StartFightBtn");
+                FramesUntil(() => ScreenShows("That is not possible now"), "the fight refused");
+                Assert.Equal("Challenge remaining count: 3", TextAt("UI_GuildBoss/m_LeftTimes"));
+                Assert.False(Showing(EWndID.UI_AuditionMode));
+            });
+        }
+        finally
+        {
+            setting.SelectSeconds = select;
+            setting.ScoutSeconds = scout;
+        }
+    }
 }

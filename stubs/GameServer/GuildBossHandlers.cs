@@ -353,12 +353,18 @@ namespace GameServer
             return level;
         }
 
+        /// <summary>Whether the role's part is of this guild's week (else it is an old one).</summary>
+        private static bool Mine(World.Role role, GuildHandlers.Guild guild, GuildBossState boss)
+        {
+            return role.Part<GuildBossRole>().Guild == guild.Id && role.Part<GuildBossRole>().Week == boss.Week;
+        }
+
         private static ScoutInfo Scout(GuildHandlers.Guild guild, GuildBossState boss, GuildBossRole mine)
         {
             ScoutInfo info = new ScoutInfo { MyTotalScoutsExp = mine.ScoutExp };
             info.GuildScoutsLevel = Level<GuildBossGroupScountConf>(boss.ScoutExp, c => c.NextLevelNeedExp, out info.GuildScoutsExp);
             info.MyScoutsLevel = Level<GuildBossPlayerScountLevelConf>(mine.ScoutExp, c => c.NextLevelNeedExp, out info.MyScoutsExp);
-            info.Rank = guild.Members.Select(m => new Scoutser { RoleId = m.Role.RoleId, Name = m.Role.Name, ScoutsExp = m.Role.Part<GuildBossRole>().Guild == guild.Id ? m.Role.Part<GuildBossRole>().ScoutExp : 0 })
+            info.Rank = guild.Members.Select(m => new Scoutser { RoleId = m.Role.RoleId, Name = m.Role.Name, ScoutsExp = Mine(m.Role, guild, boss) ? m.Role.Part<GuildBossRole>().ScoutExp : 0 })
                 .Where(s => s.ScoutsExp > 0).OrderByDescending(s => s.ScoutsExp).ToList();
             return info;
         }

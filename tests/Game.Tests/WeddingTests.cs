@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Linq;
 using GameServer;
@@ -31,16 +32,21 @@ public class WeddingTests
     {
         Serve(server =>
         {
-            EnterWorld("wed1");
+            EnterWorld("wed1", 0);
             World.Role groom = server.World.Roles.Values.Single();
             using (OtherPlayer other = new OtherPlayer("wed2"))
             {
-                // The couple: this setup stands for the proposal (the couple job's), which makes it.
+                // The couple: the other proposes with a love letter, the player agrees in the proposal box.
                 World.Role bride = server.World.Roles[other.RoleId];
-                groom.Attrs["LoverId"] = bride.RoleId;
-                bride.Attrs["LoverId"] = groom.RoleId;
-                groom.Attrs["CoupleId"] = 7UL;
-                bride.Attrs["CoupleId"] = 7UL;
+                Click("UI_World/m_SetBtn");
+                Click("UI_GameSetting/m_Setting/ApplyForCouple");
+                FramesUntil(() => PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.ApplyForCouple), "proposals taken");
+                Click("UI_GameSetting/m_CloseBtn");
+                ItemBagHandlers.Give(bride, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                other.Send(new PlayerApplyForCoupleReq { targerPlayerId = groom.RoleId, oath = "be mine" });
+                FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
+                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
+                FramesUntil(() => CoupleLogic.Instance.IsMyLover(other.RoleId), "a couple");
 
                 Click("NewWorldMap/WeddingHall_3");
                 FramesUntil(() => Shown("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)#2/m_SelectBtn"), "the themes");

@@ -22,6 +22,8 @@ namespace GameServer
         public DateTime Since = DateTime.Now;
         public string Oath = string.Empty;
         public CoupleState State = CoupleState.InLove;
+        /// <summary>When the wedding's ceremony married them (WeddingHandlers).</summary>
+        public DateTime Wedded;
         public List<Protocols.CoupleMsgItem> Messages = new List<Protocols.CoupleMsgItem>();
 
         public World.Role Lover(World.Role role)
@@ -246,7 +248,7 @@ namespace GameServer
                 errorCode = ErrorID.Success, coupleId = couple.Id, targetPlayerID = role.RoleId,
                 maleId = couple.Male.RoleId, maleName = couple.Male.Name, femaleId = couple.Female.RoleId, femaleName = couple.Female.Name,
                 coupleMessage = couple.Messages.Take(Math.Max(1, Setting().messageCountForCoupleInfo)).ToList(),
-                becomeCoupleTime = couple.Since, coupleState = (byte)couple.State, oath = couple.Oath,
+                becomeCoupleTime = couple.Since, coupleState = (byte)couple.State, weddingDate = couple.Wedded, oath = couple.Oath,
                 maleAvatar = string.Empty, femaleAvatar = string.Empty,
                 maleAttr = couple.Male.AttrNtf(), feMaleAttr = couple.Female.AttrNtf(), wishOfItemIdList = new List<int>(),
             };

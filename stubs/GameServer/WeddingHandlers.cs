@@ -295,6 +295,12 @@ namespace GameServer
             }
             WeddingRoom room = Room(scene);
             scene.State = (int)EWeddingSceneState.InCeremony;
+            Couple couple = CoupleHandlers.Of(conn.Role);
+            if (couple != null)
+            {
+                couple.State = CoupleState.Married;
+                couple.Wedded = DateTime.Now;
+            }
             foreach (World.Role role in new[] { conn.Role, applicant })
             {
                 role.Attrs["IsMarried"] = (byte)1;

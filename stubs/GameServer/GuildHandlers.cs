@@ -245,6 +245,13 @@ namespace GameServer
             return guild == null ? Enumerable.Empty<World.Role>() : guild.Members.Select(m => m.Role).Where(r => r != role);
         }
 
+        /// <summary>The role's guild in its world (what the guild battle reads); null out of a guild.</summary>
+        public static Guild GuildOf(World world, World.Role role)
+        {
+            s_State = s_States.GetOrCreateValue(world);
+            return GuildOf(role);
+        }
+
         /// <summary>The requester's guild and membership when it is the guild named (0 names the role's own).</summary>
         private static Member MemberOf(Connection conn, uint groupId, out Guild guild)
         {

@@ -98,8 +98,11 @@ namespace GameServer
                     member.Status = (int)EDanceScenePlayerStatus.Dancer;
                     return ErrorID.Success;
                 },
-                Brief = scene => new DanceSceneBriefInfoNtf { info = (DanceSceneMutableInfo)scene.Data },
-                Player = (scene, member) => new DanceScenePlayerDetailInfo(),
+                Brief = scene => new DanceSceneBriefInfoNtf
+                {
+                    info = (DanceSceneMutableInfo)scene.Data, dictPositionState = scene.Members.ToDictionary(m => m.Position, m => (EPositionState)m.Role.Sex),
+                },
+                Player = (scene, member) => new DanceScenePlayerDetailInfo { position = member.Position },
             };
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
@@ -560,7 +563,8 @@ namespace GameServer
 
         /// <summary>
         /// A participant of an enrolled guild with challenges left challenges a stage no one dances now, in the battle:
-        /// a dance match of the challenger alone (in a scene of its own) on the stage's song, mode and floor.
+        /// a dance match of the challenger alone on the stage's song, mode and floor, in a scene of its own that the
+        /// client in the hall takes for its wait room (a home scene) and whose check key covers its reports.
         /// </summary>
         private static void Challenge(Server server, Connection conn, ProtoBody body)
         {
@@ -585,9 +589,13 @@ namespace GameServer
             {
                 musicId = stage.SongId, mode = (EDanceMode)stage.DanceMode, difficulty = (EDifficulty)stage.Difficulty, bgId = stage.SceneId, rand = new Random().Next(),
             };
-            scene.Data = new DanceSceneMutableInfo { mode = ntf.mode, difficulty = ntf.difficulty, musicId = ntf.musicId, backgroundId = ntf.bgId };
+            DanceSceneMutableInfo info = new DanceSceneMutableInfo
+            {
+                mode = ntf.mode, difficulty = ntf.difficulty, musicId = ntf.musicId, backgroundId = ntf.bgId, playCheckCode = Guid.NewGuid().ToString("N"),
+            };
+            scene.Data = info;
             SceneHandlers.Join(server, role, scene, (int)EDanceScenePlayerStatus.Dancer, true);
-            MatchHandlers.Prepare(server, scene, new[] { role }, ntf).Ended = (srv, room, results) => Challenged(srv, room, role, stage, results);
+            MatchHandlers.Prepare(server, scene, new[] { role }, ntf, info).Ended = (srv, room, results) => Challenged(srv, room, role, stage, results);
             SendHalls(server.World);
         }
 

@@ -1,0 +1,92 @@
+using System;
+using Protocols;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static GameDriver;
+
+/// <summary>
+/// The guild battle through the game's own code: the battle box without a guild, then with one: enrolled, the leader
+/// appointed; in the battle the hall, a stage challenged as a dance match to its result, and the ranks.
+/// </summary>
+[Collection("ClientNet")]
+public class GuildBattleTests
+{
+    private static string TextAt(string path)
+    {
+        return At(path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void AGuildIsEnrolledAndAStageChallengedToItsResultAndRanks()
+    {
+        Serve(server =>
+        {
+            EnterWorld("battle1");
+            string box = "UI_World/m_GBBoxPreb(Clone)";
+            // Out of a guild the box tells so; its OK opens the guild lobby, where the guild is made.
+            Click("UI_World/m_TopRightUI/m_GuildBattleBtn");
+            FramesUntil(() => ScreenShows("No guild tip"), "the tip");
+            Click("UI_Common/m_TipBox/m_OkButton");
+            FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+            Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
+            Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
+            Click("UI_GuildLobby/CreateGuildView/m_BadgeBtns[2]");
+            Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.HasDanceGroup(), "the new guild");
+            Click("UI_GuildLobby/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "the world");
+
+            // The leader enrolls the guild and appoints itself in the dispatch list.
+            Click("UI_World/m_TopRightUI/m_GuildBattleBtn");
+            FramesUntil(() => ScreenConsole.Find(box + "/m_EnrollView/m_SignUpButton")?.GetComponent<Button>().interactable == true, "the enroll view");
+            Click(box + "/m_EnrollView/m_SignUpButton");
+            FramesUntil(() => TextAt(box + "/m_EnrollView/m_SignUpText") == "Menu button text enrolled", "the guild enrolled");
+            Assert.Equal("Dispatch list", TextAt(box + "/m_EnrollView/m_UrgeButtonText"));
+            Click(box + "/m_EnrollView/m_UrgeButton");
+            FramesUntil(() => ScreenShows("0/10"), "the members, none appointed");
+            Click(box + "/m_DispatchView/m_MemberElems[0]/m_AppointBtn");
+            FramesUntil(() => ScreenShows("1/10"), "the leader appointed");
+            Click(box + "/m_DispatchView/CloseBtn");
+            Click(box + "/m_EnrollView/CloseBtn");
+
+            // The war's phases run on: as if enrolling, preparing and the wait were over, the battle is told.
+            GameServer.GuildBattleHandlers.Settings config = GameServer.GuildBattleHandlers.Config;
+            GameServer.GuildBattleHandlers.WarOf(server.World).Begin = DateTime.Now.AddSeconds(-(config.EnrollSeconds + config.PrepareSeconds + config.PrepareFinishedSeconds + 1));
+            FramesUntil(() => GuildBattleLogic.Instance.State == DanceGroupWarPhase.Start, "the battle phase");
+            Click("UI_World/m_TopRightUI/m_GuildBattleBtn");
+            FramesUntil(() => Showing(EWndID.UI_GuildBattle) && ScreenShows("Moon Stage"), "the battle hall");
+            Assert.Equal("3/3", TextAt("UI_GuildBattle/m_ChallengeTimes"));
+            Click("UI_GuildBattle/m_StageInfos[0]");
+            FramesUntil(() => ScreenShows("Song 2"), "the stage's details");
+            Assert.Equal("300", TextAt("UI_GuildBattle/m_StageInfoViewPreb(Clone)/m_ScoreLevel1"));
+            Click("UI_GuildBattle/m_StageInfoViewPreb(Clone)/ChallengeBtn");
+            Click("UI_GuildBattle/m_StageInfoViewPreb(Clone)/m_ConfirmViewPreb(Clone)/m_ConfirmBtn");
+
+            // One perfect round of one arrow (300 points, the stage's first star), then the match is ended.
+            FramesUntil(() => ScreenConsole.Find("UI_AuditionMode/m_AuMatchRound/m_AuBallRoot/m_AuBallPrefab[0](Clone)") != null, "round 1's arrow");
+            Transform ball = At("UI_AuditionMode/m_CheckBall").transform;
+            Click("UI_AuditionMode/m_OperatorArea/BtnLeft");
+            FramesUntil(() => ball.localPosition.x >= 190, "the ball at the check centre");
+            Enter("key Space");
+            FramesUntil(() => TextAt("UI_AuditionMode/m_MarkBasicRoot/m_MarkBasicPreb(Clone)/m_Items[0]/m_PlayerScore") == "300", "the round reported");
+            Click("UI_AuditionMode/m_SikpBtn");
+            FramesUntil(() => Showing(EWndID.UI_Summarize), "the match's results");
+            Click("UI_Summarize/BtnContinue");
+
+            // Back in the hall the result: won with one star, the stage occupied, two challenges left.
+            string result = "UI_GuildBattle/m_ResultPreb(Clone)";
+            FramesUntil(() => Showing(EWndID.UI_GuildBattle) && ScreenConsole.Find(result) != null, "the challenge's result");
+            Assert.Equal("x1", TextAt(result + "/m_RewardTxt"));
+            Assert.Equal("Occupy stage", TextAt(result + "/m_OccupyLabel"));
+            Assert.Equal("Challenge times: 2 3", TextAt(result + "/m_ChallengeTimesTxt"));
+            Click(result + "/ConfirmBtn");
+            Assert.Equal("1/9", TextAt("UI_GuildBattle/m_MyInfo/m_Score"));
+            Assert.Equal(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name, TextAt("UI_GuildBattle/m_StageInfos[0]/m_OccupyInfo/m_PlayerName"));
+            Click("UI_GuildBattle/RankBtn");
+            FramesUntil(() => ScreenConsole.Find("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)") != null, "the ranks");
+            Assert.Equal("Stars", TextAt("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)/m_GuildNameTxt"));
+            Assert.Equal("1", TextAt("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)/m_CurrentPointTxt"));
+        });
+    }
+}

@@ -65,7 +65,7 @@ namespace GameServer
         /// <summary>A role's part: its own settings and results, and the war's windows it has open.</summary>
         public class Player
         {
-            public bool AutoApply, EnrollOpen, ListOpen, PrepareOpen, MainOpen, RankOpen;
+            public bool AutoApply, EnrollOpen, ListOpen, MainOpen, RankOpen;
             public int StageOpen, Challenges, Stars;
         }
 
@@ -107,7 +107,7 @@ namespace GameServer
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
                 Player player = role.Part<Player>();
-                player.EnrollOpen = player.ListOpen = player.PrepareOpen = player.MainOpen = player.RankOpen = false;
+                player.EnrollOpen = player.ListOpen = player.MainOpen = player.RankOpen = false;
                 player.StageOpen = 0;
                 conn.Send(PhaseNtf(server.World, role));
             });
@@ -283,21 +283,15 @@ namespace GameServer
             }
         }
 
-        /// <summary>The prepare window: the guild's resource and the member's contribution against their levels.</summary>
+        /// <summary>The prepare window opened: the guild's resource and the member's contribution against their levels.</summary>
         private static void OpenPrepare(Server server, Connection conn, ProtoBody body)
         {
-            if (conn.Role == null)
+            if (conn.Role == null || ((DanceGroupWarOpenPrepareUIReq)body).opCode != 1)
             {
                 return;
             }
-            Player player = conn.Role.Part<Player>();
-            player.PrepareOpen = ((DanceGroupWarOpenPrepareUIReq)body).opCode == 1;
             GuildHandlers.Guild guild;
             Entry entry = EntryOf(server.World, conn.Role, out guild);
-            if (!player.PrepareOpen)
-            {
-                return;
-            }
             if (entry == null)
             {
                 conn.Send(new DanceGroupWarPrepareUIStateNtf { errCode = ErrorID.StateIsNotValid });

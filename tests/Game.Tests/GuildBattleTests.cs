@@ -7,7 +7,8 @@ using static GameDriver;
 
 /// <summary>
 /// The guild battle through the game's own code: the battle box without a guild, then with one: enrolled, the leader
-/// appointed; in the battle the hall, a stage challenged as a dance match to its result, and the ranks.
+/// appointed, the prepare view's rewards; in the battle the hall, a stage challenged as a dance match to its result, and
+/// the ranks.
 /// </summary>
 [Collection("ClientNet")]
 public class GuildBattleTests
@@ -47,12 +48,25 @@ public class GuildBattleTests
             FramesUntil(() => ScreenShows("0/10"), "the members, none appointed");
             Click(box + "/m_DispatchView/m_MemberElems[0]/m_AppointBtn");
             FramesUntil(() => ScreenShows("1/10"), "the leader appointed");
+            Click(box + "/m_DispatchView/m_AutoFilledBtn");
+            FramesUntil(() => ScreenConsole.Find(box + "/m_DispatchView/m_AutoFilledTag") == null, "the guild's auto fill off");
             Click(box + "/m_DispatchView/CloseBtn");
             Click(box + "/m_EnrollView/CloseBtn");
 
-            // The war's phases run on: as if enrolling, preparing and the wait were over, the battle is told.
+            // The war's phases run on (as if their time were over): preparing, the box shows the prepare view and its rewards.
             GameServer.GuildBattleHandlers.Settings config = GameServer.GuildBattleHandlers.Config;
-            GameServer.GuildBattleHandlers.WarOf(server.World).Begin = DateTime.Now.AddSeconds(-(config.EnrollSeconds + config.PrepareSeconds + config.PrepareFinishedSeconds + 1));
+            GameServer.GuildBattleHandlers.War war = GameServer.GuildBattleHandlers.WarOf(server.World);
+            war.Begin = DateTime.Now.AddSeconds(-(config.EnrollSeconds + 1));
+            FramesUntil(() => GuildBattleLogic.Instance.State == DanceGroupWarPhase.Prepare, "the prepare phase");
+            Click("UI_World/m_TopRightUI/m_GuildBattleBtn");
+            FramesUntil(() => ScreenShows("0/1000"), "the prepare view: the guild's resource");
+            Click(box + "/m_PrepareView/RewardBtn");
+            FramesUntil(() => ScreenConsole.Find(box + "/m_PrepareView/m_RewardPreb(Clone)/m_GuildRewardElmes[0]/m_LayOut/m_RewardItemPRe(Clone)") != null, "the rewards of each level");
+            Click(box + "/m_PrepareView/m_RewardPreb(Clone)/CloseBtn");
+            Click(box + "/m_PrepareView/CloseBtn");
+
+            // Then the battle.
+            war.Begin = DateTime.Now.AddSeconds(-(config.EnrollSeconds + config.PrepareSeconds + config.PrepareFinishedSeconds + 1));
             FramesUntil(() => GuildBattleLogic.Instance.State == DanceGroupWarPhase.Start, "the battle phase");
             Click("UI_World/m_TopRightUI/m_GuildBattleBtn");
             FramesUntil(() => Showing(EWndID.UI_GuildBattle) && ScreenShows("Moon Stage"), "the battle hall");

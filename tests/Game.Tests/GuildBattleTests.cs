@@ -97,10 +97,16 @@ public class GuildBattleTests
             Click(result + "/ConfirmBtn");
             Assert.Equal("1/9", TextAt("UI_GuildBattle/m_MyInfo/m_Score"));
             Assert.Equal(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name, TextAt("UI_GuildBattle/m_StageInfos[0]/m_OccupyInfo/m_PlayerName"));
+            Click("UI_GuildBattle/m_StageInfos[0]");
+            FramesUntil(() => ScreenConsole.Find("UI_GuildBattle/m_StageInfoViewPreb(Clone)/m_OccupyName")?.GetComponent<Text>().text == GamePlayer.MainPlayer.PlayerAttr.AttrData.Name, "the stage's occupier");
+            Assert.Equal("300", TextAt("UI_GuildBattle/m_StageInfoViewPreb(Clone)/m_OccupantScoreTxt"));
+            Click("UI_GuildBattle/m_StageInfoViewPreb(Clone)/CloseBtn");
             Click("UI_GuildBattle/RankBtn");
             FramesUntil(() => ScreenConsole.Find("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)") != null, "the ranks");
             Assert.Equal("Stars", TextAt("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)/m_GuildNameTxt"));
             Assert.Equal("1", TextAt("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)/m_CurrentPointTxt"));
+            Click("UI_GuildBattle/m_RankViewPreb(Clone)/m_BtRecord");
+            FramesUntil(() => ScreenShows(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name + " of Stars took Moon Stage with 1 stars"), "the challenge's line");
         });
     }
 }

@@ -237,7 +237,7 @@ namespace GameServer
             return guild;
         }
 
-        /// <summary>The role's guild (the guild boss job reads it); null out of a guild.</summary>
+        /// <summary>The role's guild in its world (what the guild battle and boss read); null out of a guild.</summary>
         public static Guild GuildOf(World world, World.Role role)
         {
             s_State = s_States.GetOrCreateValue(world);

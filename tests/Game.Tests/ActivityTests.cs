@@ -16,11 +16,6 @@ public class ActivityTests
     private const string Centre = "UI_ActivityCenter/m_ActivityContent/";
     private const string Target = Centre + "Details/SevenDayTarget/m_ElemContainer/m_ElemPrefab(Clone)";
 
-    private static string TextAt(string path)
-    {
-        return At(path).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void CentreShowsTheTabsOfAGroupAndClaimsACompletedSevenDayTarget()
     {

@@ -15,10 +15,6 @@ using static GameDriver;
 [Collection("ClientNet")]
 public class DramaTests
 {
-    private static string TextAt(string path)
-    {
-        return At(path).GetComponent<Text>().text;
-    }
 
     [Fact]
     public void Stage1IsDancedToItsStarsStaminaIsBoughtAndTheStarLightExchanged()

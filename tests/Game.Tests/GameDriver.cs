@@ -159,6 +159,13 @@ public static class GameDriver
         return UIManager.uimanager.IsUIShowing(id) && UIManager.uimanager.GetUIWnd(id).UIState == EUIState.Show;
     }
 
+    /// <summary>The text an input field or a text at the path shows.</summary>
+    public static string TextAt(string path)
+    {
+        GameObject go = At(path);
+        return go.GetComponent<InputField>() is InputField field ? field.text : go.GetComponent<Text>().text;
+    }
+
     public static GameObject At(string path)
     {
         GameObject go = ScreenConsole.Find(path);

@@ -13,10 +13,6 @@ using static GameDriver;
 [Collection("ClientNet")]
 public class GuildBattleTests
 {
-    private static string TextAt(string path)
-    {
-        return At(path).GetComponent<Text>().text;
-    }
 
     [Fact]
     public void AGuildIsEnrolledAndAStageChallengedToItsResultAndRanks()

@@ -11,10 +11,6 @@ using static GameDriver;
 [Collection("ClientNet")]
 public class GuildBossTests
 {
-    private static string TextAt(string path)
-    {
-        return At(path).GetComponent<Text>().text;
-    }
 
     [Fact]
     public void ABossIsSelectedAndItsFirstStageFoughtToTheSummary()

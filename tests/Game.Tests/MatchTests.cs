@@ -63,11 +63,6 @@ public class MatchTests
         return ScreenConsole.Find(path) != null;
     }
 
-    private static string TextAt(string path)
-    {
-        return At(path).GetComponent<Text>().text;
-    }
-
     /// <summary>Skips to the end of the match, sees its results and goes back to the room.</summary>
     private static string EndAndReturn()
     {

@@ -15,12 +15,6 @@ public class RoleInfoTests
 {
     private const string Board = "UI_World/m_PersonalBoardControl(Clone)/";
 
-    private static string TextAt(string path)
-    {
-        UnityEngine.GameObject go = At(path);
-        return go.GetComponent<InputField>() is InputField field ? field.text : go.GetComponent<Text>().text;
-    }
-
     [Fact]
     public void BoardShowsTheRoleKeepsItsSignatureAndASettingSwitchesOffAndOn()
     {

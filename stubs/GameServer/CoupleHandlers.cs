@@ -1,6 +1,6 @@
 // Part of the game server's plain stand-in (see Program.cs): couples. A role proposes to another with the apply item
 // (the server settings' coupleSetting), the other agrees, refuses or ignores; a couple's two roles carry the attributes
-// "LoverId" (the other's role id) and "CoupleId", and share one Couple (since when, oath, messages). The couple date is
+// "LoverId" (the other's role id), "LoverName" and "CoupleId", and share one Couple (since when, oath, messages). The couple date is
 // in CoupleDateHandlers below.
 using System;
 using System.Collections.Generic;
@@ -191,7 +191,8 @@ namespace GameServer
                 one.Part<CoupleRole>().Couple = couple;
                 one.Attrs["LoverId"] = couple.Lover(one).RoleId;
                 one.Attrs["CoupleId"] = couple.Id;
-                one.SendAttrs("LoverId", "CoupleId");
+                one.Attrs["LoverName"] = couple.Lover(one).Name;
+                one.SendAttrs("LoverId", "CoupleId", "LoverName");
             }
             conn.Send(new PlayerAnswerApplyForCoupleRsp { errorCode = ErrorID.Success, applyPlayerName = proposer.Name });
             Send(proposer, told);
@@ -226,7 +227,8 @@ namespace GameServer
                 one.Part<CoupleRole>().Couple = null;
                 one.Attrs["LoverId"] = 0UL;
                 one.Attrs["CoupleId"] = 0UL;
-                one.SendAttrs("LoverId", "CoupleId");
+                one.Attrs["LoverName"] = string.Empty;
+                one.SendAttrs("LoverId", "CoupleId", "LoverName");
             }
             conn.Send(new PlayerBreakUpCoupleRsp { errorCode = ErrorID.Success, coupleMessage = msg });
             Send(lover, new PlayerBreakUpCoupleNtf { errorCode = ErrorID.Success, coupleMessage = msg });

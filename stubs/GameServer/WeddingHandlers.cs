@@ -305,6 +305,7 @@ namespace GameServer
             {
                 role.Attrs["IsMarried"] = (byte)1;
                 role.SendAttrs("IsMarried");
+                scene.Send(new SceneAttrChangeNtf { playerId = role.RoleId, attrs = { ["IsMarried"] = "1" } });
                 role.Part<Record>().Ceremony = DateTime.Now;
                 role.Part<Record>().Blessing = Math.Max(role.Part<Record>().Blessing, room.Blessing);
             }

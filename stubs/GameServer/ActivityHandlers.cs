@@ -148,18 +148,12 @@ namespace GameServer
         {
             get
             {
-                if (s_GameData == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    data.LoadBytes("signin.bytes", dir, new List<Type> { typeof(SignInMoodBuffStaticData) });
-                    data.LoadBytes("replenishsigncostconf.bytes", dir, new List<Type> { typeof(ReplenishSignCostConf) });
-                    data.LoadBytes("buff.bytes", dir, new List<Type> { typeof(BuffStaticData) });
-                    data.LoadBytes("indiana.bytes", dir, new List<Type> { typeof(IndianaItemEntry) });
-                    data.LoadBytes("totalonlinegift.bytes", dir, new List<Type> { typeof(TotalOnlineGiftConf) });
-                    s_GameData = data;
-                }
-                return s_GameData;
+                return s_GameData ?? (s_GameData = new StaticDataVisitor()
+                    .Load("signin.bytes", typeof(SignInMoodBuffStaticData))
+                    .Load("replenishsigncostconf.bytes", typeof(ReplenishSignCostConf))
+                    .Load("buff.bytes", typeof(BuffStaticData))
+                    .Load("indiana.bytes", typeof(IndianaItemEntry))
+                    .Load("totalonlinegift.bytes", typeof(TotalOnlineGiftConf)));
             }
         }
 

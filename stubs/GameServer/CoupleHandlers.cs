@@ -333,13 +333,8 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    data.LoadBytes("loverdate.bytes", GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type> { typeof(LoverDateQuestConf), typeof(LoverDateExchangeConf), typeof(LoverDateSuitConf) });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("loverdate.bytes", typeof(LoverDateQuestConf), typeof(LoverDateExchangeConf), typeof(LoverDateSuitConf)));
             }
         }
 

@@ -38,16 +38,10 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    data.LoadBytes("drama.bytes", GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type>
-                    {
-                        typeof(DramaStageEntry), typeof(DramaCampEntry), typeof(DramaEntry), typeof(DramaQuestEntry), typeof(DramaBuyThewTimesEntry), typeof(DramaStarEntry),
-                    });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("drama.bytes",
+                        typeof(DramaStageEntry), typeof(DramaCampEntry), typeof(DramaEntry), typeof(DramaQuestEntry),
+                        typeof(DramaBuyThewTimesEntry), typeof(DramaStarEntry)));
             }
         }
 

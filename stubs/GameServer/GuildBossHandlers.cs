@@ -71,28 +71,21 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    Action<string, Type> load = (file, type) => data.LoadBytes(file, dir, new List<Type> { type });
-                    load("guildbossbossrewardconf.bytes", typeof(GuildBossBossRewardConf));
-                    load("guildbossbuyfighttimesconf.bytes", typeof(GuildBossBuyFightTimesConf));
-                    load("guildbossfightphaseconf.bytes", typeof(GuildBossFightPhaseConf));
-                    load("guildbossfragmentexchangedconf.bytes", typeof(GuildBossFragmentExchangedConf));
-                    load("guildbossgroupscountconf.bytes", typeof(GuildBossGroupScountConf));
-                    load("guildbossplayerscountlevelconf.bytes", typeof(GuildBossPlayerScountLevelConf));
-                    load("guildbossplayerscountrewardconf.bytes", typeof(GuildBossPlayerScountRewardConf));
-                    load("guildbossscountphaseconf.bytes", typeof(GuildBossScountPhaseConf));
-                    load("guildbossstageconf.bytes", typeof(GuildBossStageConf));
-                    load("guildbossstagedamagerewardconf.bytes", typeof(GuildBossStageDamageRewardConf));
-                    load("guildbossselectphaseconf.bytes", typeof(GuildBossSelectPhaseConf));
-                    load("bossmusicbpmconf.bytes", typeof(BossMusicBpmConf));
-                    load("bossmodedifficultyconf.bytes", typeof(BossModeDifficultyConf));
-                    load("music.bytes", typeof(MusicStaticData));
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("guildbossbossrewardconf.bytes", typeof(GuildBossBossRewardConf))
+                    .Load("guildbossbuyfighttimesconf.bytes", typeof(GuildBossBuyFightTimesConf))
+                    .Load("guildbossfightphaseconf.bytes", typeof(GuildBossFightPhaseConf))
+                    .Load("guildbossfragmentexchangedconf.bytes", typeof(GuildBossFragmentExchangedConf))
+                    .Load("guildbossgroupscountconf.bytes", typeof(GuildBossGroupScountConf))
+                    .Load("guildbossplayerscountlevelconf.bytes", typeof(GuildBossPlayerScountLevelConf))
+                    .Load("guildbossplayerscountrewardconf.bytes", typeof(GuildBossPlayerScountRewardConf))
+                    .Load("guildbossscountphaseconf.bytes", typeof(GuildBossScountPhaseConf))
+                    .Load("guildbossstageconf.bytes", typeof(GuildBossStageConf))
+                    .Load("guildbossstagedamagerewardconf.bytes", typeof(GuildBossStageDamageRewardConf))
+                    .Load("guildbossselectphaseconf.bytes", typeof(GuildBossSelectPhaseConf))
+                    .Load("bossmusicbpmconf.bytes", typeof(BossMusicBpmConf))
+                    .Load("bossmodedifficultyconf.bytes", typeof(BossModeDifficultyConf))
+                    .Load("music.bytes", typeof(MusicStaticData)));
             }
         }
 

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using Protocols;
+using StaticData;
 
 namespace GameServer
 {
@@ -42,6 +43,19 @@ namespace GameServer
         private static void Heart(Server server, Connection conn, ProtoBody body)
         {
             conn.LastHeart = DateTime.Now;
+        }
+    }
+
+    /// <summary>
+    /// The game's own tables, read from its static data folder as the client reads them.
+    /// </summary>
+    public static class GameTables
+    {
+        /// <summary>Reads the file's rows of the given types into the tables; returns them for the next file.</summary>
+        public static StaticDataVisitor Load(this StaticDataVisitor data, string file, params Type[] types)
+        {
+            data.LoadBytes(file, GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type>(types));
+            return data;
         }
     }
 }

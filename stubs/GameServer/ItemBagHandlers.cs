@@ -67,16 +67,10 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    data.LoadBytes("item.bytes", dir, new List<Type> { typeof(ItemStaticData) });
-                    data.LoadBytes("jewelconf.bytes", dir, new List<Type> { typeof(JewelConf) });
-                    data.LoadBytes("quickbuygoods.bytes", dir, new List<Type> { typeof(QuickGoods) });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("item.bytes", typeof(ItemStaticData))
+                    .Load("jewelconf.bytes", typeof(JewelConf))
+                    .Load("quickbuygoods.bytes", typeof(QuickGoods)));
             }
         }
 

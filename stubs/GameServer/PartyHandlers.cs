@@ -44,18 +44,13 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    data.LoadBytes("party.bytes", GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type>
-                    {
-                        typeof(PartySceneEntry), typeof(SceneFacilityEntry), typeof(SceneEntitySpawnEntry), typeof(BarbecueMenuEntry), typeof(BarbecueTypeEntry),
-                        typeof(SceneActivityLevelEntry), typeof(SceneSocialExpLevelEntry), typeof(PartyFireworksEntry), typeof(PartyFireworksOpenEntry), typeof(PartyStarBeachEntry),
-                        typeof(PartyItemEntry), typeof(SceneNPCEntry), typeof(PartyBarbecueConventionEntry), typeof(EmotionAnimationEntry), typeof(PartyBuffEntry),
-                    });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("party.bytes",
+                        typeof(PartySceneEntry), typeof(SceneFacilityEntry), typeof(SceneEntitySpawnEntry),
+                        typeof(BarbecueMenuEntry), typeof(BarbecueTypeEntry), typeof(SceneActivityLevelEntry),
+                        typeof(SceneSocialExpLevelEntry), typeof(PartyFireworksEntry), typeof(PartyFireworksOpenEntry),
+                        typeof(PartyStarBeachEntry), typeof(PartyItemEntry), typeof(SceneNPCEntry),
+                        typeof(PartyBarbecueConventionEntry), typeof(EmotionAnimationEntry), typeof(PartyBuffEntry)));
             }
         }
 

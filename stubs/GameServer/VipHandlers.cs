@@ -37,15 +37,9 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    data.LoadBytes("vip.bytes", dir, new List<Type> { typeof(VIPStaticData) });
-                    data.LoadBytes("privilege.bytes", dir, new List<Type> { typeof(VipPrivilegeConf) });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("vip.bytes", typeof(VIPStaticData))
+                    .Load("privilege.bytes", typeof(VipPrivilegeConf)));
             }
         }
 

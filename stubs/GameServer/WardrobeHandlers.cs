@@ -40,16 +40,10 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    string dir = GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir;
-                    data.LoadBytes("tradequipexconf.bytes", dir, new List<Type> { typeof(TradEquipExStaticData) });
-                    data.LoadBytes("produceitemconf.bytes", dir, new List<Type> { typeof(ProduceItemConf) });
-                    data.LoadBytes("halosgorgeousconf.bytes", dir, new List<Type> { typeof(HalosGorgeousConf) });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("tradequipexconf.bytes", typeof(TradEquipExStaticData))
+                    .Load("produceitemconf.bytes", typeof(ProduceItemConf))
+                    .Load("halosgorgeousconf.bytes", typeof(HalosGorgeousConf)));
             }
         }
 

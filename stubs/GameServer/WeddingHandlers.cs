@@ -52,16 +52,10 @@ namespace GameServer
         {
             get
             {
-                if (s_Data == null)
-                {
-                    StaticDataVisitor data = new StaticDataVisitor();
-                    data.LoadBytes("wedding.bytes", GlobalDefine.AppDir + GlobalDefine.s_StaDataMidDir, new List<Type>
-                    {
-                        typeof(WeddingRedEnvelopeStaticData), typeof(WeddingBlessingStaticData), typeof(XinDongLoudSpeakerStaticData), typeof(WeddingCandyStaticData),
-                    });
-                    s_Data = data;
-                }
-                return s_Data;
+                return s_Data ?? (s_Data = new StaticDataVisitor()
+                    .Load("wedding.bytes",
+                        typeof(WeddingRedEnvelopeStaticData), typeof(WeddingBlessingStaticData),
+                        typeof(XinDongLoudSpeakerStaticData), typeof(WeddingCandyStaticData)));
             }
         }
 

@@ -9,7 +9,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Text.Json;
 using Protocols;
 using Protocols.Error;
 using StaticData;
@@ -63,7 +62,7 @@ namespace GameServer
 
         public static GuildBossSetting Setting
         {
-            get { return s_Setting ?? (s_Setting = JsonSerializer.Deserialize<GuildBossSetting>(File.ReadAllText(SettingPath), new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip })); }
+            get { return s_Setting ?? (s_Setting = ActivityHandlers.ReadData<GuildBossSetting>(SettingPath)); }
         }
 
         /// <summary>The boss tables, from the game's static data folder.</summary>

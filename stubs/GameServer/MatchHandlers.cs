@@ -306,8 +306,7 @@ namespace GameServer
             GetNewbieTeachRsp rsp = new GetNewbieTeachRsp { mode = req.mode, error = ErrorID.StateIsNotValid };
             if (req.mode > EDanceMode.None && req.mode < EDanceMode.Max)
             {
-                rsp.info = System.Text.Json.JsonSerializer.Deserialize<NewbieTeachNtf>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "Teacher.json")),
-                    new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+                rsp.info = ActivityHandlers.ReadData<NewbieTeachNtf>(Path.Combine(AppContext.BaseDirectory, "Data", "Teacher.json"));
                 rsp.info.stage = Chart(req.mode);
                 rsp.error = ErrorID.Success;
             }

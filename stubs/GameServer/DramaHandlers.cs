@@ -48,16 +48,7 @@ namespace GameServer
         [ModuleInitializer]
         internal static void Register()
         {
-            SceneHandlers.Kinds[ESceneTypeDef.DramaStageScene] = new SceneKind
-            {
-                Seat = (scene, member, status) =>
-                {
-                    member.Status = (int)EDanceScenePlayerStatus.Dancer;
-                    return ErrorID.Success;
-                },
-                Brief = scene => new DanceSceneBriefInfoNtf { info = (DanceSceneMutableInfo)scene.Data },
-                Player = (scene, member) => new DanceScenePlayerDetailInfo(),
-            };
+            SceneHandlers.Kinds[ESceneTypeDef.DramaStageScene] = SceneHandlers.DanceStage();
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
                 conn.Send(StageInfo(role));

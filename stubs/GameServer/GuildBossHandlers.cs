@@ -96,17 +96,9 @@ namespace GameServer
         [ModuleInitializer]
         internal static void Register()
         {
-            SceneHandlers.Kinds[ESceneTypeDef.GuildBossScene] = new SceneKind
-            {
-                Seat = (scene, member, status) =>
-                {
-                    member.Status = (int)EDanceScenePlayerStatus.Dancer;
-                    return ErrorID.Success;
-                },
-                Brief = scene => new DanceSceneBriefInfoNtf { info = (DanceSceneMutableInfo)scene.Data },
-                Player = (scene, member) => new DanceScenePlayerDetailInfo(),
-                LeaveType = scene => (int)ELeaveSceneTypeDef.GuildBossComplate,
-            };
+            SceneKind stage = SceneHandlers.DanceStage();
+            stage.LeaveType = scene => (int)ELeaveSceneTypeDef.GuildBossComplate;
+            SceneHandlers.Kinds[ESceneTypeDef.GuildBossScene] = stage;
             Handlers.RoleLogin.Add((server, conn, role) => SendPhase(server, role, true));
             Handlers.Ticks.Add(server =>
             {

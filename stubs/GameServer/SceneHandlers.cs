@@ -97,6 +97,24 @@ namespace GameServer
         /// <summary>What each kind of scene does; each job registers its kinds from its own file.</summary>
         public static readonly Dictionary<ESceneTypeDef, SceneKind> Kinds = new Dictionary<ESceneTypeDef, SceneKind>();
 
+        /// <summary>
+        /// A stage danced alone (a drama stage, a guild boss stage): each member a dancer, its data the dance
+        /// room's mutable info.
+        /// </summary>
+        public static SceneKind DanceStage()
+        {
+            return new SceneKind
+            {
+                Seat = (scene, member, status) =>
+                {
+                    member.Status = (int)EDanceScenePlayerStatus.Dancer;
+                    return ErrorID.Success;
+                },
+                Brief = scene => new DanceSceneBriefInfoNtf { info = (DanceSceneMutableInfo)scene.Data },
+                Player = (scene, member) => new DanceScenePlayerDetailInfo(),
+            };
+        }
+
         /// <summary>Where a role is: its lobby and its room.</summary>
         public class Presence
         {

@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Threading;
-using Network;
 using Protocols;
 using Protocols.Error;
 using UnityEngine;
@@ -13,67 +9,11 @@ using static GameDriver;
 
 /// <summary>
 /// The guild through the game's own code: the lobby, create, my guild and its tabs and boxes; the
-/// other member is a second client made with the game's own network classes.
+/// other member is a second client (OtherPlayer).
 /// </summary>
 [Collection("ClientNet")]
 public class GuildTests
 {
-    /// <summary>
-    /// A second player: the game's SessionManager on its own connection, logging in and creating a
-    /// role as the game does, then sending requests and keeping what the server sends it.
-    /// </summary>
-    private class OtherPlayer
-    {
-        private readonly SessionManager m_Sessions = new SessionManager();
-        private uint m_SessionId;
-        public readonly List<ProtoBody> Received = new List<ProtoBody>();
-        public ulong RoleId;
-
-        public OtherPlayer(string account)
-        {
-            m_Sessions.Connect(new IPEndPoint(IPAddress.Loopback, SystemSetting.GatePort));
-            Assert.True(Wait<ServerConnected>().success);
-            Ask<CreateAccountRsp>(new CreateAccountReq { account = account, password = "abc123" });
-            Ask<UserLoginRsp>(new UserLoginReq { account = account, password = "abc123" });
-            RoleId = Ask<CreateRoleRsp>(new CreateRoleReq { account = account, roleName = account, sex = ESex.Female }).roleInfo.roleID;
-            Ask<RoleLoginNtf>(new SelectRoleReq { account = account, roleID = RoleId });
-        }
-
-        public T Ask<T>(ProtoBody req) where T : ProtoBody
-        {
-            m_Sessions.SendMessage(m_SessionId, req);
-            return Wait<T>();
-        }
-
-        /// <summary>The next message of that type (those before it are kept in Received).</summary>
-        public T Wait<T>() where T : ProtoBody
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 5000)
-            {
-                uint id;
-                Protocol msg = m_Sessions.GetMessage(out id);
-                if (msg == null)
-                {
-                    Thread.Sleep(1);
-                    continue;
-                }
-                m_SessionId = id;
-                if (msg.GetBody() is T body)
-                {
-                    return body;
-                }
-                Received.Add(msg.GetBody());
-            }
-            throw new TimeoutException("no " + typeof(T).Name);
-        }
-
-        public void Close()
-        {
-            m_Sessions.DisconnectImmediately(m_SessionId);
-        }
-    }
-
     private static bool Active(string path)
     {
         return ScreenConsole.Find(path) != null;
@@ -101,8 +41,9 @@ public class GuildTests
             FramesUntil(() => CommonUI.Instance.MenuBar.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == "m_DanceGroupBtn").interactable,
                 "the menu bar's dance-group button follows the new guild");
 
-            OtherPlayer member = new OtherPlayer("member");
-            Assert.Equal(ErrorID.Success, member.Ask<PlayerApplyJoinDanceGroupRsp>(new PlayerApplyJoinDanceGroupReq { id = guildId }).error);
+            using OtherPlayer member = new OtherPlayer("member");
+            member.Send(new PlayerApplyJoinDanceGroupReq { id = guildId });
+            Assert.Equal(ErrorID.Success, member.Wait<PlayerApplyJoinDanceGroupRsp>().error);
             Click("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn");
             FramesUntil(() => Showing(EWndID.UI_MyGuild), "my guild opens");
             string applicant = "UI_MyGuild/m_TableUIParent/m_DGAppliedInfoPreb(Clone)/m_Pagination/m_DGInfoGroup/m_Applicant0";
@@ -145,13 +86,13 @@ public class GuildTests
             Write("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Input", "Good luck");
             Click("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_ConfirmBtn");
             Click("UI_Common/m_TipBox/m_YesButton");
-            RedEnvelopeInfo sent = member.Wait<DanceGroupRedEnvelopListNtf>().redEnvelopeList.Single();
+            RedEnvelopeInfo sent = member.Wait<DanceGroupRedEnvelopListNtf>(n => n.redEnvelopeList.Count > 0).redEnvelopeList.Single();
             Assert.Equal("Good luck", sent.message);
-            Assert.Equal(ErrorID.Success, member.Ask<DanceGroupOpenRedEnvelopeRsp>(new DanceGroupOpenRedEnvelopeReq { redEnvelopeId = sent.redEnvelopeId }).errCode);
+            member.Send(new DanceGroupOpenRedEnvelopeReq { redEnvelopeId = sent.redEnvelopeId });
+            Assert.Equal(ErrorID.Success, member.Wait<DanceGroupOpenRedEnvelopeRsp>().errCode);
             FramesUntil(() => MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.EnvelopeList.Any(e => e.redEnvelopes.Any(o => o.openerId == member.RoleId)),
                 "the leader sees the member open it");
             Assert.Equal(before + 20 - 10, GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyM);
-            member.Close();
         });
     }
 

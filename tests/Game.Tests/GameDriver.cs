@@ -154,6 +154,15 @@ public static class GameDriver
         }
     }
 
+    /// <summary>From a wait room back to the world: the room left, then the dance lobby.</summary>
+    public static void LeaveRoomForTheWorld()
+    {
+        Click("UI_WaitRoom/BtnLeave");
+        FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+        Click("UI_DanceLobby/BtnBack");
+        FramesUntil(() => Showing(EWndID.UI_World), "the world");
+    }
+
     public static bool Showing(EWndID id)
     {
         return UIManager.uimanager.IsUIShowing(id) && UIManager.uimanager.GetUIWnd(id).UIState == EUIState.Show;

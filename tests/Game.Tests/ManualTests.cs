@@ -231,10 +231,7 @@ public class ManualTests
 
             Click("UI_Summarize/BtnContinue");
             FramesUntil(() => Showing(EWndID.UI_WaitRoom), "back in the room");
-            Click("UI_WaitRoom/BtnLeave");
-            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
-            Click("UI_DanceLobby/BtnBack");
-            FramesUntil(() => Showing(EWndID.UI_World), "the world");
+            LeaveRoomForTheWorld();
             Click("UI_World/m_ManualIcon");
             FramesUntil(() => Showing(EWndID.UI_Manual), "the manual");
             Enter("toggle UI_Manual/m_Toggles[2]");

@@ -1,5 +1,6 @@
 // Part of the game server's plain stand-in (see Program.cs): each role's quests (Data/Quest.json: a new role has
-// finished the first and is on the second), their templates, and submitting a finished quest for its reward.
+// finished the first and is on the second), their templates, a danced match counted for the quests that ask for it, and
+// submitting a finished quest for its reward.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -48,6 +49,9 @@ namespace GameServer
     {
         public static string DataPath = Path.Combine(AppContext.BaseDirectory, "Data", "Quest.json");
 
+        /// <summary>The condition a danced match reaches (Data/Quest.json's "Dance a song").</summary>
+        public const ushort DanceItemType = 2;
+
         private static List<QuestData> s_Data;
 
         [ModuleInitializer]
@@ -62,6 +66,7 @@ namespace GameServer
                 quest => true, quest => quest.IsRead = true, result => new ReadQuestRsp { Result = result });
             Handlers.Map[ProtoID.CMD_QUEST_RESETQUEST_REQ] = (server, conn, body) => Answer(conn, ((ResetQuestReq)body).QuestId,
                 quest => quest.Status != (byte)AcceptedQuestStatus.Acceptable, Reset, result => new ResetQuestRsp { Result = result });
+            MatchHandlers.MatchEnded.Add((server, scene, match, ntf) => ntf.listPlayer.ForEach(danced => Reach(server.World.Roles[danced.id], DanceItemType)));
         }
 
         /// <summary>
@@ -161,6 +166,29 @@ namespace GameServer
             change(quest);
             conn.Send(answer(ErrorID.Success));
             conn.Send(new SyncQuestStatusRsp { QuestInfoSet = new List<QuestInfoBody> { quest } });
+        }
+
+        /// <summary>
+        /// The role has reached the condition once more: each of its quests in progress that asks for it counts it, its
+        /// status follows, and the role hears of the quests changed.
+        /// </summary>
+        public static void Reach(World.Role role, ushort itemType)
+        {
+            List<QuestInfoBody> changed = new List<QuestInfoBody>();
+            foreach (QuestInfoBody quest in role.Part<QuestLog>().Quests.Where(q => q.Status == (byte)AcceptedQuestStatus.InProgress))
+            {
+                QuestReachItemInfoBody reached = quest.ReachItemSet.FirstOrDefault(r => r.ItemType == itemType);
+                if (reached != null)
+                {
+                    reached.ReachedNum++;
+                    quest.Status = Status(quest);
+                    changed.Add(quest);
+                }
+            }
+            if (changed.Count > 0)
+            {
+                role.Conn?.Send(new SyncQuestStatusRsp { QuestInfoSet = changed });
+            }
         }
 
         /// <summary>

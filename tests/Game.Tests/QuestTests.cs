@@ -8,7 +8,8 @@ using static GameDriver;
 
 /// <summary>
 /// Quests through the game's own code: the quest window shows the role's quests; the finished one is
-/// submitted for its reward, the one in progress can't be; a submit the server refuses shows its tip.
+/// submitted for its reward, the one in progress can't be; danced matches advance "Warming up" until it is
+/// submitted too; a submit the server refuses shows its tip.
 /// </summary>
 [Collection("ClientNet")]
 public class QuestTests
@@ -42,6 +43,52 @@ public class QuestTests
             Click(Submit);
             Frames(0.5f);
             Assert.Single(submits);
+        });
+    }
+
+    /// <summary>
+    /// In a room of its own made from the dance lobby, the role dances the given number of matches (each ended at once
+    /// and its results continued) and leaves for the world.
+    /// </summary>
+    public static void DanceMatches(int count)
+    {
+        Click("NewWorldMap/GameHall_1");
+        FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+        Click("UI_DanceLobby/m_BtnCreate");
+        Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+        FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+        for (int i = 0; i < count; i++)
+        {
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            FramesUntil(() => Showing(EWndID.UI_AuditionMode), "the match");
+            Click("UI_AuditionMode/m_SikpBtn");
+            FramesUntil(() => Showing(EWndID.UI_Summarize), "the results");
+            Click("UI_Summarize/BtnContinue");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "back in the room");
+        }
+        LeaveRoomForTheWorld();
+    }
+
+    [Fact]
+    public void DancedMatchesAdvanceTheDanceQuestUntilItIsSubmitted()
+    {
+        Serve(server =>
+        {
+            EnterWorld("quest3");
+            World.Role role = server.World.Roles.Values.Single();
+            DanceMatches(2);
+            Assert.Equal(AcceptedQuestStatus.InProgress, QuestLogic.Instance.GetStatusByTemplateId(1002));
+            Assert.Equal(2, role.Part<QuestLog>().Quests.Single(q => q.TemplateId == 1002).ReachItemSet.Single().ReachedNum);
+
+            DanceMatches(1);
+            FramesUntil(() => QuestLogic.Instance.GetStatusByTemplateId(1002) == AcceptedQuestStatus.Completed, "the third match finishes the quest");
+            OpenQuests();
+            Click(Submit);
+            FramesUntil(() => ScreenShows("Warming up") && !ScreenShows("Welcome, dancer"), "the danced quest is shown");
+            Assert.True(At(Submit).GetComponent<Button>().interactable);
+            Click(Submit);
+            FramesUntil(() => !role.Part<QuestLog>().Quests.Any(), "both quests submitted");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.CurrencyG == 800, "both rewards' gold arrives");
         });
     }
 

@@ -114,6 +114,56 @@ public class AchievementLogic : LogicModule
         return item != null && item.flag == EAchievementFlag.Completed;
     }
 
+    public override void RegistLogicMsg()
+    {
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_ACHIEVEMENT_UPDATE_NTF, OnHandleAchievementUpdateNtf);
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_ACHIEVEMENT_COMPLETED_NTF, OnHandleAchievementCompletedNtf);
+        AttachLogicMsgProcesser((ushort)ProtoID.CMD_OTHER_PLAYER_ACHIEVEMENT_LIST_RSP, OnHandleOtherPlayerAchievementListRsp);
+    }
+
+    /// <summary>
+    /// The server's record of an achievement takes the place of the table's item of that id.
+    /// </summary>
+    private void SetItem(AchievementItem item)
+    {
+        AchievementCatalog catalog = GetAchievementCatalogById(item.Id);
+        if (catalog == AchievementCatalog.None)
+            return;
+        List<AchievementItem> list = AchievementsArray[(int)catalog - 1];
+        int index = list.FindIndex(a => a.Id == item.Id);
+        if (index < 0)
+            list.Add(item);
+        else
+            list[index] = item;
+    }
+
+    private void OnHandleAchievementUpdateNtf(Protocol protocol)
+    {
+        AchievementUpdateNtf ntf = protocol.GetBody() as AchievementUpdateNtf;
+        if (ntf == null)
+            return;
+        ntf.list.ForEach(SetItem);
+        EventManager.BroadcastL2UEvent("L2U_AchievementUpdateNtf", MessengerMode.DONT_REQUIRE_LISTENER);
+    }
+
+    private void OnHandleAchievementCompletedNtf(Protocol protocol)
+    {
+        AchievementCompletedNtf ntf = protocol.GetBody() as AchievementCompletedNtf;
+        if (ntf == null || ntf.item == null)
+            return;
+        SetItem(ntf.item);
+        CommonUI.Instance.AchievementTips.Push(ntf.item);
+        EventManager.BroadcastL2UEvent("L2U_AchievementCompletedNtf", MessengerMode.DONT_REQUIRE_LISTENER);
+    }
+
+    private void OnHandleOtherPlayerAchievementListRsp(Protocol protocol)
+    {
+        OtherPlayerAchievementListRsp rsp = protocol.GetBody() as OtherPlayerAchievementListRsp;
+        if (rsp == null)
+            return;
+        EventManager.BroadcastL2UEvent("L2U_AchievementOtherPlayerAchievementListRsp", rsp.list, MessengerMode.DONT_REQUIRE_LISTENER);
+    }
+
     public MedalConf GetMedalConfById(int id)
     {
         foreach (MedalConf conf in StaticDataVisitor.Instance.GetDataEnumerator<MedalConf>())

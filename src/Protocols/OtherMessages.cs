@@ -19,6 +19,32 @@ namespace Protocols
         public ulong OtherPlayerId;
     }
 
+    /// <summary>A role's achievements as its personal board lists them: every one of the table with the role's progress.</summary>
+    [ProtoContract]
+    public class OtherPlayerAchievementListRsp : ProtoBody
+    {
+        [ProtoMember(1)]
+        public ulong OtherPlayerId;
+        [ProtoMember(2)]
+        public List<AchievementItem> list = new List<AchievementItem>();
+    }
+
+    /// <summary>The player's achievements that have progress: all of them at login, then each one as it changes.</summary>
+    [ProtoContract]
+    public class AchievementUpdateNtf : ProtoBody
+    {
+        [ProtoMember(1)]
+        public List<AchievementItem> list = new List<AchievementItem>();
+    }
+
+    /// <summary>An achievement the player has just completed.</summary>
+    [ProtoContract]
+    public class AchievementCompletedNtf : ProtoBody
+    {
+        [ProtoMember(1)]
+        public AchievementItem item;
+    }
+
     /// <summary>The medals the player shows.</summary>
     [ProtoContract]
     public class PlayerUpdateMedalReq : ProtoBody

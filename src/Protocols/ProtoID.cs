@@ -764,6 +764,9 @@ namespace Protocols
         public static ProtoID CMD_OPEN_QUEST_CHAIN_BRANCH_UI_REQ = new ProtoID(0x8101, typeof(OpenQuestChainBranchUIReq), "CMD_OPEN_QUEST_CHAIN_BRANCH_UI_REQ", true);
         public static ProtoID CMD_OPEN_QUEST_CHAIN_MAIN_UI_REQ = new ProtoID(0x8102, typeof(OpenQuestChainMainUIReq), "CMD_OPEN_QUEST_CHAIN_MAIN_UI_REQ", true);
         public static ProtoID CMD_OTHER_PLAYER_ACHIEVEMENT_LIST_REQ = new ProtoID(0x8103, typeof(OtherPlayerAchievementListReq), "CMD_OTHER_PLAYER_ACHIEVEMENT_LIST_REQ", true);
+        public static ProtoID CMD_OTHER_PLAYER_ACHIEVEMENT_LIST_RSP = new ProtoID(0x8230, typeof(OtherPlayerAchievementListRsp), "CMD_OTHER_PLAYER_ACHIEVEMENT_LIST_RSP", true);
+        public static ProtoID CMD_ACHIEVEMENT_UPDATE_NTF = new ProtoID(0x8231, typeof(AchievementUpdateNtf), "CMD_ACHIEVEMENT_UPDATE_NTF", true);
+        public static ProtoID CMD_ACHIEVEMENT_COMPLETED_NTF = new ProtoID(0x8232, typeof(AchievementCompletedNtf), "CMD_ACHIEVEMENT_COMPLETED_NTF", true);
         public static ProtoID CMD_PARTY_BARBECUE_CONVENTION_STATE_NTF = new ProtoID(0x8104, typeof(PartyBarbecueConventionStateNtf), "CMD_PARTY_BARBECUE_CONVENTION_STATE_NTF", true);
         public static ProtoID CMD_PARTY_BARBECUE_STATE_NTF = new ProtoID(0x8105, typeof(PartyBarbecueStateNtf), "CMD_PARTY_BARBECUE_STATE_NTF", true);
         public static ProtoID CMD_PARTY_FIREWORKS_STATE_NTF = new ProtoID(0x8106, typeof(PartyFireworksStateNtf), "CMD_PARTY_FIREWORKS_STATE_NTF", true);

@@ -193,6 +193,7 @@ namespace GameServer
                 one.Attrs["CoupleId"] = couple.Id;
                 one.Attrs["LoverName"] = couple.Lover(one).Name;
                 one.SendAttrs("LoverId", "CoupleId", "LoverName");
+                AchievementHandlers.Act(one, "Couple");
             }
             conn.Send(new PlayerAnswerApplyForCoupleRsp { errorCode = ErrorID.Success, applyPlayerName = proposer.Name });
             Send(proposer, told);

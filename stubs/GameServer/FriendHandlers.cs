@@ -150,6 +150,7 @@ namespace GameServer
                 State(pair[0]).Blacks.Remove(pair[1].RoleId);
                 State(pair[0]).Applies.Remove(pair[1].RoleId);
                 Send(pair[0], new AddFriendNtf { friend = Info(pair[0], pair[1]) });
+                AchievementHandlers.Act(pair[0], "Friend");
             }
         }
 

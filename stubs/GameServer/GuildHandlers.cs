@@ -584,6 +584,7 @@ namespace GameServer
             SetAttrs(role, guild);
             SendJoined(guild, role);
             Update(guild);
+            AchievementHandlers.Act(role, "Guild");
         }
 
         private static void Apply(Server server, Connection conn, ProtoBody body)

@@ -7,7 +7,8 @@ using static GameDriver;
 /// <summary>
 /// Achievements, medals and head frames through the game's own code: the menu bar's achievement
 /// button, the catalogs of the achievement table, medals worn (the Medal attribute comes back), the
-/// ninth head medal refused, and a head frame picked from the own portrait on the personal board.
+/// ninth head medal refused, and a head frame picked from the own portrait on the personal board; a danced match
+/// completes "First Dance" with its tip, and the personal board's achievement tab lists the board role's achievements.
 /// </summary>
 [Collection("ClientNet")]
 public class AchievementTests
@@ -51,6 +52,40 @@ public class AchievementTests
             FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.HeadFrameID == 1, "the frame picked is worn");
             Assert.Equal(1u, role.Attrs["HeadFrameID"]);
             Assert.True(ScreenShows("Worn"));
+        });
+    }
+
+    [Fact]
+    public void ADancedMatchCompletesAnAchievementAndTheBoardsListTheRolesAchievements()
+    {
+        Serve(server =>
+        {
+            EnterWorld("achiever2");
+            server.World.Roles.Add(1, new GameServer.World.Role { RoleId = 1, Name = "Other" });
+            QuestTests.DanceMatches(1);
+            FramesUntil(() => ScreenConsole.Find("UI_Common/m_AchievementTips/m_RootNode/0") != null, "the completed achievement's tip");
+            Assert.Equal("First Dance", TextAt("UI_Common/m_AchievementTips/m_RootNode/0/m_TitleTxt"));
+            Assert.True(AchievementLogic.Instance.IsCompleted(10101));
+            FramesUntil(() => !ScreenShows("First Dance"), "the tip goes");
+
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_AchievementBtn");
+            FramesUntil(() => Showing(EWndID.UI_Achievement), "achievement window");
+            Enter("toggle UI_Achievement/m_PanelToggles[1]");
+            Assert.True(ScreenShows("1/1") && TextAt("UI_Achievement/m_AchievementPanel/m_ProgressPercent").StartsWith("10/"), "First Dance done, its points counted");
+            Click("UI_Achievement/m_CloseBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "world window");
+
+            const string Board = "UI_World/m_PersonalBoardControl(Clone)";
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenConsole.Find(Board + "/m_AchievementBtn") != null, "the own board");
+            Click(Board + "/m_AchievementBtn");
+            FramesUntil(() => ScreenShows("First Dance") && ScreenShows("1/1") && ScreenShows("Sweethearts"), "the own achievements");
+            Click(Board + "/m_CloseBtn");
+
+            ClientNet.SendMessage(new GetPlayerAttrReq { playerId = 1 });
+            FramesUntil(() => ScreenConsole.Find(Board + "/m_PersonalInfoView/m_PlayerNameText") != null && TextAt(Board + "/m_PersonalInfoView/m_PlayerNameText") == "Other", "the other role's board");
+            Click(Board + "/m_AchievementBtn");
+            FramesUntil(() => ScreenShows("0/1") && !ScreenShows("1/1"), "the other role's achievements, none done");
         });
     }
 }

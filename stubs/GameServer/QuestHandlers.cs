@@ -121,8 +121,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Hands in the finished quests asked for: each one's result, then the quests left, then the rewards to the
-        /// role's items and currencies. A quest the role doesn't hold or hasn't finished is refused.
+        /// Hands in the finished quests asked for: each one's result, then the quests left (if any), then the rewards to
+        /// the role's items and currencies. A quest the role doesn't hold or hasn't finished is refused.
         /// </summary>
         private static void Submit(Server server, Connection conn, ProtoBody body)
         {
@@ -146,7 +146,11 @@ namespace GameServer
             conn.Send(rsp);
             if (rsp.ResultSet.ContainsValue(ErrorID.Success))
             {
-                conn.Send(new SyncQuestStatusRsp { QuestInfoSet = role.Part<QuestLog>().Quests });
+                // an empty list comes to the client as none at all, which its handler doesn't take
+                if (role.Part<QuestLog>().Quests.Count > 0)
+                {
+                    conn.Send(new SyncQuestStatusRsp { QuestInfoSet = role.Part<QuestLog>().Quests });
+                }
                 ItemBagHandlers.Give(role, EItemActionSrc.Quest, reward);
             }
         }

@@ -29,7 +29,8 @@ namespace GameServer
     {
         public const string DateFormat = "yyyy-MM-dd HH:mm:ss";
 
-        private static readonly Random s_Random = new Random();
+        // seeded: a run of the same lines draws the same fairies
+        private static readonly Random s_Random = new Random(1);
         private static StaticDataVisitor s_Data;
 
         /// <summary>The game's VIP tables: the levels (vip.bytes) and their privileges (privilege.bytes).</summary>

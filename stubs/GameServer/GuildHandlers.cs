@@ -142,6 +142,8 @@ namespace GameServer
         private const int MissionDanceCount = 10;
         private const int MissionMerits = 20;
         private const int DoodleStep = 25;
+        /// <summary>The guild certificate creating a guild takes (item.json, sold in the mall).</summary>
+        private const int CertificateItemId = 200501;
 
         #endregion
 
@@ -549,12 +551,13 @@ namespace GameServer
 
         /// <summary>
         /// A role out of any guild creates one with a name no other guild has and becomes its
-        /// leader; its applications elsewhere are withdrawn.
+        /// leader, for a guild certificate (without one it is refused, the answer naming the item);
+        /// its applications elsewhere are withdrawn.
         /// </summary>
         private static void Create(Server server, Connection conn, ProtoBody body)
         {
             PlayerCreateDanceGroupReq req = (PlayerCreateDanceGroupReq)body;
-            PlayerCreateDanceGroupRsp rsp = new PlayerCreateDanceGroupRsp();
+            PlayerCreateDanceGroupRsp rsp = new PlayerCreateDanceGroupRsp { RequiredItemId = CertificateItemId, RequiredItemCount = 1 };
             string name = (req.name ?? string.Empty).Trim();
             if (conn.Role == null || GuildOf(conn.Role) != null || name.Length == 0 || name.Length > 17 || req.badge < 1
                 || Guilds.Values.Any(g => g.Name == name))
@@ -564,6 +567,13 @@ namespace GameServer
                 return;
             }
             World.Role role = conn.Role;
+            if (ItemCount(role, CertificateItemId) < 1)
+            {
+                rsp.error = ErrorID.DG_CreatingGroupNotEnoughItem;
+                conn.Send(rsp);
+                return;
+            }
+            TakeItem(role, CertificateItemId, 1);
             Guild guild = new Guild { Id = s_State.NextGuildId++, Name = name, Badge = req.badge };
             guild.Members.Add(new Member { Role = role, Job = EDGJob.Leader });
             Guilds.Add(guild.Id, guild);

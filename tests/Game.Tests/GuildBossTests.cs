@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Protocols;
 using UnityEngine;
 using UnityEngine.UI;
@@ -26,6 +28,7 @@ public class GuildBossTests
                 EnterWorld("boss1");
                 Click("NewWorldMap/DanceGroupLobby_2");
                 FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+                GameServer.ItemBagHandlers.Give(server.World.Roles.Values.Single(), EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
                 Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
                 Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
                 Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
@@ -105,6 +108,7 @@ public class GuildBossTests
                 EnterWorld("boss2");
                 Click("NewWorldMap/DanceGroupLobby_2");
                 FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+                GameServer.ItemBagHandlers.Give(server.World.Roles.Values.Single(), EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
                 Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
                 Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Moons");
                 Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");

@@ -36,7 +36,16 @@ public class GuildTests
             Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
             Click("UI_GuildLobby/CreateGuildView/m_BadgeBtns[2]");
             Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+            // Without the certificate creating is refused; its box buys it in the quick cart, and creating takes it.
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("DG_LackOfCertificate")), "the lack of the certificate");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => Showing(EWndID.UI_ShoppingCart) && ScreenShows("Guild Certificate"), "the certificate in the quick cart");
+            Click("UI_ShoppingCart/m_PayBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200501) == 1 && ScreenConsole.Find("UI_Common/m_TipBox/m_OkButton") != null, "the certificate bought");
+            Click("UI_Common/m_TipBox/m_OkButton");
+            Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
             FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.HasDanceGroup(), "the new guild's id");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200501) == 0, "the certificate taken");
             uint guildId = GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId;
             FramesUntil(() => CommonUI.Instance.MenuBar.GetComponentsInChildren<UnityEngine.UI.Button>(true).Single(b => b.name == "m_DanceGroupBtn").interactable,
                 "the menu bar's dance-group button follows the new guild");

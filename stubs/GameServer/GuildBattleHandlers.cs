@@ -3,7 +3,8 @@
 // phase at login and when it changes. A guild (GuildHandlers' guilds) is enrolled by its leader or vice leader, who
 // appoints its participants; in the battle each participant challenges the stages: a challenge is a dance match of the
 // challenger alone (the stage's song, mode and floor), whose mark gives its stars and may occupy the stage for the
-// guild. The guilds rank by the stars they won. The windows a role has open are sent their changes.
+// guild. A guild's stars are those of the stages it holds; the guilds rank by them. The windows a role has open are
+// sent their changes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -595,7 +596,8 @@ namespace GameServer
 
         /// <summary>
         /// A challenge's end: the stars its mark reached; more stars than the occupier's (or as many and a higher mark)
-        /// win and occupy the stage for the guild, its stars counted for the guild and the dancer, its rewards given.
+        /// win and occupy the stage for the guild, its stars counted for the guild (and taken off the guild that held it)
+        /// and the dancer, its rewards given.
         /// The dancer gets the result (its results as a guild battle's) and is out of the challenge's scene; the
         /// challenge is recorded, the open halls, stage details and ranks hear it.
         /// </summary>
@@ -626,6 +628,11 @@ namespace GameServer
             state.LastResult = win ? ChallengeState.ChallengeSucceeded : ChallengeState.ChallengeFailed;
             if (win)
             {
+                Entry displaced;
+                if (defender != null && war.Entries.TryGetValue(state.OccupierGuild, out displaced))
+                {
+                    displaced.Stars -= defender.stars;
+                }
                 state.Occupier = role;
                 state.OccupierGuild = guild.Id;
                 state.OccupierGuildName = guild.Name;

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Protocols;
+using Protocols.Error;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -8,7 +11,7 @@ using static GameDriver;
 /// <summary>
 /// The guild battle through the game's own code: the battle box without a guild, then with one: enrolled, the leader
 /// appointed, the prepare view's rewards; in the battle the hall, a stage challenged as a dance match to its result, and
-/// the ranks.
+/// the ranks; a rival guild then takes the stage, and the stars go with it.
 /// </summary>
 [Collection("ClientNet")]
 public class GuildBattleTests
@@ -26,6 +29,7 @@ public class GuildBattleTests
             FramesUntil(() => ScreenShows("No guild tip"), "the tip");
             Click("UI_Common/m_TipBox/m_OkButton");
             FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+            GameServer.ItemBagHandlers.Give(server.World.Roles.Values.Single(), EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
             Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
             Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
             Click("UI_GuildLobby/CreateGuildView/m_BadgeBtns[2]");
@@ -48,6 +52,16 @@ public class GuildBattleTests
             FramesUntil(() => ScreenConsole.Find(box + "/m_DispatchView/m_AutoFilledTag") == null, "the guild's auto fill off");
             Click(box + "/m_DispatchView/CloseBtn");
             Click(box + "/m_EnrollView/CloseBtn");
+
+            // A rival guild is made and enrolled, its leader appointed.
+            using OtherPlayer rival = new OtherPlayer("battle2");
+            GameServer.ItemBagHandlers.Give(server.World.Roles[rival.RoleId], EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
+            rival.Send(new PlayerCreateDanceGroupReq { name = "Moons", badge = 1 });
+            Assert.Equal(ErrorID.Success, rival.Wait<PlayerCreateDanceGroupRsp>().error);
+            rival.Send(new DanceGroupWarEnrollReq());
+            Assert.Equal(ErrorID.Success, rival.Wait<DanceGroupWarEnrollRsp>().errCode);
+            rival.Send(new DanceGroupWarEditParticipateMemberReq { roleId = rival.RoleId, participate = true });
+            Assert.Equal(ErrorID.Success, rival.Wait<DanceGroupWarEditParticipateMemberRsp>().errCode);
 
             // The war's phases run on (as if their time were over): preparing, the box shows the prepare view and its rewards.
             GameServer.GuildBattleHandlers.Settings config = GameServer.GuildBattleHandlers.Config;
@@ -103,6 +117,21 @@ public class GuildBattleTests
             Assert.Equal("1", TextAt("UI_GuildBattle/m_RankViewPreb(Clone)/m_RankView/m_ItemParent/m_ItemPrefab(Clone)/m_CurrentPointTxt"));
             Click("UI_GuildBattle/m_RankViewPreb(Clone)/m_BtRecord");
             FramesUntil(() => ScreenShows(GamePlayer.MainPlayer.PlayerAttr.AttrData.Name + " of Stars took Moon Stage with 1 stars"), "the challenge's line");
+
+            // The rival takes the stage with two stars (1000 points): its guild has the stage's stars, the first none.
+            rival.Send(new DanceGroupWarChallengeReq { stageId = config.Stages[0].Id });
+            Assert.Equal(ErrorID.Success, rival.Wait<DanceGroupWarChallengeRsp>().errCode);
+            PrepareStartNtf prepare = rival.Wait<PrepareStartNtf>();
+            rival.Send(new PlayerChangeStateInSceneReq { state = (int)EDanceScenePlayerState.ToStart });
+            rival.Wait<StartStageNtf>();
+            ReportRoundInfoReq round = new ReportRoundInfoReq { curRound = 1, keyRank = ERoundRank.Perfect, mark = 1000 };
+            round.md5Bytes = round.MD5Encrypt(prepare.checkKey, prepare.mode, prepare.difficulty, prepare.playway, prepare.musicId);
+            round.listInfo.Add(new AuditionModeRoundInfo { rank = ERoundRank.Perfect, mark = 1000 });
+            rival.Send(round);
+            rival.Send(new PlayerChangeStateInSceneReq { state = (int)EDanceScenePlayerState.ToEnd });
+            Assert.Equal(2, rival.Wait<DanceGroupWarChallengeResultNtf>().guildStarCount);
+            FramesUntil(() => TextAt("UI_GuildBattle/m_TargetInfo/m_Score") == "2/9", "the rival's stars");
+            Assert.Equal("0/9", TextAt("UI_GuildBattle/m_MyInfo/m_Score"));
         });
     }
 }

@@ -670,9 +670,9 @@ public class RightTopUI : MonoBehaviour
             return;
         }
 
-        // SelectBoss and Result are re-applied on every tick even when unchanged. Other phases are
+        // None, SelectBoss and Result are re-applied on every tick even when unchanged. Other phases are
         // assigned only when the button's phase differs from GuildBossLogic.Instance.State.
-        if (m_GuildBossBtn.GuildBossState == GuildBossPhase.SelectBoss || m_GuildBossBtn.GuildBossState == GuildBossPhase.Result||
+        if (m_GuildBossBtn.GuildBossState == GuildBossPhase.None || m_GuildBossBtn.GuildBossState == GuildBossPhase.SelectBoss || m_GuildBossBtn.GuildBossState == GuildBossPhase.Result||
             m_GuildBossBtn.GuildBossState != GuildBossLogic.Instance.State)
         {
             m_GuildBossBtn.GuildBossState = GuildBossLogic.Instance.State;

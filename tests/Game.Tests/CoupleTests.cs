@@ -102,7 +102,7 @@ public class CoupleTests
                 GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
                 MeetInAWaitRoom(other);
                 Propose(other);
-                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_PlayerSettingRefuse")), "the other takes no proposals");
+                FramesUntil(() => ScreenShows("This player takes no proposals"), "the other takes no proposals");
                 Assert.Equal(1, GameServer.ItemBagHandlers.Count(me, 200401));
                 Assert.DoesNotContain(other.Received, m => m is PlayerApplyForCoupleNtf);
                 Click("UI_Common/m_TipBox/m_OkButton");

@@ -68,10 +68,10 @@ public class WeddingInScene : MonoBehaviour
 								p.RoleAni.AddAniClip("w_bride_jinmen", "W_bride_jinmen");
 								p.RoleAni.AddAniClip("w_bride_walk_loop", "W_bride_walk_loop");
 
-								// When the mask sex is not Man, the girl_marry clips are
+								// For a masked couple (mask sex not None), the girl_marry clips are
 								// registered under the same W_bride names, so playback by those
 								// names picks up the variant.
-								if (sex != EMaskSex.Male)
+								if (sex != EMaskSex.None)
 								{
 									p.RoleAni.AddAniClip("girl_marry_qianshou_girl", "W_bride_qianshou");
 									p.RoleAni.AddAniClip("girl_marry_duishi_girl", "W_bride_duishi");
@@ -106,7 +106,7 @@ public class WeddingInScene : MonoBehaviour
 								//添加新建剪辑
 								p.RoleAni.AddAniClip("w_groom_wait", "W_groom_wait");
 
-								if (sex != EMaskSex.Male)
+								if (sex != EMaskSex.None)
 								{
 									// In that case the groom's slot itself is moved to a fixed
 									// local offset, not the player.
@@ -251,7 +251,7 @@ public class WeddingInScene : MonoBehaviour
                                 trans = posArray[1];
                                 SetPlayerTransParent(p.transform, trans);
                                 string aniName = string.Empty;
-                                if (sex != EMaskSex.Male)
+                                if (sex != EMaskSex.None)
                                 {
                                     aniName = "girl_w_bride_pose0" + posePrefIndex;
                                 }
@@ -279,7 +279,7 @@ public class WeddingInScene : MonoBehaviour
                                 SetPlayerTransParent(p.transform, trans);
                                 string aniName = string.Empty;
 
-                                if (sex != EMaskSex.Male)
+                                if (sex != EMaskSex.None)
                                 {
                                     aniName = "girl_w_groom_pose0" + posePrefIndex;
                                 }

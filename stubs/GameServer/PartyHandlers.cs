@@ -15,7 +15,8 @@ namespace GameServer
         public class Guest
         {
             public int Facility, FacilityPos, Activity, Picks, BuffId;
-            public DateTime NextPick, BuffEnds;
+            public DateTime? NextPick;
+            public DateTime BuffEnds;
         }
 
         /// <summary>
@@ -281,7 +282,8 @@ namespace GameServer
 
         /// <summary>
         /// Moves the room on to now: fireworks, the convention and the star beach open and close as
-        /// the room's activity, its spending and the time say; buffs run out.
+        /// the room's activity, its spending and the time say; buffs run out; a guest whose big shell cool down
+        /// has passed is told its star beach (its shell can be picked again).
         /// </summary>
         private static void Advance(Scene scene, DateTime now)
         {
@@ -335,6 +337,11 @@ namespace GameServer
                 scene.Send(new PartyComponentCloseNtf { comType = PartyComponentType.StarBeach });
                 room.StateId = 0;
                 SendStates(scene, PartyComponentType.Common);
+            }
+            foreach (KeyValuePair<ulong, Guest> guest in room.Guests.Where(g => g.Value.NextPick <= now).ToArray())
+            {
+                guest.Value.NextPick = null;
+                scene.Find(guest.Key)?.Role.Conn?.Send(States(scene, guest.Key, PartyComponentType.StarBeach));
             }
             foreach (KeyValuePair<ulong, Guest> guest in room.Guests.Where(g => g.Value.BuffId > 0 && g.Value.BuffEnds <= now).ToArray())
             {

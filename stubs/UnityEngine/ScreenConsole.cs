@@ -1,6 +1,6 @@
 // The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and the objects a touch clicks
 // (world and scene objects with a click handler, shown "[click]"; pictures shown "[image WxH]"), and runs typed lines (click/set/toggle by object path,
-// down/up holding a pointer on one, key/press/release for the keyboard).
+// down/up holding a pointer on one, key/press/release for the keyboard, move putting a body onto another object; trigger colliders shown "[trigger]").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,7 +16,7 @@ namespace UnityEngine
         public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name + Rank(t); }
         static string Rank(Transform t) { int i = t.parent.m_Children.Where(c => c.name == t.name).ToList().IndexOf(t); return i > 0 ? "#" + (i + 1) : ""; }
 
-        static bool IsUI(Component c) { return c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler || c is RawImage r && r.texture != null; }
+        static bool IsUI(Component c) { return c is Collider col && col.isTrigger && c.GetComponent<MonoBehaviour>() != null || c is Text t && t.text.Length > 0 || c is Selectable || c is IPointerClickHandler || c is RawImage r && r.texture != null; }
         static bool HasUI(Transform t) { return t.GetComponents<Component>().Any(IsUI) || t.m_Children.Any(ch => ch.gameObject.m_ActiveSelf && HasUI(ch)); }
 
         public static string Describe(GameObject go)
@@ -32,6 +32,7 @@ namespace UnityEngine
                     case Selectable s: parts.Add("[" + s.GetType().Name.ToLowerInvariant() + "]"); break;
                     case Text tx: if (tx.isActiveAndEnabled && tx.text.Length > 0 && !(go.GetComponentInParent<InputField>() is InputField)) parts.Add("\"" + tx.text.Replace("\n", "\\n") + "\""); break;
                     case IPointerClickHandler _: parts.Add("[click]"); break;
+                    case Collider col: if (IsUI(col)) parts.Add("[trigger]"); break;
                     case RawImage r: if (r.texture != null) parts.Add("[image " + r.texture.width + "x" + r.texture.height + "]"); break;
                 }
             }
@@ -82,11 +83,16 @@ namespace UnityEngine
                 if (p[0] == "release") Input.ReleaseKey(k); else Input.PressKey(k, p[0] == "key");
                 return true;
             }
-            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle" && p[0] != "down" && p[0] != "up") { w.WriteLine("commands: screen | click <path> | down <path> | up <path> | set <path> <text> | toggle <path> | key <key> | press <key> | release <key> | wait <seconds> | quit"); return false; }
+            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle" && p[0] != "down" && p[0] != "up" && p[0] != "move") { w.WriteLine("commands: screen | click <path> | down <path> | up <path> | set <path> <text> | toggle <path> | move <path> <target path> | key <key> | press <key> | release <key> | wait <seconds> | quit"); return false; }
             GameObject go = Find(p[1]);
             if (go == null) { w.WriteLine("no active object at " + p[1]); return false; }
             switch (p[0])
             {
+                case "move":
+                    GameObject target = Find(p[2]);
+                    if (target == null) { w.WriteLine("no active object at " + p[2]); return false; }
+                    Move(go, target);
+                    return true;
                 case "click": return Click(go, w);
                 case "down":
                 case "up": return Pointer(go, p[0] == "down", w);
@@ -114,6 +120,17 @@ namespace UnityEngine
             if (down) foreach (var h in comps.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
             else foreach (var h in comps.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
             return true;
+        }
+
+        // The body put onto the target as a walk there would: where both have colliders, one a trigger, the engine's physics
+        // tells each one's behaviours OnTriggerEnter with the other's collider.
+        public static void Move(GameObject go, GameObject target)
+        {
+            go.transform.position = target.transform.position;
+            Collider a = go.GetComponent<Collider>(), b = target.GetComponent<Collider>();
+            if (a == null || b == null || !a.isTrigger && !b.isTrigger) return;
+            foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) EngineLoop.CallMessage(mb, "OnTriggerEnter", a);
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) EngineLoop.CallMessage(mb, "OnTriggerEnter", b);
         }
 
         public static bool Click(GameObject go, TextWriter w = null)

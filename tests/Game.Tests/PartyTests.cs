@@ -113,10 +113,18 @@ public class PartyTests
                 // The fireworks over, the food bought opens the convention, then the star beach.
                 RealTimeUntil(() => Party.BBQCountDownTime > 0, "the barbecue convention", 15);
                 Assert.True(Shown("shell1"), "the convention's shells");
+                // The role walks into two shells (the typed line): each trigger picks its shell.
+                Assert.True(ScreenConsole.Execute("move MainPlayer shell1", System.IO.TextWriter.Null));
+                FramesUntil(() => ItemBagHandlers.Count(host, 200263) == 1 && !Shown("shell1"), "the first shell picked");
+                Assert.True(ScreenConsole.Execute("move MainPlayer shell2", System.IO.TextWriter.Null));
+                FramesUntil(() => ItemBagHandlers.Count(host, 200263) == 2, "the second shell picked");
                 RealTimeUntil(() => Party.StartBeatchCountDownTime > 0 && Shown("Juhui/m_BigShell"), "the star beach", 15);
                 Click("Juhui/m_BigShell");
-                FramesUntil(() => ScreenShows("Star Shell"), "the shell picked");
-                Assert.Equal(1, ItemBagHandlers.Count(host, 200263));
+                FramesUntil(() => ItemBagHandlers.Count(host, 200263) == 3 && !Shown("Juhui/m_BigShell/m_TipClickObj"), "the big shell picked, cooling down");
+                // Its cool down over, the big shell is picked again.
+                RealTimeUntil(() => Shown("Juhui/m_BigShell/m_TipClickObj"), "the big shell's cool down over", 10);
+                Click("Juhui/m_BigShell");
+                FramesUntil(() => ItemBagHandlers.Count(host, 200263) == 4, "the big shell picked again");
                 other.Send(new PlayerStarBeachPickReq());
                 Assert.Equal(ErrorID.StateIsNotValid, other.Wait<PlayerStarBeachPickRsp>().errorCode);
 

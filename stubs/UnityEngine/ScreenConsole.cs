@@ -124,7 +124,7 @@ namespace UnityEngine
 
         // The body put onto the target as a walk there would: where both have colliders, one a trigger, the engine's physics
         // tells each one's behaviours OnTriggerEnter with the other's collider.
-        public static void Move(GameObject go, GameObject target)
+        static void Move(GameObject go, GameObject target)
         {
             go.transform.position = target.transform.position;
             Collider a = go.GetComponent<Collider>(), b = target.GetComponent<Collider>();

@@ -176,6 +176,35 @@ public class MatchTests
         });
     }
 
+    /// <summary>The bubble lesson: a bubble touched, then the bubble of two touches (its extra circle), to the slide's guide.</summary>
+    [Fact]
+    public void BubbleLessonReachesItsSlide()
+    {
+        Serve(server =>
+        {
+            EnterWorld("pupil32");
+            Click("UI_World/m_SetBtn");
+            Enter("toggle UI_GameSetting/m_Toggles[1]");
+            Click("UI_GameSetting/m_MatchTeach/Bubble");
+            FramesUntil(() => Showing(EWndID.UI_NoviceTeach) && Shows("UI_NoviceTeach/m_Dialog"), "the teacher's first dialog");
+            string bubble = "UI_NoviceTeach/m_OsuPrefab(Clone)/m_OsuElemRoot/m_OsuElemPreb[{0}](Clone)/m_TouchArea";
+            Action<ENoviceTeachStep> at = step => FramesUntil(() => NoviceTeachLogic.Instance.CurrentStep == step, step.ToString());
+            Click("UI_NoviceTeach/m_Dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.OsuOneClickReachP);
+            Click(string.Format(bubble, 0));
+            Click("UI_NoviceTeach/m_Dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.OsuMultiClickReachPFirst);
+            Click(string.Format(bubble, 1));
+            at(ENoviceTeachStep.OsuMultiClickReachPSecond);
+            Click(string.Format(bubble, 1));
+            Click("UI_NoviceTeach/m_Dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Guide_NTOsu_SlideOneSlide")), "the slide's guide");
+        });
+    }
+
     /// <summary>
     /// The lyric lesson: a held note let go at once gives the fail dialog and the note again; skip
     /// asks first, then leaves to the world.

@@ -405,12 +405,11 @@ public class ManualControl : UIWindow
 
     /// <summary>
     /// Three ways in. A returning stage opens Quest. A ManualOpenMainUIRsp in uiData opens Main.
-    /// With no data and no stage return, Agent opens. When m_Return is set and uiData is non-null,
-    /// Quest is shown first and then Main.
+    /// With no data and no stage return, Agent opens.
     /// </summary>
     protected override void PrepareToShow(object uiData)
     {
-        if (ManualStageLogic.Instance.m_Return)
+        if (ManualStageLogic.Instance.m_Return && uiData == null)
         {
             m_Toggles[1].isOn = true;
             m_ManualTabs = EManualTabs.ManualQuest;

@@ -166,6 +166,13 @@ public class ManualTests
             Assert.Null(SceneHandlers.RoomOf(role));
             Click("UI_Manual/m_QuestMessagePreb(Clone)/m_QuestRewardBtns[0]");
             FramesUntil(() => ManualLogic.Instance.m_CurExp == 10, "the first star's exp");
+
+            // the Main tab after the stage opens once and stays: nothing asks for the quests or closes the main view again
+            List<ProtoBody> closes = Record(ProtoID.CMD_MANUAL_OPEN_MAIN_UI_REQ);
+            Enter("toggle UI_Manual/m_Toggles[0]");
+            FramesUntil(() => ScreenShows("10/100"), "the main view");
+            Frames(2);
+            Assert.DoesNotContain(closes, req => !((ManualOpenMainUIReq)req).isOpen);
             Click("UI_Manual/m_CloseBtn");
             FramesUntil(() => Showing(EWndID.UI_World), "the world again");
         });

@@ -184,6 +184,8 @@ public class FigureRegulator : MonoBehaviour
         }
         else if (this.m_AddBtnAction != null)
         {
+            // shown before the action, which reads Quantity (the shown text)
+            this.SetText();
             this.m_AddBtnAction();
         }
         this.SetText();
@@ -207,6 +209,7 @@ public class FigureRegulator : MonoBehaviour
         }
         else if (this.m_ReduceBtnAction != null)
         {
+            this.SetText();
             this.m_ReduceBtnAction();
         }
         this.SetText();

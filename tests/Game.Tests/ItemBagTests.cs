@@ -77,9 +77,19 @@ public class ItemBagTests
 
             Click("UI_BuildHall/m_GemstoneView/m_Layout/m_StonePre(Clone)");
             Click("UI_BuildHall/m_DetialView/m_SynBtn");
-            Click("UI_BuildHall/m_StoneSelectView/m_Elems[0]/m_Regulator/m_MaxBtn");
+            // the picker makes what it shows: +, + and - show 1
+            string picker = "UI_BuildHall/m_StoneSelectView/m_Elems[0]/m_Regulator/";
+            Click(picker + "m_AddButton");
+            Click(picker + "m_AddButton");
+            Click(picker + "m_ReduceButton");
+            Assert.Equal("1", TextAt(picker + "m_CurNumText"));
             Click("UI_BuildHall/m_StoneSelectView/SynthetizeBtn");
-            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 3, "three rubies from nine shards");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 1, "one ruby from three shards");
+            Click("UI_BuildHall/m_StoneSelectView/CloseBtn");
+            Click("UI_BuildHall/m_DetialView/m_SynBtn");
+            Click(picker + "m_MaxBtn");
+            Click("UI_BuildHall/m_StoneSelectView/SynthetizeBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 3, "two rubies more from six shards");
 
             Assert.Equal(1, ItemBagHandlers.Count(role, 6120001));
             Assert.Equal(3, ItemBagHandlers.Count(role, 6120002));

@@ -890,6 +890,7 @@ namespace Protocols
         public static ProtoID CMD_PLAYER_INDIANA_REQ = new ProtoID(0x817f, typeof(PlayerIndianaReq), "CMD_PLAYER_INDIANA_REQ", true);
         public static ProtoID CMD_PLAYER_INDIANA_RESULT_QUERY_REQ = new ProtoID(0x8180, typeof(PlayerIndianaResultQueryReq), "CMD_PLAYER_INDIANA_RESULT_QUERY_REQ", true);
         public static ProtoID CMD_PLAYER_INDIANA_RESULT_RECORD_REQ = new ProtoID(0x8181, typeof(PlayerMyIndianaRecordReq), "CMD_PLAYER_INDIANA_RESULT_RECORD_REQ", true);
+        public static ProtoID CMD_PLAYER_INDIANA_CLIENT_CLOSE_UI = new ProtoID(0x81ef, typeof(IndianaClientCloseUI), "CMD_PLAYER_INDIANA_CLIENT_CLOSE_UI", true);
         public static ProtoID CMD_PLAYER_INVITE_DATE_REQ = new ProtoID(0x8182, typeof(PlayerInviteDateReq), "CMD_PLAYER_INVITE_DATE_REQ", true);
         public static ProtoID CMD_PLAYER_INVITE_PLAYER_JOIN_SCENE_REQ = new ProtoID(0x8183, typeof(PlayerInvitePlayerJoinSceneReq), "CMD_PLAYER_INVITE_PLAYER_JOIN_SCENE_REQ", true);
         public static ProtoID CMD_PLAYER_IS_INVITED_JOIN_SCENE_REQ_NTF_RSP = new ProtoID(0x8184, typeof(PlayerIsInvitedJoinSceneReqNtfRsp), "CMD_PLAYER_IS_INVITED_JOIN_SCENE_REQ_NTF_RSP", true);

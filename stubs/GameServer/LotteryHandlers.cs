@@ -115,11 +115,9 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_LIST_REQ] = (server, conn, body) => conn.Send(IndianaList(conn.Role));
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_REQ] = IndianaBuy;
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_QUERY_REQ] = IndianaResult;
-            Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_RECORD_REQ] = (server, conn, body) =>
-            {
-                PlayerMyIndianaRecordRsp rsp = new PlayerMyIndianaRecordRsp { errorId = ErrorID.Success, announcementList = IndianaAnnouncements };
-                conn.Send(rsp);
-            };
+            Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_RECORD_REQ] = (server, conn, body) => conn.Send(IndianaRecords(conn.Role));
+            // the treasure's window closed: nothing the stand-in keeps depends on it
+            Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_CLIENT_CLOSE_UI] = (server, conn, body) => { };
         }
 
         /// <summary>The role's draws, begun anew each day.</summary>
@@ -541,6 +539,15 @@ namespace GameServer
         /// <summary>The drawn rounds by entry id * 1000 + turn: the winning code and every code with its buyer.</summary>
         public static readonly Dictionary<int, KeyValuePair<string, List<KeyValuePair<string, World.Role>>>> IndianaResults = new Dictionary<int, KeyValuePair<string, List<KeyValuePair<string, World.Role>>>>();
 
+        /// <summary>A round's codes with their buyers (a drawn one's, else the running round's) and its winning code once drawn.</summary>
+        private static List<KeyValuePair<string, World.Role>> RoundCodes(int entryId, int turn, out string winner)
+        {
+            KeyValuePair<string, List<KeyValuePair<string, World.Role>>> result;
+            bool drawn = IndianaResults.TryGetValue(entryId * 1000 + turn, out result);
+            winner = drawn ? result.Key : null;
+            return drawn ? result.Value : Round(entryId).Codes;
+        }
+
         /// <summary>
         /// The buyers of a round (the one running or one drawn) with their codes, and its winner once drawn.
         /// </summary>
@@ -548,13 +555,12 @@ namespace GameServer
         {
             PlayerIndianaResultQueryReq req = (PlayerIndianaResultQueryReq)body;
             PlayerIndianaResultQueryRsp rsp = new PlayerIndianaResultQueryRsp { errorId = ErrorID.Success, entryId = req.entryId, Turn = req.turn };
-            KeyValuePair<string, List<KeyValuePair<string, World.Role>>> result;
-            List<KeyValuePair<string, World.Role>> codes = Round(req.entryId).Codes;
-            if (IndianaResults.TryGetValue(req.entryId * 1000 + req.turn, out result))
+            string winner;
+            List<KeyValuePair<string, World.Role>> codes = RoundCodes(req.entryId, req.turn, out winner);
+            if (winner != null)
             {
-                codes = result.Value;
-                rsp.RewardCode = result.Key;
-                rsp.RewardRoleId = codes.First(c => c.Key == result.Key).Value.RoleId;
+                rsp.RewardCode = winner;
+                rsp.RewardRoleId = codes.First(c => c.Key == winner).Value.RoleId;
             }
             foreach (IGrouping<World.Role, KeyValuePair<string, World.Role>> buyer in codes.GroupBy(c => c.Value))
             {
@@ -565,6 +571,34 @@ namespace GameServer
                 };
             }
             conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// The records: the role's codes in each round it bought in (the running rounds' and the drawn ones', the winning
+        /// code marked 1) with the round's treasure, and the announcements of the rounds drawn.
+        /// </summary>
+        private static PlayerMyIndianaRecordRsp IndianaRecords(World.Role role)
+        {
+            PlayerMyIndianaRecordRsp rsp = new PlayerMyIndianaRecordRsp { errorId = ErrorID.Success, announcementList = IndianaAnnouncements };
+            foreach (IndianaItemEntry entry in ActivityHandlers.GameData.GetDataEnumerator<IndianaItemEntry>())
+            {
+                for (int turn = 1; turn <= Round(entry.Id).Turn; turn++)
+                {
+                    string winner;
+                    List<KeyValuePair<string, int>> mine = RoundCodes(entry.Id, turn, out winner).Where(c => c.Value == role)
+                        .Select(c => new KeyValuePair<string, int>(c.Key, c.Key == winner ? 1 : 0)).ToList();
+                    if (mine.Count > 0)
+                    {
+                        IndianaAnnouncementItem drawn = IndianaAnnouncements.FirstOrDefault(a => a.entryId == entry.Id && a.turn == turn);
+                        rsp.recordList.Add(new MyIndianaRecordItem
+                        {
+                            dtPhase = drawn != null ? drawn.dtPhase : DateTime.Now, turn = turn, records = mine,
+                            item = role.Sex == (byte)ESex.Male ? entry.MaleItem : entry.FemaleItem,
+                        });
+                    }
+                }
+            }
+            return rsp;
         }
 
         #endregion

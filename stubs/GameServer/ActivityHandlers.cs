@@ -68,9 +68,13 @@ namespace GameServer
         public Dictionary<int, int> Exchanged = new Dictionary<int, int>();
         /// <summary>The carnival's days the role took the free reward of, by day (1 to 7).</summary>
         public Dictionary<int, CrazyInfo> Carnival = new Dictionary<int, CrazyInfo>();
-        /// <summary>What the role claimed today of the daily activities, by activity id.</summary>
+        /// <summary>What the role claimed today of the daily activities, by activity id, and the times it did each daily target.</summary>
         public Dictionary<int, HashSet<int>> ClaimedToday = new Dictionary<int, HashSet<int>>();
+        public Dictionary<int, int> DoneToday = new Dictionary<int, int>();
         public DateTime ClaimedDay = DateTime.Today;
+        /// <summary>The M coins the role spent, and the seconds on line that reach its next online gift.</summary>
+        public long SpentM;
+        public double NextGift = double.MaxValue;
 
         public HashSet<int> Today(int activityId)
         {
@@ -78,6 +82,7 @@ namespace GameServer
             {
                 ClaimedDay = DateTime.Today;
                 ClaimedToday.Clear();
+                DoneToday.Clear();
             }
             HashSet<int> claimed;
             if (!ClaimedToday.TryGetValue(activityId, out claimed))
@@ -190,6 +195,14 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_TOTAL_ONLINE_OPEN_UI_REQ] = (server, conn, body) => conn.Send(OnlineState(conn.Role, ((PlayerActivityTotalOnlineOpenUIReq)body).activityId));
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_DISCOUNT_BUY_REQ] = (server, conn, body) => conn.Send(DiscountState(conn.Role, ((PlayerGetActivityDiscountBuyReq)body).activityID));
             Handlers.Map[ProtoID.CMD_PLAYER_ACTIVITY_DISCOUNT_GIFT_PACKAGE_OPEN_UI_REQ] = (server, conn, body) => conn.Send(PackageState(conn.Role));
+            Handlers.Ticks.Add(server =>
+            {
+                foreach (World.Role role in server.World.OnlineRoles().Where(r => OnlineSeconds(r) >= r.Part<ActivityState>().NextGift))
+                {
+                    SendOnlineGift(role);
+                }
+            });
+            MatchHandlers.Danced.Add((server, dancer, info) => DailyDone(dancer.Role, 3));
         }
 
         /// <summary>
@@ -273,11 +286,7 @@ namespace GameServer
             conn.Send(OnlineRewardState(role));
             TargetsChanged(role);
             SendRecharge(role);
-            ActivityStaticData gift = Activity(ACTIVITY_TYPE.TotalOnlineGift);
-            if (gift != null)
-            {
-                conn.Send(OnlineGiftState(gift, role));
-            }
+            SendOnlineGift(role);
             ActivityStaticData carnival = Activity(ACTIVITY_TYPE.SevenDayCrazy);
             if (carnival != null)
             {
@@ -363,6 +372,7 @@ namespace GameServer
             { ACTIVITY_TYPE.SevenDayTarget, ClaimTarget }, { ACTIVITY_TYPE.DailyActivity, ClaimChest }, { ACTIVITY_TYPE.SevenLogin, ClaimLogin },
             { ACTIVITY_TYPE.ItemExchange, ClaimExchange },
             { ACTIVITY_TYPE.TotalOnline, ClaimOnline }, { ACTIVITY_TYPE.DiscountBuy, ClaimDiscount }, { ACTIVITY_TYPE.DiscountGiftPackage, ClaimPackage },
+            { ACTIVITY_TYPE.TotalConsumption, ClaimConsumption },
         };
 
         /// <summary>
@@ -440,9 +450,8 @@ namespace GameServer
         #region Daily activity
 
         /// <summary>
-        /// The daily activity's state today: each target's times (signing in counts for target 1; no other target has
-        /// anything that counts it), the points they make, and the chests with their states (1: the points reach it, 2:
-        /// claimed).
+        /// The daily activity's state today: each target's times (signing in counts for target 1, the others as DailyDone
+        /// counts them), the points they make, and the chests with their states (1: the points reach it, 2: claimed).
         /// </summary>
         public static PlayerActivityDailyActivityStateNtf DailyState(ActivityStaticData activity, World.Role role)
         {
@@ -451,15 +460,17 @@ namespace GameServer
             {
                 activityId = activity.ActivityId, beginTime = DateTime.Today, endTime = DateTime.Today.AddDays(1), targetConfs = daily.Targets,
             };
+            HashSet<int> claimed = role.Part<ActivityState>().Today(activity.ActivityId);
             bool signed = SignInHandlers.State(role).Records.Any(r => !r.isReplenishSign && r.time.Date == DateTime.Today);
             foreach (DailyActivityConf target in daily.Targets)
             {
-                int times = target.TargetId == 1 && signed ? 1 : 0;
+                int done;
+                role.Part<ActivityState>().DoneToday.TryGetValue(target.TargetId, out done);
+                int times = target.TargetId == 1 ? (signed ? 1 : 0) : done;
                 ntf.completedTargetTimes.Add(Math.Min(times, target.TargetMaxCompletedTimes));
                 ntf.completedTargetMaxTimes.Add(target.TargetMaxCompletedTimes);
                 ntf.curActivityPoints += Math.Min(times, target.TargetMaxCompletedTimes) * target.ActivityPoints;
             }
-            HashSet<int> claimed = role.Part<ActivityState>().Today(activity.ActivityId);
             for (int i = 0; i < daily.Chests.Count; i++)
             {
                 DailyActivityChest chest = daily.Chests[i];
@@ -485,6 +496,29 @@ namespace GameServer
             ItemBagHandlers.Give(role, EItemActionSrc.DailyActivity, items);
             role.Part<ActivityState>().Today(req.activityId).Add(req.targetId);
             return ErrorID.Success;
+        }
+
+        /// <summary>
+        /// The role did a daily target's act once more (2: a quest submitted, 3: a match danced, 4: the mall opened or a
+        /// purchase): it counts up to the target's times a day, and the role hears of the daily activity's new state.
+        /// </summary>
+        public static void DailyDone(World.Role role, int targetId)
+        {
+            ActivityStaticData activity = Activity(ACTIVITY_TYPE.DailyActivity);
+            DailyActivityConf target = Config.DailyActivity.Targets.FirstOrDefault(t => t.TargetId == targetId);
+            if (activity == null || target == null || !IsOpen(activity.ActivityId, role))
+            {
+                return;
+            }
+            ActivityState state = role.Part<ActivityState>();
+            state.Today(activity.ActivityId);
+            int done;
+            state.DoneToday.TryGetValue(targetId, out done);
+            if (done < target.TargetMaxCompletedTimes)
+            {
+                state.DoneToday[targetId] = done + 1;
+                role.Conn?.Send(DailyState(activity, role));
+            }
         }
 
         #endregion
@@ -689,37 +723,54 @@ namespace GameServer
             Give(role, EItemActionSrc.TotalOnline, Join(conf.MaleRewardItem, conf.RewardResource), Join(conf.FemaleRewardItem, conf.RewardResource));
             role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
             role.Conn.Send(OnlineState(role, req.activityId));
+            SendOnlineGift(role);
             return ErrorID.Success;
         }
 
         /// <summary>
         /// The online gifts (the game's totalonlinegift rows) by the role's minutes on line: the gifts reached, and the
-        /// seconds to the next one. (No window of the game claims them.)
+        /// seconds to the next one. The rows name the centre's total online activity, whose page (the world's online gift
+        /// button opens it) claims them: a gift is its target of the same id.
         /// </summary>
-        public static PlayerActivityTotalOnlineGiftStateNtf OnlineGiftState(ActivityStaticData activity, World.Role role)
+        public static PlayerActivityTotalOnlineGiftStateNtf OnlineGiftState(World.Role role)
         {
             double seconds = OnlineSeconds(role);
             PlayerActivityTotalOnlineGiftStateNtf ntf = new PlayerActivityTotalOnlineGiftStateNtf
             {
-                activityId = activity.ActivityId, isActivateVip = role.Long("IsVIP") != 0,
-                claimedItems = new ActivityClaimedItems { claimedItems = new Dictionary<int, List<ActivityClaimedItem>>() },
+                isActivateVip = role.Long("IsVIP") != 0, claimedItems = new ActivityClaimedItems { claimedItems = new Dictionary<int, List<ActivityClaimedItem>>() },
             };
-            foreach (TotalOnlineGiftConf conf in GameData.GetDataEnumerator<TotalOnlineGiftConf>().Where(c => c.ActivityId == activity.ActivityId))
+            foreach (TotalOnlineGiftConf conf in GameData.GetDataEnumerator<TotalOnlineGiftConf>())
             {
-                ACTIVITY_TARGET_STATUS_TYPE status = Reached(role, activity.ActivityId, conf.Id, seconds, conf.TotalOnlineTime * 60);
+                ntf.activityId = conf.ActivityId;
+                ACTIVITY_TARGET_STATUS_TYPE status = Reached(role, conf.ActivityId, conf.Id, seconds, conf.TotalOnlineTime * 60);
                 ntf.targetStatus.Add(status);
                 if (status == ACTIVITY_TARGET_STATUS_TYPE.NOTCOMPLETED && ntf.countdownTargetId == 0)
                 {
                     ntf.countdownTargetId = conf.Id;
-                    ntf.countdownSeconds = (int)(conf.TotalOnlineTime * 60 - seconds);
+                    ntf.countdownSeconds = (int)Math.Ceiling(conf.TotalOnlineTime * 60 - seconds);
                 }
             }
             return ntf;
         }
 
         /// <summary>
-        /// The recharge and consumption pages' states at role login: the stand-in's billing answers unpaid and it counts
-        /// no consumption, so their totals are 0 and no target is reached.
+        /// Tells the role its online gifts while the online gift runs (at login, when the next gift is reached, after a
+        /// claim), and keeps when the next one is reached.
+        /// </summary>
+        private static void SendOnlineGift(World.Role role)
+        {
+            ActivityStaticData gift = Activity(ACTIVITY_TYPE.TotalOnlineGift);
+            PlayerActivityTotalOnlineGiftStateNtf ntf = OnlineGiftState(role);
+            role.Part<ActivityState>().NextGift = gift != null && ntf.countdownTargetId != 0 ? OnlineSeconds(role) + ntf.countdownSeconds : double.MaxValue;
+            if (gift != null && role.Conn != null)
+            {
+                role.Conn.Send(ntf);
+            }
+        }
+
+        /// <summary>
+        /// The recharge and consumption pages' states at role login: the stand-in's billing answers unpaid, so the
+        /// recharge totals are 0 and none of their targets is reached; the consumption counts the M coins spent.
         /// </summary>
         private static void SendRecharge(World.Role role)
         {
@@ -733,9 +784,7 @@ namespace GameServer
                 }
                 else if (activity.ActivityType == (int)ACTIVITY_TYPE.TotalConsumption)
                 {
-                    PlayerActivityTotalConsumptionStateNtf ntf = new PlayerActivityTotalConsumptionStateNtf { activityId = activity.ActivityId };
-                    ntf.targetStatus.AddRange(Tables.TotalConsumptionConfTable.Values.Where(c => c.ActivityId == activity.ActivityId).Select(c => Reached(role, activity.ActivityId, c.Id, 0, c.TotalConsumption)));
-                    role.Conn.Send(ntf);
+                    role.Conn.Send(ConsumptionState(role, activity.ActivityId));
                 }
                 else if (activity.ActivityType == (int)ACTIVITY_TYPE.DayRecharge)
                 {
@@ -747,6 +796,44 @@ namespace GameServer
                     role.Conn.Send(ntf);
                 }
             }
+        }
+
+        /// <summary>The spending page: the M coins the role spent and each target's state.</summary>
+        public static PlayerActivityTotalConsumptionStateNtf ConsumptionState(World.Role role, int activityId)
+        {
+            long spent = role.Part<ActivityState>().SpentM;
+            PlayerActivityTotalConsumptionStateNtf ntf = new PlayerActivityTotalConsumptionStateNtf { activityId = activityId, totalConsumption = (int)spent };
+            ntf.targetStatus.AddRange(Tables.TotalConsumptionConfTable.Values.Where(c => c.ActivityId == activityId).Select(c => Reached(role, activityId, c.Id, spent, c.TotalConsumption)));
+            return ntf;
+        }
+
+        /// <summary>The role spent M coins: the spending activities count them, and the role hears of their new states.</summary>
+        public static void Spent(World.Role role, long coins)
+        {
+            if (coins <= 0)
+            {
+                return;
+            }
+            role.Part<ActivityState>().SpentM += coins;
+            foreach (ActivityStaticData activity in Tables.ActivityTable.Values.Where(a => a.ActivityType == (int)ACTIVITY_TYPE.TotalConsumption))
+            {
+                role.Conn?.Send(ConsumptionState(role, activity.ActivityId));
+            }
+        }
+
+        /// <summary>A spending target reached gives its reward; the page's new state follows.</summary>
+        private static ErrorID ClaimConsumption(World.Role role, PlayerActivityClaimRewardReq req)
+        {
+            TotalConsumptionConf conf;
+            if (!Tables.TotalConsumptionConfTable.TryGetValue(req.targetId, out conf) || conf.ActivityId != req.activityId
+                || Reached(role, req.activityId, conf.Id, role.Part<ActivityState>().SpentM, conf.TotalConsumption) != ACTIVITY_TARGET_STATUS_TYPE.COMPLETED)
+            {
+                return ErrorID.StateIsNotValid;
+            }
+            Give(role, EItemActionSrc.TotalConsum, Join(conf.MaleRewardItem, conf.RewardResource), Join(conf.FemaleRewardItem, conf.RewardResource));
+            role.Part<ActivityState>().ClaimedOf(req.activityId).Add(req.targetId);
+            role.Conn.Send(ConsumptionState(role, req.activityId));
+            return ErrorID.Success;
         }
 
         /// <summary>The discount page: the times the role bought each discount it bought, and the times each may be bought.</summary>

@@ -170,6 +170,7 @@ namespace GameServer
             role.Attrs["Coupon"] = role.Long("Coupon") - coupon;
             role.Attrs[attr] = role.Long(attr) - (price - coupon);
             role.SendAttrs("Coupon", attr);
+            ActivityHandlers.Spent(role, payType == EPayType.CurrencyG ? 0 : price - coupon);
             return true;
         }
 

@@ -102,6 +102,7 @@ namespace GameServer
         private static void UpdateGoods(Server server, Connection conn, ProtoBody body)
         {
             GetUpdateGoodsListRsp rsp = new GetUpdateGoodsListRsp { error = ErrorID.Success, version = Version };
+            ActivityHandlers.DailyDone(conn.Role, 4);
             if (((GetUpdateGoodsListReq)body).version != Version)
             {
                 rsp.listUpGoods.AddRange(Goods);
@@ -162,6 +163,7 @@ namespace GameServer
                 ItemBagHandlers.Pay(role, EPayType.CurrencyM, onlyM);
                 ItemBagHandlers.Pay(role, EPayType.CouponOrCurrencyM, couponOrM);
                 ItemBagHandlers.Give(role, EItemActionSrc.Mall, items);
+                ActivityHandlers.DailyDone(role, 4);
             }
             conn.Send(rsp);
         }

@@ -137,6 +137,7 @@ namespace GameServer
                 string items = Data.First(d => d.Template.QuestTemplateId == quest.TemplateId).Reward;
                 reward.AddRange(MailHandlers.Items(items, items, ESex.Male));
                 rsp.ResultSet[id] = ErrorID.Success;
+                ActivityHandlers.DailyDone(role, 2);
             }
             conn.Send(rsp);
             if (rsp.ResultSet.ContainsValue(ErrorID.Success))

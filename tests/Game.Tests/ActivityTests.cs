@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Protocols;
@@ -121,6 +122,59 @@ public class ActivityTests
             Click("UI_SecretZone/m_MainView/m_ItemList[2]/m_Cover");
             FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200183) == keys - 1, "a card for a key");
             Assert.Equal(1, role.Part<GameServer.LotteryState>().Cards.Count(c => c.opened != 0));
+        });
+    }
+
+    [Fact]
+    public void LuckyTreasureRecordsListTheRolesCodesAndTheRoundsDrawn()
+    {
+        Serve(server =>
+        {
+            string name = EnterWorld("dancer35");
+            int boxes = ItemBagLogic.Instance.GetItemCount(200001);
+            Click("UI_World/m_TopRightUI/m_LuckTreasureBtn");
+            FramesUntil(() => Showing(EWndID.UI_LuckyTreasure) && ScreenShows("Gift Box"), "the lucky treasure");
+            Click("UI_LuckyTreasure/m_RecommendItem/m_GoBtn");
+            Enter("toggle UI_LuckyTreasure/m_BuyViewView/m_Toggles[1]");
+            Click("UI_LuckyTreasure/m_BuyViewView/m_BuyBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200001) == boxes + 1, "five codes are the round's all: its treasure is the role's");
+
+            Click("UI_LuckyTreasure/m_RecordBtn");
+            const string Records = "UI_LuckyTreasure/m_RewardMsgView/";
+            FramesUntil(() => ScreenConsole.Find(Records + "m_BoardListView/Content/m_ScrollItemPrefab(Clone)") != null, "the records");
+            GameObject round = At(Records + "m_ItemListView/Content/m_ScrollItemPrefab(Clone)");
+            Assert.Equal("Gift Box", TextAt(ScreenConsole.PathOf(round.transform) + "/m_ItemName"));
+            CodeItem[] codes = round.GetComponentsInChildren<CodeItem>();
+            Assert.Equal(5, codes.Length);
+            Assert.Single(codes, code => code.transform.Find("m_RecordImg").gameObject.activeSelf);
+            Assert.Equal(name, TextAt(Records + "m_BoardListView/Content/m_ScrollItemPrefab(Clone)/m_PlayerName"));
+            Click(Records + "m_CloseBtn");
+            Click("UI_LuckyTreasure/m_ExitBtn");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+        });
+    }
+
+    [Fact]
+    public void OnlineGiftReachedIsToldAndClaimedOnThePageTheWorldsButtonOpens()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer36");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            const string Gift = "UI_World/m_TopRightUI/m_RightTopOnlineGiftBtn";
+            Func<bool> reached = () => At(Gift).transform.Find("m_RedPoint").gameObject.activeSelf && !At(Gift).transform.Find("m_CountdownText").gameObject.activeSelf;
+            FramesUntil(() => ScreenShows("00:5"), "the countdown to the first gift");
+            Assert.False(reached());
+            long gold = role.Long("CurrencyG");
+            role.Part<GameServer.ActivityState>().OnlineBefore += 60;
+            FramesUntil(reached, "a minute on line: the gift reached is told");
+
+            Click(Gift);
+            const string Page = Centre + "Details/TotalOnline/m_ElemContainer/m_ElemPrefab(Clone)";
+            FramesUntil(() => ScreenConsole.Find(Page + "/m_ReceiveBtn") != null && At(Page + "/m_ReceiveBtn").GetComponent<Button>().enabled, "the page the button opens, the gift to claim");
+            Click(Page + "/m_ReceiveBtn");
+            FramesUntil(() => role.Long("CurrencyG") == gold + 100 && ScreenShows("09:"), "the gift claimed; the button counts down to the next");
+            Assert.False(reached());
         });
     }
 

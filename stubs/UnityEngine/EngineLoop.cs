@@ -51,9 +51,14 @@ namespace UnityEngine
             lock (s_Methods)
             {
                 if (s_Methods.TryGetValue(key, out MethodInfo m)) return m;
+                // "Name(Type)" or "Name()" binds that overload, as the engine binds a listener to one signature; a plain name the one with fewest parameters
+                int p = name.IndexOf('(');
+                string method = p < 0 ? name : name.Substring(0, p), sig = p < 0 ? null : name.Substring(p + 1).TrimEnd(')');
                 for (Type t = type; t != null && m == null; t = t.BaseType)
                     m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition).OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                        .Where(x => x.Name == method && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition
+                            && (sig == null || sig == string.Join("", x.GetParameters().Select(y => y.ParameterType.Name))))
+                        .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
                 s_Methods[key] = m;
                 return m;
             }

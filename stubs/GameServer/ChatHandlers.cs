@@ -18,7 +18,7 @@ namespace GameServer
 
         /// <summary>
         /// The line goes to every on-line role the channel reaches, the sender included: the
-        /// current scene's roles (same location and line), the city's (same line), the dance
+        /// current scene's roles (where the role is now, its Whereabouts, and the same line), the city's (same line), the dance
         /// group's, everyone for a loudspeaker, the two parties of a private line. A loudspeaker
         /// without its item and a dance group line without a group are refused with ItemNotEnough,
         /// which the client explains by the channel.
@@ -39,7 +39,7 @@ namespace GameServer
                 case EChatChannel.Current:
                 case EChatChannel.GuildWar:
                 case EChatChannel.GuildBoss:
-                    to = server.World.OnlineRoles().Where(r => r.Long("Location") == role.Long("Location") && r.Long("LineId") == role.Long("LineId"));
+                    to = server.World.OnlineRoles().Where(r => r.Part<Whereabouts>().Location == role.Part<Whereabouts>().Location && r.Long("LineId") == role.Long("LineId"));
                     break;
                 case EChatChannel.City:
                     to = server.World.OnlineRoles().Where(r => r.Long("LineId") == role.Long("LineId"));

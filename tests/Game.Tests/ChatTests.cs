@@ -115,6 +115,32 @@ public class ChatTests
     }
 
     [Fact]
+    public void CurrentLinesReachTheRolesWhereTheRoleIsNowAndTheHalfChatClosesToTheMiniChat()
+    {
+        Serve(server =>
+        {
+            EnterWorld("chatter5");
+            using (OtherPlayer other = new OtherPlayer("chatter6"))
+            {
+                other.Send(new PlayerChatReq { channel = EChatChannel.Current, message = "in the world" });
+                FramesUntil(() => ScreenShows(other.Name + "：in the world"), "a Current line in the same place and line comes (the home areas differ)");
+
+                other.Send(new PlayerChangeLocationReq { location = EPlayerMapLocation.DANCELOBBY });
+                other.Send(new PlayerChatReq { channel = EChatChannel.Current, message = "in the lobby" });
+                other.Send(new PlayerChatReq { channel = EChatChannel.City, message = "after" });
+                FramesUntil(() => ScreenShows(other.Name + "：after"), "the city line after it comes");
+                Assert.False(ScreenShows("in the lobby"), "a Current line from elsewhere stays there");
+
+                Click("UI_World/m_ChatAttachPoint/m_MiniChatControl");
+                FramesUntil(() => UnityEngine.ScreenConsole.Find("UI_World/m_ChatAttachPoint/m_MiniChatControl") == null, "the half chat takes the mini chat's place");
+                Click(HalfChat + "/BtnClose");
+                FramesUntil(() => UnityEngine.ScreenConsole.Find(HalfChat) == null && UnityEngine.ScreenConsole.Find("UI_World/m_ChatAttachPoint/m_MiniChatControl") != null,
+                    "the close hides the half chat and the mini chat comes back");
+            }
+        });
+    }
+
+    [Fact]
     public void DanceGroupLineWithoutAGroupGetsItsTipAndReachesNoOne()
     {
         Serve(server =>

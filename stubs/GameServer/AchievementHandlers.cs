@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using Protocols;
 using Protocols.Error;
+using StaticData;
 
 namespace GameServer
 {
@@ -54,6 +55,27 @@ namespace GameServer
             rsp.roleID = conn.Role.RoleId;
             rsp.list = conn.Role.Part<HeadFrameState>().Frames;
             conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// Gives the role the head frame an item stands for (ItemUseScript HeadFrame, the frame's id its ScriptParam),
+        /// told with HeadFrameAddNtf unless owned already; false for another item.
+        /// </summary>
+        public static bool AddFrame(World.Role role, int itemId)
+        {
+            ItemStaticData item = ItemBagHandlers.Data.GetDataById<ItemStaticData>(itemId);
+            if (item == null || item.ItemUseScript != "HeadFrame")
+            {
+                return false;
+            }
+            uint frame = uint.Parse(item.ScriptParam);
+            List<HeadFrameRecord> frames = role.Part<HeadFrameState>().Frames;
+            if (!frames.Exists(f => f.headFrameID == frame))
+            {
+                frames.Add(new HeadFrameRecord { headFrameID = frame });
+                role.Conn?.Send(new HeadFrameAddNtf { roleID = role.RoleId, headFrameID = frame });
+            }
+            return true;
         }
 
         /// <summary>

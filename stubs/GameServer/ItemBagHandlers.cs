@@ -94,9 +94,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Gives the role the items: game resources (ids below 10000) to its currencies, the others
-        /// to its bag, then tells the client (the bag's update, the add notice of the source, the
-        /// currencies changed).
+        /// Gives the role the items: game resources (ids below 10000) to its currencies, a head frame's
+        /// item to its frames, the others to its bag, then tells the client (the bag's update, the add
+        /// notice of the source, the currencies changed).
         /// </summary>
         public static void Give(World.Role role, EItemActionSrc src, List<ItemAddInfo> items)
         {
@@ -105,6 +105,10 @@ namespace GameServer
             foreach (ItemAddInfo item in items)
             {
                 string attr;
+                if (AchievementHandlers.AddFrame(role, item.itemId))
+                {
+                    continue;
+                }
                 if (!item.IsGameRes())
                 {
                     update.updateData.Add(Put(role.Part<ItemBag>(), item.itemId, item.itemCount, item.itemDuration));

@@ -83,6 +83,28 @@ public class MallTests
     }
 
     [Fact]
+    public void TheGoldFrameBoughtComesAsAHeadFrameNotToTheBag()
+    {
+        Serve(server =>
+        {
+            EnterWorld("mall3");
+            World.Role role = server.World.Roles.Values.Single();
+            OpenMall();
+            Enter("toggle UI_MomoMall/m_FilterToggles[4]");
+            Click("UI_MomoMall/m_NextPageButton");
+            FramesUntil(() => ScreenShows("Gold Frame"), "the props' second page");
+            Click(Good("Gold Frame"));
+            Click(Good("Gold Frame") + "/m_ButtonGroup/m_BtnBuy");
+            Click("UI_MomoMall/m_ShoppingCart");
+            FramesUntil(() => Showing(EWndID.UI_ShoppingCart), "the cart");
+            Click("UI_ShoppingCart/m_PayBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Mall_BuySuccess")), "bought");
+            Assert.Contains(HeadFrameLogic.Instance.m_HeadFrames, frame => frame.headFrameID == 2);
+            Assert.Equal(0, ItemBagHandlers.Count(role, 200601));
+        });
+    }
+
+    [Fact]
     public void EmptyCartAndTooLittleMoneyShowTheirTipsAndBuyNothing()
     {
         Serve(server =>

@@ -78,6 +78,27 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Gives the role the head frame an item stands for (ItemUseScript HeadFrame, the frame's id its ScriptParam),
+        /// told with HeadFrameAddNtf unless owned already; false for another item.
+        /// </summary>
+        public static bool AddFrame(World.Role role, int itemId)
+        {
+            ItemStaticData item = ItemBagHandlers.Data.GetDataById<ItemStaticData>(itemId);
+            if (item == null || item.ItemUseScript != "HeadFrame")
+            {
+                return false;
+            }
+            uint frame = uint.Parse(item.ScriptParam);
+            List<HeadFrameRecord> frames = role.Part<HeadFrameState>().Frames;
+            if (!frames.Exists(f => f.headFrameID == frame))
+            {
+                frames.Add(new HeadFrameRecord { headFrameID = frame });
+                role.Conn?.Send(new HeadFrameAddNtf { roleID = role.RoleId, headFrameID = frame });
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Wears the frame (0 takes the worn one off).
         /// </summary>
         private static void HeadFrameSelect(Server server, Connection conn, ProtoBody body)

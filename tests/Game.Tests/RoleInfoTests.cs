@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Protocols;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static GameDriver;
@@ -43,13 +44,41 @@ public class RoleInfoTests
             FramesUntil(() => Showing(EWndID.UI_GameSetting), "the settings window");
             SettingsSwitchItem sound = At("UI_GameSetting/m_Setting/GameSound").GetComponent<SettingsSwitchItem>();
             Assert.True(sound.IsOn);
+            Assert.Equal(30, Knob().x);
             Click("UI_GameSetting/m_Setting/GameSound");
             FramesUntil(() => !sound.IsOn, "the sound switch turns off");
             Assert.Equal(0, role.Part<GameServer.RoleSettings>().Switches[(byte)EPlayerSettingType.GameSound]);
+            Assert.Equal(-30, Knob().x);
+
+            // logged in again, the window shows the kept switch
+            StartGame();
+            FramesUntil(() => Showing(EWndID.UI_SelectServer), "server list");
+            Click("UI_SelectServer/m_Btns[1]");
+            Click(ScreenConsole.PathOf(Object.FindObjectsOfType<ServerItem>().First(item => item.transform.parent.name == "m_ServerItemParent"
+                && item.gameObject.activeInHierarchy && item.m_ServerInfo != null && item.m_ServerInfo.m_ServerIp == "127.0.0.1").transform));
+            Click("UI_SelectServer/m_Btns[0]");
+            FramesUntil(() => Showing(EWndID.UI_Login), "login window");
+            Write("UI_Login/m_InputAccount", "dancer11");
+            Write("UI_Login/m_InputPassword", "abc123");
+            Click("UI_Login/m_LoginUI/BtnLogin");
+            FramesUntil(() => Showing(EWndID.UI_ActivityCenter), "the world again");
+            Click("UI_ActivityCenter/m_ActivityContent/m_CloseBtn");
+            Click("UI_World/m_SetBtn");
+            FramesUntil(() => Showing(EWndID.UI_GameSetting), "the settings window again");
+            sound = At("UI_GameSetting/m_Setting/GameSound").GetComponent<SettingsSwitchItem>();
+            Assert.False(sound.IsOn);
+            Assert.Equal(-30, Knob().x);
             Click("UI_GameSetting/m_Setting/GameSound");
             FramesUntil(() => sound.IsOn, "and on again");
             Assert.Equal(1, role.Part<GameServer.RoleSettings>().Switches[(byte)EPlayerSettingType.GameSound]);
+            Assert.Equal(30, Knob().x);
         });
+    }
+
+    // the sound switch's knob: right when on, left when off
+    private static Vector2 Knob()
+    {
+        return At("UI_GameSetting/m_Setting/GameSound/m_CheckmarkRect").GetComponent<RectTransform>().anchoredPosition;
     }
 
     [Fact]

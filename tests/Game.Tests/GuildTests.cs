@@ -4,6 +4,7 @@ using System.Linq;
 using Protocols;
 using Protocols.Error;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static GameDriver;
 
@@ -92,6 +93,7 @@ public class GuildTests
             FramesUntil(() => Active("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendBtn"), "the red envelopes");
             Click("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendBtn");
             Enter("toggle UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Toggles[2]");
+            Assert.False(At("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Toggles[0]").GetComponent<Toggle>().isOn, "one envelope type on at a time");
             Write("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_Input", "Good luck");
             Click("UI_MyGuild/m_GuildEnvelopePreb(Clone)/m_SendEnvelopeView/m_ConfirmBtn");
             Click("UI_Common/m_TipBox/m_YesButton");

@@ -121,6 +121,6 @@ public class FriendControl : UIWindow
 
     public void OnClickCloseBtn()
     {
-        UIManager.HideUI(EWndID.UI_Friend);
+        UIManager.ShowUISync(GlobalFunc.GetCurSceneWndID(), null, EWndID.UI_Friend);
     }
 }

@@ -62,6 +62,9 @@ public class FriendTests
                 Assert.Equal("just us", heard.req.message);
                 other.Send(new PlayerChatReq { channel = EChatChannel.Private, targetID = heard.info.id, message = "just you" });
                 FramesUntil(() => ScreenShows("just you"), "the friend's private line comes to the open private chat");
+
+                Click("UI_Friend/BtnClose");
+                FramesUntil(() => Showing(EWndID.UI_World) && !Showing(EWndID.UI_Friend), "the close brings the world window back");
             }
         });
     }

@@ -74,6 +74,7 @@ public class StoneSelectView : MonoBehaviour
 
     public void OnHandleSynthesizeJewelRsp()
     {
+        HideView();
         ShowView(m_ItemId);
     }
 }

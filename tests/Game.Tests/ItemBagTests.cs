@@ -85,9 +85,10 @@ public class ItemBagTests
             Assert.Equal("1", TextAt(picker + "m_CurNumText"));
             Click("UI_BuildHall/m_StoneSelectView/SynthetizeBtn");
             FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 1, "one ruby from three shards");
-            Click("UI_BuildHall/m_StoneSelectView/CloseBtn");
-            Click("UI_BuildHall/m_DetialView/m_SynBtn");
+            FramesUntil(() => TextAt(picker + "m_CurNumText") == "0", "the open panel starts again from 0");
+            // Max shows the two that the seven shards left make
             Click(picker + "m_MaxBtn");
+            Assert.Equal("2", TextAt(picker + "m_CurNumText"));
             Click("UI_BuildHall/m_StoneSelectView/SynthetizeBtn");
             FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 3, "two rubies more from six shards");
 

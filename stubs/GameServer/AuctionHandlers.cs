@@ -136,10 +136,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A bid on an open auction: above the current price (or at the lowest price on a lot nobody bid for), below the
-        /// buyout price; or the buyout, while places are left, which gives the lot at once. The role pays what its bid
-        /// adds to its standing bid; the bids it pushes out are paid back and their bidders told. The roles that have the
-        /// auction open get its new state.
+        /// A bid on an open auction while places are left (the lot's count less the buyouts): above the current price (or
+        /// at the lowest price on a lot nobody bid for), below the buyout price; or the buyout, which gives the lot at
+        /// once. The role pays what its bid adds to its standing bid; the bids it pushes out are paid back and their
+        /// bidders told. The roles that have the auction open get its new state.
         /// </summary>
         private static void Bid(Server server, Connection conn, ProtoBody body)
         {
@@ -155,8 +155,8 @@ namespace GameServer
             AuctionLot lot = Lot(server, req.activityId);
             AuctionBid mine = lot.Bids.FirstOrDefault(b => b.Bidder == role);
             int current = CurrentPrice(lot, conf), buyouts = lot.Bids.Count(b => b.Buyout);
-            bool valid = req.IsMaxPrice ? conf.MaxPrice > 0 && req.price == conf.MaxPrice && buyouts < conf.MaxCount
-                : (req.price > current || req.price == current && lot.Bids.Count == 0) && (conf.MaxPrice == 0 || req.price < conf.MaxPrice);
+            bool valid = buyouts < conf.MaxCount && (req.IsMaxPrice ? conf.MaxPrice > 0 && req.price == conf.MaxPrice
+                : (req.price > current || req.price == current && lot.Bids.Count == 0) && (conf.MaxPrice == 0 || req.price < conf.MaxPrice));
             World.Role target;
             if (!server.World.Roles.TryGetValue(req.TargetRoleId, out target))
             {

@@ -64,7 +64,7 @@ public class AuctionTests
     }
 
     [Fact]
-    public void TheBuyoutGivesTheLotAtOnceAndPaysBackTheBidItPushesOut()
+    public void TheBuyoutGivesTheLotAtOnceAndPaysBackTheBidItPushesOutAndNoBidIsTakenAfterIt()
     {
         Serve(server =>
         {
@@ -84,6 +84,9 @@ public class AuctionTests
                 Assert.Equal(1, GameServer.ItemBagHandlers.Count(World(server, second), 101501));
                 second.Send(new ActivityAuctionBiddingReq { activityId = Auction, price = 300, IsMaxPrice = true });
                 Assert.Equal(ErrorID.StateIsNotValid, second.Wait<ActivityAuctionBiddingRsp>(r => r.error_code != ErrorID.Success).error_code);
+                first.Send(new ActivityAuctionBiddingReq { activityId = Auction, price = 160 });
+                Assert.Equal(ErrorID.StateIsNotValid, first.Wait<ActivityAuctionBiddingRsp>(r => r.req.price == 160).error_code);
+                Assert.Equal(500, World(server, first).Long("CurrencyM"));
             }
         });
     }

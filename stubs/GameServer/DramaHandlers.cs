@@ -21,8 +21,9 @@ namespace GameServer
         /// <summary>Stamina, as it was at ThewTime (it recovers from then on), and the purchases of BuyDay.</summary>
         public int Thew = DramaHandlers.MaxThew, BuyTimes;
         public DateTime ThewTime = DateTime.Now, BuyDay = DateTime.Today;
-        /// <summary>The sweep's stage and times, and the rewards it gathered to claim.</summary>
-        public int RushStage, RushTimes;
+        /// <summary>The sweep's stage, its times and those left, the rewards it gathered to claim, and when its running time ends.</summary>
+        public int RushStage, RushTimes, RushLeft;
+        public DateTime RushNext;
         public string RushRewards = string.Empty;
     }
 
@@ -62,8 +63,15 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_DRAMA_CAMP_REWARD_REQ] = CampReward;
             Handlers.Map[ProtoID.CMD_DRAMA_QUEST_REWARD_REQ] = QuestReward;
             Handlers.Map[ProtoID.CMD_PLAYER_STAGE_START_RUSH_REQ] = StartRush;
-            Handlers.Map[ProtoID.CMD_PLAYER_STAGE_STOP_RUSH_REQ] = (server, conn, body) => conn.Send(new StageStopRushRsp { Error = ErrorID.StateIsNotValid });
+            Handlers.Map[ProtoID.CMD_PLAYER_STAGE_STOP_RUSH_REQ] = StopRush;
             Handlers.Map[ProtoID.CMD_PLAYER_STAGE_RUSH_REWARD_REQ] = RushReward;
+            Handlers.Ticks.Add(server =>
+            {
+                foreach (World.Role role in server.World.Roles.Values)
+                {
+                    Advance(role, role.Part<DramaState>(), DateTime.Now);
+                }
+            });
         }
 
         /// <summary>
@@ -330,19 +338,42 @@ namespace GameServer
             conn.Send(new DramaQuestUpdateNtf { item = quest });
         }
 
+        /// <summary>The sweep's state: running while times are left (the milliseconds to the running one's end), then its rewards to claim.</summary>
         private static StageRushUpdateNtf RushState(DramaState state)
         {
+            DramaStageEntry stage = Data.GetDataById<DramaStageEntry>(state.RushStage);
             return new StageRushUpdateNtf
             {
-                StageId = state.RushStage, TotalRushTimes = state.RushTimes, Rewards = state.RushRewards,
-                RushState = string.IsNullOrEmpty(state.RushRewards) ? ERushState.None : ERushState.Rewardable,
+                StageId = state.RushStage, TotalRushTimes = state.RushTimes, LeftRushTimes = state.RushLeft, Rewards = state.RushRewards,
+                RushCountdownMS = state.RushLeft > 0 ? (float)(state.RushNext - DateTime.Now).TotalMilliseconds : 0,
+                RushState = state.RushLeft > 0 ? ERushState.Rushing : string.IsNullOrEmpty(state.RushRewards) ? ERushState.None : ERushState.Rewardable,
+                RewardTips = stage == null ? string.Empty : stage.Name + " x" + (state.RushTimes - state.RushLeft),
             };
         }
 
         /// <summary>
-        /// The sweep: a passed stage is won again the times asked, for their stamina and the settings' price of each
-        /// (dramaSetting: RushCostCurrencyType, RushCostCurrencyMount) at once; what they drop (the stage's drop and
-        /// friendship each time) waits to be claimed.
+        /// The sweep moved on to now: each time whose seconds (dramaSetting: RushOneTimeInSecond) have passed wins the
+        /// stage again, its drop (the stage's drop, the camp's friendship) gathered, and is sent as it ends.
+        /// </summary>
+        private static void Advance(World.Role role, DramaState state, DateTime now)
+        {
+            while (state.RushLeft > 0 && state.RushNext <= now)
+            {
+                DramaStageEntry stage = Data.GetDataById<DramaStageEntry>(state.RushStage);
+                DramaQuestEntry quest = Data.GetDataById<DramaQuestEntry>(stage.Quest);
+                state.RushRewards = ActivityHandlers.Join(state.RushRewards, quest == null ? string.Empty : quest.Drop);
+                AddFriendship(role, state.Camps[stage.CampId], new Random().Next(stage.FriendshipMin, stage.FriendshipMax + 1));
+                state.RushLeft--;
+                state.RushNext = state.RushNext.AddSeconds((WorldHandlers.Settings().dramaSetting ?? new DramaSetting()).RushOneTimeInSecond);
+                role.Conn?.Send(new CampUpdateNtf { Data = state.Camps[stage.CampId] });
+                role.Conn?.Send(RushState(state));
+            }
+        }
+
+        /// <summary>
+        /// The sweep: a passed stage is won again the times asked, one time each RushOneTimeInSecond (see Advance), for
+        /// their stamina and the settings' price of each (dramaSetting: RushCostCurrencyType, RushCostCurrencyMount) at
+        /// once.
         /// </summary>
         private static void StartRush(Server server, Connection conn, ProtoBody body)
         {
@@ -352,7 +383,7 @@ namespace GameServer
             StageDataInfo info;
             float countdown;
             DramaSetting price = WorldHandlers.Settings().dramaSetting ?? new DramaSetting();
-            ErrorID error = stage == null || !state.Stages.TryGetValue(req.StageId, out info) || info.Star < 1 || req.Times < 1 || !string.IsNullOrEmpty(state.RushRewards)
+            ErrorID error = stage == null || !state.Stages.TryGetValue(req.StageId, out info) || info.Star < 1 || req.Times < 1 || !string.IsNullOrEmpty(state.RushRewards) || state.RushLeft > 0
                 || Thew(state, out countdown) < stage.ThewCost * req.Times ? ErrorID.StateIsNotValid
                 : !ItemBagHandlers.Pay(conn.Role, price.RushCostCurrencyType == (int)GameResourceTypes.CurrencyG ? EPayType.CurrencyG
                     : price.RushCostCurrencyType == (int)GameResourceTypes.Coupon ? EPayType.CouponOrCurrencyM : EPayType.CurrencyM, (long)price.RushCostCurrencyMount * req.Times) ? ErrorID.NotEnoughCurrencyM
@@ -363,21 +394,26 @@ namespace GameServer
                 return;
             }
             SetThew(conn.Role, state.Thew - stage.ThewCost * req.Times);
-            DramaQuestEntry quest = Data.GetDataById<DramaQuestEntry>(stage.Quest);
-            int friendship = 0;
-            for (int i = 0; i < req.Times; i++)
-            {
-                friendship += new Random().Next(stage.FriendshipMin, stage.FriendshipMax + 1);
-                state.RushRewards = ActivityHandlers.Join(state.RushRewards, quest == null ? string.Empty : quest.Drop);
-            }
-            AddFriendship(conn.Role, state.Camps[stage.CampId], friendship);
             state.RushStage = stage.Id;
-            state.RushTimes = req.Times;
+            state.RushTimes = state.RushLeft = req.Times;
+            state.RushNext = DateTime.Now.AddSeconds(price.RushOneTimeInSecond);
             conn.Send(new StageStartRushRsp { Error = ErrorID.Success });
-            conn.Send(new CampUpdateNtf { Data = state.Camps[stage.CampId] });
-            StageRushUpdateNtf ntf = RushState(state);
-            ntf.RewardTips = stage.Name + " x" + req.Times;
-            conn.Send(ntf);
+            conn.Send(RushState(state));
+        }
+
+        /// <summary>The running sweep of the stage stopped: the times left are not run; what the finished ones dropped waits to be claimed.</summary>
+        private static void StopRush(Server server, Connection conn, ProtoBody body)
+        {
+            DramaState state = State(conn.Role);
+            Advance(conn.Role, state, DateTime.Now);
+            if (state.RushLeft == 0 || ((StageStopRushReq)body).StageId != state.RushStage)
+            {
+                conn.Send(new StageStopRushRsp { Error = ErrorID.StateIsNotValid });
+                return;
+            }
+            state.RushLeft = 0;
+            conn.Send(new StageStopRushRsp { Error = ErrorID.Success });
+            conn.Send(RushState(state));
         }
 
         /// <summary>The sweep's rewards given; the sweep is over.</summary>

@@ -63,14 +63,25 @@ public class DramaTests
             Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => TextAt("UI_Drama/m_TxtThewValue") == "14/10", "a bar of stamina bought");
             Assert.Equal(490, LoginLogic.loginLogic.m_MainPlayerAttr.CurrencyM);
-            // The passed stage swept once for its stamina; what it dropped is claimed.
+            // The passed stage swept twice for their stamina, a time each five seconds; stopped after the first, what
+            // it dropped is claimed.
             Click("UI_Drama/DMapView/m_StageParent/m_BossItemPrefab(Clone)");
             Click("UI_Drama/DMapView/m_StageView/m_BtnRush");
+            Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnMore");
             Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
-            FramesUntil(() => DramaLogic.Instance.mRushState == ERushState.Rewardable, "the sweep done");
-            Assert.Equal(8, DramaLogic.Instance.m_Thew);
+            const string left = "UI_Drama/DMapView/m_MoppingUpCtrl/m_LeftTimesText";
+            FramesUntil(() => TextAt(left) == "Rush times left show: 2", "the sweep running");
+            Assert.Equal("Stop rush", TextAt("UI_Drama/DMapView/m_MoppingUpCtrl/m_ButtonText"));
+            Assert.Equal(2, DramaLogic.Instance.m_Thew);
+            FramesUntil(() => TextAt(left) == "Rush times left show: 1", "a time of the sweep done");
+            Assert.NotNull(ScreenConsole.Find("UI_Drama/DMapView/m_MoppingUpCtrl/m_MoppingUpSlider"));
+            Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
+            FramesUntil(() => DramaLogic.Instance.mRushState == ERushState.Rewardable, "the sweep stopped");
+            Assert.Equal("200001,1,0", DramaLogic.Instance.m_RushRewards);
+            int boxes = ItemBagLogic.Instance.GetItemCount(200001);
             Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
             FramesUntil(() => DramaLogic.Instance.mRushState == ERushState.None, "the sweep's drop claimed");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200001) == boxes + 1, "the drop in the bag");
             Click("UI_Drama/BtnClose");
 
             // The dance drew the bottle's gravitation (50) of star light; 30 buy a gift box.

@@ -1,8 +1,9 @@
 // The engine's plain stand-in for screen and touch: prints the active UI tree with its texts and the objects a touch clicks
 // (world and scene objects with a click handler, shown "[click]"; pictures shown "[image WxH]"), and runs typed lines (click/set/toggle by object path,
-// down/up holding a pointer on one, key/press/release for the keyboard, move putting a body onto another object; trigger colliders shown "[trigger]").
+// down/up holding a pointer on one, drag pressing one and moving the pointer by an offset, key/press/release for the keyboard, move putting a body onto another object; trigger colliders shown "[trigger]").
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine.EventSystems;
@@ -83,7 +84,7 @@ namespace UnityEngine
                 if (p[0] == "release") Input.ReleaseKey(k); else Input.PressKey(k, p[0] == "key");
                 return true;
             }
-            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle" && p[0] != "down" && p[0] != "up" && p[0] != "move") { w.WriteLine("commands: screen | click <path> | down <path> | up <path> | set <path> <text> | toggle <path> | move <path> <target path> | key <key> | press <key> | release <key> | wait <seconds> | quit"); return false; }
+            if (p[0] != "click" && p[0] != "set" && p[0] != "toggle" && p[0] != "down" && p[0] != "up" && p[0] != "drag" && p[0] != "move") { w.WriteLine("commands: screen | click <path> | down <path> | up <path> | drag <path> <dx> <dy> | set <path> <text> | toggle <path> | move <path> <target path> | key <key> | press <key> | release <key> | wait <seconds> | quit"); return false; }
             GameObject go = Find(p[1]);
             if (go == null) { w.WriteLine("no active object at " + p[1]); return false; }
             switch (p[0])
@@ -96,6 +97,11 @@ namespace UnityEngine
                 case "click": return Click(go, w);
                 case "down":
                 case "up": return Pointer(go, p[0] == "down", w);
+                case "drag":
+                    string[] d = p[2].Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (d.Length != 2 || !float.TryParse(d[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+                        || !float.TryParse(d[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy)) { w.WriteLine("drag <path> <dx> <dy>"); return false; }
+                    return Drag(go, new Vector2(dx, dy), w);
                 case "toggle":
                     Toggle t = go.GetComponent<Toggle>();
                     if (t == null) { w.WriteLine("no toggle at " + p[1]); return false; }
@@ -119,6 +125,25 @@ namespace UnityEngine
             if (!comps.Any(c => down ? c is IPointerDownHandler : c is IPointerUpHandler)) { w?.WriteLine("nothing to hold at " + PathOf(go.transform)); return false; }
             if (down) foreach (var h in comps.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
             else foreach (var h in comps.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+            return true;
+        }
+
+        // A drag as the engine raises it: the pointer pressed at the object (its screen position), moved by the offset
+        // (begin drag, drag: position and delta moved, pressPosition kept), then let go there (up, end drag).
+        public static bool Drag(GameObject go, Vector2 offset, TextWriter w = null)
+        {
+            var comps = go.GetComponents<Component>();
+            if (!comps.Any(c => c is IDragHandler)) { w?.WriteLine("nothing to drag at " + PathOf(go.transform)); return false; }
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position };
+            data.pressPosition = data.position;
+            foreach (var h in comps.OfType<IPointerDownHandler>()) h.OnPointerDown(data);
+            data.position += offset;
+            data.delta = offset;
+            foreach (var h in comps.OfType<IBeginDragHandler>()) h.OnBeginDrag(data);
+            foreach (var h in comps.OfType<IDragHandler>()) h.OnDrag(data);
+            data.delta = Vector2.zero;
+            foreach (var h in comps.OfType<IPointerUpHandler>()) h.OnPointerUp(data);
+            foreach (var h in comps.OfType<IEndDragHandler>()) h.OnEndDrag(data);
             return true;
         }
 

@@ -1,6 +1,6 @@
 // The engine's plain stand-in for a UI event's persistent call set in a view ("on:" line): on Awake it makes the
 // Button/Toggle/InputField on its object call the named method of its target; on an object with an EventTrigger, the
-// argument names the pointer event (PointerDown, PointerUp, PointerClick) whose entry calls it with the event's data.
+// argument names the pointer event (PointerDown, PointerUp, PointerClick, Drag) whose entry calls it with the event's data.
 // Instantiate retargets it like any field.
 using System;
 using System.Reflection;

@@ -176,9 +176,13 @@ public class MatchTests
         });
     }
 
-    /// <summary>The bubble lesson: a bubble touched, then the bubble of two touches (its extra circle), to the slide's guide.</summary>
+    /// <summary>
+    /// The bubble lesson: a bubble touched, then the bubble of two touches (its extra circle), to the
+    /// slide's guide; a slide the wrong way does nothing, one along the arrow goes on; the held
+    /// bubble held and let go, then the practice to the world.
+    /// </summary>
     [Fact]
-    public void BubbleLessonReachesItsSlide()
+    public void BubbleLessonSlidesAlongTheArrowOnlyAndGoesOnToTheWorld()
     {
         Serve(server =>
         {
@@ -202,6 +206,22 @@ public class MatchTests
             Click("UI_NoviceTeach/m_Dialog");
             Click("UI_NoviceTeach/m_Dialog");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Guide_NTOsu_SlideOneSlide")), "the slide's guide");
+            Enter("drag " + string.Format(bubble, 3) + " -100 0");
+            Frames(0.5f);
+            Assert.Equal(ENoviceTeachStep.OsuOneSlideReachP, NoviceTeachLogic.Instance.CurrentStep);
+            Enter("drag " + string.Format(bubble, 3) + " 100 10");
+            Assert.Equal(ENoviceTeachStep.OsuGoodOneSlideDialog6, NoviceTeachLogic.Instance.CurrentStep);
+            Click("UI_NoviceTeach/m_Dialog");
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.OsuLongPressReachP);
+            Enter("down " + string.Format(bubble, 2));
+            Frames(0.5f);
+            Enter("up " + string.Format(bubble, 2));
+            Assert.Equal(ENoviceTeachStep.OsuGoodLongPressDialog9, NoviceTeachLogic.Instance.CurrentStep);
+            Click("UI_NoviceTeach/m_Dialog");
+            at(ENoviceTeachStep.OsuEndDialog10);
+            Click("UI_NoviceTeach/m_Dialog");
+            FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
         });
     }
 

@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The chosen quest's content: name, description, reward items and the submit button, which works
-/// once the quest is finished (status 3).
+/// The chosen quest's content: name, description, conditions (one row each, reached/needed), reward items
+/// and the submit button, which works once the quest is finished (status 3).
 /// </summary>
 public class QuestContentZone : MonoBehaviour
 {
@@ -21,8 +21,13 @@ public class QuestContentZone : MonoBehaviour
     private Button m_SubmitBtn;
     [SerializeField]
     private CommonItemBase[] m_RewardItems;
+    [SerializeField]
+    private QuestConditionItem m_PreQuestConditionItem;
+    [SerializeField]
+    private RectTransform m_ConditionParentRectt;
 
     private int m_TemplateId;
+    private List<QuestConditionItem> m_ConditionItems = new List<QuestConditionItem>();
 
     public RectTransform ContentDescRectt
     {
@@ -50,6 +55,7 @@ public class QuestContentZone : MonoBehaviour
         m_NameText.text = template.Name;
         m_DescText.text = template.Description;
         m_SubmitBtn.interactable = info.Status == 3;
+        RefreshConditions(template.ReachItemSet, info.ReachItemSet);
         List<GameNormalItem> items = template.Reward == null ? null : template.Reward.GameItemSet;
         int count = items == null ? 0 : items.Count;
         for (int i = 0; i < m_RewardItems.Length; ++i)
@@ -59,6 +65,32 @@ public class QuestContentZone : MonoBehaviour
                 m_RewardItems[i].InitItem(items[i].itemId, false, false);
         }
         SetViewVisible(true);
+    }
+
+    /// <summary>
+    /// One row per condition of the template, with the role's reached count of the same item type (0 if the role
+    /// has none yet); pooled rows beyond them are hidden.
+    /// </summary>
+    private void RefreshConditions(List<QuestReachItemTemplateBody> needs, List<QuestReachItemInfoBody> reached)
+    {
+        int count = needs == null ? 0 : needs.Count;
+        for (int i = m_ConditionItems.Count; i < count; ++i)
+        {
+            QuestConditionItem item = Instantiate(m_PreQuestConditionItem.gameObject).GetComponent<QuestConditionItem>();
+            item.InitQuestConditionItem(m_ConditionParentRectt);
+            m_ConditionItems.Add(item);
+        }
+        for (int i = 0; i < m_ConditionItems.Count; ++i)
+        {
+            if (i >= count)
+            {
+                m_ConditionItems[i].HideSelf();
+                continue;
+            }
+            QuestReachItemTemplateBody need = needs[i];
+            QuestReachItemInfoBody info = reached == null ? null : reached.Find(r => r.ItemType == need.ItemType);
+            m_ConditionItems[i].RefreshItemData(i + 1, info ?? new QuestReachItemInfoBody { ItemType = need.ItemType }, need);
+        }
     }
 
     public void SetViewVisible(bool visible)

@@ -8,13 +8,20 @@ using static GameDriver;
 
 /// <summary>
 /// Quests through the game's own code: the quest window shows the role's quests; the finished one is
-/// submitted for its reward, the one in progress can't be; danced matches advance "Warming up" until it is
+/// submitted for its reward, the one in progress can't be; the shown quest's condition row counts danced matches, which advance "Warming up" until it is
 /// submitted too; a submit the server refuses shows its tip.
 /// </summary>
 [Collection("ClientNet")]
 public class QuestTests
 {
     private const string Submit = "UI_Quest/m_QuestContentZone/m_SubmitBtn";
+    private const string Condition = "UI_Quest/m_QuestContentZone/m_ConditionParentRectt/m_PreQuestConditionItem(Clone)/";
+
+    /// <summary>The shown quest's condition row: "1.Dance a song" and its count, such as "(2/3)".</summary>
+    private static string ConditionRow()
+    {
+        return TextAt(Condition + "m_TxtDescription") + " " + TextAt(Condition + "m_TxtReachItemStatus");
+    }
 
     private static void OpenQuests()
     {
@@ -39,6 +46,7 @@ public class QuestTests
             Assert.Equal(1002, role.Part<QuestLog>().Quests.Single().TemplateId);
 
             FramesUntil(() => ScreenShows("Warming up") && !ScreenShows("Welcome, dancer"), "the quest in progress is shown");
+            Assert.Equal("1.Dance a song (0/3)", ConditionRow());
             Assert.False(At(Submit).GetComponent<Button>().interactable);
             Click(Submit);
             Frames(0.5f);
@@ -85,6 +93,7 @@ public class QuestTests
             OpenQuests();
             Click(Submit);
             FramesUntil(() => ScreenShows("Warming up") && !ScreenShows("Welcome, dancer"), "the danced quest is shown");
+            Assert.Equal("1.Dance a song (3/3)", ConditionRow());
             Assert.True(At(Submit).GetComponent<Button>().interactable);
             Click(Submit);
             FramesUntil(() => !role.Part<QuestLog>().Quests.Any(), "both quests submitted");

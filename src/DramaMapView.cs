@@ -38,6 +38,7 @@ public class DramaMapView : MonoBehaviour
         for (int i = 0; i < m_Items.Count; ++i)
             Destroy(m_Items[i].gameObject);
         m_Items.Clear();
+        List<Protocols.StageDataInfo> reached = DramaLogic.Instance.GetStageInfoListByCampId(campId);
         foreach (DramaStageEntry entry in DramaLogic.Instance.GetStageEntryListByCampId(campId))
         {
             StageBaseItem prefab = (EDramaStageType)entry.Type == EDramaStageType.Dance ? (StageBaseItem)m_BossItemPrefab : m_NormalItemPrefab;
@@ -48,7 +49,7 @@ public class DramaMapView : MonoBehaviour
             StageBaseItem item = go.GetComponent<StageBaseItem>();
             item.InitStage(entry);
             // A stage not reached yet has no progress: it stays grey.
-            Protocols.StageDataInfo info = DramaLogic.Instance.GetStageInfoByStageId(entry.Id);
+            Protocols.StageDataInfo info = reached.Find(r => r.StageId == entry.Id);
             if (info != null)
                 item.RefreshStage(info);
             m_Items.Add(item);

@@ -348,12 +348,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The friends' list is the friends' part (it keeps none in the world yet): with no friends the answer is
-        /// empty, and the client asks for the manual rank of all roles instead.
+        /// The role's friends (the friends' part) with their manual's level and total exp (that of the levels below and
+        /// the level's own), ranked as the client's FriendInfo.Compare ranks them. With no friends the answer is empty,
+        /// and the client asks for the manual rank of all roles instead.
         /// </summary>
         private static void FriendRank(Server server, Connection conn, ProtoBody body)
         {
-            conn.Send(new GetFriendManualRankRsp { listFriend = new List<FriendInfo>() });
+            List<FriendInfo> friends = conn.Role.Part<FriendHandlers.FriendState>().Friends.Keys.Select(id => server.World.Roles[id]).Select(friend => new FriendInfo
+            {
+                id = friend.RoleId, name = friend.Name, sex = (ESex)friend.Sex, headIcon = string.Empty, isVIP = friend.Long("IsVIP") != 0,
+                vipLevel = (int)friend.Long("VIPLevel"), manualLevel = friend.Part<ManualState>().Level,
+                manualTotalExp = Levels.Where(l => l.ManualLevel < friend.Part<ManualState>().Level).Sum(l => l.LevleUpNeedExp) + friend.Part<ManualState>().Exp,
+            }).ToList();
+            friends.Sort(FriendInfo.Compare);
+            conn.Send(new GetFriendManualRankRsp { listFriend = friends });
         }
 
         private static void Rank(Server server, Connection conn, ProtoBody body)

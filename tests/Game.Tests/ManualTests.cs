@@ -179,6 +179,36 @@ public class ManualTests
     }
 
     /// <summary>
+    /// Two friends see each other's manual in the friends' rank: the main view lists the friend alone
+    /// (not every role's rank), and the friend's answer lists the role.
+    /// </summary>
+    [Fact]
+    public void FriendsSeeEachOthersManualInTheFriendsRank()
+    {
+        Serve(server =>
+        {
+            EnterWorld("comic8");
+            World.Role role = server.World.Roles.Values.Single();
+            role.Part<ManualState>().Level = 1;
+            using (OtherPlayer other = new OtherPlayer("comic9"))
+            {
+                World.Role friend = server.World.Roles[other.RoleId];
+                friend.Part<ManualState>().Level = 2;
+                role.Part<FriendHandlers.FriendState>().Friends[friend.RoleId] = null;
+                friend.Part<FriendHandlers.FriendState>().Friends[role.RoleId] = null;
+                Click("UI_World/m_ManualIcon");
+                FramesUntil(() => Showing(EWndID.UI_Manual) && At(Main + "m_RankView/m_Names[0]").GetComponent<Text>().text == other.Name, "the friend in the rank");
+                Assert.Equal("2", At(Main + "m_RankView/m_Levels[0]").GetComponent<Text>().text);
+                Assert.Null(ScreenConsole.Find(Main + "m_RankView/m_Rows[1]"));
+
+                other.Send(new GetFriendManualRankReq());
+                Assert.Equal(new[] { role.Name + " 1" }, other.Wait<GetFriendManualRankRsp>().listFriend.Select(f => f.name + " " + f.manualLevel));
+                Click("UI_Manual/m_CloseBtn");
+            }
+        });
+    }
+
+    /// <summary>
     /// Another role's published task helped with three stars is completed: the publisher's quest
     /// has them, the task is gone and the helper gets the quest's rewards.
     /// </summary>

@@ -348,8 +348,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The role's friends (the friends' part) with their manual's level and total exp (that of the levels below and
-        /// the level's own), ranked as the client's FriendInfo.Compare ranks them. With no friends the answer is empty,
+        /// The role's friends (the friends' part) with their manual's level and total exp (the level's TotalExp and the
+        /// exp in the level), ranked as the client's FriendInfo.Compare ranks them. With no friends the answer is empty,
         /// and the client asks for the manual rank of all roles instead.
         /// </summary>
         private static void FriendRank(Server server, Connection conn, ProtoBody body)
@@ -358,7 +358,7 @@ namespace GameServer
             {
                 id = friend.RoleId, name = friend.Name, sex = (ESex)friend.Sex, headIcon = string.Empty, isVIP = friend.Long("IsVIP") != 0,
                 vipLevel = (int)friend.Long("VIPLevel"), manualLevel = friend.Part<ManualState>().Level,
-                manualTotalExp = Levels.Where(l => l.ManualLevel < friend.Part<ManualState>().Level).Sum(l => l.LevleUpNeedExp) + friend.Part<ManualState>().Exp,
+                manualTotalExp = (LevelConf(friend.Part<ManualState>().Level)?.TotalExp ?? 0) + friend.Part<ManualState>().Exp,
             }).ToList();
             friends.Sort(FriendInfo.Compare);
             conn.Send(new GetFriendManualRankRsp { listFriend = friends });

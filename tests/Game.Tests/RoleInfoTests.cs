@@ -114,11 +114,18 @@ public class RoleInfoTests
             EnterWorld("dancer14");
             GameServer.World.Role other = new GameServer.World.Role { RoleId = 1, Name = "Other" };
             server.World.Roles.Add(1, other);
-            GiveItem(server.World.Roles.Values.First(r => r.Conn != null), ServerSetting.ItemSetting.popularityItemId, 5);
 
             // another role's board opens through the same request as one's own (as the friends' lists send it)
             ClientNet.SendMessage(new GetPlayerAttrReq { playerId = 1 });
             FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_PopularityBtn") && TextAt(Board + "m_PersonalInfoView/m_PlayerNameText") == "Other", "the other role's board");
+            // without a ticket the button offers the quick cart, which sells five
+            Click(Board + "m_PersonalInfoView/m_PopularityBtn");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => ScreenShows("Popularity Ticket") && ScreenConsoleHas("UI_ShoppingCart/m_PayBtn"), "the ticket in the quick cart");
+            Enter("toggle UI_ShoppingCart/m_StoreCartItemGroup/m_CartItemParent/m_PreCartItem(Clone)/m_ToggleBuyType[1]");
+            Click("UI_ShoppingCart/m_PayBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(ServerSetting.ItemSetting.popularityItemId) == 5 && ScreenConsoleHas("UI_Common/m_TipBox/m_OkButton"), "five tickets bought");
+            Click("UI_Common/m_TipBox/m_OkButton");
             Click(Board + "m_PersonalInfoView/m_PopularityBtn");
             Click(Board + "m_UseItemPreb(Clone)/m_IncreaseBtn");
             Click(Board + "m_UseItemPreb(Clone)/m_ConfirmBtn");

@@ -36,7 +36,7 @@ public class StaticDataTests
         Assert.Equal("Red Shirt", data.GetDataById<ItemStaticData>(100301).Name);
         Assert.Equal((int)EItemType.Cloth_Coat, data.GetDataById<ItemStaticData>(100301).Type);
         Assert.True(data.GetDataEnumerator<ItemStaticData>().Select(i => i.Type).Distinct().Count() > 10);
-        Assert.Equal(6, data.GetCount(typeof(FamilyName)));
+        Assert.Equal(50, data.GetCount(typeof(FamilyName)));
         Assert.Equal("Song 2", data.GetDataById<MusicStaticData>(2).MusicName);
         Assert.Equal(6, data.GetCount(typeof(VIPStaticData)));
         Assert.Equal(4, data.GetCount(typeof(RechargeStaticData)));
@@ -64,6 +64,6 @@ public class StaticDataTests
         }
 
         Assert.Contains(errors, e => e.Contains("nosuchtable.bytes"));
-        Assert.Equal(6, StaticDataVisitor.Instance.GetCount(typeof(FamilyName)));
+        Assert.Equal(50, StaticDataVisitor.Instance.GetCount(typeof(FamilyName)));
     }
 }

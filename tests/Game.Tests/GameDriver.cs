@@ -206,12 +206,8 @@ public static class GameDriver
             && r.GetComponentsInChildren<Text>(false).Any(t => t.text != null && t.text.Contains(text)));
     }
 
-    /// <summary>
-    /// The first job's path, as the README types it: the local server, a new account, a new role
-    /// (random name, the given sex toggle), the world window; the activity centre that opens on the
-    /// first entry is closed. Returns the role's name.
-    /// </summary>
-    public static string EnterWorld(string account, int sexToggle = 1)
+    /// <summary>The game started again and the local server chosen in the server list, up to the login window.</summary>
+    public static void StartAtLocalServer()
     {
         StartGame();
         FramesUntil(() => Showing(EWndID.UI_SelectServer), "server list");
@@ -222,7 +218,16 @@ public static class GameDriver
         Click(ScreenConsole.PathOf(local.transform));
         Click("UI_SelectServer/m_Btns[0]");
         FramesUntil(() => Showing(EWndID.UI_Login), "login window");
+    }
 
+    /// <summary>
+    /// The first job's path, as the README types it: the local server, a new account, a new role
+    /// (random name, the given sex toggle), the world window; the activity centre that opens on the
+    /// first entry is closed. Returns the role's name.
+    /// </summary>
+    public static string EnterWorld(string account, int sexToggle = 1)
+    {
+        StartAtLocalServer();
         Click("UI_Login/m_LoginUI/BtnRegister");
         Write("UI_Login/m_RegisterUI/m_InputAccount", account);
         Write("UI_Login/m_RegisterUI/m_InputPwd", "abc123");

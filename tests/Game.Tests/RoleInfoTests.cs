@@ -51,13 +51,7 @@ public class RoleInfoTests
             Assert.Equal(-30, Knob().x);
 
             // logged in again, the window shows the kept switch
-            StartGame();
-            FramesUntil(() => Showing(EWndID.UI_SelectServer), "server list");
-            Click("UI_SelectServer/m_Btns[1]");
-            Click(ScreenConsole.PathOf(Object.FindObjectsOfType<ServerItem>().First(item => item.transform.parent.name == "m_ServerItemParent"
-                && item.gameObject.activeInHierarchy && item.m_ServerInfo != null && item.m_ServerInfo.m_ServerIp == "127.0.0.1").transform));
-            Click("UI_SelectServer/m_Btns[0]");
-            FramesUntil(() => Showing(EWndID.UI_Login), "login window");
+            StartAtLocalServer();
             Write("UI_Login/m_InputAccount", "dancer11");
             Write("UI_Login/m_InputPassword", "abc123");
             Click("UI_Login/m_LoginUI/BtnLogin");

@@ -114,8 +114,9 @@ public class MatchTests
     }
 
     /// <summary>
-    /// The bubble, lyric and beat-up modes: a bubble touched as its circle closes, a lyric note's key
-    /// as the time line reaches it, a beat-up note's key as it reaches the check point.
+    /// The bubble, lyric and beat-up modes: each kind of bubble as its circle closes (a touch, two
+    /// touches, a held touch, a slide along its arrow, a line slide held to its end), a lyric note's
+    /// key as the time line reaches it, a beat-up note's key as it reaches the check point.
     /// </summary>
     [Fact]
     public void BubbleLyricAndBeatupMatchesScoreTheirInput()
@@ -123,13 +124,32 @@ public class MatchTests
         Serve(server =>
         {
             StartMatch("dancer31", 1);
-            FramesUntil(() => Shows("UI_BubbleMode/m_OsuElemRoot/m_OsuElemPreb[0](Clone)/m_TouchArea"), "the first bubble");
-            Frames(OsuMatchOperator.CircleTime - 0.02f);
-            Click("UI_BubbleMode/m_OsuElemRoot/m_OsuElemPreb[0](Clone)/m_TouchArea");
+            string bubble = "UI_BubbleMode/m_OsuElemRoot/m_OsuElemPreb[{0}](Clone)/m_TouchArea";
+            Action<EOsuOperator> closing = kind =>
+            {
+                FramesUntil(() => Shows(string.Format(bubble, (int)kind)), kind + "'s bubble");
+                Frames(OsuMatchOperator.CircleTime - 0.02f);
+            };
+            closing(EOsuOperator.OneClick);
+            Click(string.Format(bubble, 0));
             Assert.True(Shows("UI_BubbleMode/m_OsuRankRoot/Perfect"));
-            // the round's notes are reported at its end
+            closing(EOsuOperator.MultiClick);
+            Click(string.Format(bubble, 1));
+            Frames(0.48f);
+            Click(string.Format(bubble, 1));
+            closing(EOsuOperator.LongPress);
+            Enter("down " + string.Format(bubble, 2));
+            Frames(1.98f);
+            Enter("up " + string.Format(bubble, 2));
+            closing(EOsuOperator.OneSlide);
+            Enter("drag " + string.Format(bubble, 3) + " 0 100");
+            closing(EOsuOperator.LineSlide);
+            Enter("down " + string.Format(bubble, 4));
+            Frames(1.98f);
+            Enter("up " + string.Format(bubble, 4));
+            // the round's notes are reported at its end; every touch perfect
             Frames(2.1f);
-            Assert.Equal("300", EndAndReturn());
+            Assert.Equal("4290", EndAndReturn());
 
             // Beat-up (the mode after bubble): the left top track's note reaches its check point, key D.
             StrikeAtTheMark("UI_BeatupMode/m_BeatupMatchTrackLT/m_ElemRoot/m_ClickPreb(Clone)", "UI_BeatupMode/m_BeatupMatchTrackLT/m_ExamCenter", "D",

@@ -180,7 +180,8 @@ public class ManualTests
 
     /// <summary>
     /// Two friends see each other's manual in the friends' rank: the main view lists the friend alone
-    /// (not every role's rank), and the friend's answer lists the role.
+    /// (not every role's rank), and the friend's answer lists the role. A rank of five before it leaves
+    /// no row behind: a row hidden hides its face, name and level.
     /// </summary>
     [Fact]
     public void FriendsSeeEachOthersManualInTheFriendsRank()
@@ -196,9 +197,23 @@ public class ManualTests
                 friend.Part<ManualState>().Level = 2;
                 role.Part<FriendHandlers.FriendState>().Friends[friend.RoleId] = null;
                 friend.Part<FriendHandlers.FriendState>().Friends[role.RoleId] = null;
+                List<World.Role> pals = Enumerable.Range(1, 4).Select(i => new World.Role { RoleId = 9000 + (ulong)i, Name = "Comic Pal " + i, Sex = 1 }).ToList();
+                foreach (World.Role pal in pals)
+                {
+                    server.World.Roles[pal.RoleId] = pal;
+                    role.Part<FriendHandlers.FriendState>().Friends[pal.RoleId] = null;
+                }
                 Click("UI_World/m_ManualIcon");
-                FramesUntil(() => Showing(EWndID.UI_Manual) && At(Main + "m_RankView/m_Names[0]").GetComponent<Text>().text == other.Name, "the friend in the rank");
-                Assert.Equal("2", At(Main + "m_RankView/m_Levels[0]").GetComponent<Text>().text);
+                FramesUntil(() => Showing(EWndID.UI_Manual) && ScreenShows(pals[3].Name), "five friends in the rank");
+                Click("UI_Manual/m_CloseBtn");
+                foreach (World.Role pal in pals)
+                {
+                    role.Part<FriendHandlers.FriendState>().Friends.Remove(pal.RoleId);
+                }
+                Click("UI_World/m_ManualIcon");
+                FramesUntil(() => Showing(EWndID.UI_Manual) && ScreenShows(other.Name) && !pals.Any(pal => ScreenShows(pal.Name)), "the friend alone in the rank");
+                Assert.Equal(other.Name, TextAt(Main + "m_RankView/m_Rows[0]/m_Names[0]"));
+                Assert.Equal("2", TextAt(Main + "m_RankView/m_Rows[0]/m_Levels[0]"));
                 Assert.Null(ScreenConsole.Find(Main + "m_RankView/m_Rows[1]"));
 
                 other.Send(new GetFriendManualRankReq());

@@ -1,6 +1,8 @@
-// UI_Common: CommonUI.Instance found by its tag, its tips box showing a text from SystemTips.
+// UI_Common: CommonUI.Instance found by its tag, its tips box showing a text from SystemTips and the labels of its mode's
+// buttons alone.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -33,5 +35,20 @@ public class UiCommonTests
         Assert.True(tipsBox.gameObject.activeInHierarchy);
         Text label = tipsBox.transform.Find("m_TipsLabel").GetComponent<Text>();
         Assert.Equal("The connection to the server was lost", label.text);
+
+        // an OK box shows OK alone, a yes/no box after it Yes and No alone, and an OK box after that OK alone again
+        Assert.Equal(new[] { "OK" }, ButtonLabels(tipsBox));
+        tipsBox.OnClickOK();
+        tipsBox.ShowYesNoTipsBox(new TipsBoxContent("Leave the room?"), "Leave", () => { });
+        Assert.Equal(new[] { "Leave", "Cancel" }, ButtonLabels(tipsBox));
+        tipsBox.OnClickNo();
+        tipsBox.ShowOKTipsBox(new TipsBoxContent("The room is gone"));
+        Assert.Equal(new[] { "OK" }, ButtonLabels(tipsBox));
+    }
+
+    /// <summary>The texts the box shows beside its title and tip.</summary>
+    private static string[] ButtonLabels(TipsBoxControl tipsBox)
+    {
+        return tipsBox.GetComponentsInChildren<Text>(false).Where(t => t.text.Length > 0 && t.name != "m_TitleLabel" && t.name != "m_TipsLabel").Select(t => t.text).ToArray();
     }
 }

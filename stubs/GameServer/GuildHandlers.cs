@@ -137,11 +137,14 @@ namespace GameServer
             new KeyValuePair<GameResourceTypes, int>(GameResourceTypes.DanceGroupMemberContribution, 10),
             new KeyValuePair<GameResourceTypes, int>(GameResourceTypes.DanceGroupExploit, 10),
         };
-        /// <summary>Weekly boom stages: points reached, guild resource given to the member's guild, merits to the member.</summary>
-        private static readonly int[][] s_BoomStages = { new[] { 10, 100, 10 }, new[] { 30, 200, 20 }, new[] { 60, 300, 30 } };
+        /// <summary>Weekly boom stages: points reached, guild resource given to the member's guild, merits, and the gift boxes (item 200001) to the member.</summary>
+        private static readonly int[][] s_BoomStages = { new[] { 10, 100, 10, 1 }, new[] { 30, 200, 20, 2 }, new[] { 60, 300, 30, 3 } };
+        private const int BoomItemId = 200001;
         private const int MissionDanceCount = 10;
         private const int MissionMerits = 20;
         private const int DoodleStep = 25;
+        /// <summary>The doodle's brushes (Pink, Green, Purple): the quick-buy good whose item a stroke takes, how many, the member's contribution, merits and the guild's boom it gives.</summary>
+        private static readonly int[][] s_Brushes = { new[] { 502, 1, 5, 5, 5 }, new[] { 502, 2, 10, 10, 10 }, new[] { 502, 3, 15, 15, 15 } };
         /// <summary>The guild certificate creating a guild takes (item.json, sold in the mall).</summary>
         private const int CertificateItemId = 200501;
 
@@ -446,13 +449,14 @@ namespace GameServer
             {
                 ReachPoints = s[0],
                 ResourceSet = new List<KeyValuePair<GameResourceTypes, int>> { new KeyValuePair<GameResourceTypes, int>(GameResourceTypes.DanceGroupResource, s[1]), new KeyValuePair<GameResourceTypes, int>(GameResourceTypes.DanceGroupExploit, s[2]) },
-                GameItemSet = new List<KeyValuePair<int, ushort>>(),
+                GameItemSet = new List<KeyValuePair<int, ushort>> { new KeyValuePair<int, ushort>(BoomItemId, (ushort)s[3]) },
             }).ToList();
             DanceGroupActivityConfigDoodleBody doodle = new DanceGroupActivityConfigDoodleBody();
-            doodle.DoodleBrushRequiredConditionSet = new List<DGActivityDoodleBrushItemConfigBody>
+            doodle.DoodleBrushRequiredConditionSet = s_Brushes.Select((b, i) => new DGActivityDoodleBrushItemConfigBody
             {
-                new DGActivityDoodleBrushItemConfigBody { PaintBrushType = EDGActivityDoodleBrushTypes.Pink, ConsumingResourceSet = new KeyValuePair<GameResourceTypes, int>(GameResourceTypes.CurrencyG, 0), GivenExploitAmount = 5, GivenContributionAmount = 5, GivenBoomAmount = 5 },
-            };
+                PaintBrushType = (EDGActivityDoodleBrushTypes)(i + 1), IsConsumingItem = true, ConsumingGameItemSet = new KeyValuePair<int, ushort>(b[0], (ushort)b[1]),
+                GivenContributionAmount = b[2], GivenExploitAmount = (short)b[3], GivenBoomAmount = b[4],
+            }).ToList();
             DanceGroupActivityConfigIntroBody intro = new DanceGroupActivityConfigIntroBody();
             intro.DonateResourceExchangeItemSet = s_DonateItems.Select(d => new DanceGroupDonateResourceExchangeItemBody
             {
@@ -1309,6 +1313,7 @@ namespace GameServer
                 guild.BoomDrawn.Add(stage[0]);
                 guild.Resource += stage[1];
                 self.Merits += stage[2];
+                GiveItem(self.Role, BoomItemId, stage[3]);
                 SendMember(self);
                 Update(guild);
             }
@@ -1389,7 +1394,10 @@ namespace GameServer
             conn.Send(rsp);
         }
 
-        /// <summary>Each stroke paints a quarter of the guild's picture; a finished picture starts the next one and can be drawn once by each member.</summary>
+        /// <summary>
+        /// Each stroke paints a quarter of the guild's picture with a brush, taking the brush's items and giving what it
+        /// gives; a finished picture starts the next one and can be drawn once by each member.
+        /// </summary>
         private static void Doodle(Server server, Connection conn, ProtoBody body)
         {
             DoodleDGActivityDoodleReq req = (DoodleDGActivityDoodleReq)body;
@@ -1397,14 +1405,18 @@ namespace GameServer
             Member self = MemberOf(conn, req.GroupId, out guild);
             DoodleDGActivityDoodleRsp rsp = new DoodleDGActivityDoodleRsp();
             rsp.PaintBrushType = req.PaintBrushType;
-            rsp.Error = self == null || req.DoodleImageId != 1 + guild.DoodleFinished ? ErrorID.StateIsNotValid : ErrorID.Success;
+            int[] brush = s_Brushes.ElementAtOrDefault(req.PaintBrushType - EDGActivityDoodleBrushTypes.Pink);
+            int brushItem = brush == null ? 0 : ItemBagHandlers.Data.GetDataById<QuickGoods>(brush[0]).ItemId;
+            rsp.Error = self == null || brush == null || req.DoodleImageId != 1 + guild.DoodleFinished ? ErrorID.StateIsNotValid
+                : ItemCount(self.Role, brushItem) < brush[1] ? ErrorID.ItemNotEnough : ErrorID.Success;
             if (rsp.Error == ErrorID.Success)
             {
+                TakeItem(self.Role, brushItem, brush[1]);
                 guild.DoodlePercent += DoodleStep;
                 guild.Doodlers.Add(self.Role.Name);
-                self.Contribution += 5;
-                self.Merits += 5;
-                guild.WeekBoom += 5;
+                self.Contribution += brush[2];
+                self.Merits += brush[3];
+                guild.WeekBoom += brush[4];
                 if (guild.DoodlePercent >= 100)
                 {
                     guild.DoodlePercent = 0;

@@ -108,6 +108,88 @@ public class GuildTests
     }
 
     [Fact]
+    public void TheInvitationsCardJoinsTheGuildAndTheLeadersMemberRowKicks()
+    {
+        Serve(server =>
+        {
+            EnterWorld("invitee");
+            ulong me = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId;
+            using OtherPlayer inviter = new OtherPlayer("inviter");
+            GameServer.ItemBagHandlers.Give(server.World.Roles[inviter.RoleId], EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
+            inviter.Send(new PlayerCreateDanceGroupReq { name = "Stars", badge = 1 });
+            uint guildId = inviter.Wait<PlayerCreateDanceGroupRsp>().GroupId;
+            inviter.Send(new InviteFriendJoinDanceGroupReq { GroupId = guildId, FriendRoleId = me });
+            FramesUntil(() => Active("UI_Common/m_DGInviteControl/BtnConfirm"), "the invitation's card");
+            Assert.Equal("Stars", TextAt("UI_Common/m_DGInviteControl/m_DGName"));
+            Click("UI_Common/m_DGInviteControl/BtnConfirm");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId == guildId, "joined on the invitation");
+
+            // Made leader, the role kicks the inviter from its row's operate panel, after the confirm.
+            inviter.Send(new PlayerChangeMemberJobReq { GroupId = guildId, id = me, job = EDGJob.Leader });
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupJobPosition == EDGJob.Leader, "the guild handed over");
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_DanceGroupBtn");
+            FramesUntil(() => Showing(EWndID.UI_MyGuild), "my guild opens");
+            string row = "UI_MyGuild/m_TableUIParent/m_GuildMemberPreb(Clone)/m_MemberItemList[1]";
+            Click("UI_MyGuild/m_MembersBtn");
+            FramesUntil(() => Active(row) && TextAt(row + "/m_PlayerName") == inviter.Name, "the inviter's row");
+            Enter("toggle " + row);
+            FramesUntil(() => Active("UI_MyGuild/m_OperatePanel(Clone)/m_GridLayoutGroup/m_KickMemberBtn"), "the operate panel's kick");
+            Click("UI_MyGuild/m_OperatePanel(Clone)/m_GridLayoutGroup/m_KickMemberBtn");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            inviter.Wait<PlayerKickDanceGroupMemberNtf>();
+            FramesUntil(() => !Active(row), "the inviter's row gone");
+        });
+    }
+
+    [Fact]
+    public void BrushStrokesFinishTheDoodleAndAReachedProsperityStageIsTaken()
+    {
+        Serve(server =>
+        {
+            EnterWorld("painter");
+            OpenLobby();
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            GameServer.ItemBagHandlers.Give(role, EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
+            Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
+            Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
+            Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+            FramesUntil(() => Active("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn"), "the new guild");
+            Click("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn");
+            FramesUntil(() => Showing(EWndID.UI_MyGuild), "my guild opens");
+            Click("UI_MyGuild/m_ActivityBtn");
+            FramesUntil(() => Active("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_DoodleObj"), "the activities");
+            Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_DoodleObj");
+            string doodle = "UI_MyGuild/m_DanceGroupDoodleBoxPreb(Clone)";
+            FramesUntil(() => Active(doodle + "/m_ItemBrushs[2]"), "the doodle's brushes");
+
+            // A green stroke takes two brushes, a pink one one; the fourth stroke finishes the picture.
+            GameServer.ItemBagHandlers.Give(role, EItemActionSrc.Mall, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200502, itemCount = 5 } });
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200502) == 5, "five brushes");
+            foreach (int brush in new[] { 1, 0, 0, 0 })
+            {
+                int left = ItemBagLogic.Instance.GetItemCount(200502);
+                Click(doodle + "/m_ItemBrushs[" + brush + "]");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200502) == left - (brush == 1 ? 2 : 1), "a stroke's brushes taken");
+            }
+            FramesUntil(() => Active(doodle + "/m_DrawBtn"), "the finished picture's reward");
+            Click(doodle + "/m_DrawBtn");
+            FramesUntil(() => !Active(doodle + "/m_DrawBtn"), "the reward drawn");
+            Click(doodle + "/m_CloseBtn");
+
+            // The strokes gave 25 prosperity: the 10 stage is taken once, the 30 one is not reached.
+            string rows = "UI_MyGuild/m_WeekProsperousBoxPreb(Clone)/m_SignInListLayout/m_RewardElem";
+            int boxes = ItemBagLogic.Instance.GetItemCount(200001);
+            Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_ActivityObj");
+            FramesUntil(() => Active(rows + "0/m_GetReward"), "the reached stage");
+            Assert.False(Active(rows + "1/m_GetReward"));
+            Click(rows + "0/m_GetReward");
+            FramesUntil(() => Active(rows + "0/m_GrayGetReward/m_Text") && TextAt(rows + "0/m_GrayGetReward/m_Text") == SystemTips.GetTipsContent("All_HaveGet"), "the stage taken");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200001) == boxes + 1, "the stage's gift box");
+        });
+    }
+
+    [Fact]
     public void EmptyNameAndLettersInTheSearchGetTheirTipsAndSendNothing()
     {
         Serve(server =>

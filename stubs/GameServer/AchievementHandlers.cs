@@ -122,11 +122,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// An act of the role the stand-in sees ("Dance", "Friend", "Guild", "Couple": Data/Achievement.json names the
-        /// achievements whose conditions count it): each of them not yet completed counts it, and is completed once its
-        /// count reaches the table's Param. The role hears of each change, of a completion by its own notice.
+        /// An act of the role the stand-in sees ("Dance", "Friend", "Guild", "Couple", "Party", "Level": Data/Achievement.json
+        /// names the achievements whose conditions count it): each of them not yet completed counts it (or, given the value
+        /// reached, such as the level, takes it as its count), and is completed once its count reaches the table's Param.
+        /// The role hears of each change, of a completion by its own notice.
         /// </summary>
-        public static void Act(World.Role role, string act)
+        public static void Act(World.Role role, string act, int reached = 0)
         {
             int[] ids;
             if (!(s_Acts ?? (s_Acts = ActivityHandlers.ReadData<Dictionary<string, int[]>>(ActsPath))).TryGetValue(act, out ids))
@@ -145,7 +146,7 @@ namespace GameServer
                 {
                     continue;
                 }
-                item.count++;
+                item.count = reached > 0 ? reached : item.count + 1;
                 if (item.count >= Table.GetDataById<AchievementEntry>(id).Param)
                 {
                     item.flag = EAchievementFlag.Completed;

@@ -165,7 +165,7 @@ namespace GameServer
 
         /// <summary>
         /// Everyone's results, best mark first: marks, the notes' ranks, the longest combo and run of perfects, a grade
-        /// by the notes' ranks and experience by the mark (added to the role's). The best score of each role makes the
+        /// by the notes' ranks and experience by the mark (added to the role's, which may raise its level). The best score of each role makes the
         /// song's rank list; a dance counts for the dancer's guild.
         /// </summary>
         private static void End(Server server, Scene scene, Match match, List<Dancer> dancers)
@@ -189,8 +189,7 @@ namespace GameServer
                 };
                 Danced.ForEach(danced => danced(server, dancer, info));
                 ntf.listPlayer.Add(info);
-                dancer.Role.Attrs["Exp"] = dancer.Role.Long("Exp") + exp;
-                dancer.Role.SendAttrs("Exp");
+                LevelHandlers.AddExp(dancer.Role, exp);
                 RecordScore(server.World, match.MusicId, match.Check.mode, dancer);
                 GuildHandlers.MemberDanced(server.World, dancer.Role);
             }

@@ -114,7 +114,7 @@ namespace GameServer
             return Room(scene).Guests[conn.Role.RoleId];
         }
 
-        /// <summary>An open theme's room costs its creator the settings' create cost.</summary>
+        /// <summary>An open theme's room costs its creator the settings' create cost; a party held counts for its achievements.</summary>
         private static ErrorID Creating(Server server, World.Role role, PlayerCreateSceneReq req)
         {
             PartySceneEntry entry = Data.GetDataById<PartySceneEntry>(req.sceneEntryId);
@@ -122,7 +122,12 @@ namespace GameServer
             {
                 return ErrorID.SceneIsNotValid;
             }
-            return ItemBagHandlers.Take(role, Sand.CreateCostItemId, Sand.CreateCostItemCount) ? ErrorID.Success : ErrorID.ItemNotEnough;
+            if (!ItemBagHandlers.Take(role, Sand.CreateCostItemId, Sand.CreateCostItemCount))
+            {
+                return ErrorID.ItemNotEnough;
+            }
+            AchievementHandlers.Act(role, "Party");
+            return ErrorID.Success;
         }
 
         private static void Created(Server server, Scene scene)

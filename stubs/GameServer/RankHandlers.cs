@@ -125,12 +125,13 @@ namespace GameServer
 
         /// <summary>
         /// The role's value of the type over the period. A role's first week counts all it has; when
-        /// a new week is first asked for, what the old one gained becomes last week's.
+        /// a new week is first asked for, what the old one gained becomes last week's. The exp's is all the exp gained
+        /// (the Exp attribute is what the role has in its level).
         /// </summary>
         private static long Value(World.Role role, RANK_TYPE type, string attr, RANK_PERIOD_TYPE period)
         {
             RankState state = role.Part<RankState>();
-            long total = role.Long(attr);
+            long total = type == RANK_TYPE.EXP ? LevelHandlers.TotalExp(role) : role.Long(attr);
             KeyValuePair<long, DateTime> reached;
             if (!state.Reached.TryGetValue(type, out reached) || reached.Key != total)
             {

@@ -158,6 +158,41 @@ public class RoleInfoTests
         });
     }
 
+    /// <summary>
+    /// A match that brings the role's exp to the next level's (level 2 takes 20) raises its level: the award box shows the
+    /// level's reward and what the level opens, the reward is given once, the close reaches the stand-in; "Rising Star"
+    /// counts the level reached and the board shows the exp in the new level.
+    /// </summary>
+    [Fact]
+    public void EnoughExpFromAMatchRaisesTheLevelAndTheAwardBoxGivesItsReward()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer14");
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            List<ProtoBody> closed = Record(ProtoID.CMD_PLAYER_ATTR_LEVEL_UP_REWARD_CLOSE_UI_REQ);
+            role.Attrs["Exp"] = 25L;
+            QuestTests.DanceMatches(1);
+
+            const string Box = "UI_Common/m_UpgradeAwardsBox/m_ViewObject/";
+            PlayerAttrData attrs = GamePlayer.MainPlayer.PlayerAttr.AttrData;
+            FramesUntil(() => ScreenConsoleHas(Box + "m_CloseBtn") && attrs.CurrencyG == 200 && attrs.LevelUpRewardLevel == 2, "the award box, its reward given");
+            Assert.Equal("2", TextAt(Box + "m_UpgradeStageBox/m_LevelText"));
+            Assert.Equal("Friends", TextAt(Box + "m_UpgradeStageBox/m_Elems[0]/m_Title"));
+            Assert.Equal("X200", TextAt(Box + "m_MainUI/m_ItemGroup/m_ItemPrefab(Clone)#2/m_CountText"));
+            Click(Box + "m_CloseBtn");
+            FramesUntil(() => closed.Count == 1, "the close reaches the stand-in");
+            Frames(1);
+            Assert.False(ScreenConsoleHas(Box + "m_CloseBtn") || ScreenConsoleHas("UI_Common/m_TipBox/m_OkButton"), "the reward is not asked for again");
+            Assert.Equal(2, AchievementLogic.Instance.GetItemsByAchievementCatalog(AchievementCatalog.Person).Single(a => a.Id == 10201).count);
+
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenConsoleHas(Board + "m_PersonalInfoView/m_ExpText"), "the board opens");
+            Assert.Equal("2", TextAt(Board + "m_PersonalInfoView/m_LevelText"));
+            Assert.Equal("5 / 40", TextAt(Board + "m_PersonalInfoView/m_ExpText"));
+        });
+    }
+
     // The role gets the items in its bag at the server, as a reward would give them.
     private static void GiveItem(GameServer.World.Role role, int itemId, int count)
     {

@@ -525,12 +525,22 @@ namespace GameServer
             {
                 return;
             }
-            Scene room = RoomOf(conn.Role);
-            List<World.Role> roles = server.World.OnlineRoles().Where(r => r != conn.Role && (room == null || RoomOf(r) != room)).ToList();
-            const int pageSize = 6;
-            GetInviteeListOfRandomRsp rsp = new GetInviteeListOfRandomRsp { req = req, totalPageCount = (roles.Count + pageSize - 1) / pageSize };
-            rsp.listInvitee.AddRange(roles.Skip((Math.Max(1, req.pageIndex) - 1) * pageSize).Take(pageSize).Select(BaseInfo));
+            GetInviteeListOfRandomRsp rsp = new GetInviteeListOfRandomRsp { req = req };
+            rsp.listInvitee.AddRange(Invitees(conn.Role, server.World.OnlineRoles(), req.pageIndex, out rsp.totalPageCount));
             conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// One page (six, pages from 1) of the roles given that are on line, but the asker and those in its room; the
+        /// count of pages.
+        /// </summary>
+        public static List<PlayerBaseInfo> Invitees(World.Role asker, IEnumerable<World.Role> roles, int pageIndex, out int pages)
+        {
+            Scene room = RoomOf(asker);
+            List<World.Role> invitees = roles.Where(r => r != asker && r.Conn != null && (room == null || RoomOf(r) != room)).ToList();
+            const int pageSize = 6;
+            pages = (invitees.Count + pageSize - 1) / pageSize;
+            return invitees.Skip((Math.Max(1, pageIndex) - 1) * pageSize).Take(pageSize).Select(BaseInfo).ToList();
         }
 
         private static void Invite(Server server, Connection conn, ProtoBody body)

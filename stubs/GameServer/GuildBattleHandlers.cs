@@ -149,7 +149,7 @@ namespace GameServer
         }
 
         /// <summary>The phase as the role hears it: with its guild's enrollment and its job in the guild.</summary>
-        private static DanceGroupWarPhaseNtf PhaseNtf(World world, World.Role role)
+        public static DanceGroupWarPhaseNtf PhaseNtf(World world, World.Role role)
         {
             War war = WarOf(world);
             DanceGroupWarPhaseNtf ntf = new DanceGroupWarPhaseNtf { serverTime = DateTime.Now };

@@ -89,6 +89,7 @@ namespace GameServer
         /// <summary>The guilds of one world.</summary>
         private class State
         {
+            public World World;
             public Dictionary<uint, Guild> Guilds = new Dictionary<uint, Guild>();
             public uint NextGuildId = 1001;
             public int NextEnvelopeId = 1;
@@ -110,6 +111,7 @@ namespace GameServer
             Handlers.Map[id] = (server, conn, body) =>
             {
                 s_State = s_States.GetOrCreateValue(server.World);
+                s_State.World = server.World;
                 handler(server, conn, body);
             };
         }
@@ -588,11 +590,12 @@ namespace GameServer
             Joined(guild, role);
         }
 
-        /// <summary>The role has become a member: its attributes, the guild's info and settings.</summary>
+        /// <summary>The role has become a member: its attributes, the guild's info and settings, the guild battle's phase.</summary>
         private static void Joined(Guild guild, World.Role role)
         {
             SetAttrs(role, guild);
             SendJoined(guild, role);
+            role.Conn?.Send(GuildBattleHandlers.PhaseNtf(s_State.World, role));
             Update(guild);
             AchievementHandlers.Act(role, "Guild");
         }

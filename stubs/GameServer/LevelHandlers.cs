@@ -30,8 +30,8 @@ namespace GameServer
 
         /// <summary>
         /// Adds the exp to the role's and takes it up the levels it reaches (the last level of the table keeps what it
-        /// gains); the role hears its Exp and Level, a new level counts for the achievements and seven-day targets of
-        /// the level reached.
+        /// gains); the role hears its Exp, and its Level when it rose; a new level counts for the achievements and
+        /// seven-day targets of the level reached.
         /// </summary>
         public static void AddExp(World.Role role, int exp)
         {
@@ -46,7 +46,7 @@ namespace GameServer
             bool up = level != role.Long("Level");
             role.Attrs["Exp"] = have;
             role.Attrs["Level"] = level;
-            role.SendAttrs("Exp", "Level");
+            role.SendAttrs(up ? new[] { "Exp", "Level" } : new[] { "Exp" });
             if (up)
             {
                 AchievementHandlers.Act(role, "Level", level);

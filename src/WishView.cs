@@ -30,6 +30,7 @@ public class WishView : MonoBehaviour
     private readonly List<WishRankingItem> m_RankingItems = new List<WishRankingItem>();
     private WishData m_WishData;
     private ulong m_TargetId;
+    private WishItem m_LitWish;
 
     private bool IsMyWish
     {
@@ -47,7 +48,7 @@ public class WishView : MonoBehaviour
         EventManager.AddL2UEventListener("L2U_Wish_GetWishStarRankingListRsp", OnRankingRsp);
         EventManager.AddL2UEventListener<Protocol>("L2U_Wish_PlayerRemoveWishRsp", OnWishChanged);
         EventManager.AddL2UEventListener<Protocol>("L2U_Wish_PlayerGetWishItemRsp", OnWishChanged);
-        EventManager.AddL2UEventListener<Protocol>("L2U_Wish_UseWishStarRsp", OnWishChanged);
+        EventManager.AddL2UEventListener<Protocol>("L2U_Wish_UseWishStarRsp", OnWishStarUsed);
     }
 
     void OnDisable()
@@ -56,7 +57,7 @@ public class WishView : MonoBehaviour
         EventManager.RemoveL2UEventListener("L2U_Wish_GetWishStarRankingListRsp", OnRankingRsp);
         EventManager.RemoveL2UEventListener<Protocol>("L2U_Wish_PlayerRemoveWishRsp", OnWishChanged);
         EventManager.RemoveL2UEventListener<Protocol>("L2U_Wish_PlayerGetWishItemRsp", OnWishChanged);
-        EventManager.RemoveL2UEventListener<Protocol>("L2U_Wish_UseWishStarRsp", OnWishChanged);
+        EventManager.RemoveL2UEventListener<Protocol>("L2U_Wish_UseWishStarRsp", OnWishStarUsed);
     }
 
     /// <summary>
@@ -183,6 +184,17 @@ public class WishView : MonoBehaviour
             RefreshWishItems();
     }
 
+    /// <summary>
+    /// The answer to a star lit here tells the wish's stars now; the wish shown takes them.
+    /// </summary>
+    private void OnWishStarUsed(Protocol protocol)
+    {
+        PlayerUseWishStarRsp rsp = protocol.GetBody() as PlayerUseWishStarRsp;
+        if (m_LitWish != null && rsp != null)
+            m_LitWish.wishStar = rsp.wishStar;
+        OnWishChanged(protocol);
+    }
+
     private void OnReceiveWish(WishItem item)
     {
         ClientNet.SendMessage(new PlayerGetWishItemReq { wishId = item.wishId });
@@ -195,6 +207,7 @@ public class WishView : MonoBehaviour
 
     private void OnLightWish(WishItem item)
     {
+        m_LitWish = item;
         ClientNet.SendMessage(new PlayerUseWishStarReq { targetId = m_TargetId, wishId = item.wishId, wishStar = 1 });
     }
 }

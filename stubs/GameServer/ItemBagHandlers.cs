@@ -40,7 +40,7 @@ namespace GameServer
         {
             new[] { 100301, 1, -1 }, new[] { 100401, 1, -1 }, new[] { 100601, 1, -1 }, new[] { 102201, 1, -1 },
             new[] { 102701, 1, -1 }, new[] { 100501, 1, 0 }, new[] { 200001, 2, -1 }, new[] { 200002, 3, -1 },
-            new[] { 200005, 5, -1 }, new[] { 6120001, 10, -1 }, new[] { 200201, 1, -1 },
+            new[] { 200005, 5, -1 }, new[] { 6120001, 10, -1 }, new[] { 200201, 1, -1 }, new[] { WardrobeHandlers.ShowOffItemId, 4, -1 },
         };
 
         /// <summary>The currency attribute of each game resource id below 10000 the bag gives.</summary>
@@ -226,6 +226,7 @@ namespace GameServer
         {
             ItemListRsp rsp = new ItemListRsp { errCode = ErrorID.Success };
             rsp.itemDatas = new Dictionary<int, List<GridItem>> { { Col, new List<GridItem>(role.Part<ItemBag>().Items.Values) } };
+            WardrobeHandlers.PutShowOff(role, rsp);
             conn.Send(rsp);
         }
 

@@ -1,5 +1,6 @@
 // Part of the game server's plain stand-in (see Program.cs): the activities that draw: the lucky roulette and its points
-// exchange, the scrape puzzle, the secret zone's cards and the lucky treasure's codes. What each draws from is in
+// exchange, the scrape puzzle, the secret zone's cards, the lucky treasure's codes, and the prizes of the roulette and
+// the secret zone that the mall recommendation shows. What each draws from is in
 // Data/Activity.json (ActivityConfig); what the role has drawn, in its LotteryState.
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_REQ] = IndianaBuy;
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_QUERY_REQ] = IndianaResult;
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_RECORD_REQ] = (server, conn, body) => conn.Send(IndianaRecords(conn.Role));
+            Handlers.Map[ProtoID.CMD_GET_LOTTERY_REWARD_ITEM_LIST_REQ] = LotteryPrizes;
             // the treasure's window closed: nothing the stand-in keeps depends on it
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_CLIENT_CLOSE_UI] = (server, conn, body) => { };
         }
@@ -166,6 +168,31 @@ namespace GameServer
                 ntf.lootSlots[i + 1] = roulette.Slots[i];
             }
             return ntf;
+        }
+
+        /// <summary>
+        /// The prizes the mall recommendation shows: the items (game resources aside) the roulette's slots and the
+        /// secret zone's cards hold, each once, the same for both sexes, with the two activities' ids.
+        /// </summary>
+        private static void LotteryPrizes(Server server, Connection conn, ProtoBody body)
+        {
+            List<Protocols.ActivityRewardItem> roulette = Prizes(ActivityHandlers.Config.Roulette.Slots);
+            List<Protocols.ActivityRewardItem> secretZone = Prizes(ActivityHandlers.Config.SecretZone.Cards);
+            ActivityStaticData rouletteActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.Roulette);
+            ActivityStaticData secretZoneActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.SecretZone);
+            conn.Send(new GetLotteryRewardItemListRsp
+            {
+                error = ErrorID.Success, RouletteMaleRewardItemList = roulette, RouletteFemaleRewardItemList = roulette,
+                SecretZoneMaleRewardItemList = secretZone, SecretZoneFemaleRewardItemList = secretZone,
+                activityRouletteID = rouletteActivity == null ? 0 : rouletteActivity.ActivityId,
+                activitySecretZoneID = secretZoneActivity == null ? 0 : secretZoneActivity.ActivityId,
+            });
+        }
+
+        private static List<Protocols.ActivityRewardItem> Prizes(IEnumerable<ItemAddInfo> items)
+        {
+            return items.Where(item => !item.IsGameRes()).Select(item => item.itemId).Distinct()
+                .Select(itemId => new Protocols.ActivityRewardItem { itemID = itemId }).ToList();
         }
 
         /// <summary>

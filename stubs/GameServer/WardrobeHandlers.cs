@@ -1,5 +1,6 @@
 // Part of the game server's plain stand-in (see Program.cs): the wardrobe: collocations (saved sets of worn clothes),
-// the multi-style clothes (nickname, style unlock and use, the modify attributes the cloth manager saves) and halos.
+// the multi-style clothes (nickname, style unlock and use, the modify attributes the cloth manager saves), halos and the
+// show-off outfit (the collocations activated with show-off badges, and its two switches).
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -26,8 +27,26 @@ namespace GameServer
         }
     }
 
+    /// <summary>
+    /// A role's show-off outfit: its level (the collocations 1 to Level activated), the badges spent on it,
+    /// and its switches (dance, scene) closed or not.
+    /// </summary>
+    public class ShowOff
+    {
+        public uint Level;
+        public uint Exp;
+        public bool CloseDance;
+        public bool CloseScene;
+    }
+
     public static class WardrobeHandlers
     {
+        /// <summary>The show-off badge (ItemBagLogic.m_ShowOffItemId): the show-off levels' price.</summary>
+        public const int ShowOffItemId = 5000061;
+
+        /// <summary>The badges each show-off level takes, levels 1 to 5.</summary>
+        public static readonly uint[] ShowOffPrices = { 2, 3, 4, 5, 6 };
+
         /// <summary>The names of a new role's collocations, by id.</summary>
         public static readonly string[] GroupNames = { "Current", "Outfit 1", "Outfit 2", "Outfit 3", "Outfit 4", "Outfit 5" };
 
@@ -58,6 +77,91 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_ITEM_TRAD_EQUIP_UNLOCK_STYLE_REQ] = UnlockStyle;
             Handlers.Map[ProtoID.CMD_ITEM_TRAD_EQUIP_USE_STYLE_REQ] = UseStyle;
             Handlers.Map[ProtoID.CMD_PRODUCE_HALOS_REQ] = ProduceHalos;
+            Handlers.Map[ProtoID.CMD_ITEM_ACTIVATE_SHOW_OFF_GROUP_NEXT_LEVEL_REQ] = ActivateShowOff;
+            Handlers.Map[ProtoID.CMD_ITEM_SHOW_OFF_GROUP_SWITCH_SET_REQ] = SetShowOffSwitches;
+            Handlers.Map[ProtoID.CMD_ITEM_GET_TARGET_ROLE_ITEM_DETAIL_INFO_REQ] = TargetRoleItemDetail;
+        }
+
+        /// <summary>
+        /// Another role's cloth as its bag keeps it (nickname, styles), for the cloth's detail; no item
+        /// (ItemNotEnough) when that role has none.
+        /// </summary>
+        private static void TargetRoleItemDetail(Server server, Connection conn, ProtoBody body)
+        {
+            GetTargetRoleItemDetailInfoReq req = (GetTargetRoleItemDetailInfoReq)body;
+            GetTargetRoleItemDetailInfoRsp rsp = new GetTargetRoleItemDetailInfoRsp
+            {
+                sponsorRoleID = req.sponsorRoleID, targetRoleID = req.targetRoleID, col = req.col, itemId = req.itemId, errorCode = ErrorID.ItemNotEnough,
+            };
+            World.Role target;
+            GridItem grid;
+            if (server.World.Roles.TryGetValue(req.targetRoleID, out target) && target.Part<ItemBag>().Items.TryGetValue(req.itemId, out grid))
+            {
+                rsp.item = grid;
+                rsp.errorCode = ErrorID.Success;
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// The show-off outfit as the bag sends it at role login: its level, the badges spent, the next level's price
+        /// (0 past the last) and the switches.
+        /// </summary>
+        public static void PutShowOff(World.Role role, ItemListRsp rsp)
+        {
+            ShowOff showOff = role.Part<ShowOff>();
+            rsp.showOffGroupLevel = showOff.Level;
+            rsp.showOffGroupExp = showOff.Exp;
+            rsp.showOffGroupMaxExp = NextShowOffPrice(showOff);
+            rsp.closeDanceShowOff = showOff.CloseDance;
+            rsp.closeSceneShowOff = showOff.CloseScene;
+        }
+
+        private static uint NextShowOffPrice(ShowOff showOff)
+        {
+            return showOff.Level < ShowOffPrices.Length ? ShowOffPrices[showOff.Level] : 0;
+        }
+
+        /// <summary>
+        /// Activates the next show-off level for its price in badges: the level notice, then the answer. Past the
+        /// last level it is refused (ItemCannotUse), and with too few badges (ItemNotEnough).
+        /// </summary>
+        private static void ActivateShowOff(Server server, Connection conn, ProtoBody body)
+        {
+            ShowOff showOff = conn.Role.Part<ShowOff>();
+            ActivateShowOffGroupNextLevelRsp rsp = new ActivateShowOffGroupNextLevelRsp { req = (ActivateShowOffGroupNextLevelReq)body, errorID = ErrorID.Success };
+            uint price = NextShowOffPrice(showOff);
+            if (price == 0)
+            {
+                rsp.errorID = ErrorID.ItemCannotUse;
+            }
+            else if (!ItemBagHandlers.Take(conn.Role, ShowOffItemId, (int)price))
+            {
+                rsp.errorID = ErrorID.ItemNotEnough;
+            }
+            else
+            {
+                ShowOffGroupLevelExpNtf ntf = new ShowOffGroupLevelExpNtf { oldLevel = showOff.Level, oldExp = showOff.Exp };
+                showOff.Level++;
+                showOff.Exp += price;
+                ntf.newLevel = showOff.Level;
+                ntf.newExp = showOff.Exp;
+                ntf.newMaxExp = NextShowOffPrice(showOff);
+                conn.Send(ntf);
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// Keeps the show-off switches as asked and answers them.
+        /// </summary>
+        private static void SetShowOffSwitches(Server server, Connection conn, ProtoBody body)
+        {
+            ShowOffGroupSwitchSetReq req = (ShowOffGroupSwitchSetReq)body;
+            ShowOff showOff = conn.Role.Part<ShowOff>();
+            showOff.CloseDance = req.closeDanceShowOff;
+            showOff.CloseScene = req.closeSceneShowOff;
+            conn.Send(new ShowOffGroupSwitchSetRsp { closeDanceShowOff = showOff.CloseDance, closeSceneShowOff = showOff.CloseScene });
         }
 
         private static void GetClothesGroups(Server server, Connection conn, ProtoBody body)

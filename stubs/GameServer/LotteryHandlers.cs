@@ -171,13 +171,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The prizes the mall recommendation shows: the items (game resources aside) the roulette's slots and the
-        /// secret zone's cards hold, each once, the same for both sexes, with the two activities' ids.
+        /// The big prizes the mall recommendation shows: the items (game resources aside) of the roulette's special slots
+        /// and of the secret zone's quality 1 cards, each once, the same for both sexes, with the two activities' ids.
         /// </summary>
         private static void LotteryPrizes(Server server, Connection conn, ProtoBody body)
         {
-            List<Protocols.ActivityRewardItem> roulette = Prizes(ActivityHandlers.Config.Roulette.Slots);
-            List<Protocols.ActivityRewardItem> secretZone = Prizes(ActivityHandlers.Config.SecretZone.Cards);
+            List<Protocols.ActivityRewardItem> roulette = Prizes(ActivityHandlers.Config.Roulette.Slots.Where((item, i) => Special(i + 1)));
+            List<Protocols.ActivityRewardItem> secretZone = Prizes(ActivityHandlers.Config.SecretZone.Cards.Where(card => card.quality == 1));
             ActivityStaticData rouletteActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.Roulette);
             ActivityStaticData secretZoneActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.SecretZone);
             conn.Send(new GetLotteryRewardItemListRsp
@@ -206,7 +206,7 @@ namespace GameServer
             List<int> slots = new List<int>();
             for (int slot = 1; slot <= 16; slot++)
             {
-                bool special = slot == 4 || slot == 8 || slot == 13 || slot == 16;
+                bool special = Special(slot);
                 bool vip1 = slot == 6 || slot == 14, vip3 = slot == 3 || slot == 11;
                 if (special || (vip1 && vip) || (vip3 && vip && level >= 3) || (!vip1 && !vip3 && luck < 100))
                 {
@@ -214,6 +214,12 @@ namespace GameServer
                 }
             }
             return slots;
+        }
+
+        /// <summary>Whether the roulette's slot (1-based) is a special one (4, 8, 13, 16).</summary>
+        private static bool Special(int slot)
+        {
+            return slot == 4 || slot == 8 || slot == 13 || slot == 16;
         }
 
         /// <summary>

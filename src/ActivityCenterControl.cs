@@ -79,6 +79,8 @@ public class ActivityCenterControl : UIWindow {
                     if (ActivityLogic.Instance.GetActivityData().MallRecommendCache != null)
                     {
                         m_ActivityContent.ChangeToggleState(ActivityGroupType.MallRecommend);
+                        // the content was hidden with the window: the toggle's event doesn't show it again
+                        m_ActivityContent.ShowMallRecommendView(ActivityGroupType.MallRecommend);
                     }
                     else
                     {

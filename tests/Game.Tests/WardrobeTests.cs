@@ -7,7 +7,8 @@ using static GameDriver;
 
 /// <summary>
 /// The wardrobe through the game's own code: a collocation saved, renamed and tried on in the bag,
-/// the rename's mistakes, the cloth manager's modify and a cloth's nickname, a halo made in the build hall.
+/// the rename's mistakes, the cloth manager's modify and a cloth's nickname, a halo made in the build hall, the show-off
+/// outfit activated and its switch kept.
 /// </summary>
 [Collection("ClientNet")]
 public class WardrobeTests
@@ -130,6 +131,42 @@ public class WardrobeTests
             Assert.Equal(7, ItemBagHandlers.Count(role, 6120001));
             Assert.Equal(50L, role.Long("GorgeousValue"));
             Assert.True(ScreenShows("Bright Star Halo"), "the next level is offered");
+        });
+    }
+
+    [Fact]
+    public void ShowOffOutfitIsActivatedForItsBadgesAndItsSwitchKept()
+    {
+        Serve(server =>
+        {
+            EnterWorld("wardrobe5");
+            World.Role role = server.World.Roles.Values.Single();
+            OpenCollocations();
+            Click(Panel + "m_BuyBtn");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            Click("UI_ItemBag/m_ShowOffTipBox/m_OkBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemBag_ShowOffActiveSuccess", new[] { SystemTips.GetTipsContent("ItemBag_ShowOffLevel1") })), "the first level's tip");
+            Assert.Equal(1u, role.Part<ShowOff>().Level);
+            Assert.Equal(2, ItemBagHandlers.Count(role, WardrobeHandlers.ShowOffItemId));
+            Assert.Equal("1", TextAt(Panel + "m_ShowOffGroupLevelText"));
+            Click("UI_Common/m_TipBox/m_OkButton");
+
+            // the second level takes three badges: with two, the tip box's ok sends nothing
+            List<ProtoBody> activations = Record(ProtoID.CMD_ITEM_ACTIVATE_SHOW_OFF_GROUP_NEXT_LEVEL_REQ);
+            Enter("toggle UI_ItemBag/m_RightToggles/m_Layout/m_ToggleItemPreb(Clone)#3");
+            Click(Panel + "m_BuyBtn");
+            Click("UI_ItemBag/m_ShowOffTipBox/m_OkBtn");
+            Frames(0.5f);
+            Assert.Empty(activations);
+            Click("UI_ItemBag/m_ShowOffTipBox/m_CancelBtn");
+
+            Enter("toggle UI_ItemBag/m_RightToggles/m_Layout/m_ToggleItemPreb(Clone)");
+            Click(Panel + "m_ManagerBtn");
+            Click(Panel + "m_ManagerObj/m_Switch1");
+            FramesUntil(() => ItemBagLogic.Instance.m_CloseDanceShowOff, "the dance switch closed");
+            Assert.True(role.Part<ShowOff>().CloseDance);
+            Assert.False(role.Part<ShowOff>().CloseScene);
+            Assert.Equal(-30f, At(Panel + "m_ManagerObj/m_Switch1/m_CheckmarkRect").GetComponent<UnityEngine.RectTransform>().anchoredPosition3D.x);
         });
     }
 }

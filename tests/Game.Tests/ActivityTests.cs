@@ -9,7 +9,7 @@ using static GameDriver;
 
 /// <summary>
 /// The activities from the world: the activity centre's tabs and a seven-day target claimed, the monthly sign-in with a
-/// mood; through the game's own code and the server stand-in's activity data.
+/// mood, the mall recommendation's prizes; through the game's own code and the server stand-in's activity data.
 /// </summary>
 [Collection("ClientNet")]
 public class ActivityTests
@@ -203,6 +203,29 @@ public class ActivityTests
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemCannotUse")), "a code used");
             Assert.Equal(2, codes.Count);
             Assert.Equal(gems + 50, role.Long("CurrencyM"));
+        });
+    }
+
+    [Fact]
+    public void MallRecommendationListsTheLotteryPrizesAndItsRouletteLinkComesBack()
+    {
+        Serve(server =>
+        {
+            const string Page = Centre + "Details/MallRecommend/";
+            EnterWorld("recommend1");
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_ActivityBtn");
+            FramesUntil(() => Showing(EWndID.UI_ActivityCenter), "the centre");
+            Enter("toggle " + Centre + "m_ActivityGroupToggles[3]");
+            FramesUntil(() => ScreenConsole.Find(Page + "m_ItemContainer/m_Item4") == null, "the prizes in their slots");
+            MallRecommendItem[] slots = At(Page + "m_ItemContainer").GetComponentsInChildren<MallRecommendItem>(false);
+            // the secret zone's quality 1 card's item, then the items of the roulette's special slots
+            Assert.Equal(new[] { 200001, 200001, 200181 }, slots.Select(slot => slot.m_ItemId).ToArray());
+            Assert.Equal(new[] { true, false, false }, slots.Select(slot => slot.transform.Find("m_MjFlag").gameObject.activeSelf).ToArray());
+
+            Click(Page + "m_ZpGoObj");
+            FramesUntil(() => ScreenConsole.Find("UI_Roulette/m_RltDrawView/m_CloseBtn") != null, "the roulette");
+            Click("UI_Roulette/m_RltDrawView/m_CloseBtn");
+            FramesUntil(() => ScreenConsole.Find(Page + "m_ZpGoObj") != null, "back on the recommendation");
         });
     }
 }

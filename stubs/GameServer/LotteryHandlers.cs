@@ -1,5 +1,6 @@
 // Part of the game server's plain stand-in (see Program.cs): the activities that draw: the lucky roulette and its points
-// exchange, the scrape puzzle, the secret zone's cards and the lucky treasure's codes. What each draws from is in
+// exchange, the scrape puzzle, the secret zone's cards, the lucky treasure's codes, and the prizes of the roulette and
+// the secret zone that the mall recommendation shows. What each draws from is in
 // Data/Activity.json (ActivityConfig); what the role has drawn, in its LotteryState.
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_REQ] = IndianaBuy;
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_QUERY_REQ] = IndianaResult;
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_RESULT_RECORD_REQ] = (server, conn, body) => conn.Send(IndianaRecords(conn.Role));
+            Handlers.Map[ProtoID.CMD_GET_LOTTERY_REWARD_ITEM_LIST_REQ] = LotteryPrizes;
             // the treasure's window closed: nothing the stand-in keeps depends on it
             Handlers.Map[ProtoID.CMD_PLAYER_INDIANA_CLIENT_CLOSE_UI] = (server, conn, body) => { };
         }
@@ -169,6 +171,31 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The big prizes the mall recommendation shows: the items (game resources aside) of the roulette's special slots
+        /// and of the secret zone's quality 1 cards, each once, the same for both sexes, with the two activities' ids.
+        /// </summary>
+        private static void LotteryPrizes(Server server, Connection conn, ProtoBody body)
+        {
+            List<Protocols.ActivityRewardItem> roulette = Prizes(ActivityHandlers.Config.Roulette.Slots.Where((item, i) => Special(i + 1)));
+            List<Protocols.ActivityRewardItem> secretZone = Prizes(ActivityHandlers.Config.SecretZone.Cards.Where(card => card.quality == 1));
+            ActivityStaticData rouletteActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.Roulette);
+            ActivityStaticData secretZoneActivity = ActivityHandlers.Activity(ACTIVITY_TYPE.SecretZone);
+            conn.Send(new GetLotteryRewardItemListRsp
+            {
+                error = ErrorID.Success, RouletteMaleRewardItemList = roulette, RouletteFemaleRewardItemList = roulette,
+                SecretZoneMaleRewardItemList = secretZone, SecretZoneFemaleRewardItemList = secretZone,
+                activityRouletteID = rouletteActivity == null ? 0 : rouletteActivity.ActivityId,
+                activitySecretZoneID = secretZoneActivity == null ? 0 : secretZoneActivity.ActivityId,
+            });
+        }
+
+        private static List<Protocols.ActivityRewardItem> Prizes(IEnumerable<ItemAddInfo> items)
+        {
+            return items.Where(item => !item.IsGameRes()).Select(item => item.itemId).Distinct()
+                .Select(itemId => new Protocols.ActivityRewardItem { itemID = itemId }).ToList();
+        }
+
+        /// <summary>
         /// The slots a draw may stop at, as the window turns (1-based): the special ones (4, 8, 13, 16) always, the VIP
         /// ones (6, 14 from VIP 1; 3, 11 from VIP 3) for a VIP of that level, the others until the luck is full.
         /// </summary>
@@ -179,7 +206,7 @@ namespace GameServer
             List<int> slots = new List<int>();
             for (int slot = 1; slot <= 16; slot++)
             {
-                bool special = slot == 4 || slot == 8 || slot == 13 || slot == 16;
+                bool special = Special(slot);
                 bool vip1 = slot == 6 || slot == 14, vip3 = slot == 3 || slot == 11;
                 if (special || (vip1 && vip) || (vip3 && vip && level >= 3) || (!vip1 && !vip3 && luck < 100))
                 {
@@ -187,6 +214,12 @@ namespace GameServer
                 }
             }
             return slots;
+        }
+
+        /// <summary>Whether the roulette's slot (1-based) is a special one (4, 8, 13, 16).</summary>
+        private static bool Special(int slot)
+        {
+            return slot == 4 || slot == 8 || slot == 13 || slot == 16;
         }
 
         /// <summary>

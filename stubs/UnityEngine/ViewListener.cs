@@ -1,5 +1,5 @@
 // The engine's plain stand-in for a UI event's persistent call set in a view ("on:" line): on Awake it makes the
-// Button/Toggle/InputField on its object call the named method of its target; on an object with an EventTrigger, the
+// Button/Toggle/InputField/ScrollRect on its object call the named method of its target; on an object with an EventTrigger, the
 // argument names the pointer event (PointerDown, PointerUp, PointerClick, Drag) whose entry calls it with the event's data.
 // Instantiate retargets it like any field.
 using System;
@@ -21,6 +21,7 @@ namespace UnityEngine
             if (GetComponent<Button>() is Button b) b.onClick.AddListener(() => Call(null));
             else if (GetComponent<Toggle>() is Toggle t) t.onValueChanged.AddListener(v => Call(v));
             else if (GetComponent<InputField>() is InputField f) f.onEndEdit.AddListener(v => Call(v));
+            else if (GetComponent<ScrollRect>() is ScrollRect s) s.onValueChanged.AddListener(v => Call(v));
             else if (GetComponent<EventTrigger>() is EventTrigger et && Enum.TryParse(m_Arg, out EventTriggerType id))
             {
                 var entry = new EventTrigger.Entry { eventID = id };

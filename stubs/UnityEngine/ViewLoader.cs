@@ -7,7 +7,7 @@
 //   add: path TypeName      one more component on the object at path below the root (made if missing)
 //   set: path member value  sets a field or property (or active/name/tag) on the object at path ("." is the root) or on the asset named path
 //   asset: Name TypeName    a plain asset (ScriptableObject, Texture2D, Sprite, ...) the view hands back; "set:" can name it as a value
-//   on: path target Method [arg]  the Button/Toggle/InputField at path calls Method of the object at target (a persistent call);
+//   on: path target Method [arg]  the Button/Toggle/InputField/ScrollRect at path calls Method of the object at target (a persistent call);
 //                           Method(ParamType) or Method() names the overload (else the one with fewest parameters)
 //   prefab: path            the object at path is a prefab asset the fields point at: out of the scene, never awoken itself
 // Every public or [SerializeField] field of a GameObject or component type on a game component is filled with a new child

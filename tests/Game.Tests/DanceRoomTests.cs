@@ -184,6 +184,64 @@ public class DanceRoomTests
         });
     }
 
+    private const string Panel = "m_OperatePanel(Clone)/m_GridLayoutGroup/";
+
+    /// <summary>
+    /// The host's operate panel on another dancer (its body's card, the expand button): the dancer made audience, back
+    /// from the audience's cards, then put out of the room; a song collected is listed under the collected songs.
+    /// </summary>
+    [Fact]
+    public void HostMakesADancerAudienceAndBackKicksItAndCollectsASong()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer23");
+            Click("NewWorldMap/GameHall_1");
+            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+            Peer guest = new Peer(server, "dancer24");
+            Click("UI_DanceLobby/m_BtnCreate");
+            Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the host's wait room");
+            guest.Send(new SceneBriefInfoListReq { page = 1 });
+            guest.Send(new PlayerTryJoinSceneReq { sceneIndex = guest.Wait<SceneBriefInfoListRsp>().listSceneInfo.Single().sceneIndex });
+            guest.Wait<PlayerJoinSceneRsp>();
+            FramesUntil(() => ScreenConsole.Find("dancer24") != null, "the guest's body in the room");
+
+            FramesUntil(() => { Click("dancer24"); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "a click on the body shows its card");
+            Click("UI_WaitRoom/m_PlayerInfoView/m_CardItem/m_BtnExpand");
+            FramesUntil(() => ScreenConsole.Find(Panel + "m_AudianceBtn") != null, "the host's panel offers to make the dancer audience");
+            Assert.Null(ScreenConsole.Find(Panel + "m_DancerBtn"));
+            Click(Panel + "m_AudianceBtn");
+            guest.Wait<PlayerChangeStatusNtf>(s => s.playerId == guest.RoleId && s.status == (int)EDanceScenePlayerStatus.Audiance);
+            FramesUntil(() => Room.GetPlayerById(guest.RoleId).IsStatus(EDanceScenePlayerStatus.Audiance), "the host sees the audience");
+
+            Click("UI_WaitRoom/m_PlayerInfoManger/BtnShowCards");
+            FramesUntil(() => ScreenShows("dancer24"), "the audience's card");
+            BusinessCardItem card = UnityEngine.Object.FindObjectsOfType<BusinessCardItem>().First(c => c.name == "m_PreCommonRewardItem(Clone)" && c.gameObject.activeInHierarchy);
+            Click(ScreenConsole.PathOf(card.transform) + "/m_BtnExpand");
+            FramesUntil(() => ScreenConsole.Find(Panel + "m_DancerBtn") != null, "the panel offers to make the audience a dancer");
+            Click(Panel + "m_DancerBtn");
+            guest.Wait<PlayerChangeStatusNtf>(s => s.playerId == guest.RoleId && s.status == (int)EDanceScenePlayerStatus.Dancer);
+            FramesUntil(() => Room.GetPlayerById(guest.RoleId).IsStatus(EDanceScenePlayerStatus.Dancer), "a dancer again");
+
+            FramesUntil(() => { Click("dancer24"); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "the dancer's card again");
+            Click("UI_WaitRoom/m_PlayerInfoView/m_CardItem/m_BtnExpand");
+            FramesUntil(() => ScreenConsole.Find(Panel + "m_KickWaitRoomBtn") != null, "the panel offers to put the dancer out");
+            Click(Panel + "m_KickWaitRoomBtn");
+            guest.Wait<PlayerIsKickedInSceneNtf>(k => k.kickedPlayerId == guest.RoleId);
+            FramesUntil(() => Room.GetPlayerById(guest.RoleId) == null, "the dancer gone");
+
+            // A song collected from the list is the one the collected songs' filter lists.
+            Click("UI_WaitRoom/m_MusicInfoClickArea");
+            WaitRoomMusicItem song = UnityEngine.Object.FindObjectsOfType<WaitRoomMusicItem>().First(i => i.name == "m_PreMusicItem(Clone)" && i.gameObject.activeInHierarchy);
+            Click(ScreenConsole.PathOf(song.transform) + "/m_UnCollectButton");
+            FramesUntil(() => MusicData.GetIsCollectById(song.MusicInfo.MusicID), "the song collected");
+            Assert.Contains(song.MusicInfo.MusicID, server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId].Part<GameServer.DanceRoomHandlers.Favourites>().Songs);
+            Enter("toggle UI_WaitRoom/m_MusicListWnd/Filters/CollectArea");
+            FramesUntil(() => UnityEngine.Object.FindObjectsOfType<WaitRoomMusicItem>().Count(i => i.name == "m_PreMusicItem(Clone)" && i.gameObject.activeInHierarchy) == 1, "the collected songs listed");
+        });
+    }
+
     /// <summary>A password that isn't digits and a room number that isn't a number are refused at once.</summary>
     [Fact]
     public void MistypedPasswordAndRoomNumberShowTipsAndSendNothing()

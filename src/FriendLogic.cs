@@ -65,9 +65,9 @@ public class FriendLogic : LogicModule
             return ERelationType.Friend;
         if (m_WrapBlacks.ContainsKey(id))
             return ERelationType.Black;
-        if (m_WrapStrangers.ContainsKey(id))
-            return ERelationType.Stranger;
-        return ERelationType.None;
+        // any other role is a stranger, whether or not it is in the strangers' list (a board's add friend asks it, the
+        // operate panel offers it friendship and the black list)
+        return ERelationType.Stranger;
     }
 
     public int GetUnReadNum(ERelationType type)

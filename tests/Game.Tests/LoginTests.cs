@@ -1,5 +1,6 @@
 using System.Linq;
 using Protocols;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using static GameDriver;
@@ -22,6 +23,21 @@ public class LoginTests
             Assert.Equal("dancer1", server.World.Roles.Values.Single().Owner.Name);
             Assert.Equal(name, GamePlayer.MainPlayer.PlayerAttr.AttrData.Name);
             Assert.Contains(UIManager.uimanager.GetUIWnd(EWndID.UI_World).GetComponentsInChildren<Text>(false), t => t.text == name);
+        });
+    }
+
+    /// <summary>The connection lost in the world: the exit dialog says so, its button goes back to the server list.</summary>
+    [Fact]
+    public void LostConnectionsDialogLeadsBackToTheServerList()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer2");
+            server.Stop();
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("NetworkAnomaly")), "the exit dialog");
+            Click("UI_Common/m_GameExitControl/m_YesBtns/BtnSure");
+            FramesUntil(() => Showing(EWndID.UI_SelectServer), "the server list again");
+            Assert.Null(ScreenConsole.Find("UI_Common/m_GameExitControl/m_YesBtns/BtnSure"));
         });
     }
 

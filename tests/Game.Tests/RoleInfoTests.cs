@@ -130,7 +130,7 @@ public class RoleInfoTests
     }
 
     [Fact]
-    public void PopularityForAnotherRoleAddsTheTicketsToItsCount()
+    public void PopularityForAnotherRoleAddsTheTicketsToItsCountAndItsBoardAsksFriendship()
     {
         Serve(server =>
         {
@@ -155,6 +155,13 @@ public class RoleInfoTests
             FramesUntil(() => TextAt(Board + "m_PersonalInfoView/m_PopularityValueText") == "2", "the board shows the new popularity");
             Assert.Equal(2, other.Attrs["Popularity"]);
             Assert.Equal(3, GameServer.ItemBagHandlers.Count(server.World.Roles.Values.First(r => r.Conn != null), ServerSetting.ItemSetting.popularityItemId));
+
+            // the board's add friend asks the stranger for friendship
+            List<ProtoBody> applications = Record(ProtoID.CMD_APPLY_ADD_FRIEND_REQ);
+            Click(Board + "m_PersonalInfoView/m_AddFriendBtn");
+            Click("UI_Common/m_ApplyFriendTipsBox/BtnOk");
+            FramesUntil(() => applications.Count == 1, "the application sent");
+            Assert.Equal(1UL, ((ApplyAddFriendReq)applications[0]).targetPlayerId);
         });
     }
 

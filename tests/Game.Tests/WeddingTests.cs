@@ -56,6 +56,13 @@ public class WeddingTests
                 // The mistake: a password not of digits; nothing is sent.
                 var creates = Record(ProtoID.CMD_SCENE_CREATESCENE_REQ);
                 Click("UI_WeddingHall/BtnCreate");
+                // The room's type: the pages turn from the first venue to the other and back.
+                const string Create = "UI_WeddingHall/m_WeddingRoomCreateControl/";
+                Assert.True(Shown(Create + "m_SceneList[0]") && !Shown(Create + "m_SceneList[1]"));
+                Click(Create + "BtnPreScene");
+                Assert.True(Shown(Create + "m_SceneList[1]") && !Shown(Create + "m_SceneList[0]"));
+                Click(Create + "BtnNextScene");
+                Assert.True(Shown(Create + "m_SceneList[0]") && !Shown(Create + "m_SceneList[1]"));
                 Write("UI_WeddingHall/m_WeddingRoomCreateControl/m_RoomPassWord", "12a");
                 Click("UI_WeddingHall/m_WeddingRoomCreateControl/BtnOK");
                 Assert.True(ScreenShows(SystemTips.GetTipsContent("ScenePwdInvalid")));
@@ -84,6 +91,19 @@ public class WeddingTests
                 other.Send(new PlayerTryJoinSceneReq { sceneIndex = Wedding.m_WeddingRoomIndex });
                 Assert.Equal((int)EWeddingScenePlayerStatus.Bride, other.Wait<PlayerJoinSceneRsp>(r => r.sceneInfo != null).status);
                 FramesUntil(() => Wedding.m_GuestList.Count == 2, "the groom sees the bride come in");
+
+                // The groom puts out red envelopes (after the room's tip): the count picked (one, up twice, down once) is
+                // what is bought.
+                FramesUntil(() => Shown("UI_Common/m_TipBox/m_OkButton"), "the room's tip");
+                Click("UI_Common/m_TipBox/m_OkButton");
+                Click("UI_WeddingRoom/m_RedEnvelopePrefab(Clone)");
+                const string form = "UI_WeddingRoom/m_RedEnvelopeControlPreb(Clone)/m_CreateEnvelopeContent/";
+                Click(form + "BtnIncrease");
+                Click(form + "BtnIncrease");
+                Click(form + "BtnDecrease");
+                Click(form + "BtnBuy");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                Assert.Equal(2, other.Wait<WeddingSceneRedEnvelopeChangedNtf>().total);
 
                 // A free firework blesses the couple: blessing level 1 opens the candy draw.
                 Click("UI_FireWorks/m_FireWorks[0]");

@@ -893,8 +893,8 @@ public abstract class MatchControlBase : UIWindow
         }
         // In couple dances on a lover team, the partner in the right seat plays the female and
         // demon variant, and everyone else plays the male and angel variant. In all other cases
-        // the flags keep the dancer's actual sex.
-        if (WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.LOVER_TEAM && MusicData.GetMusicInfoByID(WaitRoomLogic.waitRoomlogic.BriefInfo.info.musicId).IsPasDeDeux)
+        // the flags keep the dancer's actual sex. The song is the match's (a room's random song has no id of its own).
+        if (WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.LOVER_TEAM && MatchLogic.matchlogic.MatchMusicInfo.IsPasDeDeux)
         {
             UInt64 roleId = player.PlayerAttr.AttrData.RoleId;
 

@@ -144,6 +144,14 @@ namespace Protocols
         public Dictionary<int, bool> danceSceneDic = new Dictionary<int, bool>();
     }
 
+    /// <summary>A dancer of a team dance room asks to join a team (None: leave its team).</summary>
+    [ProtoContract]
+    public class TeamOperationReq : ProtoBody
+    {
+        [ProtoMember(1)]
+        public TeamId teamId;
+    }
+
     [ProtoContract]
     public class TeamOperationRsp : ProtoBody
     {

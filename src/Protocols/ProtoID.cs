@@ -141,6 +141,7 @@ namespace Protocols
         public static ProtoID CMD_DANCESCENE_REPORT_ROUND_INFO_FAIL_RSP = new ProtoID(0x0a0a, typeof(ReportRoundInfoFailRsp), "CMD_DANCESCENE_REPORT_ROUND_INFO_FAIL_RSP", true);
         public static ProtoID CMD_DANCESCENE_START_FAIL_RSP = new ProtoID(0x0a0b, typeof(PlayerStartFailRsp), "CMD_DANCESCENE_START_FAIL_RSP", true);
         public static ProtoID CMD_DANCESCENE_TeamOperationRsp = new ProtoID(0x0a0c, typeof(TeamOperationRsp), "CMD_DANCESCENE_TeamOperationRsp", true);
+        public static ProtoID CMD_DANCESCENE_TeamOperationReq = new ProtoID(0x0a0e, typeof(TeamOperationReq), "CMD_DANCESCENE_TeamOperationReq", true);
         public static ProtoID CMD_DANCESCENE_TeamStateNtf = new ProtoID(0x0a0d, typeof(TeamStateNtf), "CMD_DANCESCENE_TeamStateNtf", true);
 
         // DANCESTAGE

@@ -1,4 +1,4 @@
-// Part of the game server's plain stand-in (see Program.cs): the dance lobby and its rooms (the wait room): four dancer seats the host opens and closes, song and mode, ready, start; and the songs each role keeps as favourites.
+// Part of the game server's plain stand-in (see Program.cs): the dance lobby and its rooms (the wait room): four dancer seats the host opens and closes, song and mode, ready, start; a team room's teams and a lovers' room's couples; and the songs each role keeps as favourites.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,12 +15,27 @@ namespace GameServer
     {
         public const int Seats = 4;
 
-        /// <summary>A dance room's own part: its song, mode and floor, and its closed seats.</summary>
+        /// <summary>
+        /// A dance room's own part: its song, mode and floor, its closed seats, the team each dancer chose (a normal
+        /// team room; a dancer in none is left out) and the couples of its match (a lovers' room).
+        /// </summary>
         public class DanceRoom
         {
             public DanceSceneMutableInfo Info = new DanceSceneMutableInfo();
             public HashSet<int> Closed = new HashSet<int>();
+            public Dictionary<ulong, TeamId> Teams = new Dictionary<ulong, TeamId>();
+            public List<Lovers> Couples = new List<Lovers>();
         }
+
+        /// <summary>A couple of a lovers' match: its two dancers and, by lovers' section, its notes and their ranks' sum.</summary>
+        public class Lovers
+        {
+            public List<ulong> Ids = new List<ulong>();
+            public int[] Ranks = new int[LoverSections.Length], Notes = new int[LoverSections.Length];
+        }
+
+        /// <summary>The rounds of every chart a lovers' match's couples dance their section in (their hearts fill).</summary>
+        public static readonly LoverSection[] LoverSections = { new LoverSection { begin_index = 2, end_index = 3 } };
 
         /// <summary>The songs a role keeps as favourites.</summary>
         public class Favourites
@@ -47,6 +62,8 @@ namespace GameServer
                 Player = (scene, member) => new DanceScenePlayerDetailInfo { position = member.Position },
                 Filter = Filter,
                 ChangeStatus = ChangeStatus,
+                Joined = (server, scene, member) => SendTeams(scene, false),
+                Left = (server, scene, member) => SendTeams(scene, false),
                 Invitation = (scene, ntf) => ntf.targetSceneMode = Room(scene).Info.mode,
             };
             Handlers.Map[ProtoID.CMD_DANCESCENE_CHANGE_MUSIC_REQ] = ChangeMusic;
@@ -54,6 +71,7 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_DANCESCENE_CLOSE_DANCE_POSITION_REQ] = ClosePosition;
             Handlers.Map[ProtoID.CMD_DANCESCENE_START_REQ] = Start;
             Handlers.Map[ProtoID.CMD_HASTEN_TO_READY_REQ] = HastenToReady;
+            Handlers.Map[ProtoID.CMD_DANCESCENE_TeamOperationReq] = TeamOperation;
             Handlers.Map[ProtoID.CMD_MUSIC_GET_COLLECTED_SONG_LIST_REQ] = (server, conn, body) =>
                 conn.Send(new GetCollectedSongListRsp { listSong = conn.Role.Part<Favourites>().Songs });
             Handlers.Map[ProtoID.CMD_MUSIC_COLLECT_SONG_REQ] = CollectSong;
@@ -202,10 +220,13 @@ namespace GameServer
             target.Status = status;
             target.State = (int)EDanceScenePlayerState.Wait;
             scene.Send(SceneHandlers.StatusNtf(target));
+            SendTeams(scene, false);
             return ErrorID.Success;
         }
 
-        /// <summary>The host sets the song (0: random), mode, difficulty, floor and team mode.</summary>
+        /// <summary>
+        /// The host sets the song (0: random), mode, difficulty, floor and team mode; a new team mode starts with no teams.
+        /// </summary>
         private static void ChangeMusic(Server server, Connection conn, ProtoBody body)
         {
             Scene scene;
@@ -217,8 +238,157 @@ namespace GameServer
                 return;
             }
             req.info.playCheckCode = Room(scene).Info.playCheckCode;
+            EDanceTeamMode was = Room(scene).Info.team_mode;
             Room(scene).Info = req.info;
             scene.Send(new PlayerChangeMusicNtf { info = req.info });
+            if (was != req.info.team_mode)
+            {
+                Room(scene).Teams.Clear();
+                SendTeams(scene, was == EDanceTeamMode.NORMAL_TEAM);
+            }
+        }
+
+        private static TeamId TeamOf(DanceRoom room, Scene.Member member)
+        {
+            TeamId team;
+            return room.Teams.TryGetValue(member.Role.RoleId, out team) ? team : TeamId.None;
+        }
+
+        /// <summary>
+        /// A normal team room's teams (its dancers by seat: those of no team, Team1's, Team2's) to everyone in it; a
+        /// member no longer dancing is in no team. <paramref name="cleared"/>: the room was one, its teams are gone.
+        /// </summary>
+        private static void SendTeams(Scene scene, bool cleared)
+        {
+            DanceRoom room = Room(scene);
+            if (room.Info.team_mode != EDanceTeamMode.NORMAL_TEAM && !cleared)
+            {
+                return;
+            }
+            List<Scene.Member> dancers = scene.Members.Where(m => m.Status == (int)EDanceScenePlayerStatus.Dancer).OrderBy(m => m.Position).ToList();
+            foreach (ulong gone in room.Teams.Keys.Where(id => !dancers.Exists(m => m.Role.RoleId == id)).ToList())
+            {
+                room.Teams.Remove(gone);
+            }
+            foreach (TeamId team in new[] { TeamId.None, TeamId.Team1, TeamId.Team2 })
+            {
+                scene.Send(new TeamStateNtf { teamId = team, roleIds = dancers.Where(m => !cleared && TeamOf(room, m) == team).Select(m => m.Role.RoleId).ToList() });
+            }
+        }
+
+        /// <summary>
+        /// A dancer of a waiting normal team room joins a team (of half the seats at most) or leaves its own (None);
+        /// the room hears the teams.
+        /// </summary>
+        private static void TeamOperation(Server server, Connection conn, ProtoBody body)
+        {
+            Scene scene;
+            Scene.Member member = MemberOf(conn, out scene);
+            TeamId team = ((TeamOperationReq)body).teamId;
+            ErrorID error = member == null || member.Status != (int)EDanceScenePlayerStatus.Dancer || Room(scene).Info.team_mode != EDanceTeamMode.NORMAL_TEAM
+                || scene.State != (int)EDanceSceneState.Waiting || team < TeamId.None || team >= TeamId.Count ? ErrorID.StateIsNotValid
+                : team != TeamId.None && TeamOf(Room(scene), member) != team
+                    && scene.Members.Count(m => m.Status == (int)EDanceScenePlayerStatus.Dancer && TeamOf(Room(scene), m) == team) >= Seats / 2 ? ErrorID.SceneIsFullOfStatus
+                : ErrorID.Success;
+            conn.Send(new TeamOperationRsp { errCode = error });
+            if (error == ErrorID.Success)
+            {
+                Room(scene).Teams.Remove(member.Role.RoleId);
+                if (team != TeamId.None)
+                {
+                    Room(scene).Teams.Add(member.Role.RoleId, team);
+                }
+                SendTeams(scene, false);
+            }
+        }
+
+        /// <summary>
+        /// A lovers' room's match: its dancers by seat make couples (a couple of the couple job's first, when both
+        /// dance), the first its angel team, the second its demon team; the lovers' sections come with them.
+        /// </summary>
+        public static void PrepareTeams(Scene scene, PrepareStartNtf ntf)
+        {
+            DanceRoom room = Room(scene);
+            room.Couples.Clear();
+            if (room.Info.team_mode != EDanceTeamMode.LOVER_TEAM)
+            {
+                return;
+            }
+            List<World.Role> left = scene.Members.Where(m => m.Status == (int)EDanceScenePlayerStatus.Dancer).OrderBy(m => m.Position).Select(m => m.Role).ToList();
+            while (left.Count > 0)
+            {
+                Couple couple = CoupleHandlers.Of(left[0]);
+                World.Role partner = couple != null && left.Contains(couple.Lover(left[0])) ? couple.Lover(left[0]) : left.ElementAtOrDefault(1);
+                Lovers lovers = new Lovers();
+                lovers.Ids.Add(left[0].RoleId);
+                left.RemoveAt(0);
+                if (partner != null)
+                {
+                    lovers.Ids.Add(partner.RoleId);
+                    left.Remove(partner);
+                }
+                room.Couples.Add(lovers);
+            }
+            ntf.match_lover_team1 = room.Couples.ElementAtOrDefault(0)?.Ids;
+            ntf.match_lover_team2 = room.Couples.ElementAtOrDefault(1)?.Ids;
+            ntf.lover_section_list = LoverSections.ToList();
+        }
+
+        /// <summary>
+        /// A round a lovers' match's dancer reports in a lovers' section fills its couple's heart of the section: the
+        /// share, in percent, of the best its notes so far could rank (all perfect: full). Null outside.
+        /// </summary>
+        public static LoverSectionMarkInfo LoverMark(Scene scene, World.Role role, ReportRoundInfoReq req)
+        {
+            DanceRoom room = scene.Data as DanceRoom;
+            Lovers lovers = room == null ? null : room.Couples.Find(l => l.Ids.Contains(role.RoleId));
+            int section = Array.FindIndex(LoverSections, s => req.curRound >= s.begin_index && req.curRound <= s.end_index);
+            if (lovers == null || section < 0)
+            {
+                return null;
+            }
+            lovers.Ranks[section] += req.listInfo.Sum(note => (int)note.rank);
+            lovers.Notes[section] += req.listInfo.Count;
+            return new LoverSectionMarkInfo { cur_score_per = Heart(lovers, section) };
+        }
+
+        private static int Heart(Lovers lovers, int section)
+        {
+            return lovers.Notes[section] == 0 ? 0 : lovers.Ranks[section] * 100 / (lovers.Notes[section] * (int)ERoundRank.Perfect);
+        }
+
+        /// <summary>
+        /// The teams' results of a team room's match from its dancers': a normal team room's two teams with their summed
+        /// marks and experience, best first; a lovers' room's couples (angel, demon) with theirs and the hearts they
+        /// filled of their sections.
+        /// </summary>
+        public static void TeamResults(Scene scene, EndStageNtf ntf)
+        {
+            DanceRoom room = Room(scene);
+            if (room.Info.team_mode == EDanceTeamMode.NORMAL_TEAM)
+            {
+                ntf.listTeam = new[] { TeamId.Team1, TeamId.Team2 }.Select(team =>
+                {
+                    List<EndStagePlayerInfo> members = ntf.listPlayer.FindAll(p => room.Teams.TryGetValue(p.id, out TeamId t) && t == team);
+                    return new EndStageTeamInfo { teamId = team, score = members.Sum(p => p.mark), exp = members.Sum(p => p.exp) };
+                }).OrderByDescending(t => t.score).ToList();
+            }
+            else if (room.Info.team_mode == EDanceTeamMode.LOVER_TEAM)
+            {
+                EndStageLoverTeamInfo[] couples = room.Couples.Select(lovers =>
+                {
+                    List<EndStagePlayerInfo> members = ntf.listPlayer.FindAll(p => lovers.Ids.Contains(p.id));
+                    return new EndStageLoverTeamInfo
+                    {
+                        total_score = members.Sum(p => p.mark),
+                        exp = members.Sum(p => p.exp),
+                        max_star = LoverSections.Length,
+                        star = Enumerable.Range(0, LoverSections.Length).Count(section => Heart(lovers, section) == 100),
+                    };
+                }).ToArray();
+                ntf.lover_team1 = couples.ElementAtOrDefault(0);
+                ntf.lover_team2 = couples.ElementAtOrDefault(1);
+            }
         }
 
         private static void OpenPosition(Server server, Connection conn, ProtoBody body)

@@ -101,7 +101,8 @@ namespace GameServer
 
         /// <summary>
         /// A dance room's start: its dancers dance its song (a random one of the songs in use when none is chosen), mode,
-        /// difficulty and floor; the room's check key covers their reports. After the results it waits again.
+        /// difficulty and floor (a lovers' room: in couples); the room's check key covers their reports. After the results
+        /// (a team room's: its teams' too) it waits again.
         /// </summary>
         private static void StartRoomMatch(Server server, Scene scene)
         {
@@ -119,8 +120,10 @@ namespace GameServer
             scene.State = (int)EDanceSceneState.Preparing;
             IEnumerable<World.Role> dancers = scene.Members.Where(m => m.Status == (int)EDanceScenePlayerStatus.Dancer).Select(m => m.Role);
             PrepareStartNtf ntf = new PrepareStartNtf { musicId = musicId, mode = info.mode, difficulty = info.difficulty, playway = info.playWay, bgId = info.backgroundId, rand = new Random().Next() };
+            DanceRoomHandlers.PrepareTeams(scene, ntf);
             Prepare(server, scene, dancers.ToList(), ntf, info).Ended = (srv, room, results) =>
             {
+                DanceRoomHandlers.TeamResults(room, results);
                 room.Send(results);
                 room.State = (int)EDanceSceneState.Waiting;
                 foreach (Scene.Member member in room.Members)
@@ -209,7 +212,7 @@ namespace GameServer
 
         /// <summary>
         /// A dancer's round: refused (ReportRoundInfoFailRsp) unless its digest matches the match's check key and
-        /// settings; else its mark and notes count and the room hears the dancer's marks.
+        /// settings; else its mark and notes count and the room hears the dancer's marks (and its couple's heart).
         /// </summary>
         private static void ReportRound(Server server, Connection conn, ProtoBody body)
         {
@@ -233,7 +236,11 @@ namespace GameServer
                 dancer.MaxCombo = Math.Max(dancer.MaxCombo, dancer.Combo);
                 dancer.MaxPerfects = Math.Max(dancer.MaxPerfects, dancer.Perfects);
             }
-            scene.Send(new SyncRoundMarkNtf { id = conn.Role.RoleId, mark = req.mark, totalMark = dancer.Mark, listInfo = req.listInfo });
+            scene.Send(new SyncRoundMarkNtf
+            {
+                id = conn.Role.RoleId, mark = req.mark, totalMark = dancer.Mark, listInfo = req.listInfo,
+                lover_section_mark_info = DanceRoomHandlers.LoverMark(scene, conn.Role, req),
+            });
         }
 
         private static List<KeyValuePair<ulong, int>> Scores(World world, int songId, EDanceMode mode)

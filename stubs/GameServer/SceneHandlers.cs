@@ -84,6 +84,8 @@ namespace GameServer
         public Func<Scene, SceneListFilterCond, bool> Filter = (scene, cond) => true;
         /// <summary>The leave type its leave notice gives (the room's type unless the kind names another).</summary>
         public Func<Scene, int> LeaveType = scene => (int)scene.Type;
+        /// <summary>After a member joined a room (its joiner has the room).</summary>
+        public Action<Server, Scene, Scene.Member> Joined = (server, scene, member) => { };
         /// <summary>After a member left a room that still has members.</summary>
         public Action<Server, Scene, Scene.Member> Left = (server, scene, member) => { };
         /// <summary>A status change the member asks for itself or another member; null: the kind has none.</summary>
@@ -219,6 +221,7 @@ namespace GameServer
                 rsp.sceneInfo.listPlayerInfo.Add(PlayerInfo(scene, other));
             }
             role.Conn?.Send(rsp);
+            Kinds[scene.Type].Joined(server, scene, member);
             return ErrorID.Success;
         }
 

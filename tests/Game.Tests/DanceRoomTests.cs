@@ -184,6 +184,71 @@ public class DanceRoomTests
         });
     }
 
+    /// <summary>
+    /// A normal team room: the host takes the blue team in the team panel and the room hears it; the guest first joins
+    /// it too, and the uneven teams can't start ("Invalid team"), then moves to the red team; the guest's round makes
+    /// the red team the results' first, with its summed marks.
+    /// </summary>
+    [Fact]
+    public void TeamRoomSendsItsTeamsAndTheResultsRankThem()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer23");
+            Click("NewWorldMap/GameHall_1");
+            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+            Peer guest = new Peer(server, "dancer24");
+            Click("UI_DanceLobby/m_BtnCreate");
+            Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+            guest.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceScene, sceneId = Room.BriefInfo.sceneId });
+            guest.Wait<PlayerJoinSceneRsp>();
+            FramesUntil(() => Room.GetPlayerById(guest.RoleId) != null, "the guest in the room");
+            Click("UI_WaitRoom/m_MusicInfoClickArea");
+            Click("UI_WaitRoom/m_MusicListWnd/m_MusicGroupLayout/m_PreMusicItem(Clone)");
+            Enter("toggle UI_WaitRoom/m_MusicListWnd/m_TeamTypeGroup/m_Toggles[1]");
+            Click("UI_WaitRoom/m_MusicListWnd/m_ConfirmBtnArea");
+            DanceSceneMutableInfo info = guest.Wait<PlayerChangeMusicNtf>().info;
+            Assert.Equal(EDanceTeamMode.NORMAL_TEAM, info.team_mode);
+            FramesUntil(() => Room.TeamMode == EDanceTeamMode.NORMAL_TEAM, "the host's room a team room");
+
+            ulong me = Room.MyInfo.PlayerInfo.playerId;
+            Click("UI_WaitRoom/m_TeamBtn");
+            Click("UI_WaitRoom/m_TeamBtnsView/BtnTeam1");
+            Assert.Equal(new[] { me }, guest.Wait<TeamStateNtf>(t => t.teamId == TeamId.Team1 && t.roleIds.Count > 0).roleIds);
+            FramesUntil(() => Room.GetTeamIdById(me) == TeamId.Team1, "the host in the blue team");
+            guest.Send(new TeamOperationReq { teamId = TeamId.Team1 });
+            Assert.Equal(Protocols.Error.ErrorID.Success, guest.Wait<TeamOperationRsp>().errCode);
+            guest.Send(new PlayerChangeStateInSceneReq { state = (int)EDanceScenePlayerState.Ready });
+            Image state = At("UI_WaitRoom/m_StateBtnManger/m_StateImg").GetComponent<Image>();
+            FramesUntil(() => state.sprite.name == "state_start" && Room.TeamDic[TeamId.Team1].Count == 2, "two in the blue team, none in the red");
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            Assert.True(ScreenShows(SystemTips.GetTipsContent("WaitRoom_InvalidTeam")));
+            Click("UI_Common/m_TipBox/m_OkButton");
+
+            guest.Send(new TeamOperationReq { teamId = TeamId.Team2 });
+            Assert.Equal(Protocols.Error.ErrorID.Success, guest.Wait<TeamOperationRsp>().errCode);
+            FramesUntil(() => Room.GetTeamIdById(guest.RoleId) == TeamId.Team2 && Room.TeamDic[TeamId.Team1].Count == 1, "one a team");
+            Click("UI_WaitRoom/m_StateBtnManger/m_StateButton");
+            PrepareStartNtf prepare = guest.Wait<PrepareStartNtf>();
+            guest.Send(new PlayerChangeStateInSceneReq { state = (int)EDanceScenePlayerState.ToStart });
+            guest.Wait<StartStageNtf>();
+            ReportRoundInfoReq round = new ReportRoundInfoReq { curRound = 1, keyRank = ERoundRank.Perfect, mark = 300 };
+            round.md5Bytes = round.MD5Encrypt(prepare.checkKey, info.mode, info.difficulty, info.playWay, info.musicId);
+            round.listInfo.Add(new AuditionModeRoundInfo { rank = ERoundRank.Perfect, mark = 300 });
+            guest.Send(round);
+            guest.Send(new PlayerChangeStateInSceneReq { state = (int)EDanceScenePlayerState.ToEnd });
+            FramesUntil(() => Showing(EWndID.UI_AuditionMode), "the team match");
+            Click("UI_AuditionMode/m_SikpBtn");
+            FramesUntil(() => Showing(EWndID.UI_Summarize), "the results");
+            string first = "UI_Summarize/m_RankItemContainers[1]/m_RankItemPrebs[1](Clone)";
+            Assert.Equal("300", TextAt(first + "/m_TotalMarkText"));
+            Assert.Equal("Red", TextAt(first + "/m_RedImg"));
+            Assert.Equal("0", TextAt(first + "#2/m_TotalMarkText"));
+            Assert.Equal("Blue", TextAt(first + "#2/m_BlueImg"));
+        });
+    }
+
     /// <summary>A password that isn't digits and a room number that isn't a number are refused at once.</summary>
     [Fact]
     public void MistypedPasswordAndRoomNumberShowTipsAndSendNothing()

@@ -1,4 +1,5 @@
-// The engine's plain stand-in: Animation, Animator and clips as plain state holders (no motion).
+// The engine's plain stand-in: Animation, Animator and clips as plain state holders (no motion); a playing clip's time
+// runs with the frames, calling its events as it passes them.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +10,18 @@ namespace UnityEngine
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
     public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
+    /// <summary>An event of a clip: at its time the Animation playing the clip calls the function on its object.</summary>
+    public sealed class AnimationEvent
+    {
+        public float time;
+        public string functionName = "", stringParameter = "";
+    }
+
     public sealed class AnimationClip : Object
     {
         public float length = 1f;
         public WrapMode wrapMode;
+        public AnimationEvent[] events = new AnimationEvent[0];
     }
 
     [Serializable]
@@ -40,10 +49,12 @@ namespace UnityEngine
         public float time, speed = 1f, weight, length;
         public int layer;
         public WrapMode wrapMode;
+        internal bool m_Fresh;
     }
 
     public sealed class Animation : Behaviour
     {
+        static readonly List<Animation> s_Playing = new List<Animation>();
         readonly List<AnimationState> m_States = new List<AnimationState>();
         public AnimationClip clip;
         public WrapMode wrapMode;
@@ -66,9 +77,45 @@ namespace UnityEngine
             if (s == null && clip != null && clip.name == name) { AddClip(clip, name); s = this[name]; }
             if (s == null) return false;
             foreach (var o in m_States) if (mode == PlayMode.StopAll || o.layer == s.layer) o.enabled = false;
-            s.enabled = true; s.time = 0; s.weight = 1;
+            s.enabled = true; s.time = 0; s.weight = 1; s.m_Fresh = true;
+            if (!s_Playing.Contains(this)) s_Playing.Add(this);
             return true;
         }
+
+        /// <summary>
+        /// The frame's step (EngineLoop): each playing state of an enabled Animation on an active object moves on; each
+        /// event of its clip whose time it passes calls its function on the object's components (SendMessage, with the
+        /// event's string); a clip that doesn't loop stops at its end (ClampForever holds it).
+        /// </summary>
+        internal static void Step(float deltaTime)
+        {
+            foreach (Animation a in s_Playing.ToArray())
+            {
+                if (a.m_Destroyed || !a.m_States.Any(s => s.enabled)) { s_Playing.Remove(a); continue; }
+                if (!a.isActiveAndEnabled) continue;
+                foreach (AnimationState s in a.m_States.ToArray()) if (s.enabled) a.Advance(s, deltaTime * s.speed);
+            }
+        }
+
+        void Advance(AnimationState s, float dt)
+        {
+            WrapMode wrap = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+            bool loop = wrap == WrapMode.Loop || wrap == WrapMode.PingPong;
+            float from = s.time, to = from + dt, len = s.length;
+            for (bool first = s.m_Fresh; ; from = 0, to -= len, first = true)
+            {
+                s.m_Fresh = false;
+                foreach (AnimationEvent e in s.clip != null ? s.clip.events : new AnimationEvent[0])
+                {
+                    if ((e.time > from || first && e.time == from) && e.time <= Math.Min(to, len)) gameObject.SendMessage(e.functionName, e.stringParameter);
+                    if (!s.enabled || s.m_Fresh || m_Destroyed) return;
+                }
+                if (to < len || !loop || len <= 0) break;
+            }
+            s.time = to;
+            if (to >= len && !loop && wrap != WrapMode.ClampForever) { s.enabled = false; s.time = 0; }
+        }
+
         public void CrossFade(string name) { Play(name); }
         public void CrossFade(string name, float fadeLength) { Play(name); }
         public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }

@@ -181,6 +181,7 @@ namespace UnityEngine
                 }
                 if (mb.m_Coroutines.Count > 0 && Running(mb)) foreach (var co in mb.m_Coroutines.ToArray()) if (co.Ready(false)) co.Step();
             }
+            Animation.Step(deltaTime);
             foreach (var mb in list) if (mb.m_Started && mb.isActiveAndEnabled && !mb.m_Destroyed) Call(mb, "LateUpdate");
             foreach (var mb in list) if (mb.m_Coroutines.Count > 0 && Running(mb)) foreach (var co in mb.m_Coroutines.ToArray()) if (co.Ready(true)) co.Step();
             foreach (var kv in s_DestroyQueue.ToArray())

@@ -7,6 +7,7 @@
 //   add: path TypeName      one more component on the object at path below the root (made if missing)
 //   set: path member value  sets a field or property (or active/name/tag) on the object at path ("." is the root) or on the asset named path
 //   asset: Name TypeName    a plain asset (ScriptableObject, Texture2D, Sprite, ...) the view hands back; "set:" can name it as a value
+//                           (an AnimationClip's events: "set: Clip events 1.5 Function arg, 3 Other", each "time Function [string]")
 //   on: path target Method [arg]  the Button/Toggle/InputField at path calls Method of the object at target (a persistent call);
 //                           Method(ParamType) or Method() names the overload (else the one with fewest parameters)
 //   prefab: path            the object at path is a prefab asset the fields point at: out of the scene, never awoken itself
@@ -295,6 +296,11 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 return Activator.CreateInstance(t, Convert(v, t.GetGenericArguments()[0].MakeArrayType(), view, root));
+            }
+            if (t == typeof(AnimationEvent))
+            {
+                string[] w = v.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                return new AnimationEvent { time = float.Parse(w[0], CultureInfo.InvariantCulture), functionName = w[1], stringParameter = w.Length > 2 ? w[2] : "" };
             }
             if (t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color))
             {

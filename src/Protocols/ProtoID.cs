@@ -48,7 +48,7 @@ namespace Protocols
         public static ProtoID CMD_COUPLE_PLAYER_APPLYFOR_COUPLE_NTF = new ProtoID(0x0801, typeof(PlayerApplyForCoupleNtf), "CMD_COUPLE_PLAYER_APPLYFOR_COUPLE_NTF", true);
         public static ProtoID CMD_COUPLE_PLAYER_APPLYFOR_COUPLE_RSP = new ProtoID(0x0802, typeof(PlayerApplyForCoupleRsp), "CMD_COUPLE_PLAYER_APPLYFOR_COUPLE_RSP", true);
         public static ProtoID CMD_COUPLE_PLAYER_BREAKINGUPMARRY_NTF = new ProtoID(0x0803, typeof(PlayerBreakingUpMarryNtf), "CMD_COUPLE_PLAYER_BREAKINGUPMARRY_NTF", true);
-        public static ProtoID CMD_COUPLE_PLAYER_BREAKUPMARRYFAILNOW_RSP = new ProtoID(0x0804, typeof(PlayerBreakUpMarryFailNowRsp), "CMD_COUPLE_PLAYER_BREAKUPMARRYFAILNOW_RSP", true);
+        public static ProtoID CMD_COUPLE_PLAYER_BREAKUPMARRYFAILNOW_RSP = new ProtoID(0x0804, typeof(PlayerBreakUpMarryNowFailRsp), "CMD_COUPLE_PLAYER_BREAKUPMARRYFAILNOW_RSP", true);
         public static ProtoID CMD_COUPLE_PLAYER_BREAKUP_COUPLE_NTF = new ProtoID(0x0805, typeof(PlayerBreakUpCoupleNtf), "CMD_COUPLE_PLAYER_BREAKUP_COUPLE_NTF", true);
         public static ProtoID CMD_COUPLE_PLAYER_BREAKUP_COUPLE_RSP = new ProtoID(0x0806, typeof(PlayerBreakUpCoupleRsp), "CMD_COUPLE_PLAYER_BREAKUP_COUPLE_RSP", true);
         public static ProtoID CMD_COUPLE_PLAYER_GET_COUPLE_INFO_RSP = new ProtoID(0x0807, typeof(PlayerGetCoupleInfoRsp), "CMD_COUPLE_PLAYER_GET_COUPLE_INFO_RSP", true);
@@ -839,7 +839,7 @@ namespace Protocols
         public static ProtoID CMD_PLAYER_ATTR_LEVEL_UP_REWARD_REQ = new ProtoID(0x8149, typeof(PlayerAttrLevelUpRewardReq), "CMD_PLAYER_ATTR_LEVEL_UP_REWARD_REQ", true);
         public static ProtoID CMD_PLAYER_ATTR_SET_NTF = new ProtoID(0x814a, typeof(PlayerAttrSetNtf), "CMD_PLAYER_ATTR_SET_NTF", true);
         public static ProtoID CMD_PLAYER_BEHAVIOUR_REPORT_REQ = new ProtoID(0x814b, typeof(PlayerBehaviourReportReq), "CMD_PLAYER_BEHAVIOUR_REPORT_REQ", true);
-        public static ProtoID CMD_PLAYER_BREAK_UP_MARRY_NOW_FAIL_RSP = new ProtoID(0x814c, typeof(PlayerBreakUpMarryNowFailRsp), "CMD_PLAYER_BREAK_UP_MARRY_NOW_FAIL_RSP", true);
+        public static ProtoID CMD_PLAYER_BREAK_UP_MARRY_NOW_FAIL_RSP = new ProtoID(0x814c, typeof(PlayerBreakUpMarryFailNowRsp), "CMD_PLAYER_BREAK_UP_MARRY_NOW_FAIL_RSP", true);
         public static ProtoID CMD_PLAYER_BREAK_UP_MARRY_NOW_REQ = new ProtoID(0x814d, typeof(PlayerBreakUpMarryNowReq), "CMD_PLAYER_BREAK_UP_MARRY_NOW_REQ", true);
         public static ProtoID CMD_PLAYER_BUY_GOODS_REQ = new ProtoID(0x814e, typeof(PlayerBuyGoodsReq), "CMD_PLAYER_BUY_GOODS_REQ", true);
         public static ProtoID CMD_PLAYER_BUY_GOODS_RSP = new ProtoID(0x814f, typeof(PlayerBuyGoodsRsp), "CMD_PLAYER_BUY_GOODS_RSP", true);

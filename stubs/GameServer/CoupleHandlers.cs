@@ -1,6 +1,8 @@
 // Part of the game server's plain stand-in (see Program.cs): couples. A role proposes to another with the apply item
 // (the server settings' coupleSetting), the other agrees, refuses or ignores; a couple's two roles carry the attributes
-// "LoverId" (the other's role id), "LoverName" and "CoupleId", and share one Couple (since when, oath, messages). The couple date is
+// "LoverId" (the other's role id), "LoverName" and "CoupleId", and share one Couple (since when, oath, messages). A married
+// couple (WeddingHandlers' ceremony) changes its oath for an item, one of it asks to divorce, which ends when its time is
+// over unless its asker takes it back, or at once for an item; another role blesses a couple with items. The couple date is
 // in CoupleDateHandlers below.
 using System;
 using System.Collections.Generic;
@@ -24,6 +26,12 @@ namespace GameServer
         public CoupleState State = CoupleState.InLove;
         /// <summary>When the wedding's ceremony married them (WeddingHandlers).</summary>
         public DateTime Wedded;
+        /// <summary>The blessing other roles gave it (one an item).</summary>
+        public uint Blessing;
+        /// <summary>A divorce asked for: who asked, when it ends, how often its askers took one back.</summary>
+        public ulong DivorceAsker;
+        public DateTime DivorceEnds;
+        public int DivorcesTakenBack;
         public List<Protocols.CoupleMsgItem> Messages = new List<Protocols.CoupleMsgItem>();
 
         public World.Role Lover(World.Role role)
@@ -45,6 +53,9 @@ namespace GameServer
     {
         private static ulong s_NextCoupleId = 1;
         private static ulong s_NextMsgId = 1;
+        /// <summary>How long a divorce asked for waits before it ends, in seconds.</summary>
+        public const int DivorceSeconds = 3 * 24 * 3600;
+        private static readonly List<Couple> s_Divorcing = new List<Couple>();
 
         [ModuleInitializer]
         internal static void Register()
@@ -55,6 +66,18 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_COUPLE_PLAYER_GET_COUPLE_INFO_REQ] = (server, conn, body) => conn.Send(Info(Find(server, ((PlayerGetCoupleInfoReq)body).playerId)));
             Handlers.Map[ProtoID.CMD_COUPLE_PLAYER_SEND_COUPLE_MESSAGEINFO_REQ] = SendMessage;
             Handlers.Map[ProtoID.CMD_COUPLE_PLAYER_GET_COUPLE_MESSAGEINFO_REQ] = Messages;
+            Handlers.Map[ProtoID.CMD_WEDDING_PLAYER_BREAKUP_MARRY_REQ] = Divorce;
+            Handlers.Map[ProtoID.CMD_WEDDING_PLAYER_GOBACK_BREAKUP_MARRY_REQ] = TakeDivorceBack;
+            Handlers.Map[ProtoID.CMD_PLAYER_BREAK_UP_MARRY_NOW_REQ] = DivorceNow;
+            Handlers.Map[ProtoID.CMD_WEDDING_PLAYER_CHANGE_OATH_REQ] = ChangeOath;
+            Handlers.Map[ProtoID.CMD_WEDDING_PLAYER_BLESS_FOR_COUPLE_REQ] = Bless;
+            Handlers.Ticks.Add(server =>
+            {
+                foreach (Couple couple in s_Divorcing.Where(c => DateTime.Now >= c.DivorceEnds).ToList())
+                {
+                    Divorced(couple, couple.Male.RoleId == couple.DivorceAsker ? couple.Male : couple.Female);
+                }
+            });
             Handlers.RoleLogin.Add((server, conn, role) =>
             {
                 if (Of(role) != null)
@@ -223,21 +246,143 @@ namespace GameServer
             Protocols.CoupleMsgItem msg = Message(conn.Role, lover, string.Empty, CoupleMsgType.BreakUp);
             couple.Messages.Insert(0, msg);
             couple.State = CoupleState.BrokeUp;
-            foreach (World.Role one in new[] { conn.Role, lover })
-            {
-                one.Part<CoupleRole>().Couple = null;
-                one.Attrs["LoverId"] = 0UL;
-                one.Attrs["CoupleId"] = 0UL;
-                one.Attrs["LoverName"] = string.Empty;
-                one.SendAttrs("LoverId", "CoupleId", "LoverName");
-            }
+            Single(conn.Role);
+            Single(lover);
             conn.Send(new PlayerBreakUpCoupleRsp { errorCode = ErrorID.Success, coupleMessage = msg });
             Send(lover, new PlayerBreakUpCoupleNtf { errorCode = ErrorID.Success, coupleMessage = msg });
         }
 
+        /// <summary>The role is single again: no couple, its couple attributes 0.</summary>
+        private static void Single(World.Role one)
+        {
+            one.Part<CoupleRole>().Couple = null;
+            one.Attrs["LoverId"] = 0UL;
+            one.Attrs["CoupleId"] = 0UL;
+            one.Attrs["LoverName"] = string.Empty;
+            one.SendAttrs("LoverId", "CoupleId", "LoverName");
+        }
+
         /// <summary>
-        /// The couple of the role as its board shows it: both roles' attributes, since when, the oath and the latest
-        /// messages; a single (or unknown) role's answer names no one (target 0).
+        /// One of a married couple asks to divorce: the couple is divorcing, the asker told how long it waits, the lover
+        /// told of it.
+        /// </summary>
+        private static void Divorce(Server server, Connection conn, ProtoBody body)
+        {
+            Couple couple = Of(conn.Role);
+            PlayerBreakUpMarryRsp rsp = new PlayerBreakUpMarryRsp { rsp = new PlayerBreakUpCoupleRsp { errorCode = ErrorID.StateIsNotValid } };
+            if (couple != null && couple.State == CoupleState.Married)
+            {
+                couple.State = CoupleState.Divorcing;
+                couple.DivorceAsker = conn.Role.RoleId;
+                couple.DivorceEnds = DateTime.Now.AddSeconds(DivorceSeconds);
+                s_Divorcing.Add(couple);
+                rsp.rsp.errorCode = ErrorID.Success;
+                rsp.breakUpMarryCountDown = DivorceSeconds;
+                Send(couple.Lover(conn.Role), new PlayerBreakingUpMarryNtf { countDown = DivorceSeconds });
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// The divorce's asker takes it back while it waits, as often as the settings' gobackDivorceTimes: married
+        /// again, the lover told.
+        /// </summary>
+        private static void TakeDivorceBack(Server server, Connection conn, ProtoBody body)
+        {
+            Couple couple = Of(conn.Role);
+            if (couple == null || couple.State != CoupleState.Divorcing || couple.DivorceAsker != conn.Role.RoleId || couple.DivorcesTakenBack >= Setting().gobackDivorceTimes)
+            {
+                conn.Send(new PlayerGoBackBreakUpMarryRsp { errorCode = ErrorID.StateIsNotValid });
+                return;
+            }
+            couple.State = CoupleState.Married;
+            couple.DivorcesTakenBack++;
+            s_Divorcing.Remove(couple);
+            conn.Send(new PlayerGoBackBreakUpMarryRsp { errorCode = ErrorID.Success });
+            Send(couple.Lover(conn.Role), new PlayerGoBackBreakUpMarryNtf { gobackMarrayPlayerId = conn.Role.RoleId, gobackMarrayPlayerName = conn.Role.Name });
+        }
+
+        /// <summary>Either of a divorcing couple ends the divorce at once for the settings' breakUpMarry item.</summary>
+        private static void DivorceNow(Server server, Connection conn, ProtoBody body)
+        {
+            Couple couple = Of(conn.Role);
+            CoupleSetting setting = Setting();
+            ErrorID error = couple == null || couple.State != CoupleState.Divorcing ? ErrorID.StateIsNotValid
+                : !ItemBagHandlers.Take(conn.Role, setting.breakUpMarryItemId, Math.Max(1, setting.breakUpMarryItemCount)) ? ErrorID.ItemNotEnough : ErrorID.Success;
+            if (error != ErrorID.Success)
+            {
+                conn.Send(new PlayerBreakUpMarryNowFailRsp { errorCode = error });
+                return;
+            }
+            Divorced(couple, conn.Role);
+        }
+
+        /// <summary>The divorce ends: both are single and no longer married, each told with the divorce's message.</summary>
+        private static void Divorced(Couple couple, World.Role asker)
+        {
+            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), string.Empty, CoupleMsgType.BreakUpMarry);
+            couple.Messages.Insert(0, msg);
+            couple.State = CoupleState.Divorced;
+            s_Divorcing.Remove(couple);
+            foreach (World.Role one in new[] { couple.Male, couple.Female })
+            {
+                Single(one);
+                one.Attrs["IsMarried"] = (byte)0;
+                one.SendAttrs("IsMarried");
+                Send(one, new PlayerBreakUpMarryNtf { ntf = new PlayerBreakUpCoupleNtf { errorCode = ErrorID.Success, coupleMessage = msg } });
+            }
+        }
+
+        /// <summary>
+        /// One of a married couple changes its oath for the settings' changeOath item: the couple's oath for both, the
+        /// lover's board updated.
+        /// </summary>
+        private static void ChangeOath(Server server, Connection conn, ProtoBody body)
+        {
+            string oath = ((PlayerChangeOathReq)body).oath;
+            Couple couple = Of(conn.Role);
+            CoupleSetting setting = Setting();
+            PlayerChangeOathRsp rsp = new PlayerChangeOathRsp { errorCode = ErrorID.StateIsNotValid, oath = couple == null ? string.Empty : couple.Oath };
+            if (couple != null && couple.State == CoupleState.Married)
+            {
+                rsp.errorCode = string.IsNullOrWhiteSpace(oath) || oath.Length > 60 ? ErrorID.Couple_OathInvalid
+                    : !ItemBagHandlers.Take(conn.Role, setting.changeOathItemId, Math.Max(1, setting.changeOathItemCount)) ? ErrorID.ItemNotEnough : ErrorID.Success;
+            }
+            if (rsp.errorCode == ErrorID.Success)
+            {
+                couple.Oath = rsp.oath = oath;
+                Send(couple.Lover(conn.Role), new PlayerUpdateCoupleInfoNtf { rsp = Info(couple.Lover(conn.Role)) });
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// A role not of the couple blesses it with the settings' addBless items, one blessing each; the couple's boards
+        /// are updated.
+        /// </summary>
+        private static void Bless(Server server, Connection conn, ProtoBody body)
+        {
+            PlayerBlessForCoupleReq req = (PlayerBlessForCoupleReq)body;
+            Couple couple = server.World.Roles.Values.Select(Of).FirstOrDefault(c => c != null && c.Id == req.coupleId);
+            PlayerBlessForCoupleRsp rsp = new PlayerBlessForCoupleRsp { coupleId = req.coupleId, errorCode = ErrorID.StateIsNotValid };
+            if (couple != null && conn.Role != null && couple.Male != conn.Role && couple.Female != conn.Role && req.itemId == Setting().addBlessItemId && req.itemCount > 0)
+            {
+                rsp.errorCode = ItemBagHandlers.Take(conn.Role, req.itemId, req.itemCount) ? ErrorID.Success : ErrorID.ItemNotEnough;
+            }
+            if (rsp.errorCode == ErrorID.Success)
+            {
+                couple.Blessing += (uint)req.itemCount;
+                rsp.blessingValue = couple.Blessing;
+                Send(couple.Male, new PlayerUpdateCoupleInfoNtf { rsp = Info(couple.Male) });
+                Send(couple.Female, new PlayerUpdateCoupleInfoNtf { rsp = Info(couple.Female) });
+            }
+            conn.Send(rsp);
+        }
+
+        /// <summary>
+        /// The couple of the role as its board shows it: both roles' attributes, since when, the oath, the latest
+        /// messages, the blessing and a divorce's asker and time left; a single (or unknown) role's answer names no one
+        /// (target 0).
         /// </summary>
         public static PlayerGetCoupleInfoRsp Info(World.Role role)
         {
@@ -254,6 +399,8 @@ namespace GameServer
                 becomeCoupleTime = couple.Since, coupleState = (byte)couple.State, weddingDate = couple.Wedded, oath = couple.Oath,
                 maleAvatar = string.Empty, femaleAvatar = string.Empty,
                 maleAttr = couple.Male.AttrNtf(), feMaleAttr = couple.Female.AttrNtf(), wishOfItemIdList = new List<int>(),
+                blessingValue = couple.Blessing, BreakUpMarryOriginator = couple.DivorceAsker,
+                breakUpMarryCountDown = couple.State == CoupleState.Divorcing ? (uint)Math.Max(0, (couple.DivorceEnds - DateTime.Now).TotalSeconds) : 0,
             };
         }
 
@@ -360,6 +507,7 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_LOVER_DATE_GROSS_QUEST_REWARD_REQ] = GrossReward;
             Handlers.Map[ProtoID.CMD_PLAYER_DATE_LOVE_VALUE_EXCHANGE_REQ] = Exchange;
             Handlers.Map[ProtoID.CMD_LOVER_DATE_BREAK_UP_REQ] = BreakUp;
+            Handlers.Map[ProtoID.CMD_PLAYER_GET_LOVER_DATE_LOVER_INFO_REQ] = LoverInfo;
             Handlers.RoleLogin.Add((server, conn, role) => conn.Send(Status(role)));
             MatchHandlers.MatchEnded.Add((server, scene, match, ntf) =>
             {
@@ -688,6 +836,31 @@ namespace GameServer
             role.SendAttrs("LoveValue");
             ItemBagHandlers.Give(role, EItemActionSrc.Hock, MailHandlers.Items(conf.Items, conf.Items, (ESex)role.Sex));
             conn.Send(new PlayerDateLoveValueExchangeRsp { errorId = ErrorID.Success, Id = id });
+        }
+
+        /// <summary>
+        /// The date of a role as a board's couple tab shows it: the role and its date's lover, a couple for a day;
+        /// a role not dating has none.
+        /// </summary>
+        private static void LoverInfo(Server server, Connection conn, ProtoBody body)
+        {
+            World.Role role = CoupleHandlers.Find(server, ((PlayerGetLoverDateLoverInfoReq)body).roleId);
+            if (role == null || Of(role).Status != ELoveDateStatus.Dating)
+            {
+                conn.Send(new PlayerGetLoverDateLoverInfoRsp { errorId = ErrorID.StateIsNotValid });
+                return;
+            }
+            World.Role male = role.Sex == (byte)ESex.Male ? role : Of(role).Lover, female = male == role ? Of(role).Lover : role;
+            conn.Send(new PlayerGetLoverDateLoverInfoRsp
+            {
+                errorId = ErrorID.Success,
+                coupleInfo = new PlayerGetCoupleInfoRsp
+                {
+                    errorCode = ErrorID.Success, targetPlayerID = role.RoleId, coupleState = (byte)CoupleState.OneDayLove, becomeCoupleTime = DateTime.Today,
+                    maleId = male.RoleId, maleName = male.Name, femaleId = female.RoleId, femaleName = female.Name, maleAttr = male.AttrNtf(), feMaleAttr = female.AttrNtf(),
+                    oath = string.Empty, maleAvatar = string.Empty, femaleAvatar = string.Empty, coupleMessage = new List<Protocols.CoupleMsgItem>(), wishOfItemIdList = new List<int>(),
+                },
+            });
         }
 
         /// <summary>

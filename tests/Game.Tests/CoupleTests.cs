@@ -4,6 +4,7 @@ using Protocols;
 using UnityEngine;
 using Xunit;
 using static GameDriver;
+using static WeddingTests;
 
 /// <summary>
 /// Couples: in a wait room another dancer's card opens the operate panel, whose proposal sends the
@@ -120,6 +121,99 @@ public class CoupleTests
         });
     }
 
+    /// <summary>
+    /// The player takes proposals (its settings), the other proposes with a love letter and the player agrees in the
+    /// proposal box: both are a couple.
+    /// </summary>
+    public static void AgreeToTheOthersProposal(GameServer.Server server, OtherPlayer other)
+    {
+        Click("UI_World/m_SetBtn");
+        Click("UI_GameSetting/m_Setting/ApplyForCouple");
+        FramesUntil(() => PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.ApplyForCouple), "proposals taken");
+        Click("UI_GameSetting/m_CloseBtn");
+        GameServer.ItemBagHandlers.Give(server.World.Roles[other.RoleId], EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+        other.Send(new PlayerApplyForCoupleReq { targerPlayerId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId, oath = "be mine" });
+        FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
+        Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
+        Assert.Equal(Protocols.Error.ErrorID.Success, other.Wait<PlayerApplyForCoupleRsp>().errorCode);
+        FramesUntil(() => CoupleLogic.Instance.IsMyLover(other.RoleId), "a couple");
+    }
+
+    /// <summary>
+    /// A married couple's board: the player changes the oath for a love letter (the lover's board gets it); another
+    /// role blesses the couple with roses; the player asks to divorce (the lover, who didn't ask, can't take it back,
+    /// nor divorce at once without a yellow rose), takes it back, asks again and divorces at once with a yellow rose
+    /// bought in the quick cart: both are single.
+    /// </summary>
+    [Fact]
+    public void MarriedCoupleChangesTheOathIsBlessedAndDivorces()
+    {
+        Serve(server =>
+        {
+            EnterWorld("couple7", 0);
+            using (OtherPlayer other = new OtherPlayer("couple8"))
+            using (OtherPlayer guest = new OtherPlayer("couple9"))
+            {
+                GameServer.World.Role me = server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId];
+                AgreeToTheOthersProposal(server, other);
+                // married, as the wedding's ceremony leaves them (WeddingTests)
+                GameServer.Couple couple = GameServer.CoupleHandlers.Of(me);
+                couple.State = CoupleState.Married;
+                couple.Wedded = System.DateTime.Now;
+                GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
+                Click(Board + "/m_CoupleInfoBtn");
+                FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_EditOathBtn"), "a married couple's oath to edit");
+
+                Click(Board + "/m_CoupleInfoView/m_EditOathBtn");
+                Assert.Equal("be mine", TextAt(Board + "/m_ModifyOathView/m_OathText"));
+                Write(Board + "/m_ModifyOathView/m_OathText", "forever and a day");
+                Click(Board + "/m_ModifyOathView/BtnConfirm");
+                FramesUntil(() => TextAt(Board + "/m_CoupleInfoView/m_OathMsgText") == "forever and a day", "the new oath on the board");
+                Assert.Equal("forever and a day", other.Wait<PlayerUpdateCoupleInfoNtf>(n => n.rsp.oath == "forever and a day").rsp.oath);
+                Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200401));
+
+                GameServer.ItemBagHandlers.Give(server.World.Roles[guest.RoleId], EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200402, itemCount = 2 } });
+                guest.Send(new PlayerBlessForCoupleReq { coupleId = couple.Id, itemId = 200402, itemCount = 2 });
+                Assert.Equal(2u, guest.Wait<PlayerBlessForCoupleRsp>().blessingValue);
+                FramesUntil(() => TextAt(Board + "/m_CoupleInfoView/m_BlessingValueText") == "2", "the blessing on the couple's board");
+
+                string breakUp = Board + "/m_CoupleInfoView/m_BreakUpBtn", countDown = Board + "/m_CoupleInfoView/m_DivorceCountDown";
+                Click(breakUp);
+                Click("UI_Common/m_TipBox/m_YesButton");
+                Assert.Equal(GameServer.CoupleHandlers.DivorceSeconds, other.Wait<PlayerBreakingUpMarryNtf>().countDown);
+                FramesUntil(() => Shown(countDown) && Shown(Board + "/m_CoupleInfoView/m_BreakUpNowBtn"), "the divorce's countdown");
+                other.Send(new PlayerGoBackBreakUpMarryReq());
+                Assert.Equal(Protocols.Error.ErrorID.StateIsNotValid, other.Wait<PlayerGoBackBreakUpMarryRsp>().errorCode);
+                other.Send(new PlayerBreakUpMarryNowReq());
+                Assert.Equal(Protocols.Error.ErrorID.ItemNotEnough, other.Wait<PlayerBreakUpMarryNowFailRsp>().errorCode);
+
+                Click(breakUp);
+                Assert.Equal(me.RoleId, other.Wait<PlayerGoBackBreakUpMarryNtf>().gobackMarrayPlayerId);
+                FramesUntil(() => !Shown(countDown) && couple.State == CoupleState.Married, "the divorce taken back");
+
+                other.Received.Clear();
+                Click(breakUp);
+                Click("UI_Common/m_TipBox/m_YesButton");
+                other.Wait<PlayerBreakingUpMarryNtf>();
+                FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_BreakUpNowBtn"), "divorcing again");
+                Click(Board + "/m_CoupleInfoView/m_BreakUpNowBtn");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                FramesUntil(() => Showing(EWndID.UI_ShoppingCart), "the quick cart offers a yellow rose");
+                Click("UI_ShoppingCart/m_PayBtn");
+                FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200403) == 1 && Shown("UI_Common/m_TipBox/m_OkButton"), "a yellow rose bought");
+                Click("UI_Common/m_TipBox/m_OkButton");
+                Click(Board + "/m_CoupleInfoView/m_BreakUpNowBtn");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                Assert.Equal(CoupleMsgType.BreakUpMarry, (CoupleMsgType)other.Wait<PlayerBreakUpMarryNtf>().ntf.coupleMessage.MsgType);
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_RingDisappear")) && GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId == 0, "divorced: single again");
+                Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200403));
+                Assert.Null(GameServer.CoupleHandlers.Of(server.World.Roles[other.RoleId]));
+            }
+        });
+    }
+
     private const string Invite = "UI_Common/m_LoveInviteControl/m_ObjView/m_Parent/m_InviteViewPrefab(Clone)";
     private const string Date = "UI_CoupleDate";
 
@@ -136,17 +230,8 @@ public class CoupleTests
             EnterWorld("couple3", 0);
             using (OtherPlayer other = new OtherPlayer("couple4"))
             {
-                ulong myId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId;
-                Click("UI_World/m_SetBtn");
-                Click("UI_GameSetting/m_Setting/ApplyForCouple");
-                FramesUntil(() => PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.ApplyForCouple), "proposals taken");
-                Click("UI_GameSetting/m_CloseBtn");
-                GameServer.ItemBagHandlers.Give(server.World.Roles[other.RoleId], EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
-                other.Send(new PlayerApplyForCoupleReq { targerPlayerId = myId, oath = "be mine" });
-                FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
-                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
-                Assert.Equal(Protocols.Error.ErrorID.Success, other.Wait<PlayerApplyForCoupleRsp>().errorCode);
-                FramesUntil(() => CoupleDateLogic.Instance.HasCouple() && CoupleLogic.Instance.IsMyLover(other.RoleId), "a couple");
+                AgreeToTheOthersProposal(server, other);
+                FramesUntil(() => CoupleDateLogic.Instance.HasCouple(), "a couple to date");
 
                 Click("UI_World/m_TopRightUI/m_CoupleDateBtn");
                 FramesUntil(() => Showing(EWndID.UI_CoupleDate), "the couple date");

@@ -11,7 +11,8 @@ using static GameDriver;
 /// <summary>
 /// The wedding: the world's wedding hall opens the party's themes, the Wedding theme the wedding hall; one of a couple
 /// makes a wedding room for a Heart Ring, its lover comes in; a free firework blesses the couple, the blessing level it
-/// reaches opens a candy draw; the groom proposes, the bride says yes and the ceremony moves to the church.
+/// reaches opens a candy draw; the groom proposes, the bride says yes and the ceremony moves to the church, where its
+/// animation's events run it to its end and the quit button goes back to the hall.
 /// </summary>
 [Collection("ClientNet")]
 public class WeddingTests
@@ -21,7 +22,7 @@ public class WeddingTests
         get { return WeddingRoomLogic.Instance; }
     }
 
-    private static bool Shown(string path)
+    public static bool Shown(string path)
     {
         GameObject go = ScreenConsole.Find(path);
         return go != null && go.activeInHierarchy;
@@ -37,16 +38,7 @@ public class WeddingTests
             using (OtherPlayer other = new OtherPlayer("wed2"))
             {
                 // The couple: the other proposes with a love letter, the player agrees in the proposal box.
-                World.Role bride = server.World.Roles[other.RoleId];
-                Click("UI_World/m_SetBtn");
-                Click("UI_GameSetting/m_Setting/ApplyForCouple");
-                FramesUntil(() => PlayerSettingsLogic.Instance.GetPlayerSettingsData().GetPlayerSettingsByType(EPlayerSettingType.ApplyForCouple), "proposals taken");
-                Click("UI_GameSetting/m_CloseBtn");
-                ItemBagHandlers.Give(bride, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
-                other.Send(new PlayerApplyForCoupleReq { targerPlayerId = groom.RoleId, oath = "be mine" });
-                FramesUntil(() => ScreenConsole.Find("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree") != null, "the proposal box");
-                Click("UI_Common/m_ExpressLoveControl/m_BtnGroupReciveExpression/BtnAgree");
-                FramesUntil(() => CoupleLogic.Instance.IsMyLover(other.RoleId), "a couple");
+                CoupleTests.AgreeToTheOthersProposal(server, other);
 
                 Click("NewWorldMap/WeddingHall_3");
                 FramesUntil(() => Shown("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)#2/m_SelectBtn"), "the themes");
@@ -104,6 +96,15 @@ public class WeddingTests
                 other.Wait<WeddingSceneStartCeremonyNtf>();
                 FramesUntil(() => Showing(EWndID.UI_WeddingStart), "the church");
                 Assert.Equal(1L, groom.Long("IsMarried"));
+
+                // The ceremony runs by its animation's events: the priest's and the couple's lines, the pose, then its end
+                // shows the quit button, which goes back to the wedding hall.
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Wedding_Dialog1")), "the priest's first line");
+                FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Wedding_Dialog3")), "the couple's answer");
+                FramesUntil(() => Shown("UI_WeddingStart/m_BtnQuit"), "the ceremony's end");
+                Assert.False(Shown("Church/m_CoupleDialog") || Shown("Church/m_MuShiDialog"));
+                Click("UI_WeddingStart/m_BtnQuit");
+                FramesUntil(() => Showing(EWndID.UI_WeddingHall), "back in the wedding hall");
             }
         });
     }

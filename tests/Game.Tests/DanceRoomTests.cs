@@ -186,6 +186,22 @@ public class DanceRoomTests
 
     private const string Panel = "m_OperatePanel(Clone)/m_GridLayoutGroup/";
 
+    /// <summary>The game's role (dancer23) makes a room in the dance lobby and a second player (dancer24) joins it.</summary>
+    private static Peer HostARoomWithAGuest(GameServer.Server server)
+    {
+        EnterWorld("dancer23");
+        Click("NewWorldMap/GameHall_1");
+        FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+        Peer guest = new Peer(server, "dancer24");
+        Click("UI_DanceLobby/m_BtnCreate");
+        Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+        FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+        guest.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceScene, sceneId = Room.BriefInfo.sceneId });
+        guest.Wait<PlayerJoinSceneRsp>();
+        FramesUntil(() => Room.GetPlayerById(guest.RoleId) != null, "the guest in the room");
+        return guest;
+    }
+
     /// <summary>
     /// The host's operate panel on another dancer (its body's card, the expand button): the dancer made audience, back
     /// from the audience's cards, then put out of the room; a song collected is listed under the collected songs.
@@ -195,16 +211,7 @@ public class DanceRoomTests
     {
         Serve(server =>
         {
-            EnterWorld("dancer23");
-            Click("NewWorldMap/GameHall_1");
-            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
-            Peer guest = new Peer(server, "dancer24");
-            Click("UI_DanceLobby/m_BtnCreate");
-            Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
-            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the host's wait room");
-            guest.Send(new SceneBriefInfoListReq { page = 1 });
-            guest.Send(new PlayerTryJoinSceneReq { sceneIndex = guest.Wait<SceneBriefInfoListRsp>().listSceneInfo.Single().sceneIndex });
-            guest.Wait<PlayerJoinSceneRsp>();
+            Peer guest = HostARoomWithAGuest(server);
             FramesUntil(() => ScreenConsole.Find("dancer24") != null, "the guest's body in the room");
 
             FramesUntil(() => { Click("dancer24"); return ScreenConsole.Find("UI_WaitRoom/m_PlayerInfoView") != null; }, "a click on the body shows its card");
@@ -252,16 +259,7 @@ public class DanceRoomTests
     {
         Serve(server =>
         {
-            EnterWorld("dancer23");
-            Click("NewWorldMap/GameHall_1");
-            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
-            Peer guest = new Peer(server, "dancer24");
-            Click("UI_DanceLobby/m_BtnCreate");
-            Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
-            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
-            guest.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceScene, sceneId = Room.BriefInfo.sceneId });
-            guest.Wait<PlayerJoinSceneRsp>();
-            FramesUntil(() => Room.GetPlayerById(guest.RoleId) != null, "the guest in the room");
+            Peer guest = HostARoomWithAGuest(server);
             Click("UI_WaitRoom/m_MusicInfoClickArea");
             Click("UI_WaitRoom/m_MusicListWnd/m_MusicGroupLayout/m_PreMusicItem(Clone)");
             Enter("toggle UI_WaitRoom/m_MusicListWnd/m_TeamTypeGroup/m_Toggles[1]");

@@ -199,7 +199,7 @@ public class MatchTests
     /// <summary>
     /// The bubble lesson: a bubble touched, then the bubble of two touches (its extra circle), to the
     /// slide's guide; a slide the wrong way does nothing, one along the arrow goes on; the held
-    /// bubble held and let go, then the practice to the world.
+    /// bubble held and let go, then the practice (its line slide shows) to the world.
     /// </summary>
     [Fact]
     public void BubbleLessonSlidesAlongTheArrowOnlyAndGoesOnToTheWorld()
@@ -239,6 +239,7 @@ public class MatchTests
             Enter("up " + string.Format(bubble, 2));
             Assert.Equal(ENoviceTeachStep.OsuGoodLongPressDialog9, NoviceTeachLogic.Instance.CurrentStep);
             Click("UI_NoviceTeach/m_Dialog");
+            FramesUntil(() => Shows(string.Format(bubble, 4)), "the practice's line slide");
             at(ENoviceTeachStep.OsuEndDialog10);
             Click("UI_NoviceTeach/m_Dialog");
             FramesUntil(() => Showing(EWndID.UI_World), "back in the world");

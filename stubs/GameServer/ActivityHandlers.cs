@@ -864,7 +864,14 @@ namespace GameServer
             return true;
         }
 
-        /// <summary>A discount bought fewer times than it allows, for its price in coupons or M coins.</summary>
+        /// <summary>Takes a price in the resource of the id (1 gold, 2 M coins, 3 coupons); false, taking nothing, when the role has less.</summary>
+        private static bool PayResource(World.Role role, int resource, long price)
+        {
+            return resource == (int)GameResourceTypes.Coupon ? PayCoupons(role, price)
+                : ItemBagHandlers.Pay(role, resource == (int)GameResourceTypes.CurrencyG ? EPayType.CurrencyG : EPayType.CurrencyM, price);
+        }
+
+        /// <summary>A discount bought fewer times than it allows, for its price in the resource of its ActivityCurrencyID.</summary>
         private static ErrorID ClaimDiscount(World.Role role, PlayerActivityClaimRewardReq req)
         {
             DiscountBuyStaticData conf;
@@ -874,7 +881,7 @@ namespace GameServer
             {
                 return ErrorID.StateIsNotValid;
             }
-            if (!(conf.ActivityCurrencyID == (int)ECurrencyType.Coupon ? PayCoupons(role, conf.NeedActivityCurrency) : ItemBagHandlers.Pay(role, EPayType.CurrencyM, conf.NeedActivityCurrency)))
+            if (!PayResource(role, conf.ActivityCurrencyID, conf.NeedActivityCurrency))
             {
                 return ErrorID.NotEnoughCurrencyM;
             }
@@ -911,9 +918,7 @@ namespace GameServer
             {
                 return ErrorID.StateIsNotValid;
             }
-            int resource = int.Parse(price[0]), amount = int.Parse(price[1]);
-            if (!(resource == (int)GameResourceTypes.Coupon ? PayCoupons(role, amount)
-                : ItemBagHandlers.Pay(role, resource == (int)GameResourceTypes.CurrencyG ? EPayType.CurrencyG : EPayType.CurrencyM, amount)))
+            if (!PayResource(role, int.Parse(price[0]), int.Parse(price[1])))
             {
                 return ErrorID.NotEnoughCurrencyM;
             }

@@ -954,6 +954,7 @@ namespace GameServer
 
         #region the guild's own info
 
+        /// <summary>A free name for the guild, for the settings' guild rename item (itemSetting: renameGroupItemId, renameGroupItemCount).</summary>
         private static void Rename(Server server, Connection conn, ProtoBody body)
         {
             RenameGuildReq req = (RenameGuildReq)body;
@@ -962,8 +963,10 @@ namespace GameServer
             Guild guild;
             Member self = MemberOf(conn, req.guild_id, out guild);
             string name = (req.name ?? string.Empty).Trim();
+            ItemSetting items = WorldHandlers.Settings().itemSetting;
             rsp.error_code = !May(self, EDGJobAuthority.Reanme) ? ErrorID.PrivIsNotEnough
-                : name.Length == 0 || Guilds.Values.Any(g => g.Name == name) ? ErrorID.StateIsNotValid : ErrorID.Success;
+                : name.Length == 0 || Guilds.Values.Any(g => g.Name == name) ? ErrorID.StateIsNotValid
+                : !ItemBagHandlers.Take(conn.Role, items.renameGroupItemId, Math.Max(1, items.renameGroupItemCount)) ? ErrorID.ItemNotEnough : ErrorID.Success;
             if (rsp.error_code == ErrorID.Success)
             {
                 guild.Name = name;

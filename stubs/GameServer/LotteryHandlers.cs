@@ -394,8 +394,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Opens the card of that index (draw type 1), or as many unopened cards as the draw type says, a key each: each
-        /// gives its item.
+        /// Opens the card of that index (draw type 1; the first unopened one when that card is open, as "Draw all" with
+        /// one key names card 0), or as many unopened cards as the draw type says, a key each: each gives its item.
         /// </summary>
         private static void SecretZoneDraw(Server server, Connection conn, ProtoBody body)
         {
@@ -406,8 +406,10 @@ namespace GameServer
             if (role != null && ActivityHandlers.IsOpen(req.activityId, role))
             {
                 List<SecretZoneCard> cards = Cards(role);
-                List<int> indexes = req.drawType == 1 ? Enumerable.Range(req.cardIndex, 1).Where(i => i >= 0 && i < cards.Count && cards[i].opened == 0).ToList()
-                    : Enumerable.Range(0, cards.Count).Where(i => cards[i].opened == 0).Take(req.drawType).ToList();
+                List<int> unopened = Enumerable.Range(0, cards.Count).Where(i => cards[i].opened == 0).ToList();
+                List<int> indexes = req.drawType != 1 ? unopened.Take(req.drawType).ToList()
+                    : req.cardIndex < 0 || req.cardIndex >= cards.Count ? new List<int>()
+                    : unopened.Contains(req.cardIndex) ? new List<int> { req.cardIndex } : unopened.Take(1).ToList();
                 if (indexes.Count == 0 || State(role).SecretZoneTimes + indexes.Count > zone.MaxTimes)
                 {
                     rsp.errCode = ErrorID.StateIsNotValid;

@@ -63,16 +63,31 @@ public class DramaTests
             Click("UI_Common/m_TipBox/m_YesButton");
             FramesUntil(() => TextAt("UI_Drama/m_TxtThewValue") == "14/10", "a bar of stamina bought");
             Assert.Equal(490, LoginLogic.loginLogic.m_MainPlayerAttr.CurrencyM);
-            // The passed stage swept twice for their stamina, a time each five seconds; stopped after the first, what
-            // it dropped is claimed.
+            // The passed stage swept twice for their stamina and 5 coupons a time (dramaSetting), a time each five
+            // seconds; short of coupons, the box's yes pays in M coins, refused when short of those too.
+            GameServer.World.Role role = server.World.Roles.Values.Single();
+            role.Attrs["CurrencyM"] = 9L;
             Click("UI_Drama/DMapView/m_StageParent/m_BossItemPrefab(Clone)");
             Click("UI_Drama/DMapView/m_StageView/m_BtnRush");
             Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnMore");
+            Assert.Equal("x10", TextAt("UI_Drama/DMapView/m_MoppingUpCtrl/m_CostMoneyTxt"));
+            Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
+            Assert.Equal("Not enough coupon", TextAt("UI_Common/m_TipBox/m_TipsLabel"));
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => ScreenShows("Not enough currency m"), "the sweep refused");
+            Click("UI_Common/m_TipBox/m_NoButton");
+            Assert.Equal(ERushState.None, DramaLogic.Instance.mRushState);
+            role.Attrs["Coupon"] = 10L;
+            role.SendAttrs("Coupon");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.Coupon == 10, "ten coupons");
+            // Stopped after the first time, what it dropped is claimed.
             Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");
             const string left = "UI_Drama/DMapView/m_MoppingUpCtrl/m_LeftTimesText";
             FramesUntil(() => TextAt(left) == "Rush times left show: 2", "the sweep running");
             Assert.Equal("Stop rush", TextAt("UI_Drama/DMapView/m_MoppingUpCtrl/m_ButtonText"));
             Assert.Equal(2, DramaLogic.Instance.m_Thew);
+            Assert.Equal(0, role.Long("Coupon"));
+            Assert.Equal(9, role.Long("CurrencyM"));
             FramesUntil(() => TextAt(left) == "Rush times left show: 1", "a time of the sweep done");
             Assert.NotNull(ScreenConsole.Find("UI_Drama/DMapView/m_MoppingUpCtrl/m_MoppingUpSlider"));
             Click("UI_Drama/DMapView/m_MoppingUpCtrl/BtnStart");

@@ -118,6 +118,9 @@ public class GuildTests
             GameServer.ItemBagHandlers.Give(server.World.Roles[inviter.RoleId], EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
             inviter.Send(new PlayerCreateDanceGroupReq { name = "Stars", badge = 1 });
             uint guildId = inviter.Wait<PlayerCreateDanceGroupRsp>().GroupId;
+            // The stand-in refuses a rename without the guild rename card too.
+            inviter.Send(new RenameGuildReq { guild_id = guildId, name = "Moons" });
+            Assert.Equal(ErrorID.ItemNotEnough, inviter.Wait<RenameGuildRsp>().error_code);
             inviter.Send(new InviteFriendJoinDanceGroupReq { GroupId = guildId, FriendRoleId = me });
             FramesUntil(() => Active("UI_Common/m_DGInviteControl/BtnConfirm"), "the invitation's card");
             Assert.Equal("Stars", TextAt("UI_Common/m_DGInviteControl/m_DGName"));
@@ -141,21 +144,52 @@ public class GuildTests
         });
     }
 
+    /// <summary>The role, given a certificate, creates the guild "Stars" in the lobby and opens it.</summary>
+    private static GameServer.World.Role CreateAndOpenAGuild(GameServer.Server server, string account)
+    {
+        EnterWorld(account);
+        OpenLobby();
+        GameServer.World.Role role = server.World.Roles.Values.Single();
+        GameServer.ItemBagHandlers.Give(role, EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
+        Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
+        Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
+        Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+        FramesUntil(() => Active("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn"), "the new guild");
+        Click("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn");
+        FramesUntil(() => Showing(EWndID.UI_MyGuild), "my guild opens");
+        return role;
+    }
+
+    [Fact]
+    public void RenameWithoutTheCardOffersItInTheCartAndWithItTakesOne()
+    {
+        Serve(server =>
+        {
+            GameServer.World.Role role = CreateAndOpenAGuild(server, "renamer");
+            List<ProtoBody> renames = Record(ProtoID.CMD_RENAME_GUILD_REQ);
+            string box = "UI_MyGuild/m_ChangeGuildNameBox(Clone)";
+            Click("UI_MyGuild/m_MyGuildInfoView/m_ChangeNameBtn");
+            Write(box + "/m_NewGuildNameTxt", "Moons");
+            Click(box + "/m_OkBtn");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Item_NeedBuyItem", "Guild Rename Card")), "the rename card is needed");
+            Click("UI_Common/m_TipBox/m_YesButton");
+            FramesUntil(() => Showing(EWndID.UI_ShoppingCart) && ScreenShows("Guild Rename Card"), "the card in the quick cart");
+            Assert.Empty(renames);
+            Click("UI_ShoppingCart/m_PayBtn");
+            FramesUntil(() => ItemBagLogic.Instance.GetItemCount(200503) == 1 && Active("UI_Common/m_TipBox/m_OkButton"), "the card bought");
+            Click("UI_Common/m_TipBox/m_OkButton");
+            Click(box + "/m_OkBtn");
+            FramesUntil(() => MyDanceGroupData.s_MyDanceGroupData.GetMyDGInfo().DanceGroupInfo.name == "Moons", "the guild renamed");
+            Assert.Equal(0, GameServer.ItemBagHandlers.Count(role, 200503));
+        });
+    }
+
     [Fact]
     public void BrushStrokesFinishTheDoodleAndAReachedProsperityStageIsTaken()
     {
         Serve(server =>
         {
-            EnterWorld("painter");
-            OpenLobby();
-            GameServer.World.Role role = server.World.Roles.Values.Single();
-            GameServer.ItemBagHandlers.Give(role, EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
-            Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
-            Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Stars");
-            Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
-            FramesUntil(() => Active("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn"), "the new guild");
-            Click("UI_GuildLobby/m_GuildLobbyView/m_MyGuildBtn");
-            FramesUntil(() => Showing(EWndID.UI_MyGuild), "my guild opens");
+            GameServer.World.Role role = CreateAndOpenAGuild(server, "painter");
             Click("UI_MyGuild/m_ActivityBtn");
             FramesUntil(() => Active("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_DoodleObj"), "the activities");
             Click("UI_MyGuild/m_TableUIParent/m_GuildActivityViewPreb(Clone)/m_DoodleObj");

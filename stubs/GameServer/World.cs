@@ -47,13 +47,16 @@ namespace GameServer
             /// </summary>
             public T Part<T>() where T : class, new()
             {
-                object part;
-                if (!m_Parts.TryGetValue(typeof(T), out part))
+                lock (m_Parts)
                 {
-                    part = new T();
-                    m_Parts.Add(typeof(T), part);
+                    object part;
+                    if (!m_Parts.TryGetValue(typeof(T), out part))
+                    {
+                        part = new T();
+                        m_Parts.Add(typeof(T), part);
+                    }
+                    return (T)part;
                 }
-                return (T)part;
             }
 
             public long Long(string attr)

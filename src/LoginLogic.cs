@@ -226,6 +226,7 @@ public class LoginLogic : LogicModule
         SendThirdLoginInfo(attrData.RoleId, attrData.Name, attrData.Level, IsNewRoleCreated ? "createRole" : "enterServer", attrData.CreateTimeStamp);
         PCommonLogic.SendEnterWorldMessage();
         MallLogic.Instance.LoadMallData();
+        FriendLogic.Instance.LoadFriendData();
 
         GameMain.maingame.StartCoroutine(EnterWorld());
     }

@@ -33,6 +33,8 @@ namespace GameServer
             Handlers.Map[ProtoID.CMD_REMOVE_BLACK_REQ] = RemoveBlack;
             Handlers.Map[ProtoID.CMD_FRIEND_CHANGE_REMARK_NAME_REQ] = ChangeRemarkName;
             Handlers.RoleLogin.Add(SendApplies);
+            Handlers.RoleLogin.Add((server, conn, role) => TellFriends(server, role));
+            Handlers.RoleLogout.Add(TellFriends);
         }
 
         private static FriendState State(World.Role role)
@@ -122,6 +124,18 @@ namespace GameServer
             foreach (KeyValuePair<ulong, int> apply in State(role).Applies)
             {
                 conn.Send(new BeApplyAddFriendNtf { applyPlayerInfo = Info(role, Find(server, apply.Key)), call = apply.Value });
+            }
+        }
+
+        /// <summary>
+        /// The role's friends on line hear that it came or went: its info as each sees it, with its on-line state.
+        /// </summary>
+        private static void TellFriends(Server server, World.Role role)
+        {
+            foreach (ulong id in State(role).Friends.Keys)
+            {
+                World.Role friend = Find(server, id);
+                Send(friend, new FriendInfoChangeNtf { info = Info(friend, role) });
             }
         }
 

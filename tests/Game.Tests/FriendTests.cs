@@ -68,4 +68,39 @@ public class FriendTests
             }
         });
     }
+
+    /// <summary>
+    /// A friend's room invitation reaches a role just logged in, its friend window never opened
+    /// (strangers' invitations off, as a new role has them); the friend hears it come on line.
+    /// </summary>
+    [Fact]
+    public void FriendKnownFromTheWorldsStart()
+    {
+        Serve(server =>
+        {
+            using (OtherPlayer inviter = new OtherPlayer("friend4"))
+            {
+                using (OtherPlayer me = new OtherPlayer("friend3"))
+                {
+                    me.Send(new ApplyAddFriendReq { targetPlayerId = inviter.RoleId });
+                    inviter.Wait<BeApplyAddFriendNtf>();
+                    inviter.Send(new AnswerApplyFriendReq { applyPlayerId = me.RoleId, agree = true });
+                    me.Wait<AddFriendNtf>();
+                }
+                StartAtLocalServer();
+                Write("UI_Login/m_InputAccount", "friend3");
+                Write("UI_Login/m_InputPassword", "abc123");
+                Click("UI_Login/m_LoginUI/BtnLogin");
+                Assert.Equal("friend3Role", inviter.Wait<FriendInfoChangeNtf>(n => n.info.isOnline).info.name);
+                FramesUntil(() => Showing(EWndID.UI_World), "the world");
+                Frames(1);
+
+                inviter.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.DanceLobby });
+                inviter.Send(new PlayerCreateSceneReq { sceneType = (int)ESceneTypeDef.DanceScene, sceneName = "room" });
+                inviter.Wait<PlayerCreateSceneRsp>();
+                inviter.Send(new PlayerInvitePlayerJoinSceneReq { inviteePlayerId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId });
+                FramesUntil(() => ScreenConsole.Find("UI_Common/m_BeInvitedSceneView/m_ViewObj") != null, "the friend's invitation shows");
+            }
+        });
+    }
 }

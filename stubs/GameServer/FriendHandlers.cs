@@ -45,7 +45,7 @@ namespace GameServer
         /// <summary>
         /// The other role as the owner sees it: the owner's remark name and relation.
         /// </summary>
-        private static FriendInfo Info(World.Role owner, World.Role other)
+        private static FriendInfo Info(Server server, World.Role owner, World.Role other)
         {
             FriendState state = State(owner);
             PlayerBaseInfo baseInfo = ChatHandlers.BaseInfo(other);
@@ -54,6 +54,8 @@ namespace GameServer
             info.vipLevel = baseInfo.vipLevel;
             state.Friends.TryGetValue(other.RoleId, out info.remarksName);
             info.isOnline = other.Conn != null;
+            GuildHandlers.Guild guild = GuildHandlers.GuildOf(server.World, owner);
+            info.isInSameDanceGroup = guild != null && guild == GuildHandlers.GuildOf(server.World, other);
             info.position = new FriendPosition { lineId = (int)other.Long("LineId") };
             info.curRelation = state.Friends.ContainsKey(other.RoleId) ? ERelationType.Friend : state.Blacks.Contains(other.RoleId) ? ERelationType.Black : ERelationType.Stranger;
             return info;
@@ -74,7 +76,7 @@ namespace GameServer
             }
             FriendState state = State(conn.Role);
             IEnumerable<ulong> ids = friends ? state.Friends.Keys : state.Blacks;
-            List<FriendInfo> infos = ids.Select(id => Info(conn.Role, Find(server, id))).ToList();
+            List<FriendInfo> infos = ids.Select(id => Info(server, conn.Role, Find(server, id))).ToList();
             if (friends)
             {
                 conn.Send(new GetFriendListRsp { listFriend = infos });
@@ -93,6 +95,7 @@ namespace GameServer
             {
                 rsp.errorCode = ErrorID.Success;
                 rsp.info = ChatHandlers.BaseInfo(target);
+                rsp.guildName = GuildHandlers.GuildOf(server.World, target)?.Name ?? string.Empty;
             }
             conn.Send(rsp);
         }
@@ -115,7 +118,7 @@ namespace GameServer
             State(target).Applies[role.RoleId] = req.call;
             if (target.Conn != null)
             {
-                target.Conn.Send(new BeApplyAddFriendNtf { applyPlayerInfo = Info(target, role), call = req.call });
+                target.Conn.Send(new BeApplyAddFriendNtf { applyPlayerInfo = Info(server, target, role), call = req.call });
             }
         }
 
@@ -123,7 +126,7 @@ namespace GameServer
         {
             foreach (KeyValuePair<ulong, int> apply in State(role).Applies)
             {
-                conn.Send(new BeApplyAddFriendNtf { applyPlayerInfo = Info(role, Find(server, apply.Key)), call = apply.Value });
+                conn.Send(new BeApplyAddFriendNtf { applyPlayerInfo = Info(server, role, Find(server, apply.Key)), call = apply.Value });
             }
         }
 
@@ -135,7 +138,7 @@ namespace GameServer
             foreach (ulong id in State(role).Friends.Keys)
             {
                 World.Role friend = Find(server, id);
-                Send(friend, new FriendInfoChangeNtf { info = Info(friend, role) });
+                Send(friend, new FriendInfoChangeNtf { info = Info(server, friend, role) });
             }
         }
 
@@ -163,7 +166,7 @@ namespace GameServer
                 State(pair[0]).Friends[pair[1].RoleId] = null;
                 State(pair[0]).Blacks.Remove(pair[1].RoleId);
                 State(pair[0]).Applies.Remove(pair[1].RoleId);
-                Send(pair[0], new AddFriendNtf { friend = Info(pair[0], pair[1]) });
+                Send(pair[0], new AddFriendNtf { friend = Info(server, pair[0], pair[1]) });
                 AchievementHandlers.Act(pair[0], "Friend");
             }
         }
@@ -216,7 +219,7 @@ namespace GameServer
                 State(role).Blacks.Add(id);
                 rsp.error = ErrorID.Success;
                 rsp.playerName = target.Name;
-                rsp.info = Info(role, target);
+                rsp.info = Info(server, role, target);
             }
             conn.Send(rsp);
         }

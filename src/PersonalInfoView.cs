@@ -572,7 +572,7 @@ public class PersonalInfoView : MonoBehaviour
             {
                 ItemId = list[keys[i]].itemId,
                 Count = list[keys[i]].count,
-                LeftTime = list[keys[i]].duration
+                LeftTime = list[keys[i]].duration < 0 ? -1 : list[keys[i]].duration * 3600
             }, list[keys[i]].wishId);
             item.SetViewVisible(true);
         }

@@ -29,7 +29,7 @@ public class WishItemCtrl : CommonItemBrief
         CommonItemInfo itemInfo = new CommonItemInfo();
         itemInfo.ItemId = item.itemId;
         itemInfo.Count = item.count;
-        itemInfo.LeftTime = item.duration;
+        itemInfo.LeftTime = item.duration < 0 ? -1 : item.duration * 3600;
         this.InitItem(itemInfo,false,true);
         WishItem = item;
         // ItemStaticData is filled in by InitItem, so it must be called first.

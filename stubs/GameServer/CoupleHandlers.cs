@@ -41,11 +41,12 @@ namespace GameServer
     }
 
     /// <summary>
-    /// A role's couple (null when single) and the proposals waiting for its answer, by proposer, with their oaths.
+    /// A role's couple (null when single), the last couple it had that ended (broken up or divorced) and the proposals
+    /// waiting for its answer, by proposer, with their oaths.
     /// </summary>
     public class CoupleRole
     {
-        public Couple Couple;
+        public Couple Couple, Ended;
         public Dictionary<ulong, string> Proposals = new Dictionary<ulong, string>();
     }
 
@@ -252,9 +253,10 @@ namespace GameServer
             Send(lover, new PlayerBreakUpCoupleNtf { errorCode = ErrorID.Success, coupleMessage = msg });
         }
 
-        /// <summary>The role is single again: no couple, its couple attributes 0.</summary>
+        /// <summary>The role is single again: no couple (the one that ended kept), its couple attributes 0.</summary>
         private static void Single(World.Role one)
         {
+            one.Part<CoupleRole>().Ended = one.Part<CoupleRole>().Couple;
             one.Part<CoupleRole>().Couple = null;
             one.Attrs["LoverId"] = 0UL;
             one.Attrs["CoupleId"] = 0UL;
@@ -379,26 +381,33 @@ namespace GameServer
             conn.Send(rsp);
         }
 
+        /// <summary>The role's couple, else the last it had that ended; null when it had none (or there is no role).</summary>
+        public static Couple Shown(World.Role role)
+        {
+            return role == null ? null : Of(role) ?? role.Part<CoupleRole>().Ended;
+        }
+
         /// <summary>
         /// The couple of the role as its board shows it: both roles' attributes, since when, the oath, the latest
-        /// messages, the blessing and a divorce's asker and time left; a single (or unknown) role's answer names no one
+        /// messages, the blessing, a divorce's asker and time left and the role's wishes; a couple that ended has no id
+        /// and its state (broken up, divorced); a role that never had one (or unknown) gets an answer naming no one
         /// (target 0).
         /// </summary>
         public static PlayerGetCoupleInfoRsp Info(World.Role role)
         {
-            Couple couple = Of(role);
+            Couple couple = Shown(role);
             if (couple == null)
             {
                 return new PlayerGetCoupleInfoRsp { errorCode = ErrorID.Success, coupleMessage = new List<Protocols.CoupleMsgItem>() };
             }
             return new PlayerGetCoupleInfoRsp
             {
-                errorCode = ErrorID.Success, coupleId = couple.Id, targetPlayerID = role.RoleId,
+                errorCode = ErrorID.Success, coupleId = couple == Of(role) ? couple.Id : 0, targetPlayerID = role.RoleId,
                 maleId = couple.Male.RoleId, maleName = couple.Male.Name, femaleId = couple.Female.RoleId, femaleName = couple.Female.Name,
                 coupleMessage = couple.Messages.Take(Math.Max(1, Setting().messageCountForCoupleInfo)).ToList(),
                 becomeCoupleTime = couple.Since, coupleState = (byte)couple.State, weddingDate = couple.Wedded, oath = couple.Oath,
                 maleAvatar = string.Empty, femaleAvatar = string.Empty,
-                maleAttr = couple.Male.AttrNtf(), feMaleAttr = couple.Female.AttrNtf(), wishOfItemIdList = new List<int>(),
+                maleAttr = couple.Male.AttrNtf(), feMaleAttr = couple.Female.AttrNtf(), wishOfItemIdList = WishHandlers.Wished(role),
                 blessingValue = couple.Blessing, BreakUpMarryOriginator = couple.DivorceAsker,
                 breakUpMarryCountDown = couple.State == CoupleState.Divorcing ? (uint)Math.Max(0, (couple.DivorceEnds - DateTime.Now).TotalSeconds) : 0,
             };
@@ -424,12 +433,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A page (from 1) of the messages of the couple of the target (0: the role's own), the settings' count a page.
+        /// A page (from 1) of the messages of the couple of the target (0: the role's own; a couple that ended keeps
+        /// them), the settings' count a page.
         /// </summary>
         private static void Messages(Server server, Connection conn, ProtoBody body)
         {
             PlayerGetCoupleMessageInfoReq req = (PlayerGetCoupleMessageInfoReq)body;
-            Couple couple = Of(req.targetPlayerId == 0 ? conn.Role : Find(server, req.targetPlayerId));
+            Couple couple = Shown(req.targetPlayerId == 0 ? conn.Role : Find(server, req.targetPlayerId));
             if (couple == null)
             {
                 conn.Send(new PlayerGetCoupleMessageInfoRsp { errorCode = ErrorID.StateIsNotValid });
@@ -858,7 +868,7 @@ namespace GameServer
                 {
                     errorCode = ErrorID.Success, targetPlayerID = role.RoleId, coupleState = (byte)CoupleState.OneDayLove, becomeCoupleTime = DateTime.Today,
                     maleId = male.RoleId, maleName = male.Name, femaleId = female.RoleId, femaleName = female.Name, maleAttr = male.AttrNtf(), feMaleAttr = female.AttrNtf(),
-                    oath = string.Empty, maleAvatar = string.Empty, femaleAvatar = string.Empty, coupleMessage = new List<Protocols.CoupleMsgItem>(), wishOfItemIdList = new List<int>(),
+                    oath = string.Empty, maleAvatar = string.Empty, femaleAvatar = string.Empty, coupleMessage = new List<Protocols.CoupleMsgItem>(), wishOfItemIdList = WishHandlers.Wished(role),
                 },
             });
         }

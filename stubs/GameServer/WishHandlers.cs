@@ -50,6 +50,12 @@ namespace GameServer
             return targetId == 0 ? conn.Role : server.World.Roles.TryGetValue(targetId, out target) ? target : null;
         }
 
+        /// <summary>The items of the role's wishes, as a couple's board lists them.</summary>
+        public static List<int> Wished(World.Role role)
+        {
+            return role.Part<MallWishes>().Wishes.Values.Select(wish => wish.itemId).ToList();
+        }
+
         private static void RemoveWish(Server server, Connection conn, ProtoBody body)
         {
             int wishId = ((PlayerRemoveWishReq)body).wishId;

@@ -143,7 +143,7 @@ public class CoupleTests
     /// A married couple's board: the player changes the oath for a love letter (the lover's board gets it); another
     /// role blesses the couple with roses; the player asks to divorce (the lover, who didn't ask, can't take it back,
     /// nor divorce at once without a yellow rose), takes it back, asks again and divorces at once with a yellow rose
-    /// bought in the quick cart: both are single.
+    /// bought in the quick cart: both are single, the board the divorced one. The board's wish row shows the player's wish.
     /// </summary>
     [Fact]
     public void MarriedCoupleChangesTheOathIsBlessedAndDivorces()
@@ -161,10 +161,11 @@ public class CoupleTests
                 couple.State = CoupleState.Married;
                 couple.Wedded = System.DateTime.Now;
                 GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
+                me.Part<GameServer.MallWishes>().Wishes[1] = new WishItem { wishId = 1, itemId = 100201, count = 1, duration = 168, needWishStar = 3 };
                 Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
                 FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
                 Click(Board + "/m_CoupleInfoBtn");
-                FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_EditOathBtn"), "a married couple's oath to edit");
+                FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_EditOathBtn") && Shown(Board + "/m_CoupleInfoView/m_ItemParent/m_WishItemPre(Clone)"), "a married couple's oath to edit, the wish on the wish row");
 
                 Click(Board + "/m_CoupleInfoView/m_EditOathBtn");
                 Assert.Equal("be mine", TextAt(Board + "/m_ModifyOathView/m_OathText"));
@@ -208,6 +209,7 @@ public class CoupleTests
                 Click("UI_Common/m_TipBox/m_YesButton");
                 Assert.Equal(CoupleMsgType.BreakUpMarry, (CoupleMsgType)other.Wait<PlayerBreakUpMarryNtf>().ntf.coupleMessage.MsgType);
                 FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_RingDisappear")) && GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId == 0, "divorced: single again");
+                FramesUntil(() => !Shown(Board + "/m_CoupleInfoView/m_BreakUpNowBtn") && !Shown(countDown) && TextAt(Board + "/m_CoupleInfoView/m_FemaleNameText") == "", "the divorced board: no lover, no action");
                 Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200403));
                 Assert.Null(GameServer.CoupleHandlers.Of(server.World.Roles[other.RoleId]));
             }

@@ -259,7 +259,7 @@ public class LoginLogic : LogicModule
     #region World
 
     /// <summary>
-    /// Builds the role's body, then leaves the login windows for the world map and its window.
+    /// Builds the role's body, then leaves the login windows for the world map, its window and its music.
     /// </summary>
     IEnumerator EnterWorld()
     {
@@ -288,6 +288,7 @@ public class LoginLogic : LogicModule
         itor = UIManager.ShowUIAsync(EWndID.UI_World, null);
         while (itor.MoveNext()) yield return null;
 
+        BgMusicManager.Instance.PlayBgMusic(EBgMusicType.World);
         m_IsLoginSuccess = true;
         CommonUI.Instance.SceneLoadingControl.ShowLoading(false);
 

@@ -51,7 +51,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Any role of the world, on line or not: all its attributes, with the request echoed.
+        /// Any role of the world, on line or not: all its attributes and its wishes, with the request echoed.
         /// </summary>
         private static void GetAttr(Server server, Connection conn, ProtoBody body)
         {
@@ -63,6 +63,7 @@ namespace GameServer
             {
                 rsp.errorCode = ErrorID.Success;
                 rsp.ntf = role.AttrNtf();
+                rsp.wishMap = new Dictionary<int, WishItem>(role.Part<MallWishes>().Wishes);
             }
             else
             {

@@ -143,7 +143,8 @@ public class CoupleTests
     /// A married couple's board: the player changes the oath for a love letter (the lover's board gets it); another
     /// role blesses the couple with roses; the player asks to divorce (the lover, who didn't ask, can't take it back,
     /// nor divorce at once without a yellow rose), takes it back, asks again and divorces at once with a yellow rose
-    /// bought in the quick cart: both are single, the board the divorced one. The board's wish row shows the player's wish.
+    /// bought in the quick cart: both are single, the board the divorced one. The board's wish rows (personal and couple tabs) show
+    /// the player's wish.
     /// </summary>
     [Fact]
     public void MarriedCoupleChangesTheOathIsBlessedAndDivorces()
@@ -163,7 +164,8 @@ public class CoupleTests
                 GameServer.ItemBagHandlers.Give(me, EItemActionSrc.Hock, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200401, itemCount = 1 } });
                 me.Part<GameServer.MallWishes>().Wishes[1] = new WishItem { wishId = 1, itemId = 100201, count = 1, duration = 168, needWishStar = 3 };
                 Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
-                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
+                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null && Shown(Board + "/m_PersonalInfoView/m_WishItemParent/m_WishItemPre(Clone)"), "the personal board, the wish on its wish row");
+                Assert.Equal("7" + SystemTips.GetTipsContent("All_Day"), TextAt(Board + "/m_PersonalInfoView/m_WishItemParent/m_WishItemPre(Clone)/m_CountText"));
                 Click(Board + "/m_CoupleInfoBtn");
                 FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_EditOathBtn") && Shown(Board + "/m_CoupleInfoView/m_ItemParent/m_WishItemPre(Clone)"), "a married couple's oath to edit, the wish on the wish row");
 

@@ -319,10 +319,13 @@ namespace GameServer
             Divorced(couple, conn.Role);
         }
 
-        /// <summary>The divorce ends: both are single and no longer married, each told with the divorce's message.</summary>
+        /// <summary>
+        /// The divorce ends: both are single and no longer married, each told with the divorce's message, whose text is the
+        /// rest of its line (the board writes only "[" and the asker for it).
+        /// </summary>
         private static void Divorced(Couple couple, World.Role asker)
         {
-            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), string.Empty, CoupleMsgType.BreakUpMarry);
+            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), " and " + couple.Lover(asker).Name + "]", CoupleMsgType.BreakUpMarry);
             couple.Messages.Insert(0, msg);
             couple.State = CoupleState.Divorced;
             s_Divorcing.Remove(couple);

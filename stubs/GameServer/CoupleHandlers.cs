@@ -325,7 +325,7 @@ namespace GameServer
         /// </summary>
         private static void Divorced(Couple couple, World.Role asker)
         {
-            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), " and " + couple.Lover(asker).Name + "]", CoupleMsgType.BreakUpMarry);
+            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), "&" + couple.Lover(asker).Name + "]", CoupleMsgType.BreakUpMarry);
             couple.Messages.Insert(0, msg);
             couple.State = CoupleState.Divorced;
             s_Divorcing.Remove(couple);

@@ -62,6 +62,11 @@ public class FriendTests
                 Assert.Equal("just us", heard.req.message);
                 other.Send(new PlayerChatReq { channel = EChatChannel.Private, targetID = heard.info.id, message = "just you" });
                 FramesUntil(() => ScreenShows("just you"), "the friend's private line comes to the open private chat");
+                Assert.NotNull(ScreenConsole.Find("m_LocationText"));
+                // Gone off line, the friend's location goes, its text with it.
+                other.Dispose();
+                FramesUntil(() => ScreenConsole.Find("UI_Friend/m_PrivateChatControl/m_Location") == null, "the location hidden");
+                Assert.Null(ScreenConsole.Find("m_LocationText"));
 
                 Click("UI_Friend/BtnClose");
                 FramesUntil(() => Showing(EWndID.UI_World) && !Showing(EWndID.UI_Friend), "the close brings the world window back");

@@ -126,6 +126,17 @@ public class GuildTests
             Assert.Equal("Stars", TextAt("UI_Common/m_DGInviteControl/m_DGName"));
             Click("UI_Common/m_DGInviteControl/BtnConfirm");
             FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId == guildId, "joined on the invitation");
+            FramesUntil(() => ScreenShows("Stars"), "the head title names the guild");
+
+            // Kicked, the role's head title names the guild no more; invited again, it joins again.
+            inviter.Send(new PlayerKickDanceGroupMemberReq { GroupId = guildId, id = me });
+            FramesUntil(() => !GamePlayer.MainPlayer.PlayerAttr.AttrData.HasDanceGroup(), "kicked");
+            Frames(0.5f);
+            Assert.False(ScreenShows("Stars"), "the kicked role's head title keeps the guild");
+            inviter.Send(new InviteFriendJoinDanceGroupReq { GroupId = guildId, FriendRoleId = me });
+            FramesUntil(() => Active("UI_Common/m_DGInviteControl/BtnConfirm"), "the second invitation's card");
+            Click("UI_Common/m_DGInviteControl/BtnConfirm");
+            FramesUntil(() => GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId == guildId, "joined again");
 
             // Made leader, the role kicks the inviter from its row's operate panel, after the confirm.
             inviter.Send(new PlayerChangeMemberJobReq { GroupId = guildId, id = me, job = EDGJob.Leader });

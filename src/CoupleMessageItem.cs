@@ -28,7 +28,6 @@ public class CoupleMessageItem : MonoBehaviour
 
         StringBuilder totalMsgSB = new StringBuilder("[");
         totalMsgSB.Append(msgItem.SenderName);
-        // Types outside these branches get "[" plus the sender name and no closing bracket.
         if (msgItem.MsgType == CoupleMsgType.Normal)
         {
             totalMsgSB.Append("]:");
@@ -37,7 +36,8 @@ public class CoupleMessageItem : MonoBehaviour
             || msgItem.MsgType == CoupleMsgType.GetCoupleCloth 
             || msgItem.MsgType == CoupleMsgType.BreakUp
             || msgItem.MsgType == CoupleMsgType.Festival
-            || msgItem.MsgType == CoupleMsgType.FinishWish)
+            || msgItem.MsgType == CoupleMsgType.FinishWish
+            || msgItem.MsgType == CoupleMsgType.BreakUpMarry)
         {
             totalMsgSB.Append(SystemTips.GetTipsContent("All_And"));
             totalMsgSB.Append(msgItem.ReceivePlayerName);

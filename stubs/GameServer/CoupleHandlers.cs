@@ -320,12 +320,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The divorce ends: both are single and no longer married, each told with the divorce's message, whose text is the
-        /// rest of its line (the board writes only "[" and the asker for it).
+        /// The divorce ends: both are single and no longer married, each told with the divorce's message, which has no
+        /// text, as the break-up's (the views write "[asker&lover]").
         /// </summary>
         private static void Divorced(Couple couple, World.Role asker)
         {
-            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), "&" + couple.Lover(asker).Name + "]", CoupleMsgType.BreakUpMarry);
+            Protocols.CoupleMsgItem msg = Message(asker, couple.Lover(asker), string.Empty, CoupleMsgType.BreakUpMarry);
             couple.Messages.Insert(0, msg);
             couple.State = CoupleState.Divorced;
             s_Divorcing.Remove(couple);

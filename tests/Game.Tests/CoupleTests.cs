@@ -143,8 +143,8 @@ public class CoupleTests
     /// A married couple's board: the player changes the oath for a love letter (the lover's board gets it); another
     /// role blesses the couple with roses; the player asks to divorce (the lover, who didn't ask, can't take it back,
     /// nor divorce at once without a yellow rose), takes it back, asks again and divorces at once with a yellow rose
-    /// bought in the quick cart: both are single, the board the divorced one. The board's wish rows (personal and couple tabs) show
-    /// the player's wish.
+    /// bought in the quick cart: both are single, the board the divorced one, whose messages and paged list begin with
+    /// the divorce's line. The board's wish rows (personal and couple tabs) show the player's wish.
     /// </summary>
     [Fact]
     public void MarriedCoupleChangesTheOathIsBlessedAndDivorces()
@@ -212,6 +212,12 @@ public class CoupleTests
                 Assert.Equal(CoupleMsgType.BreakUpMarry, (CoupleMsgType)other.Wait<PlayerBreakUpMarryNtf>().ntf.coupleMessage.MsgType);
                 FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("Couple_RingDisappear")) && GamePlayer.MainPlayer.PlayerAttr.AttrData.CoupleId == 0, "divorced: single again");
                 FramesUntil(() => !Shown(Board + "/m_CoupleInfoView/m_BreakUpNowBtn") && !Shown(countDown) && TextAt(Board + "/m_CoupleInfoView/m_FemaleNameText") == "", "the divorced board: no lover, no action");
+                // the divorce's line, on the board and in the paged list (its colour tags dropped)
+                string divorce = "[" + me.Name + "&" + other.Name + "]";
+                Assert.Equal(divorce, TextAt(Board + "/m_CoupleInfoView/m_MessageList/MsgItem1/m_MsgText"));
+                Click(Board + "/m_CoupleInfoView/m_MoreMsgBtn");
+                FramesUntil(() => Shown(Board + "/m_CoupleInfoView/m_moreMsgView/m_MessageList/MoreMessageItem0"), "the paged messages");
+                Assert.Equal(divorce, System.Text.RegularExpressions.Regex.Replace(TextAt(Board + "/m_CoupleInfoView/m_moreMsgView/m_MessageList/MoreMessageItem0/m_MsgText"), "<[^>]+>", ""));
                 Assert.Equal(0, GameServer.ItemBagHandlers.Count(me, 200403));
                 Assert.Null(GameServer.CoupleHandlers.Of(server.World.Roles[other.RoleId]));
             }

@@ -187,7 +187,7 @@ public class AchievementInfoView : MonoBehaviour
         m_SelfTag.SetActive(!isSelf);
         m_DataList.Sort((a1, a2) =>
         {
-            if (a1.flag == EAchievementFlag.Completed && (int)a1.flag == 0)
+            if (a1.flag == EAchievementFlag.Completed && (int)a2.flag == 0)
                 return -1;
             if (a1.flag == EAchievementFlag.Completed && a2.flag == EAchievementFlag.Completed)
                 return a1.completeDate.CompareTo(a2.completeDate);

@@ -404,8 +404,8 @@ public class AchievementUIControl : UIWindow
         }
         unitList.Sort((a1, a2) =>
         {
-            // The comparer never returns 0, so units with equal priority keep no stable order.
-            return a1.priority>a2.priority?1:-1;
+            // Units with equal priority compare as equal; the sort is not stable, so their order is not kept.
+            return a1.priority.CompareTo(a2.priority);
         });
 
         return unitList;

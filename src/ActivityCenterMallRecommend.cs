@@ -856,7 +856,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
         }
 
 
-        if (tempFemaleList.Count > 0 && tempMaleList.Count > 0)
+        if (tempFemaleList.Count > 0 && tempMaleList.Count > 0 && m_MjGoObj.activeSelf)
         {
             m_FemaleItems.Clear();
             m_MaleItems.Clear();

@@ -37,7 +37,7 @@ public class ActivityDiscountBuyControl : ActivityDetailBase
     }
 
     /// <summary>
-    /// Rows beyond the current entry count are never hidden, so a shrinking list leaves earlier
+    /// Rows beyond the current entry count are hidden, so a shrinking list leaves no earlier
     /// rows visible with old data.
     /// </summary>
     public void InitUi(Dictionary<int, StaticData.DiscountBuyStaticData> itemList)
@@ -74,6 +74,11 @@ public class ActivityDiscountBuyControl : ActivityDetailBase
                 }
 
             }
+        }
+
+        for (int i = itemList.Count; i < this.m_DiscountBuyRewardElems.Count; i++)
+        {
+            this.m_DiscountBuyRewardElems[i].gameObject.SetActive(false);
         }
     }
 

@@ -218,9 +218,9 @@ public class ActivityDiscountBuyRewardElem : MonoBehaviour
     {
         if (this.m_DiscountBuyRewardItems.Count > this.m_UpgradeRewards.Count)
         {
-            for (var i = this.m_UpgradeRewards.Count; i < this.m_DiscountBuyRewardItems.Count; i++)
+            for (var i = 0; i < this.m_DiscountBuyRewardItems.Count; i++)
             {
-                this.m_DiscountBuyRewardItems[i].gameObject.SetActive(false);
+                this.m_DiscountBuyRewardItems[i].gameObject.SetActive(i < this.m_UpgradeRewards.Count);
             }
         }
         else

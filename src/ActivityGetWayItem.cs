@@ -40,11 +40,12 @@ public class ActivityGetWayItem : MonoBehaviour
     ///对应的战利品的数据
     public StaticData.BrushesDropConf Data
     {
-        // canJump is only ever set to true here and never reset, so reusing this item with new
-        // data keeps an earlier true.
+        // canJump is reset on every assignment, so reusing this item with new data starts from
+        // false.
         set
         {
             m_Data = value;
+            canJump = false;
 
             ///获取道具途径
             ///是否为限时活动

@@ -45,8 +45,9 @@ public class ActivityNewsTab : MonoBehaviour
         if (activityInfo != null)
         {
             // The old loader is released after the new one is requested; when the config has no
-            // icon, the old loader and icon name stay in place.
+            // icon, no loader is kept.
             AtlasLoader tmpLoader = m_AtlasLoader;
+            m_AtlasLoader = null;
             if (!string.IsNullOrEmpty(activityInfo.LittleIconPath) && !string.IsNullOrEmpty(activityInfo.LittleIconName))
             {
                 m_AtlasLoader = AtlasLoader.LoadAtlas(activityInfo.LittleIconPath);

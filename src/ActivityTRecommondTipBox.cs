@@ -24,7 +24,7 @@ public class ActivityTRecommondTipBox : MonoBehaviour {
     [SerializeField]
     private Toggle m_Toggle;
 
-    private List<GameNormalItem> m_UpgradeRewards;
+    private List<GameNormalItem> m_UpgradeRewards = new List<GameNormalItem>();
 
     private int rewardCount;
     private List<ActivityRewardItem> m_TemplateRewardItems = new List<ActivityRewardItem>();
@@ -141,8 +141,8 @@ public class ActivityTRecommondTipBox : MonoBehaviour {
     /// </summary>
     private void CheckCreateUpgradeRewardItem() {
         if (m_TemplateRewardItems.Count > m_UpgradeRewards.Count) {
-            for (var itemIndex = m_UpgradeRewards.Count; itemIndex < m_TemplateRewardItems.Count; ++itemIndex) {
-                m_TemplateRewardItems[itemIndex].gameObject.SetActive(false);
+            for (var itemIndex = 0; itemIndex < m_TemplateRewardItems.Count; ++itemIndex) {
+                m_TemplateRewardItems[itemIndex].gameObject.SetActive(itemIndex < m_UpgradeRewards.Count);
             }
         }
         else {

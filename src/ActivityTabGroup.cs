@@ -32,15 +32,16 @@ public class ActivityTabGroup : MonoBehaviour
             HideUselessActivityTab(currentCount, activityCount);
             // Selection happens after all tabs are built and the surplus ones hidden, so the
             // returned index refers to a visible tab.
+            // Showing resets y to 0, so it happens before the centering done by SetTabToCenter.
+            SetViewVisible(true);
             SetTabToCenter(OnSelectActivity(selectedActivity));
         }
         else
         {
             HideAllActivityTab();
             yield return null;
+            SetViewVisible(true);
         }
-        // Showing resets y to 0, which cancels the centering done by SetTabToCenter above.
-        SetViewVisible(true);
     }
 
     public IEnumerator ShowView(List<PlayerActivityStatus> activityInfoList)

@@ -148,8 +148,8 @@ public class AgentListView : MonoBehaviour
                 item.gameObject.SetActive(true);
             }else
             {
-                //如果到底部则隐藏item节点
-                item.gameObject.SetActive(false);
+                //如果到底部则停止移动
+                break;
             }
         }
     }

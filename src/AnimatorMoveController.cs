@@ -116,6 +116,7 @@ public class AnimatorMoveController : MonoBehaviour
             m_PlayerAni.OwnerAnimator.SetInteger("Behavior", index);
             m_PlayerAni.OwnerAnimator.SetBool("BehaviorLast", false);
             m_PlayerAni.CurMoveType = PlayerMoveType.Other;
+            m_StopBehevior = false;
             // Polling starts after 0.5 s, then runs every 0.03 s until UpdateBehavior cancels it.
             // The delay gives the animator time to leave its Idle-tagged state before the Idle
             // check runs.

@@ -37,8 +37,8 @@ public class AuctionActivityStatusCompare : IComparer<Protocols.PlayerActivitySt
             int curServerSex = (int)sex;
             StaticData.AuctionConf config1 = AuctionLogic.Instance.GetAuctionConfig(data1.ActivityId);
             StaticData.AuctionConf config2 = AuctionLogic.Instance.GetAuctionConfig(data2.ActivityId);
-            // Two matching entries fall back to config Id order. When neither matches, this still
-            // returns 1, so such a pair is not ordered consistently.
+            // Two matching entries fall back to config Id order, and so do two entries where
+            // neither matches.
             if (config1.Sex == curServerSex && config2.Sex == curServerSex)
             {
                 return config1.Id - config2.Id;
@@ -47,9 +47,13 @@ public class AuctionActivityStatusCompare : IComparer<Protocols.PlayerActivitySt
             {
                 return -1;
             }
-            else
+            else if (config2.Sex == curServerSex)
             {
                 return 1;
+            }
+            else
+            {
+                return config1.Id - config2.Id;
             }
         }
         // A later end time on the left sorts it after the right one.

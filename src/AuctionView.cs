@@ -105,6 +105,7 @@ public class AuctionView : AuctionViewBase
             if (m_TargetPlayerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId
                 || m_MyPrice <= 0)
             {
+                m_TargetPlayerId = 0;
                 BHelp = false;
             }
             else

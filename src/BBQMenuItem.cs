@@ -172,6 +172,7 @@ public class BBQMenuItem : MonoBehaviour
         else
         {
             // No icon path or name means nothing to wait for, so Update never sets an icon.
+            m_AtlasLoader = null;
             IconSet = true;
         }
 

@@ -76,8 +76,12 @@ public class BaseAutoLayout : MonoBehaviour
     /// <param name="elem"></param>
     public virtual void RemoveElem(BaseAutoLayoutElem elem)
     {
-        m_ElemList.Remove(elem);
-        RefreshLayout();
+        // Removed by index, so a layout that keeps a spacing per gap drops that spacing too.
+        int index = m_ElemList.IndexOf(elem);
+        if (index >= 0)
+        {
+            RemoveElem(index);
+        }
     }
 
     /// <summary>
@@ -267,6 +271,7 @@ public class GridAutoLayout : BaseAutoLayout
     {
         base.RefreshLayout();
 
+        Width = 0f;
         if (ElemList.Count > 0)
         {
             float x = m_LeftPadding;
@@ -300,6 +305,12 @@ public class GridAutoLayout : BaseAutoLayout
                 x += m_HSpace;
             }
 
+            x -= m_HSpace;
+            x += m_RightPadding;
+            if (x > Width)
+            {
+                Width = x;
+            }
             Height = m_TopPadding + itemHeight * lines + m_VSpace * (lines - 1) + m_BottomPadding;
         }
     }
@@ -405,6 +416,15 @@ public class HorizontalAutoLayout : BaseAutoLayout
             }
         }
         Width = x;
+    }
+
+    public override void RemoveElem(int index)
+    {
+        if (ElemList.Count > 1)
+        {
+            m_Spaces.RemoveAt(index == 0 ? 0 : index - 1);
+        }
+        base.RemoveElem(index);
     }
 
     /// <summary>
@@ -584,6 +604,15 @@ public class VerticalAutoLayout : BaseAutoLayout
 
             Height = Mathf.Abs(y);
         }
+    }
+
+    public override void RemoveElem(int index)
+    {
+        if (ElemList.Count > 1)
+        {
+            m_Spaces.RemoveAt(index == 0 ? 0 : index - 1);
+        }
+        base.RemoveElem(index);
     }
 
     /// <summary>

@@ -303,6 +303,7 @@ public class BeInvitedSceneControl : MonoBehaviour
 	{
 		if (invitorId == this.m_CurrentModel.InvitorInfo.id && !this.m_Showing && this.CanShowView())
 		{
+			this.m_ModelList.Insert(0, this.m_CurrentModel);
 			this.ShowView();
 		}
 	}

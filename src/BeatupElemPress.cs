@@ -315,7 +315,7 @@ public class BeatupElemPress : BeatupMatchElement
 	private void ResetTailExam()
 	{
 		// 取得划条的全长从头到尾的距离
-		float fTailLength = IsNegativeX ? m_TailEnd.localPosition.x : -m_TailEnd.localPosition.x;
+		float fTailLength = m_TailEnd.localPosition.x;
 		// 判断每个单位空间的位置值
 		m_fTailLocalX = ((m_nTailStep + 1) * fTailLength) / m_nTailPulse;
 	}

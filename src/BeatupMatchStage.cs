@@ -77,8 +77,12 @@ public class BeatupMatchStage : MatchStageBase
                     {
                         string[] szOperator = szLineData.Split(OperatorSeparator);
                         // A line with fewer than three fields or an out-of-range type yields null,
-                        // which is still added to the list.
+                        // and that line is skipped.
                         BeatupMatchOperator beatupOperator = BuildBeatupOpetator(szOperator);
+                        if (beatupOperator == null)
+                        {
+                            continue;
+                        }
                         m_BeatupOperatorList.Add(beatupOperator);
 
                         // nStartRound stays 0 until the first operator after a #Section header, so

@@ -34,6 +34,8 @@ public class BgMusicManager {
     private AudioSource m_CurAudioSource;//当前音乐播放器
 
     MusicLoader m_BgMusicLoader;
+    MusicLoader m_PendingLoader;
+    bool m_WasPlaying;
 
     Dictionary<EBgMusicType, BgMusicBody> m_BgMusics = new Dictionary<EBgMusicType, BgMusicBody>();
     EBgMusicType m_CurBgMusicType;
@@ -203,12 +205,16 @@ public class BgMusicManager {
     }
 
     public void Update() {
-        // The end of a track is found by polling time against clip length. World then moves on or
-        // restarts, and other types replay the same clip.
+        // The end of a track is found when the source stops by itself and resets its time. World
+        // then moves on or restarts, and other types replay the same clip.
+        bool wasPlaying = m_WasPlaying;
+        m_WasPlaying = m_CurAudioSource != null && m_CurAudioSource.isPlaying;
         if (m_CurAudioSource != null
-                && m_CurAudioSource.isPlaying
+                && wasPlaying
+                && !m_CurAudioSource.isPlaying
                 && MatchAudioSource==null
-                && m_CurAudioSource.time >= m_CurAudioSource.clip.length) {
+                && m_CurAudioSource.time == 0
+                && CanPlayMusic()) {
             m_CurAudioSource.Stop();
 
             if (m_CurBgMusicType == EBgMusicType.World) {
@@ -295,6 +301,10 @@ public class BgMusicManager {
             if (m_Coroutine != null) {
                 GameMain.maingame.StopCoroutine(m_Coroutine);
                 m_Coroutine = null;
+                if (m_PendingLoader != null) {
+                    m_PendingLoader.ReleaseMusic();
+                    m_PendingLoader = null;
+                }
             }
 
             m_Coroutine = GameMain.maingame.StartCoroutine(LoadBgMusic(type, body));
@@ -306,9 +316,11 @@ public class BgMusicManager {
     /// </summary>
     IEnumerator LoadBgMusic(EBgMusicType type, BgMusicBody body) {
         var loader = MusicLoader.LoadMusic(body.SongResName);
+        m_PendingLoader = loader;
         while (!loader.AssetReady) {
             yield return null;
         }
+        m_PendingLoader = null;
 
         m_CurAudioSource.clip = loader.GetMusic();
         m_CurAudioSource.time = body.Time;
@@ -349,6 +361,7 @@ public class BgMusicManager {
         if (m_CurAudioSource != null) {
             m_CurAudioSource.Stop();
         }
+        m_WasPlaying = false;
 
         ReleaseBgMusic();
     }

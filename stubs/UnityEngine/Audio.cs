@@ -1,4 +1,4 @@
-// The engine's plain stand-in: audio sources as plain state holders (no sound); play time follows the loop's clock, held at a non-looping clip's end.
+// The engine's plain stand-in: audio sources as plain state holders (no sound); play time follows the loop's clock; a non-looping clip stops by itself at its end, its time back at 0, as the engine's does.
 namespace UnityEngine
 {
     public enum AudioType { UNKNOWN = 0, MPEG = 13, OGGVORBIS = 14, WAV = 20 }
@@ -10,10 +10,10 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
         public int priority = 128;
-        public bool isPlaying => m_Started >= 0 && clip != null;
+        public bool isPlaying => m_Started >= 0 && clip != null && (loop || clip.length <= 0 || Time.realtimeSinceStartup - m_Started + m_Offset < clip.length);
         public float time
         {
-            get { if (m_Started < 0) return m_Offset; float t = Time.realtimeSinceStartup - m_Started + m_Offset; return clip == null || clip.length <= 0 ? t : loop ? t % clip.length : Mathf.Min(t, clip.length); }
+            get { if (m_Started < 0) return m_Offset; float t = Time.realtimeSinceStartup - m_Started + m_Offset; return clip == null || clip.length <= 0 ? t : loop ? t % clip.length : t < clip.length ? t : 0; }
             set { m_Offset = value; if (m_Started >= 0) m_Started = Time.realtimeSinceStartup; }
         }
         public void Play() { m_Started = Time.realtimeSinceStartup; }

@@ -32,7 +32,7 @@ public class BuffItem : MonoBehaviour {
         // the path differs.
         set {
             m_BuffData = value;
-            m_BuffStaticData = StaticDataVisitor.Instance.GetDataById<BuffStaticData>(m_BuffData.Id);
+            m_BuffStaticData = m_BuffData != null ? StaticDataVisitor.Instance.GetDataById<BuffStaticData>(m_BuffData.Id) : null;
             m_Icon.gameObject.SetActive(false);
 
             if (m_AtlasLoader != null) {
@@ -42,7 +42,7 @@ public class BuffItem : MonoBehaviour {
             }
 
             // An empty Path loads no atlas, so the icon stays hidden.
-            if (m_AtlasLoader == null && !string.IsNullOrEmpty(m_BuffStaticData.Path)) {
+            if (m_AtlasLoader == null && m_BuffStaticData != null && !string.IsNullOrEmpty(m_BuffStaticData.Path)) {
                 m_AtlasLoader = AtlasLoader.LoadAtlas(m_BuffStaticData.Path);
             }
 

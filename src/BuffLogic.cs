@@ -77,8 +77,8 @@ public class BuffLogic : LogicModule {
         PlayerBuffNtf ntf = protocol.GetBody() as PlayerBuffNtf;
         if(ntf != null) {
             // A full list replaces the whole dictionary rather than merging; if the notice carries
-            // null, the field becomes null until an add notice recreates it.
-            m_DictBuffs = ntf.m_dictBuffs;
+            // null, the dictionary becomes empty.
+            DictBuffs = ntf.m_dictBuffs;
             EventManager.BroadcastL2UEvent("L2U_PlayerBuffNtf", MessengerMode.DONT_REQUIRE_LISTENER);
         }
     }

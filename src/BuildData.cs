@@ -299,6 +299,16 @@ public class BuildData
                         {
                             existingNode.needCount = needValues[1];
                             existingNode.needId = needValues[0];
+                            if (!this.m_IdToRelationDic.ContainsKey(existingNode.needId))
+                            {
+                                StoneNode childNode = new StoneNode();
+                                childNode.ParentId = itemId;
+                                this.m_IdToRelationDic.Add(existingNode.needId, childNode);
+                            }
+                            else
+                            {
+                                this.m_IdToRelationDic[existingNode.needId].ParentId = itemId;
+                            }
                         }
                     }
                 }

@@ -78,8 +78,8 @@ public class CampRewardView : UINetBehaviour
                 {
                     if (campData.FriendshipValue >= dicDram[i + 1].TotalExp)
                     {
-                        m_ValueSlider.value = (float)campData.FriendshipValue / (float)dicDram[i + 2].TotalExp;
-                        m_CampFriendDegreeText.text = campData.FriendshipValue + "/" + dicDram[i + 2].TotalExp;
+                        m_ValueSlider.value = (float)campData.FriendshipValue / (float)dicDram[Mathf.Min(i + 2, dicDram.Count - 1)].TotalExp;
+                        m_CampFriendDegreeText.text = campData.FriendshipValue + "/" + dicDram[Mathf.Min(i + 2, dicDram.Count - 1)].TotalExp;
                     }
                     else
                     {

@@ -140,7 +140,7 @@ public class CartItem : CommonItemBase {
         // typed in.
         m_SelectButtonGroup.SetAllTogglesOff ();
         if (cartGoodInfo.Count <= 0) {
-            m_ToggleBuyType[cartGoodInfo.Index].isOn = true;
+            m_ToggleBuyType[ToggleIndexOfSlot (cartGoodInfo.Index)].isOn = true;
         }
         m_ToggleSelect.isOn = cartGoodInfo.IsSelected;
         m_IsRefreshData = false;
@@ -165,7 +165,7 @@ public class CartItem : CommonItemBase {
         if (!m_IsRefreshData && toggle.isOn) {
             for (int i = 0; i < m_ToggleBuyType.Length; i ++) {
                 if (toggle == m_ToggleBuyType [i]) {
-                    m_CartGoodInfo.Index = i;
+                    m_CartGoodInfo.Index = SlotIndexOfToggle (i);
                     m_InputField.text = string.Empty;
                     m_CartGoodInfo.Count = 0;
                     ResetPrice ();
@@ -184,7 +184,7 @@ public class CartItem : CommonItemBase {
         if (string.IsNullOrEmpty (m_InputField.text) || int.Parse (m_InputField.text) == 0) {
             m_InputField.text = string.Empty;
             m_CartGoodInfo.Count = 0;
-            m_ToggleBuyType [m_CartGoodInfo.Index].isOn = true;
+            m_ToggleBuyType [ToggleIndexOfSlot (m_CartGoodInfo.Index)].isOn = true;
         } else {
             m_CartGoodInfo.Count = int.Parse (m_InputField.text);
             // A typed quantity turns the option toggles off when the group does not allow
@@ -220,6 +220,35 @@ public class CartItem : CommonItemBase {
 
     public CartGood GetCartGoodInfo () {
         return m_CartGoodInfo;
+    }
+
+    int SlotIndexOfToggle (int toggleIndex) {
+        if (m_CartGoodInfo == null || m_CartGoodInfo.MomoGood == null) {
+            return toggleIndex;
+        }
+        int j = 0;
+        for (int k = 0; k < 3; k++) {
+            if (m_CartGoodInfo.MomoGood.listTimerOrCountData[k].timeOrCount != 0) {
+                if (j == toggleIndex) {
+                    return k;
+                }
+                j++;
+            }
+        }
+        return toggleIndex;
+    }
+
+    int ToggleIndexOfSlot (int slotIndex) {
+        if (m_CartGoodInfo == null || m_CartGoodInfo.MomoGood == null) {
+            return slotIndex;
+        }
+        int j = 0;
+        for (int k = 0; k < slotIndex && k < 3; k++) {
+            if (m_CartGoodInfo.MomoGood.listTimerOrCountData[k].timeOrCount != 0) {
+                j++;
+            }
+        }
+        return j;
     }
 
     void ResetPrice () {

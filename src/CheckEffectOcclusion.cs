@@ -119,10 +119,14 @@ public class CheckEffectOcclusion : MonoBehaviour
                     Transform trans = stackObj.Pop();
                     Transform transMain = stackMainObj.Pop();
 
-                    if (trans != transMain && (trans.GetSiblingIndex() > transMain.GetSiblingIndex()))
+                    if (trans != transMain)
                     {
-                        Show = false;
-                        return;
+                        if (trans.GetSiblingIndex() > transMain.GetSiblingIndex())
+                        {
+                            Show = false;
+                            return;
+                        }
+                        break;
                     }
                 }
             }
@@ -147,6 +151,7 @@ public class CheckEffectOcclusion : MonoBehaviour
 
         int nCount = 0;
         Transform parent = trans;
+        transformStack.Push(trans);
         while (parent.parent != null)
         {
             parent = parent.parent;

@@ -61,6 +61,7 @@ public class ChestItemElement : MonoBehaviour
         m_Effecta.SetActive((!hasGet) && (!(m_Conf.NeedPoints> m_CurPoint)));
         m_Effectb.SetActive(m_Conf.RewardType == 1);
         m_Mask.gameObject.SetActive(hasGet || conf.NeedPoints > curPoint);
+        effectIndex = 0;
         m_ConfId = conf.Id;
         string reward;
         // Only RewardType 0 resolves an item icon from a reward string. Other types just show the
@@ -167,7 +168,7 @@ public class ChestItemElement : MonoBehaviour
 
     /// <summary>
     /// Each frame, a raycast at this slot's screen position decides if the slot is visible on top.
-    /// Covered slots hide their effects and remember which one was on in effectIndex, so it can be
+    /// Covered slots hide their effects and remember which were on in effectIndex, so they can be
     /// restored when uncovered.
     /// </summary>
     void Update()
@@ -189,22 +190,22 @@ public class ChestItemElement : MonoBehaviour
         {
             if (m_Effecta.gameObject.activeInHierarchy)
             {
-                effectIndex = 1;
+                effectIndex |= 1;
                 m_Effecta.gameObject.SetActive(false);
             }
             if (m_Effectb.gameObject.activeInHierarchy)
             {
-                effectIndex = 2;
+                effectIndex |= 2;
                 m_Effectb.gameObject.SetActive(false);
             }
         }
         else
         {
-            if (!m_Effecta.gameObject.activeInHierarchy && effectIndex == 1)
+            if (!m_Effecta.gameObject.activeInHierarchy && (effectIndex & 1) != 0)
             {
                 m_Effecta.gameObject.SetActive(true);
             }
-            if (!m_Effectb.gameObject.activeInHierarchy && effectIndex == 2)
+            if (!m_Effectb.gameObject.activeInHierarchy && (effectIndex & 2) != 0)
             {
                 m_Effectb.gameObject.SetActive(true);
             }
@@ -258,6 +259,7 @@ public class ChestItemElement : MonoBehaviour
         m_Mask.gameObject.SetActive(hasGet || m_Conf.NeedPoints > m_CurPoint);
         m_Effecta.SetActive((!hasGet) && (!(m_Conf.NeedPoints > m_CurPoint)));
         m_Effectb.SetActive((!hasGet) && m_Conf.RewardType == 1);
+        effectIndex = 0;
     }
 
     /// <summary>

@@ -692,6 +692,8 @@ public class ClothDetailView : MonoBehaviour
     {
         // This shares the counter with the style-change handler. The second of the two
         // notifications, whichever comes last, triggers the refresh and resets the count.
+        if (m_BasicItem == null)
+            return;
         if (++notifyCount >= 2)
         {
             notifyCount = 0;

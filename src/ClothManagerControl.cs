@@ -121,11 +121,12 @@ public class ClothManagerControl : UIWindow
     }
 
     /// <summary>
-    /// Clears the selections and redraws the grid. ChangedDic is left as it is, so a later save can
-    /// still send the earlier clicks.
+    /// Clears the selections and redraws the grid. The pending entries in ChangedDic are dropped as
+    /// well.
     /// </summary>
     public void OnResetBtnClick()
     {
+        ChangedDic.Clear();
         ClothManagerLogic.Instance.ClearSelectDic();
         ShowItemGroup(ClothManagerLogic.Instance.FilterItem(FilterType, m_DetailFilterType));
         m_SaveBtnEff.GetComponent<ParticleSystem>().Stop();

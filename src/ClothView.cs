@@ -111,11 +111,13 @@ public class ClothView : MonoBehaviour, IStaticAttachedCommonUI
             else
             {
                 gameObject.SetActive(false);
+                return;
             }
         }
         else
         {
             gameObject.SetActive(false);
+            return;
         }
         gameObject.SetActive(true);
     }

@@ -102,20 +102,20 @@ public class CodeListView : MonoBehaviour
 		// only one row height.
 		for(int i = 0; i < 3; i++)
 		{
-			if (m_InfoList.Count - 1 >= m_BottomIndex)
+			if (m_InfoList.Count - 1 > m_BottomIndex)
 			{
+				m_TopIndex++;
+				m_BottomIndex++;
 				item = m_ItemList[0];
 				m_ItemList.RemoveAt(0);
 				item.transform.SetAsLastSibling();
 				item.InitItem(m_InfoList[m_BottomIndex].Key, m_InfoList[m_BottomIndex].Value == 1);
 				item.gameObject.SetActive(true);
 				m_ItemList.Add(item);
-				m_TopIndex++;
-				m_BottomIndex++;
 			}
 			else
 			{
-				item.gameObject.SetActive(false);
+				break;
 			}
 		}
     }

@@ -223,6 +223,10 @@ public class CommonGuide : MonoBehaviour, IStaticAttachedCommonUI
         // The pool only grows. Surplus body UIs are deactivated, not destroyed.
         if (m_GuideBodys.Count > m_GuideBodyUIs.Count)
         {
+            for (int i = 0; i < m_GuideBodyUIs.Count; ++i)
+            {
+                m_GuideBodyUIs[i].gameObject.SetActive(true);
+            }
             int count = (m_GuideBodys.Count - m_GuideBodyUIs.Count);
             for (int i = 0; i < count; ++i)
             {
@@ -309,6 +313,7 @@ public class CommonGuide : MonoBehaviour, IStaticAttachedCommonUI
         else
         {
             m_Left.gameObject.SetActive(false);
+            m_Left.sizeDelta = new Vector2(sizeW, h);
         }
 
         sizeW = w - (pos.x + rect.width / 2.0f);
@@ -331,6 +336,7 @@ public class CommonGuide : MonoBehaviour, IStaticAttachedCommonUI
         else
         {
             m_Bottom.gameObject.SetActive(false);
+            m_Bottom.sizeDelta = new Vector2(w, sizeH);
         }
 
         sizeH = h - (pos.y + rect.height / 2.0f);

@@ -60,8 +60,9 @@ public class ActivityTab : MonoBehaviour
         if (data != null)
         {
             // The previous loader is released only after the new one is requested; when there is
-            // no icon, the old loader and name are kept.
+            // no icon, no loader is kept and the old name stays.
             AtlasLoader tmpLoader = m_AtlasLoader;
+            m_AtlasLoader = null;
             if (!string.IsNullOrEmpty(activityInfo.SmallIconPath) && !string.IsNullOrEmpty(activityInfo.SmallIconName))
             {
                 m_AtlasLoader = AtlasLoader.LoadAtlas(activityInfo.SmallIconPath);

@@ -116,6 +116,7 @@ public class CommonItemBase : MonoBehaviour
 		}
 		else
 		{
+			m_AtlasLoader = null;
 			IconSet = true;
 		}
 		if (atlasLoader != null)

@@ -135,6 +135,7 @@ public class MoppingSucView : MonoBehaviour {
             {
                 // With no atlas or icon name, the icon counts as set, so Update never waits for a
                 // load.
+                m_AtlasLoader = null;
                 m_IconSet = true;
             }
 

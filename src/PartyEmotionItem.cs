@@ -44,6 +44,7 @@ public class PartyEmotionItem : MonoBehaviour
         {
             // With no icon path or name there is nothing to load, so the icon counts as done and
             // Update leaves it alone.
+            m_AtlasLoader = null;
             IconSet = true; ;
         }
 

@@ -156,6 +156,7 @@ public class StageRankItem : MonoBehaviour
             else
             {
                 // Nothing to load, so Update is told there is no pending icon.
+                m_AtlasLoader = null;
                 m_IconSet = true;
             }
 

@@ -805,10 +805,9 @@ public class WorldUIControl : UIWindow
 				if(ManualLogic.Instance.m_ManualLevel >= pair.Value.ManualLevel || GamePlayer.MainPlayer.PlayerAttr.AttrData.ManualLevel >= pair.Value.ManualLevel)
 				{
 					// The previous atlas is released only after the new one is requested. If the
-					// matching entry has an empty path or name, m_AtlasLoader still points at the
-					// old loader, which is released here, and Update may then read sprites from
-					// it.
+					// matching entry has an empty path or name, no loader is kept.
 					var oldLoader = m_AtlasLoader;
+					m_AtlasLoader = null;
 					if (!string.IsNullOrEmpty(pair.Value.LittleIconPath) && !string.IsNullOrEmpty(pair.Value.LittleIconName))
 					{
 						m_AtlasLoader = AtlasLoader.LoadAtlas(pair.Value.LittleIconPath);

@@ -172,7 +172,7 @@ public class BuyCodeView : MonoBehaviour
         int minutes = time / 60;
         if (minutes == 0)
         {
-            return seconds + SystemTips.GetTipsContent("All_Forever");
+            return seconds + SystemTips.GetTipsContent("All_Second");
         }
         else if (minutes < 60)
         {

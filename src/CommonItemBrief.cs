@@ -49,7 +49,7 @@ public class CommonItemBrief : CommonItemBase
 			int num2 = time / 60;
 			if (num2 == 0)
 			{
-				uiText.text = num + SystemTips.GetTipsContent("All_Forever");
+				uiText.text = num + SystemTips.GetTipsContent("All_Second");
 			}
 			else if (num2 < 60)
 			{

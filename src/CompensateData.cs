@@ -70,11 +70,11 @@ public class CompensateData
     /// <param name="listId"></param>
     public void DeleteCompensatrList(int listId)
     {
-        // Ids at or below zero are ignored. The value removed is listId - 1, so passing 3 removes
-        // the entry 2, and only its first occurrence.
+        // Ids at or below zero are ignored. The value removed is listId itself, and only its
+        // first occurrence.
         if(listId >= 1)
         {
-            m_CompensateList.Remove(listId -1);
+            m_CompensateList.Remove(listId);
         }
 
     }

@@ -503,7 +503,7 @@ public class CoupleInfoView : MonoBehaviour
     /// </summary>
     public void OnGetBreakUpCoupleRsp()
     {
-        if (CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
+        if (CoupleData != null && CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
         {
             RefreshView(CoupleLogic.Instance.MyCoupleData.GetCoupleData());
         }
@@ -519,7 +519,7 @@ public class CoupleInfoView : MonoBehaviour
 
     public void OnGetBlessRsp(ulong coupleId, uint blessingValue)
     {
-        if (coupleId == CoupleData.CoupleId)
+        if (CoupleData != null && coupleId == CoupleData.CoupleId)
         {
             m_BlessingValueText.text = blessingValue.ToString();
         }
@@ -530,7 +530,7 @@ public class CoupleInfoView : MonoBehaviour
     /// </summary>
     public void OnGetDivorceRsp()
     {
-        if (CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
+        if (CoupleData != null && CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
         {
             CoupleData = CoupleLogic.Instance.MyCoupleData.GetCoupleData();
             ResetBreakUpBtn();
@@ -546,7 +546,7 @@ public class CoupleInfoView : MonoBehaviour
     /// </summary>
     public void OnGetCancelDivorceRsp()
     {
-        if (CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
+        if (CoupleData != null && CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
         {
             CoupleData = CoupleLogic.Instance.MyCoupleData.GetCoupleData();
             ResetBreakUpBtn();
@@ -557,7 +557,7 @@ public class CoupleInfoView : MonoBehaviour
 
     public void OnChangeOathRsp()
     {
-        if (CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
+        if (CoupleData != null && CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
         {
             CoupleData = CoupleLogic.Instance.MyCoupleData.GetCoupleData();
             m_OathMsgText.text = CoupleData.OathMsg;
@@ -570,7 +570,7 @@ public class CoupleInfoView : MonoBehaviour
     /// </summary>
     public void OnGetBreakingUpNtf()
     {
-        if (CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
+        if (CoupleData != null && CoupleData.CoupleId == CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleId)
         {
             CoupleData = CoupleLogic.Instance.MyCoupleData.GetCoupleData();
             ResetBreakUpBtn();

@@ -20,6 +20,7 @@ public class CoupleInputView : MonoBehaviour
         {
             m_InputField.text = string.Empty;
         }
+        gameObject.SetActive(flag);
     }
 
     public void OnConfirmBtnClick()

@@ -116,8 +116,11 @@ public class CreateRoleControl : UIWindow
     protected override void AlreadyHide()
     {
         // m_LocationView is created by LoadData.
-        m_LocationView.DestroySelf();
-        m_LocationView = null;
+        if (m_LocationView != null)
+        {
+            m_LocationView.DestroySelf();
+            m_LocationView = null;
+        }
 
         if (m_BigPhotoLoader != null)
         {
@@ -151,6 +154,11 @@ public class CreateRoleControl : UIWindow
             {
                 yield return null;
             }
+            if (!gameObject.activeInHierarchy)
+            {
+                CommonUI.Instance.LoadingControl.ShowLoading(false);
+                yield break;
+            }
             m_MMButton.gameObject.SetActive(true);
             m_InputName.text = mmData.MMName;
             if (mmData.MMName.Length > GlobalDefine.s_RoleNameMaxLength)
@@ -173,6 +181,11 @@ public class CreateRoleControl : UIWindow
                 while (itor.MoveNext())
                 {
                     yield return null;
+                }
+                if (!gameObject.activeInHierarchy)
+                {
+                    CommonUI.Instance.LoadingControl.ShowLoading(false);
+                    yield break;
                 }
             }
         }
@@ -223,6 +236,13 @@ public class CreateRoleControl : UIWindow
         {
             yield return null;
         }
+        if (!gameObject.activeInHierarchy)
+        {
+            GamePlayer.DestoryPlayer(m_GirlPlayer);
+            GamePlayer.DestoryPlayer(m_BoyPlayer);
+            CommonUI.Instance.LoadingControl.ShowLoading(false);
+            yield break;
+        }
         int sexIndex = 0;
         if (PCommonLogic.PlatformID == EPID.MOMO && LoginLogic.loginLogic.MMUseData.UserType == EMMUserType.NormalUser)
         {
@@ -233,7 +253,14 @@ public class CreateRoleControl : UIWindow
         {
             sexIndex = UnityEngine.Random.Range(0, 2);
         }
-        m_SexToggle[sexIndex].isOn = true;
+        if (m_SexToggle[sexIndex].isOn)
+        {
+            OnSelectBoy(sexIndex == 0);
+        }
+        else
+        {
+            m_SexToggle[sexIndex].isOn = true;
+        }
 
         BgMusicManager.Instance.PlayBgMusic(EBgMusicType.BeforeNoviceTeach, 0);
         CommonUI.Instance.LoadingControl.ShowLoading(false);

@@ -285,7 +285,7 @@ public class DanceGroupDoodle : MonoBehaviour
 	//点击涂鸦得到服务器消息，FinishDrawDoodle(type)
 	public void OnDrawDoodle()
 	{
-		var DoodleInfo = new DGActivityDoodleInfoBody();
+		var DoodleInfo = MyDanceGroupData.s_MyDanceGroupData.GetDoodleInfoBody();
 		DoodleDGActivityDoodleReq req = new DoodleDGActivityDoodleReq();
 		req.GroupId = GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId;
 		req.DoodleImageId = DoodleInfo.DoodleImageId;

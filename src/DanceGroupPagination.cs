@@ -84,7 +84,7 @@ public class DanceGroupPagination : MonoBehaviour {
          {
              if(m_DGElemList[i].DanceGroupID == id)
              {
-                 SetElemIsOn(i);
+                 m_DGElemList[i].m_SelectToggle.isOn = true;
              }
          }
      }
@@ -167,9 +167,9 @@ public class DanceGroupPagination : MonoBehaviour {
          {
              int.TryParse(m_TotalPage.text, out m_CurrentPage);
          }
-         Protocols.GetJoinDanceGroupApplicantListReq applier = new Protocols.GetJoinDanceGroupApplicantListReq();
-         applier.page = m_CurrentPage;
-         ClientNet.SendMessage(applier);
+         Protocols.GetDanceGroupListPagingInfoReq req = new Protocols.GetDanceGroupListPagingInfoReq();
+         req.CurPageIndex = (short)m_CurrentPage;
+         ClientNet.SendMessage(req);
      }
     /// <summary>
     /// 左右翻页

@@ -48,9 +48,8 @@ public class DanceRoomFilter : MonoBehaviour
     {
         if (m_IsInited)
         {
-            // Unchecked maps to Idle, not to 0, so after the first toggle the State condition
-            // never goes back to its initial value.
-            EDanceSceneState newState = isSelect ? EDanceSceneState.DanceScene_Waiting : EDanceSceneState.DanceScene_Idle;
+            // Unchecked maps back to None (0), so the State condition returns to its initial value.
+            EDanceSceneState newState = isSelect ? EDanceSceneState.DanceScene_Waiting : EDanceSceneState.None;
             SetRoomFilterCondition(EDanceSceneListFilterCond.State, (int)newState);
             m_LobbyControl.OnHandleRoomFilter(CalcFilter());
         }

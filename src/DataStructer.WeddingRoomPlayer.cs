@@ -127,25 +127,20 @@ public class FireWorkInfo : System.IComparable<FireWorkInfo>
     public float continueTime;
 
     /// <summary>
-    /// Sorts by level first and index second, but never returns 0. A pair with a lower level and a
-    /// higher index returns 1, so a sort may get an inconsistent order. For example, level 1 with
-    /// index 5 against level 2 with index 3 gives 1.
+    /// Sorts by level first and index second, and returns 0 when both are equal. For example,
+    /// level 1 with index 5 against level 2 with index 3 gives -1.
     /// </summary>
     public int CompareTo(FireWorkInfo other)
     {
         int t = 0;
-        if (this.level > other.level)
+        if (this.level != other.level)
         {
-            t = 1;
+            t = this.level.CompareTo(other.level);
         }
 
-        else if (this.index > other.index)
-        {
-            t =1;
-        }
         else
         {
-            t = -1;
+            t = this.index.CompareTo(other.index);
         }
         return t;
     }

@@ -146,9 +146,9 @@ public class DayRechargeElem : MonoBehaviour
     {
         if (this.m_TemplateRewardItems.Count > this.m_UpgradeRewards.Count)
         {
-            for (var i = this.m_UpgradeRewards.Count; i < this.m_TemplateRewardItems.Count; i++)
+            for (var i = 0; i < this.m_TemplateRewardItems.Count; i++)
             {
-                this.m_TemplateRewardItems[i].gameObject.SetActive(false);
+                this.m_TemplateRewardItems[i].gameObject.SetActive(i < this.m_UpgradeRewards.Count);
             }
         }
         else

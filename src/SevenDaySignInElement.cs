@@ -38,8 +38,8 @@ public class SevenDaySignInElement : MonoBehaviour {
     /// </summary>
     private void CheckCreateActivityDailyRewardItems() {
         if (m_SevenDaySignInRewardItems.Count > m_RewardInfo.Count) {
-            for (var itemIndex = m_RewardInfo.Count; itemIndex < m_SevenDaySignInRewardItems.Count; ++itemIndex) {
-                m_SevenDaySignInRewardItems[itemIndex].gameObject.SetActive(false);
+            for (var itemIndex = 0; itemIndex < m_SevenDaySignInRewardItems.Count; ++itemIndex) {
+                m_SevenDaySignInRewardItems[itemIndex].gameObject.SetActive(itemIndex < m_RewardInfo.Count);
             }
         }
         else {

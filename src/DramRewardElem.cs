@@ -43,7 +43,7 @@ public class DramRewardElem : MonoBehaviour
             m_CampId = campId;
             m_Degree = degree;
             m_LevelTxt.text = SystemTips.GetTipsContent(ETipsCode.Drama_RewardLevelTxt, index.ToString());
-            m_DegreeCountText.text = SystemTips.GetTipsContent(ETipsCode.Drama_CampFriendShip, index.ToString());
+            m_DegreeCountText.text = SystemTips.GetTipsContent(ETipsCode.Drama_CampFriendShip, degree.ToString());
             m_RewardInfos = null;
             // The same string is passed twice; the player's sex then picks the items.
             m_RewardInfos = RewardItem.CreateAndFill(reward, reward).GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex);

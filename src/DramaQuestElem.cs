@@ -67,9 +67,9 @@ public class DramaQuestElem : MonoBehaviour
         // Surplus reward icons are hidden, never destroyed.
         if(m_RewardList.Count > m_RewardInfos.Count)
         {
-            for (int i = m_RewardInfos.Count; i < m_RewardList.Count; i++)
+            for (int i = 0; i < m_RewardList.Count; i++)
             {
-                m_RewardList[i].gameObject.SetActive(false);
+                m_RewardList[i].gameObject.SetActive(i < m_RewardInfos.Count);
             }
         }
         else

@@ -150,7 +150,7 @@ public class DramaRankItem : MonoBehaviour
             int ten = (rankId / 10) % 10;
 
             // Ranks 4 to 9 hide the tens image, so rank 7 shows as "7" and not as "07".
-            if (ten != 0)
+            if (rankId >= 10)
                 m_RankImgs[0].gameObject.SetActive(true);
             else
                 m_RankImgs[0].gameObject.SetActive(false);

@@ -133,7 +133,7 @@ public class DramaRankView : UINetBehaviour
             // 多个
             int ten = (rankId / 10) % 10;
 
-            if (ten != 0)
+            if (rankId >= 10)
                 m_RankImgs[0].gameObject.SetActive(true);
             else
                 m_RankImgs[0].gameObject.SetActive(false);

@@ -106,7 +106,7 @@ public class StageRankItem : MonoBehaviour
                 // hundreds are dropped.
                 int tenBit = (rankId / 10) % 10;
                 // Tens digit is hidden for single-digit ranks so 7 does not show as 07.
-                m_RankImgs[0].gameObject.SetActive(tenBit != 0);
+                m_RankImgs[0].gameObject.SetActive(rankId >= 10);
                 m_RankImgs[0].sprite = m_RankView.GetRankNumSpr(tenBit);
                 int unitBit = (rankId % 10);
                 m_RankImgs[1].sprite= m_RankView.GetRankNumSpr(unitBit);

@@ -27,7 +27,7 @@ public class EffectDepth : MonoBehaviour
             m_SortingLayerName = value;
             // Children are gathered on each set, so renderers added later need another set to pick
             // up the value.
-            Renderer[] renders = GetComponentsInChildren<Renderer>();
+            Renderer[] renders = GetComponentsInChildren<Renderer>(true);
             foreach (Renderer render in renders)
             {
                 render.sortingLayerName = m_SortingLayerName;
@@ -44,7 +44,7 @@ public class EffectDepth : MonoBehaviour
         set
         {
             m_SortingOrder = value;
-            Renderer[] renders = GetComponentsInChildren<Renderer>();
+            Renderer[] renders = GetComponentsInChildren<Renderer>(true);
             foreach (Renderer render in renders)
             {
                 render.sortingOrder = m_SortingOrder;

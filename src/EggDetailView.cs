@@ -121,6 +121,7 @@ public class EggDetailView : MonoBehaviour
         m_CommonItemBrief.InitItem(new CommonItemInfo { ItemId = item.Id, Count = count, LeftTime = -1 }, false, true);
         
         m_TotalCount = count;
+        m_Count = -1;
         // m_TotalCount must be set before this line because the setter clamps against it.
         Count = m_TotalCount <= 0 ? 0 :1;
         m_UseObj.SetActive(m_TotalCount > 0);
@@ -181,6 +182,7 @@ public class EggDetailView : MonoBehaviour
             CommonUI.Instance.ClothDetailControl.OnCloseBtnClick();
             return;
         }
+        m_Count = -1;
         // After each use the count resets to 1.
         Count = m_TotalCount <= 0 ? 0 : 1;
         m_CommonItemBrief.InitItem(new CommonItemInfo { ItemId = m_ItemStaticData.Id, Count = m_TotalCount, LeftTime = -1 }, false, true);

@@ -42,7 +42,7 @@ public class EmotionControl : MonoBehaviour
             m_atlasLoader = AtlasLoader.LoadAtlas("biaoqing");
         // Waits for the atlas to load before fetching the sprite; the image stays hidden until
         // then, or for good if the sprite is missing.
-        while (!m_atlasLoader.AssetReady)
+        while (m_atlasLoader != null && !m_atlasLoader.AssetReady)
         {
             yield return null;
         }

@@ -93,6 +93,10 @@ public class ExhibitionHallControl : UIWindow
 						m_PrepareCoroutin = StartCoroutine(PrepareCreateBody());
 					}
 				}
+				else if (m_ExhibitionLevel != EExhibitionLevel.None)
+				{
+					SetBoutiqueIndex();
+				}
 			}
 
 			Refresh();
@@ -148,10 +152,17 @@ public class ExhibitionHallControl : UIWindow
 			// half-built body is abandoned and rebuilt.
 			if (m_PrepareCoroutin != null)
 			{
-				StopCoroutine(m_PrepareCoroutin);
+				if (m_HasInit)
+				{
+					StopCoroutine(m_PrepareCoroutin);
+				}
+				else
+				{
+					GameMain.maingame.StopCoroutine(m_PrepareCoroutin);
+				}
 			}
 
-			m_PrepareCoroutin = StartCoroutine(PrepareCreateBody());
+			m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
 			Refresh();
 		}
 	}
@@ -524,10 +535,17 @@ public class ExhibitionHallControl : UIWindow
 
 		if (m_PrepareCoroutin != null)
 		{
-			StopCoroutine(m_PrepareCoroutin);
+			if (m_HasInit)
+			{
+				StopCoroutine(m_PrepareCoroutin);
+			}
+			else
+			{
+				GameMain.maingame.StopCoroutine(m_PrepareCoroutin);
+			}
 		}
 
-		m_PrepareCoroutin = StartCoroutine(PrepareCreateBody());
+		m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
 
 		Refresh();
 	}
@@ -546,10 +564,17 @@ public class ExhibitionHallControl : UIWindow
 
 		if (m_PrepareCoroutin != null)
 		{
-			StopCoroutine(m_PrepareCoroutin);
+			if (m_HasInit)
+			{
+				StopCoroutine(m_PrepareCoroutin);
+			}
+			else
+			{
+				GameMain.maingame.StopCoroutine(m_PrepareCoroutin);
+			}
 		}
 
-		m_PrepareCoroutin = StartCoroutine(PrepareCreateBody());
+		m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
 
 		Refresh();
 	}

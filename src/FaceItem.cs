@@ -165,6 +165,7 @@ public class FaceItem : MonoBehaviour
                         OSSPhotoLoader.s_MyHeadStr = newPhotoName;
                     }
 
+                    bool photoReady = true;
                     if (PhotoFtpLoader.JudgeHasTextureLocal(m_PhotoName, m_SavePathDir, EPhotoSize.Small))
                     {
                         m_PhotoFtpLoader = PhotoFtpLoader.LoadPhoto(m_PhotoName, m_SavePathDir, EPhotoSize.Small);
@@ -179,7 +180,7 @@ public class FaceItem : MonoBehaviour
                         while (itor.MoveNext())
                             yield return null;
                         // If the download fails, m_PhotoFtpLoader may still hold an earlier
-                        // loader, whose texture would then be shown below.
+                        // loader, so the default sprite is shown instead of its texture.
                         if (m_PhotoLoader.m_Sucessed)
                         {
                             PhotoFtpLoader.SaveAsLocalTexture(m_PhotoLoader.m_Bytes, m_PhotoName, m_SavePathDir, EPhotoSize.Small);
@@ -188,13 +189,21 @@ public class FaceItem : MonoBehaviour
                             while (itor.MoveNext())
                                 yield return null;
                         }
+                        else
+                        {
+                            photoReady = false;
+                        }
                     }
-                    if (m_PhotoFtpLoader != null)
+                    if (photoReady && m_PhotoFtpLoader != null)
                     {
                         m_RawImage.texture = m_PhotoFtpLoader.m_PhotoInfo.Texture;
                         m_RawImage.gameObject.SetActive(true);
                         if(m_SprImage != null)
                             m_SprImage.gameObject.SetActive(false);
+                    }
+                    else if (!photoReady)
+                    {
+                        ShowDefaultHead(sex);
                     }
                 }
                 else
@@ -204,16 +213,21 @@ public class FaceItem : MonoBehaviour
             }
             else
             {
-                if (m_SprImage != null)
-                {
-                    m_SprImage.gameObject.SetActive(true);
-                    m_SprImage.sprite = CommonUI.Instance.GetHeadSprite(sex);
-                }
-                if(m_RawImage != null)
-                    m_RawImage.gameObject.SetActive(false);
-                m_PhotoName = null;
+                ShowDefaultHead(sex);
             }
         }
+    }
+
+    private void ShowDefaultHead(ESex sex)
+    {
+        if (m_SprImage != null)
+        {
+            m_SprImage.gameObject.SetActive(true);
+            m_SprImage.sprite = CommonUI.Instance.GetHeadSprite(sex);
+        }
+        if(m_RawImage != null)
+            m_RawImage.gameObject.SetActive(false);
+        m_PhotoName = null;
     }
 
     public void OnShowBigImage()

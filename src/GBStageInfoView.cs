@@ -112,6 +112,8 @@ public class GBStageInfoView : MonoBehaviour
 
     private Coroutine m_MyCoroutine;
 
+    private bool m_RoleInterrupted;
+
     private AtlasLoader m_AtlasLoader;
 
     private string m_IconName;
@@ -207,6 +209,7 @@ public class GBStageInfoView : MonoBehaviour
             }
             else
             {
+                m_AtlasLoader = null;
                 m_IconSet = true;
             }
             if (atlasLoader != null)
@@ -497,14 +500,33 @@ public class GBStageInfoView : MonoBehaviour
         }
     }
 
+    private void OnEnable()
+    {
+        if (m_RoleInterrupted)
+        {
+            m_RoleInterrupted = false;
+            if (m_MyCoroutine == null)
+            {
+                m_MyCoroutine = GameMain.maingame.StartCoroutine(CreateRole(m_PlayAttrData));
+            }
+        }
+    }
+
     private void OnDisable()
     {
         ReleaseAtlas();
+        if (m_MyCoroutine != null)
+        {
+            GameMain.maingame.StopCoroutine(m_MyCoroutine);
+            m_MyCoroutine = null;
+            m_RoleInterrupted = true;
+        }
         if (m_Player != null)
         {
-            // The field is not cleared after the player is destroyed, so the next CreateRole sees
-            // a non-null m_Player.
+            // The field is cleared after the player is destroyed, so the next CreateRole creates
+            // a new player.
             GamePlayer.DestoryPlayer(m_Player);
+            m_Player = null;
         }
     }
 }

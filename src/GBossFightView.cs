@@ -383,9 +383,9 @@ public class GBossFightView : MonoBehaviour
     {
         if (m_RankItems.Count > rankInfos.Count)
         {
-            for (int i = rankInfos.Count; i < m_RankItems.Count; i++)
+            for (int i = 0; i < m_RankItems.Count; i++)
             {
-                m_RankItems[i].SetActive(false);
+                m_RankItems[i].SetActive(i < rankInfos.Count);
             }
         }
         else

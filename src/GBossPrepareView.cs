@@ -340,6 +340,11 @@ public class GBossPrepareView : MonoBehaviour
             m_GroupScoutRewards = rewardItems.GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex);
             CheckCreateGroupScoutRewardItem(m_GroupRewardContainer);
         }
+        else
+        {
+            m_GroupScoutRewards = new List<Protocols.GameItemBase>();
+            CheckCreateGroupScoutRewardItem(m_GroupRewardContainer);
+        }
     }
 
     /// <summary>
@@ -439,9 +444,9 @@ public class GBossPrepareView : MonoBehaviour
         {
             if (m_RankItems.Count > rankInfos.Count)
             {
-                for (int i = rankInfos.Count; i < m_RankItems.Count; ++i)
+                for (int i = 0; i < m_RankItems.Count; ++i)
                 {
-                    m_RankItems[i].SetActive(false);
+                    m_RankItems[i].SetActive(i < rankInfos.Count);
                 }
             }
             else

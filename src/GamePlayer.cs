@@ -334,7 +334,7 @@ public class GamePlayer : MonoBehaviour
                 // the screen.
                 m_RoleUICamera.rect = new Rect(0f, 0f, 1f, 1f);
                 // The texture is temporary and is freed in DestroyUICamera.
-                RenderTexture targetTexture = RenderTexture.GetTemporary((int)sizeDelta.x, (int)sizeDelta.y, 2, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default, GameSetting.AntiAliasing);
+                RenderTexture targetTexture = RenderTexture.GetTemporary((int)sizeDelta.x, (int)sizeDelta.y, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default, GameSetting.AntiAliasing);
                 m_RoleUICamera.targetTexture = targetTexture;
             }
         }

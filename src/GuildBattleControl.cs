@@ -216,7 +216,8 @@ public class GuildBattleControl : UIWindow
         float dis = 0.0f;
         if (Input.touchCount > 1)
         {
-            dis = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+            dis = Vector2.Distance(Input.touches[0].position, Input.touches[1].position)
+                - Vector2.Distance(Input.touches[0].position - Input.touches[0].deltaPosition, Input.touches[1].position - Input.touches[1].deltaPosition);
         }
         else
         {

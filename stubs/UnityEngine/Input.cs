@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public struct Touch { public Vector2 position; }
+    public struct Touch { public Vector2 position; public Vector2 deltaPosition; }
 
     public static class Input
     {

@@ -286,9 +286,8 @@ public class GuildBossControl : UIWindow
 
     protected override void OnDoDisable()
     {
-        // This cancels only when the phase is still Start. If the phase changed while the window
-        // was open, the repeating poll keeps running on this component.
-        if (GuildBossLogic.Instance.State == GuildBossPhase.Start)
+        // This cancels the repeating poll whenever it is running, whatever the current phase.
+        if (IsInvoking("ReqLeftBloods"))
         {
             CancelInvoke("ReqLeftBloods");
         }

@@ -390,14 +390,16 @@ public class GuildBossLogic : LogicModule
 	/// 碎片兑换
 	/// </summary>
 	Dictionary<int, GuildBossFragmentExchangedConf> mFragmentExchangedConfDic;
+	int mFragmentExchangedBossId;
 	public Dictionary<int, GuildBossFragmentExchangedConf> FragmentExchangedConfDic
 	{
 		get
 		{
-			// Filled once, on the first read, using BossConf.Egg as it is at that moment. It is
-			// kept until the instance is cleared.
-			if (mFragmentExchangedConfDic == null)
+			// Filled on the first read using BossConf.Egg, and filled again whenever BossId has
+			// changed since then.
+			if (mFragmentExchangedConfDic == null || mFragmentExchangedBossId != BossId)
 			{
+				mFragmentExchangedBossId = BossId;
 				mFragmentExchangedConfDic = new Dictionary<int, GuildBossFragmentExchangedConf>();
 				System.Collections.IEnumerable enumerable = StaticData.StaticDataVisitor.Instance.GetDataEnumerator<GuildBossFragmentExchangedConf>();
 				System.Collections.IEnumerator itor = enumerable.GetEnumerator();

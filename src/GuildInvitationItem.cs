@@ -39,6 +39,7 @@ public class GuildInvitationItem : MonoBehaviour
         m_SexImg.SetNativeSize();
         if (playerInfo.isVIP)
         {
+            m_VipLevelImg.gameObject.SetActive(true);
             m_VipLevelImg.sprite = CommonUI.Instance.GetVipBigSprite(playerInfo.isVIP, (int)playerInfo.vipLevel);
         }
         else

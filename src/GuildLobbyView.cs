@@ -248,15 +248,15 @@ public class GuildLobbyView : MonoBehaviour
         {
             for (int i = 0; i < count; i++)
             {
-                // Groups beyond the number of item slots are not displayed, but they can still be
-                // chosen as the highlight index.
+                // Groups beyond the number of item slots are not displayed and are not chosen as
+                // the highlight index.
                 if (i < m_ItemList.Length)
                 {
                     m_ItemList[i].InitItem(rsp.DanceGroupSet[i], OnGuildListItemClick, i, OnGuildListItemSelectedAction, rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id);
                 }
-                // If HighlightGroupId matches no entry, highlightIndex stays 0 and the first row
-                // is selected.
-                if (rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id)
+                // If HighlightGroupId matches no displayed entry, highlightIndex stays 0 and the
+                // first row is selected.
+                if (i < m_ItemList.Length && rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id)
                 {
                     highlightIndex = i;
                 }
@@ -281,8 +281,7 @@ public class GuildLobbyView : MonoBehaviour
             }
             else
             {
-                // If the highlighted group lies beyond the item slots, this index is outside
-                // m_ItemList.
+                // If the highlighted group lies beyond the item slots, this index stays 0.
                 m_ItemList[highlightIndex].IsSelected = true;
                 RefreshGuildInfo(rsp.DanceGroupSet[highlightIndex].GroupBaseInfo);
             }

@@ -419,7 +419,7 @@ public class HalfChatElem : ChatElemBase
 
             foreach (var item in items)
             {
-                if (ManualLogic.Instance.m_ManualLevel >= item.Value.ManualLevel || GamePlayer.MainPlayer.PlayerAttr.AttrData.ManualLevel >= item.Value.ManualLevel)
+                if (m_PlayerBaseInfo.ManualHonour >= item.Value.ManualLevel)
                 {
                     tempHonorSprite = m_HonorSprites[item.Key];
                     break;

@@ -63,6 +63,7 @@ public class HalfChatLayout : MonoBehaviour
             if (m_AllItems.Count < ItemMaxCount)
             {
                 OnRecvChatNtf(m_AllChatNtfs[m_AllChatNtfs.Count - 1]);
+                m_TopIndex = m_AllChatNtfs.Count - 1;
             }
             else
             {
@@ -78,6 +79,7 @@ public class HalfChatLayout : MonoBehaviour
             if (m_AllItems.Count < ItemMaxCount)
             {
                 OnRecvChatNtf(m_AllChatNtfs[m_AllChatNtfs.Count - 1]);
+                m_TopIndex = m_AllChatNtfs.Count - 1;
 
                 // The new row pushes the content down by its height plus spacing; raising the
                 // offset by the same amount keeps what the reader sees in place.

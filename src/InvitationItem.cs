@@ -35,12 +35,12 @@ public class InvitationItem : MonoBehaviour
 		this.m_SexImg.SetNativeSize();
 		if (playerInfo.isVIP)
 		{
+			this.m_VipLevelImg.gameObject.SetActive(true);
 			this.m_VipLevelImg.sprite = CommonUI.Instance.GetVipBigSprite(playerInfo.isVIP, playerInfo.vipLevel);
 		}
 		else
 		{
-			// Hidden but never reactivated here, so a reused row keeps the badge hidden even for a
-			// later VIP.
+			// Hidden for non-VIP players; the VIP branch shows it again when the row is reused.
 			this.m_VipLevelImg.gameObject.SetActive(false);
 		}
 		// The status icon appears only when the player is in a scene of type 2 with state 2 or 4;

@@ -262,8 +262,7 @@ public class InviteView : MonoBehaviour
     }
 
     /// <summary>
-    /// The guard only protects the text fields. The IsBroadcast read below dereferences ntf
-    /// unconditionally.
+    /// A null ntf leaves the texts as they were and hides the broadcast effect.
     /// </summary>
     public void BeGreeting(PlayerLoveGreetingNtf ntf)
     {
@@ -288,7 +287,7 @@ public class InviteView : MonoBehaviour
             m_BeGreetingTip.text = SystemTips.GetTipsContent("Couple_GreetingTip", coupleType, player, greetingType);
         }
 
-        if (ntf.IsBroadcast)
+        if (ntf != null && ntf.IsBroadcast)
         {
             SetEffectVisible(true);
 

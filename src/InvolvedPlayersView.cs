@@ -107,8 +107,8 @@ public class InvolvedPlayersView : MonoBehaviour
             m_NoMessageTxt.gameObject.SetActive(value: true);
             m_GoBtn.SetActive(item.state == EIndianaState.NotCompleted);
         }
-        // Throws if entry is null, which ShowView passes through when no config is found.
-        m_NextImg.SetActive(entry.TurnNum > 5);
+        // Entry is null when ShowView finds no config; the next arrow then stays hidden.
+        m_NextImg.SetActive(entry != null && entry.TurnNum > 5);
         List<object> list = new List<object>();
         int num = 0;
         // Only the first player enumerated gets hasReward and the code; all others get false and

@@ -73,9 +73,9 @@ public class ItemBagRightToggleItem : MonoBehaviour
 	/// </summary>
 	private void OnHandleShowOffGroupLevelExpNtf()
 	{
-		// Ids above the unlocked level show a lock; id 0 never glows but is still compared against
-		// the level for the lock.
-		m_Lock.gameObject.SetActive(m_ToggleId > ItemBagLogic.Instance.m_ShowOffGroupLevel);
+		// Outfit ids (up to 10) above the unlocked level show a lock, as in InitToggle; id 0 never
+		// glows but is still compared against the level for the lock.
+		m_Lock.gameObject.SetActive(m_ToggleId <= 10 && m_ToggleId > ItemBagLogic.Instance.m_ShowOffGroupLevel);
 		bool showedEffect = m_ToggleId != 0 && m_ToggleId <= ItemBagLogic.Instance.m_ShowOffGroupLevel;
 		m_Effect.SetActive(showedEffect);
 		m_IsEffectShowed = showedEffect;

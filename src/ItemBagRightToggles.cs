@@ -33,9 +33,9 @@ public class ItemBagRightToggles : MonoBehaviour
 		HideUselessToggle(elemCount, itemCount);
 
 		// 如果已经创建了Toggle，就让选择的Toggle显示Selected状态
-		if (m_ToggleList.Count > 0)
+		if (m_ToggleList.Count > 0 && idList.Contains(selectedId))
 		{
-			// selectedId must be in idList; if it is not, IndexOf gives -1 and this throws.
+			// A selectedId that is not in idList leaves every toggle off.
 			m_ToggleList[idList.IndexOf(selectedId)].IsOn = true;
 		}
 

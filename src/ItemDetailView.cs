@@ -259,8 +259,7 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
 
             m_VipLabel.SetActive(m_ItemIcon.ItemStaticData.VIPLevelReq > 0);
 
-            // Max date means no expiry and hides the time text. A minimum date leaves the text in
-            // whatever state it had from the previous item.
+            // Max date means no expiry and hides the time text. A minimum date also hides it.
             if (!GlobalFunc.IsMaxDateTime(m_ItemIcon.ItemStaticData.Timeout))
             {
                 if (m_ItemIcon.ItemStaticData.Timeout > DateTime.Parse("0001/01/01 00:00:00"))
@@ -268,6 +267,10 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
                     m_TimeText.enabled = true;
                     var time = m_ItemIcon.ItemStaticData.Timeout;
                     m_TimeText.text = SystemTips.GetTipsContent("Item_ValidDates") + SystemTips.GetTipsContent("All_YYYYMMDD", time.Year.ToString(), time.Month.ToString(), time.Day.ToString()) + "\n" + SystemTips.GetTipsContent("All_HHMMSS", time.Hour.ToString(), time.Minute.ToString(), time.Second.ToString());
+                }
+                else
+                {
+                    m_TimeText.enabled = false;
                 }
             }
             else
@@ -403,10 +406,16 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
     /// </summary>
     IEnumerator CreateRole()
     {
+        // An existing preview player is reused only while it has the sex this item is shown on.
+        Protocols.ESex sex = m_ItemIcon.ItemStaticData.Sex == 0 ? GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex : (Protocols.ESex)m_ItemIcon.ItemStaticData.Sex;
+        if (m_Player != null && m_Player.PlayerAttr.AttrData.Sex != sex)
+        {
+            GamePlayer.DestoryPlayer(m_Player);
+            m_Player = null;
+        }
+
         if (m_ItemIcon.ItemStaticData.Sex == 0 || (int)m_ItemIcon.ItemStaticData.Sex == (int)GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex)
         {
-            // An existing preview player is reused, so its sex stays whatever it was created with
-            // until HideUI destroys it.
             if (m_Player == null)
             {
                 m_Player = GamePlayer.CreatePlayer(GamePlayer.MainPlayer.PlayerAttr.AttrData, false);

@@ -29,6 +29,10 @@ public class LoveTipsControl : MonoBehaviour
 
     private readonly Dictionary<EAnnounceType, List<string>> m_TipsDic
         = new Dictionary<EAnnounceType, List<string>>();
+    // Sender and receiver for each queued tip, in the same order as m_TipsDic.
+    private readonly Dictionary<EAnnounceType, List<string[]>> m_NamesDic
+        = new Dictionary<EAnnounceType, List<string[]>>();
+    private string[] m_PushNames;
     private bool m_Processing;
     private bool m_ReadyToShowNormal;
     private bool m_ReadyToShowEmergency;
@@ -53,10 +57,10 @@ public class LoveTipsControl : MonoBehaviour
 
     public void Push(EAnnounceType type, string tip, string sender, string receiver)
     {
-        // The names are set even when CanShow then drops the tip.
-        m_Sender.text = sender;
-        m_Receiver.text = receiver;
+        // The names are kept with the tip and shown when that tip plays.
+        m_PushNames = new string[] { sender, receiver };
         Push(type,tip);
+        m_PushNames = null;
     } 
     //常规接口
     public void Push(EAnnounceType type, string tip)
@@ -82,6 +86,13 @@ public class LoveTipsControl : MonoBehaviour
 		{
             m_TipsDic.Add(type, new List<string> { tip });
 		}
+        List<string[]> names;
+        if (!m_NamesDic.TryGetValue(type, out names) || m_TipsDic[type].Count == 1)
+        {
+            names = new List<string[]>();
+            m_NamesDic[type] = names;
+        }
+        names.Add(m_PushNames);
         m_Processing = true;
     }
 
@@ -299,6 +310,17 @@ public class LoveTipsControl : MonoBehaviour
                 var content = list[0];
                 m_NormalText.text = content;
                 list.RemoveAt(0);
+                List<string[]> names;
+                if (m_NamesDic.TryGetValue(EAnnounceType.Normal, out names) && names.Count > 0)
+                {
+                    var pair = names[0];
+                    names.RemoveAt(0);
+                    if (pair != null)
+                    {
+                        m_Sender.text = pair[0];
+                        m_Receiver.text = pair[1];
+                    }
+                }
                 // The text travels its own width plus the visible length, from +length/2 to
                 // -length/2, so it enters and leaves fully. E.g. length 800 and width 199 give
                 // 1000, from x=500 to x=-500, and at speed 100 that takes 10 s.

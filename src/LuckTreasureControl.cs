@@ -419,7 +419,7 @@ public class LuckTreasureControl : UIWindow
         CheckCreateRewardItems(m_ItemDic);
         for (int index = 0; index < m_Elems.Count; index++)
         {
-            m_Elems[index].gameObject.SetActive(m_Elems[index].GetIndianaType() == type);
+            m_Elems[index].gameObject.SetActive(m_Elems[index].gameObject.activeSelf && m_Elems[index].GetIndianaType() == type);
         }
     }
 
@@ -464,7 +464,7 @@ public class LuckTreasureControl : UIWindow
 
     /// <summary>
     /// Keeps one card per dictionary entry by reusing or instantiating cards, then fills them in
-    /// order while skipping recommended entries. Trailing cards then keep stale data, and RefreshUI
+    /// order while skipping recommended entries. Unfilled trailing cards are hidden, and RefreshUI
     /// hides the ones whose type does not match.
     /// </summary>
     private void CheckCreateRewardItems(Dictionary<int, IndianaItem> dic)
@@ -504,8 +504,13 @@ public class LuckTreasureControl : UIWindow
                 {
                     TreasureItem current = m_Elems[index++];
                     current.Init(item.Value, this);
+                    current.gameObject.SetActive(true);
                 }
             }
+        }
+        for (int i = index; i < m_Elems.Count; i++)
+        {
+            m_Elems[i].gameObject.SetActive(false);
         }
     }
 
@@ -542,10 +547,10 @@ public class LuckTreasureControl : UIWindow
     IEnumerator CheckHighlightEffect()
     {
         yield return null;
-        if (m_Elems != null)
+        if (m_Elems != null && SignInData.Instance.SignInRecords.Count < m_Elems.Count)
         {
-            // Indexes the cards by the count of sign-in records, so that count must be smaller
-            // than m_Elems.Count.
+            // Indexes the cards by the count of sign-in records; skipped when that count is not
+            // smaller than m_Elems.Count.
             GameObject Mesh = m_Elems[SignInData.Instance.SignInRecords.Count].AttachHighlight();
             float maskTopY = -m_ItemLayout.rect.yMin;
             float effectTopY = m_ItemLayout.parent.worldToLocalMatrix.MultiplyPoint(Mesh.transform.parent.parent.position).y;

@@ -179,7 +179,7 @@ public class BeatupElemPress : BeatupMatchElement
 				eBeatRank = EMatchBeatRank.Miss;
 
 				// 退出这个节拍判断
-				ClosePressElem2(m_eDownRank, eBeatRank, m_nTailPulse);
+				ClosePressElem2(m_eDownRank, eBeatRank, m_nTailStep);
 			}
 		}
 

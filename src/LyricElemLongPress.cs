@@ -188,7 +188,7 @@ public class LyricElemLongPress : LyricMatchElement
         {
             // Releasing earlier than that window ends the hold with Miss as end rank, keeping the
             // press rank.
-            ClosePressElem2(m_eDownRank, eBeatRank, m_nTailCount);
+            ClosePressElem2(m_eDownRank, eBeatRank, m_nTailStep);
         }
 
         return eBeatRank;

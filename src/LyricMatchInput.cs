@@ -45,8 +45,9 @@ public class LyricMatchInput
             {
                 // The cache is cleared before the callback, which keeps a re-entrant press from
                 // being merged with the held key.
+                ELyricInputType eHeldKey = m_eInputCacheKey;
                 ClearInputCache();
-                m_LyricPressDown(m_eInputCacheKey);
+                m_LyricPressDown(eHeldKey);
             }
         }
     }
@@ -85,8 +86,9 @@ public class LyricMatchInput
     {
         if (m_eInputCacheKey != ELyricInputType.None && m_eInputCacheKey == eInputKey)
         {
+            ELyricInputType eHeldKey = m_eInputCacheKey;
             ClearInputCache();
-            m_LyricPressDown(m_eInputCacheKey);
+            m_LyricPressDown(eHeldKey);
         }
         m_LyricPressUp(eInputKey);
     }

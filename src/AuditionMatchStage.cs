@@ -8,6 +8,7 @@
 
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AuditionMatchStage : MatchStageBase
 {
@@ -107,7 +108,7 @@ public class AuditionMatchStage : MatchStageBase
 					else if (splitData[0] == "#BPM")
 					{
 						// 变换当前关卡的BPM
-						m_fBPM = float.Parse(splitData[1]);
+						m_fBPM = float.Parse(splitData[1], CultureInfo.InvariantCulture);
 					}
 					else if (splitData[0] == "#Beat")
 					{
@@ -119,12 +120,12 @@ public class AuditionMatchStage : MatchStageBase
 					else if (splitData[0] == "#Offset")
 					{
 						// 变换当前关卡的偏移数据
-						m_fOffset = float.Parse(splitData[1]);
+						m_fOffset = float.Parse(splitData[1], CultureInfo.InvariantCulture);
 					}
 					else if (splitData[0] == "#DanceTime")
 					{
 						// 设置当前关卡的舞台音乐时间点
-						m_fDance = float.Parse(splitData[1]);
+						m_fDance = float.Parse(splitData[1], CultureInfo.InvariantCulture);
 					}
 					else if (splitData[0] == "#ShowTime")
 					{

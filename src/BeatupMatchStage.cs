@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class BeatupMatchStage : MatchStageBase
 {
@@ -119,7 +120,7 @@ public class BeatupMatchStage : MatchStageBase
                         }
                         else if (HeadItems[0] == "#BPM")
                         {
-                            m_fBPM = float.Parse(HeadItems[1]);
+                            m_fBPM = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#Beat")
                         {
@@ -129,11 +130,11 @@ public class BeatupMatchStage : MatchStageBase
                         }
                         else if (HeadItems[0] == "#Offset")
                         {
-                            m_fOffset = float.Parse(HeadItems[1]);
+                            m_fOffset = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#DanceTime")
                         {
-                            m_fDance = float.Parse(HeadItems[1]);
+                            m_fDance = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#ShowTime")
                         {

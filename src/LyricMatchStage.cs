@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 public class LyricMatchStage : MatchStageBase
@@ -95,7 +96,7 @@ public class LyricMatchStage : MatchStageBase
                         }
                         else if (szMetaStrArray[0] == "#BPM")
                         {
-                            m_fBPM = float.Parse(szMetaStrArray[1]);
+                            m_fBPM = float.Parse(szMetaStrArray[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMetaStrArray[0] == "#Beat")
                         {
@@ -106,11 +107,11 @@ public class LyricMatchStage : MatchStageBase
                         }
                         else if (szMetaStrArray[0] == "#Offset")
                         {
-                            m_fOffset = float.Parse(szMetaStrArray[1]);
+                            m_fOffset = float.Parse(szMetaStrArray[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMetaStrArray[0] == "#DanceTime")
                         {
-                            m_fDance = float.Parse(szMetaStrArray[1]);
+                            m_fDance = float.Parse(szMetaStrArray[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMetaStrArray[0] == "#ShowTime")
                         {

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class OsuMatchStage : MatchStageBase
@@ -109,7 +110,7 @@ public class OsuMatchStage : MatchStageBase
                         }
                         else if (szMatchData[0] == "#BPM")
                         {
-                            m_fBPM = float.Parse(szMatchData[1]);
+                            m_fBPM = float.Parse(szMatchData[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMatchData[0] == "#Beat")
                         {
@@ -119,17 +120,17 @@ public class OsuMatchStage : MatchStageBase
                         }
                         else if (szMatchData[0] == "#Offset")
                         {
-                            m_fOffset = float.Parse(szMatchData[1]);
+                            m_fOffset = float.Parse(szMatchData[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMatchData[0] == "#DanceTime")
                         {
-                            m_fDance = float.Parse(szMatchData[1]);
+                            m_fDance = float.Parse(szMatchData[1], CultureInfo.InvariantCulture);
                         }
                         else if (szMatchData[0] == "#ShowTime")
                         {
                             string[] szShowTime = szMatchData[1].Split(',');
-                            m_OsuShowTimeBeginList.Add(float.Parse(szShowTime[0]));
-                            m_OsuShowTimeEndList.Add(float.Parse(szShowTime[1]));
+                            m_OsuShowTimeBeginList.Add(float.Parse(szShowTime[0], CultureInfo.InvariantCulture));
+                            m_OsuShowTimeEndList.Add(float.Parse(szShowTime[1], CultureInfo.InvariantCulture));
                         }
                         else if (szMatchData[0] == "#CircleLevel")
                         {
@@ -155,12 +156,12 @@ public class OsuMatchStage : MatchStageBase
         OsuMatchOperator operatorObj = null;
         if (szOperatorData.Length >= 5)
         {
-            float fXPos = float.Parse(szOperatorData[1]);
-            float fYPos = float.Parse(szOperatorData[2]);
-            float fScale = float.Parse(szOperatorData[3]);
+            float fXPos = float.Parse(szOperatorData[1], CultureInfo.InvariantCulture);
+            float fYPos = float.Parse(szOperatorData[2], CultureInfo.InvariantCulture);
+            float fScale = float.Parse(szOperatorData[3], CultureInfo.InvariantCulture);
             // The appear time is the hit time minus CircleTime, so the shrinking circle starts
             // early enough to close on the beat.
-            float fAppear = float.Parse(szOperatorData[4]) - OsuMatchOperator.CircleTime;
+            float fAppear = float.Parse(szOperatorData[4], CultureInfo.InvariantCulture) - OsuMatchOperator.CircleTime;
 
             EOsuOperator eOpType = (EOsuOperator)int.Parse(szOperatorData[0]);
             if (eOpType == EOsuOperator.OneClick)
@@ -174,7 +175,7 @@ public class OsuMatchStage : MatchStageBase
             else if (eOpType == EOsuOperator.MultiClick)
             {
                 // The note disappears BadTime after the last click time in the line.
-                float fDisap = float.Parse(szOperatorData[szOperatorData.Length - 1]) +
+                float fDisap = float.Parse(szOperatorData[szOperatorData.Length - 1], CultureInfo.InvariantCulture) +
                     OsuMatchOperator.BadTime;
 
                 // Click offsets are relative to fAppear and include the first hit time, so the
@@ -182,7 +183,7 @@ public class OsuMatchStage : MatchStageBase
                 float[] fClicks = new float[szOperatorData.Length - 4];
                 for (int i = 0; i < fClicks.Length; ++i)
                 {
-                    fClicks[i] = float.Parse(szOperatorData[i + 4]) - fAppear;
+                    fClicks[i] = float.Parse(szOperatorData[i + 4], CultureInfo.InvariantCulture) - fAppear;
                 }
 
                 OsuOperatorMultiClick osuMultiClick = new OsuOperatorMultiClick();
@@ -192,9 +193,9 @@ public class OsuMatchStage : MatchStageBase
             }
             else if (eOpType == EOsuOperator.LongPress)
             {
-                float fDisap = float.Parse(szOperatorData[5]) + OsuMatchOperator.BadTime;
+                float fDisap = float.Parse(szOperatorData[5], CultureInfo.InvariantCulture) + OsuMatchOperator.BadTime;
                 // Field 5 is the release time and field 6 the number of mid-hold ranks.
-                float fEndTime = float.Parse(szOperatorData[5]) - fAppear;
+                float fEndTime = float.Parse(szOperatorData[5], CultureInfo.InvariantCulture) - fAppear;
 
                 float fCircleEnd = fEndTime - OsuMatchOperator.CircleTime;
                 int nMidRank = int.Parse(szOperatorData[6]);
@@ -221,10 +222,10 @@ public class OsuMatchStage : MatchStageBase
             }
             else if (eOpType == EOsuOperator.LineSlide)
             {
-                float fDisap = float.Parse(szOperatorData[5]) + OsuMatchOperator.BadTime;
+                float fDisap = float.Parse(szOperatorData[5], CultureInfo.InvariantCulture) + OsuMatchOperator.BadTime;
                 // Field 5 is the slide end time and field 6 the direction.
-                float fSlideTime = float.Parse(szOperatorData[5]) - fAppear;
-                float fDirection = float.Parse(szOperatorData[6]);
+                float fSlideTime = float.Parse(szOperatorData[5], CultureInfo.InvariantCulture) - fAppear;
+                float fDirection = float.Parse(szOperatorData[6], CultureInfo.InvariantCulture);
 
                 OsuOperatorLineSlide osuLineSlide = new OsuOperatorLineSlide();
                 osuLineSlide.InitOperatorBasic(fAppear, fDisap, new Vector2(fXPos, fYPos), fScale);

@@ -722,7 +722,7 @@ public class MSceneBehaviour : MonoBehaviour
                     {
                         desTransform = pair.Key == WaitRoomLogic.waitRoomlogic.AngelTeam.Left ? loveTranss[0] : loveTranss[1];
                     }
-                    else if (WaitRoomLogic.waitRoomlogic.DemonTeam.Contains(pair.Key))
+                    else if (WaitRoomLogic.waitRoomlogic.DemonTeam != null && WaitRoomLogic.waitRoomlogic.DemonTeam.Contains(pair.Key))
                     {
                         desTransform = pair.Key == WaitRoomLogic.waitRoomlogic.DemonTeam.Left ? loveTranss[2] : loveTranss[3];
                     }

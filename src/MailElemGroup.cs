@@ -177,7 +177,7 @@ public class MailElemGroup : MonoBehaviour {
                     ClientNet.SendMessage (req);
                 });
         } else {
-            CommonUI.Instance.TipsBox.ShowOKTipsBox (new TipsBoxContent (SystemTips.GetTipsContent(SystemTips.GetTipsContent("Mail_MustSelectOneMail")), string.Empty, null));
+            CommonUI.Instance.TipsBox.ShowOKTipsBox (new TipsBoxContent (SystemTips.GetTipsContent("Mail_MustSelectOneMail"), string.Empty, null));
         }
     }
 
@@ -203,7 +203,7 @@ public class MailElemGroup : MonoBehaviour {
                 CommonUI.Instance.BubbleTips.Push (SystemTips.GetTipsContent ("Mail_NoAttachersToDraw"));
             }
         } else {
-            CommonUI.Instance.TipsBox.ShowOKTipsBox (new TipsBoxContent (SystemTips.GetTipsContent(SystemTips.GetTipsContent("Mail_MustSelectOneMail")), string.Empty, null));
+            CommonUI.Instance.TipsBox.ShowOKTipsBox (new TipsBoxContent (SystemTips.GetTipsContent("Mail_MustSelectOneMail"), string.Empty, null));
         }
     }
 

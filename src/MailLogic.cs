@@ -80,9 +80,8 @@ public class MailLogic : LogicModule
             for (int i = 0; i < m_MailList.Count; i++)
             {
                 // Status 1 means unread, since MarkMailReaded sets 2 for read. A mail without
-                // attachments counts as pending here unless its IsDrawAttachedItems flag is
-                // already set.
-                if (m_MailList[i].status == 1 || !m_MailList[i].IsDrawAttachedItems)//未查看 或 有附件尚未获取
+                // attachments does not count as pending once it has been read.
+                if (m_MailList[i].status == 1 || (m_MailList[i].hasAttacher && !m_MailList[i].IsDrawAttachedItems))//未查看 或 有附件尚未获取
                 {
                     return true;
                 }

@@ -50,11 +50,12 @@ public class ManualBuyExpBox : MonoBehaviour
     //业务道具点输入框的值改变
     public void OnValueChange()
     {
-        // A positive typed number wins; empty or non-positive input falls back to the selected
-        // preset. Non-numeric text makes int.Parse throw.
-        if (m_BuyNum.text != string.Empty && int.Parse(m_BuyNum.text)>0)
+        // A positive typed number wins; empty, non-numeric or non-positive input falls back to the
+        // selected preset.
+        int num;
+        if (m_BuyNum.text != string.Empty && int.TryParse(m_BuyNum.text, out num) && num>0)
         {
-            m_Time = int.Parse(m_BuyNum.text);
+            m_Time = num;
             // Rewriting the text normalises input such as leading zeros.
             m_BuyNum.text = m_Time.ToString();
         }

@@ -36,9 +36,10 @@ public class ManualBuyPointBox : MonoBehaviour
     {
         // Same input rule as the experience dialog: positive number wins, otherwise the selected
         // preset.
-        if (m_BuyNum.text != string.Empty && int.Parse(m_BuyNum.text)>0)
+        int num;
+        if (m_BuyNum.text != string.Empty && int.TryParse(m_BuyNum.text, out num) && num>0)
         {
-                m_Time = int.Parse(m_BuyNum.text);
+                m_Time = num;
                 m_BuyNum.text = m_Time.ToString();
         }
         else

@@ -58,11 +58,10 @@ public class ManualListView : MonoBehaviour
 		m_TopIndex = ((topindex != -1) ? topindex : 0);
 		m_ItemList.Clear();
 		m_InfoList = infoList;
-		// The pool is sized from the first data set only. A later, longer list still shows at most
-		// this many elements.
-		if (m_ItemPool == null || m_ItemPool.Count == 0)
+		// The pool grows as needed to cover the current data set, up to m_ItemMaxCount elements.
+		if (m_ItemPool != null)
 		{
-			for (int i = 0; i < infoList.Count && i < ItemMaxCount; i++)
+			for (int i = m_ItemPool.Count; i < infoList.Count && i < ItemMaxCount; i++)
 			{
 				ManualRewardElem item = CreateElems();
 				m_ItemPool.Add(item);
@@ -82,8 +81,7 @@ public class ManualListView : MonoBehaviour
 		}
 		for (int k = m_TopIndex; k <= m_BottomIndex; k++)
 		{
-			// Assumes the pool holds enough elements for the window. A window larger than the pool
-			// would leave this null.
+			// The pool holds an element for each entry of the window.
 			ManualRewardElem manualRewardElem = null;
 			if (list.Count > 0)
 			{
@@ -91,6 +89,7 @@ public class ManualListView : MonoBehaviour
 				list.RemoveAt(0);
 			}
 			m_ItemList.Add(manualRewardElem);
+			manualRewardElem.gameObject.SetActive(true);
 			manualRewardElem.transform.SetAsLastSibling();
 			manualRewardElem.InitItems(m_InfoList[k]);
 			if (k == m_TopIndex)
@@ -99,6 +98,10 @@ public class ManualListView : MonoBehaviour
 				// moved to the end.
 				m_TopLine = -100f - manualRewardElem.GetPreferredWidth();
 			}
+		}
+		for (int n = 0; n < list.Count; n++)
+		{
+			list[n].gameObject.SetActive(false);
 		}
 		SetPosition(topindex);
 		ShowSelected(topindex, select);

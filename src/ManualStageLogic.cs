@@ -38,9 +38,13 @@ public class ManualStagePlayerInfo
 		// while the GamePlayer is being torn down.
 		m_PlayerInfo = null;
 
-		// Player is not set to null here, so the property keeps a reference to the destroyed
-		// GamePlayer until the next join assigns a new one.
-		GamePlayer.DestoryPlayer(Player);
+		// Player is set to null after the destroy, so the property keeps no reference to the
+		// destroyed GamePlayer until the next join assigns a new one.
+		if (Player != null)
+		{
+			GamePlayer.DestoryPlayer(Player);
+			Player = null;
+		}
 	}
 }
 //endregion 
@@ -145,9 +149,9 @@ public class ManualStageLogic: LogicModule
     {
         if (DancePlayer != null)
         {
-            // PlayerStageInfo may still be null if the join response carried no usable player, and
-            // this line would then throw.
-            if (DancePlayer.PlayerStageInfo.playerId == ntf.playerId)
+            // PlayerStageInfo may still be null if the join response carried no usable player; the
+            // notification is then ignored.
+            if (DancePlayer.PlayerStageInfo != null && DancePlayer.PlayerStageInfo.playerId == ntf.playerId)
             {
                 DancePlayer.PlayerStageInfo.state = ntf.state;
             }

@@ -131,11 +131,11 @@ public class ModifyBadgeBox : MonoBehaviour
     {
         // Nothing is sent while the row is moving, but the confirm box has already closed, so the
         // user has to confirm again.
-        if (!m_IsMove)
+        if (!m_IsMove && m_DGBadgeToggleElem != null)
         {
             PlayerChangeDGBadgeReq playerChangeDGBadgeReq = new PlayerChangeDGBadgeReq();
             playerChangeDGBadgeReq.GroupId = GamePlayer.MainPlayer.PlayerAttr.AttrData.DanceGroupId;
-            // If nothing was ever selected, this reference is null and the call throws.
+            // If nothing was ever selected, nothing is sent.
             playerChangeDGBadgeReq.newBadge = m_DGBadgeToggleElem.m_BadgeId;
             ClientNet.SendMessage(playerChangeDGBadgeReq);
             this.gameObject.SetActive(false);

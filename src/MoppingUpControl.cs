@@ -93,6 +93,7 @@ public class MoppingUpControl : MonoBehaviour {
             }
             else
             {
+                m_AtlasLoader = null;
                 m_IconSet = true;
             }
             if(oldAtlas != null)

@@ -63,8 +63,8 @@ public class MoveText : MonoBehaviour
     private void MoveNext()
     {
         ++mTipIndex;
-        // mTipIndex runs from 0 up to Count inclusive before wrapping to 0.
-        if (mTipIndex > m_StrTipList.Count)
+        // mTipIndex runs from 0 up to Count - 1 before wrapping to 0.
+        if (mTipIndex >= m_StrTipList.Count)
         {
             mTipIndex = 0;
         }

@@ -86,11 +86,10 @@ public class MusicPlayer : MonoBehaviour
         m_GOPlay.SetActive(!IsPlaying);
 
         // 先初始化滚动歌词.  
-        MoveText move = m_TxtSongInfo.transform.parent.gameObject.GetComponent<MoveText>();
-        if (move != null)
+        foreach (MoveText move in m_TxtSongInfo.transform.parent.gameObject.GetComponents<MoveText>())
         {
-            // The old roller is only deactivated, so a new MoveText component is added on each
-            // refresh.
+            // Every old roller is deactivated, which also removes it, before a new MoveText
+            // component is added.
             move.Deactive();
         }
 

@@ -300,9 +300,8 @@ public class TreasureItem : MonoBehaviour
                         }
                     }
                 }
-                // The old ticker is deactivated before a new MoveText is added to the same object.
-                MoveText component = this.m_MsgTxt.transform.parent.gameObject.GetComponent<MoveText>();
-                if (component != null)
+                // Every old ticker is deactivated before a new MoveText is added to the same object.
+                foreach (MoveText component in this.m_MsgTxt.transform.parent.gameObject.GetComponents<MoveText>())
                 {
                     component.Deactive();
                 }

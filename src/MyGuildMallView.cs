@@ -112,6 +112,10 @@ public class MyGuildMallView : MonoBehaviour
         {
             base.StartCoroutine(this.CreateRole());
         }
+        else
+        {
+            this.m_ModelView.gameObject.SetActive(true);
+        }
     }
 
     /// <summary>

@@ -73,6 +73,7 @@ public class NearPlayerItem : MonoBehaviour
         }
         else
         {
+            m_NearPlayerInfo = null;
             GlobalFunc.LogError("userinfo is null");
         }
         gameObject.SetActive(true);
@@ -84,6 +85,10 @@ public class NearPlayerItem : MonoBehaviour
 
     public void OnClickExpend()
     {
+        if (m_NearPlayerInfo == null || m_NearPlayerInfo.userInfo == null)
+        {
+            return;
+        }
         FriendInfo friendinfo = new FriendInfo();
 
         friendinfo.headIcon = m_NearPlayerInfo.userInfo.headicon;

@@ -206,8 +206,8 @@ public class NoviceTeachLyric : NoviceTeachMatchBase
     {
         if (NoviceTeachLogic.Instance.CurrentStep == ENoviceTeachStep.LyricPractice)
         {
-            // Records which track just finished so later presses are routed to it.
-            m_bInTrackA = m_LyricMatchTrackA == lyricMatchTrack ? true : false;
+            // Routes later presses to the other track, which plays the next round.
+            m_bInTrackA = m_LyricMatchTrackA == lyricMatchTrack ? false : true;
             EMatchBeatRank eBeatRank = m_LyricMatchMark.HandleLyricRound();
             UpdatePlayerAni(eBeatRank);
         }

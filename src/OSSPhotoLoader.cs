@@ -279,8 +279,11 @@ public class OSSPhotoLoader
             HttpWebResponse response = e.Response as HttpWebResponse;
             // The WebException handlers read e.Response, which is null for failures without an
             // HTTP reply such as DNS or connection errors.
-            statusCode = response.StatusCode;
-            DebugWriteErrorMsg(response);
+            statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
+            if (response != null)
+                DebugWriteErrorMsg(response);
+            else
+                GlobalFunc.LogError(e.Message);
         }
         catch (Exception e)
         {
@@ -289,11 +292,13 @@ public class OSSPhotoLoader
         }
         if (statusCode == HttpStatusCode.OK)
         {
-            // If the request started but its callback never reaches 90 (EndGetResponse throws),
-            // this loop waits forever.
             while (m_Progress < 90f)
             {
                 yield return null;
+            }
+            if (statusCode != HttpStatusCode.OK)
+            {
+                yield break;
             }
             // For the local player's head photos, the first listed name becomes the avatar when it
             // differs from the current one and is not a URL. m_Sucessed stays false if the server
@@ -392,14 +397,18 @@ public class OSSPhotoLoader
                     // callback runs.
                     HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                     statusCode = response.StatusCode;
+                    response.Close();
                     m_Progress = 90f;
                 }
             }
             catch (WebException e)
             {
                 HttpWebResponse response = e.Response as HttpWebResponse;
-                statusCode = response.StatusCode;
-                DebugWriteErrorMsg(response);
+                statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
+                if (response != null)
+                    DebugWriteErrorMsg(response);
+                else
+                    GlobalFunc.LogError(e.Message);
             }
             catch (Exception e)
             {
@@ -412,6 +421,10 @@ public class OSSPhotoLoader
             while (m_Progress < 90.0f)
             {
                 yield return null;
+            }
+            if (statusCode != HttpStatusCode.OK)
+            {
+                yield break;
             }
             // A head upload also sets the avatar to the object name without its extension. Success
             // waits for that server call.
@@ -452,8 +465,11 @@ public class OSSPhotoLoader
             catch (WebException e)
             {
                 HttpWebResponse response = e.Response as HttpWebResponse;
-                statusCode = response.StatusCode;
-                DebugWriteErrorMsg(response);
+                statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
+                if (response != null)
+                    DebugWriteErrorMsg(response);
+                else
+                    GlobalFunc.LogError(e.Message);
             }
             catch (Exception e)
             {
@@ -468,7 +484,7 @@ public class OSSPhotoLoader
                     yield return null;
                 }
                 m_Progress = 100f;
-                m_Sucessed = true;
+                m_Sucessed = statusCode == HttpStatusCode.OK;
             }
         }
         else
@@ -513,8 +529,11 @@ public class OSSPhotoLoader
             catch (WebException e)
             {
                 HttpWebResponse rsp = e.Response as HttpWebResponse;
-                statusCode = rsp.StatusCode;
-                DebugWriteErrorMsg(rsp);
+                statusCode = rsp != null ? rsp.StatusCode : HttpStatusCode.BadRequest;
+                if (rsp != null)
+                    DebugWriteErrorMsg(rsp);
+                else
+                    GlobalFunc.LogError(e.Message);
             }
             catch (Exception e)
             {
@@ -575,12 +594,16 @@ public class OSSPhotoLoader
             HttpExtensions.AddInternal(request.Headers, HttpExtensions.HttpHeaders.OssSecurityToken, headData[HttpExtensions.HttpHeaders.OssSecurityToken]);
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             statusCode = response.StatusCode;
+            response.Close();
         }
         catch (WebException e)
         {
             HttpWebResponse response = e.Response as HttpWebResponse;
-            statusCode = response.StatusCode;
-            DebugWriteErrorMsg(response);
+            statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
+            if (response != null)
+                DebugWriteErrorMsg(response);
+            else
+                GlobalFunc.LogError(e.Message);
         }
         catch (Exception e)
         {
@@ -609,7 +632,7 @@ public class OSSPhotoLoader
 
     /// <summary>
     /// Runs on a thread-pool thread. The body is discarded. Only reaching 90 and OK matters. On an
-    /// exception progress never reaches 90, so the coroutine keeps waiting.
+    /// exception the status becomes BadRequest and progress reaches 90, so the coroutine stops waiting.
     /// </summary>
     private void ResponseUploadPhoto(IAsyncResult ar)
     {
@@ -634,6 +657,8 @@ public class OSSPhotoLoader
         }
         catch (Exception e)
         {
+            statusCode = HttpStatusCode.BadRequest;
+            m_Progress = 90f;
             GlobalFunc.LogError(e.Message);
         }
     }
@@ -683,6 +708,8 @@ public class OSSPhotoLoader
         }
         catch (Exception e)
         {
+            statusCode = HttpStatusCode.BadRequest;
+            m_Progress = 90f;
             GlobalFunc.LogError(e.Message);
         }
     }
@@ -756,6 +783,7 @@ public class OSSPhotoLoader
         }
         catch (Exception e)
         {
+            statusCode = HttpStatusCode.BadRequest;
             m_Progress = 90f;
             GlobalFunc.LogError(e.Message);
         }

@@ -74,8 +74,12 @@ public class OsuMatchStage : MatchStageBase
                         string[] szOsuOperator = szLine.Split(splitSingle);
 
                         // The result is null for lines with fewer than five fields or an unknown
-                        // type, and null is still added to the list.
+                        // type, and such lines are skipped.
                         OsuMatchOperator osuOperator = BuildOsuOpetator(szOsuOperator);
+                        if (osuOperator == null)
+                        {
+                            continue;
+                        }
                         m_OsuOperatorList.Add(osuOperator);
 
                         // A zero marker means a new section is open, so the first note after it
@@ -166,8 +170,8 @@ public class OsuMatchStage : MatchStageBase
             EOsuOperator eOpType = (EOsuOperator)int.Parse(szOperatorData[0]);
             if (eOpType == EOsuOperator.OneClick)
             {
-                // A single tap stays hittable for BadTime after it appears.
-                float fDisappear = fAppear + OsuMatchOperator.BadTime;
+                // A single tap stays hittable for BadTime after its hit time.
+                float fDisappear = fAppear + OsuMatchOperator.CircleTime + OsuMatchOperator.BadTime;
                 OsuOperatorOneClick osuOneClick = new OsuOperatorOneClick();
                 osuOneClick.InitOperatorBasic(fAppear, fDisappear, new Vector2(fXPos, fYPos), fScale);
                 operatorObj = osuOneClick;
@@ -215,7 +219,7 @@ public class OsuMatchStage : MatchStageBase
             }
             else if (eOpType == EOsuOperator.OneSlide)
             {
-                float fDisap = fAppear + OsuMatchOperator.BadTime;
+                float fDisap = fAppear + OsuMatchOperator.CircleTime + OsuMatchOperator.BadTime;
                 OsuOperatorOneSlide osuOneSlide = new OsuOperatorOneSlide();
                 osuOneSlide.InitOperatorBasic(fAppear, fDisap, new Vector2(fXPos, fYPos), fScale);
                 operatorObj = osuOneSlide;

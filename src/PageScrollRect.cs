@@ -68,7 +68,7 @@ public class PageScrollRect : ScrollRect
         if (this.horizontal && !this.vertical)
         {
             Vector2 pos = eventData.position;
-            delta = pos.x - m_BeginDragPos;
+            delta = m_BeginDragPos - pos.x;
         }
         else
         {
@@ -76,7 +76,7 @@ public class PageScrollRect : ScrollRect
         }
         if (Mathf.Abs(delta) > m_DistanceToTurnPage)
         {
-            // A positive delta (drag right or up) goes to the next page; a distance equal to the
+            // A positive delta (drag left or up) goes to the next page; a distance equal to the
             // threshold turns no page.
             if (delta > 0)
             {

@@ -14,7 +14,7 @@ public class ParticleScaler : MonoBehaviour
 
     void Start()
     {
-        prevFactor = factor;
+        prevFactor = 1.0f;
     }
 
     void Update()

@@ -26,8 +26,8 @@ public class PartyFlowChartView : MonoBehaviour
     {
         set
         {
-            // The content is switched on only when the state changes, so once SetStageState has
-            // hidden it, it stays hidden until the state moves to another value.
+            // The content is switched on only when the state changes; SetStageState resets the
+            // state to 0 when it hides the content, so the next state shows it again.
             if (m_State != value)
             {
                 m_State = value;
@@ -150,6 +150,7 @@ public class PartyFlowChartView : MonoBehaviour
         {
             if (m_Content.activeSelf == true)
             {
+                m_State = 0;
                 m_Content.SetActive(false);
             }
             return;

@@ -892,6 +892,10 @@ public class PartyLogic : LogicModule
         {
             moveController.ChangeWalk(player.m_BuffAniId);
         }
+        if (isNewEnterPlayer)
+        {
+            m_CoroutineDic.Remove(player.m_RoleId);
+        }
     }
     //回到选择场景
     public IEnumerator BackToSelect()
@@ -1423,6 +1427,7 @@ public class PartyLogic : LogicModule
         // is enough. Other players need a new body built.
         if (player.m_GamePlayer.IsMainRole)
         {
+            player.m_GamePlayer.RoleBody.BodyNode.gameObject.SetActive(true);
             player.m_GamePlayer.RoleBody.ChangeBodyLayer(EGameLayer.Player_SceneBody);
             player.m_GamePlayer.RoleBody.ChangeEffectLayer(EGameLayer.Player_Effect);
             GlobalFunc.SetLayer(player.m_GamePlayer.RoleTitle.gameObject, EGameLayer.Player_Title);

@@ -62,6 +62,7 @@ public class PartyMyActivityBtn : MonoBehaviour
         // A negative threshold in either value hides the button, whatever the flow stage.
         if(PartyLogic.partyLogic.NextFireworksOpen< 0 || PartyLogic.partyLogic.BarbecueConventionNextOpen < 0)
         {
+            m_State = 0;
             if(m_Content.activeSelf)
             {
                 m_Content.SetActive(false);

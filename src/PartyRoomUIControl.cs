@@ -296,6 +296,7 @@ public class PartyRoomUIControl : UIWindow
         // The description label's active state doubles as the flag that some countdown is running,
         // so the branches above must set it before this check. For example, 3725 seconds shows as
         // 1 hour, 2 minutes and 5 seconds.
+        m_StageCountDownTime.transform.parent.gameObject.SetActive(m_CountDownTimeDes.gameObject.activeSelf);
         if (m_CountDownTimeDes.gameObject.activeSelf) {
             int hour = countDown / 3600;
             int minute = countDown % 3600 / 60;

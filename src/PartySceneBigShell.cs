@@ -13,7 +13,7 @@ public class PartySceneBigShell : MonoBehaviour, IPointerClickHandler
     private Text m_CountDownTime;
     [SerializeField]
     private GameObject m_TipClickObj;//点击采集提示
-    private bool m_CanClick;//是否可点击采集，冷却结束后才可点击
+    private bool m_CanClick = true;//是否可点击采集，冷却结束后才可点击
     private int m_CDTime;//采集冷却时间
     private int m_TotalTime;//采集总冷却时间
     private float m_Time;//冷却计时

@@ -129,9 +129,9 @@ public class PawnShopControl : UIWindow {
         m_ItemInfo.Clear();
         if (m_ItemInfo != null)
             m_ItemInfo.AddRange(tmpData);
-        // The type buttons are built from the selected types; InitTypeGroup does nothing once the
+        // The type buttons are built from all known types; InitTypeGroup does nothing once the
         // first-init flag is set.
-        InitTypeGroup(OnSelectTypes());
+        InitTypeGroup(new List<int>(ActivityLogic.Instance.m_PawnChoosedTypeList.Keys));
         //排序后的而已
         m_ItemInfo = ItemListSorted(OnSelectTypes());
         // Ceiling division with at least one page, e.g. 17 items at 8 per page gives 16/8+1 = 3,

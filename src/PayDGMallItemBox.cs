@@ -189,8 +189,8 @@ public class PayDGMallItemBox : CommonItemBase
 
         // These two fields hold the last selected tier and are what OnPayForDGMallItem sends.
         m_ItemData = requireResourceLevel.Value;
-        // The cast drops any fraction; for example, 160.4 becomes 160.
-        m_ItemPrice = (int)m_DiscountPrice;
+        // The price is rounded up to match the shown price; for example, 160.4 becomes 161.
+        m_ItemPrice = (int)Math.Ceiling(m_DiscountPrice);
     }
 
     /// <summary>

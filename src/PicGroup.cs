@@ -251,7 +251,7 @@ public class PicGroup : MonoBehaviour
     {
         if (this.m_Coroutine != null)
         {
-            base.StopCoroutine(this.m_Coroutine);
+            GameMain.maingame.StopCoroutine(this.m_Coroutine);
         }
         while (this.m_PhotoItemList.Count > 0)
         {

@@ -251,10 +251,17 @@ public class PicView : MonoBehaviour
         {
             yield break;
         }
+        string orgObjectName = this.m_CurPhotoItem.m_ObjectName;
         itor = this.SetHeadPhoto();
         while (itor.MoveNext())
         {
             yield return null;
+        }
+        if (this.m_CurPhotoItem.m_ObjectName == orgObjectName)
+        {
+            this.m_ClickMask.SetActive(false);
+            this.StopTimer();
+            yield break;
         }
         this.m_PicGroup.SetHeadPhoto(this.m_CurPhotoItem, true);
         this.RefreshBtnStatus(this.m_CurPhotoItem);
@@ -273,10 +280,17 @@ public class PicView : MonoBehaviour
     {
         this.m_ClickMask.SetActive(true);
         this.StartTimer();
+        string orgObjectName = this.m_CurPhotoItem.m_ObjectName;
         IEnumerator itor = this.RemoveHeadPhoto(this.m_CurPhotoItem);
         while (itor.MoveNext())
         {
             yield return null;
+        }
+        if (this.m_CurPhotoItem.m_ObjectName == orgObjectName)
+        {
+            this.m_ClickMask.SetActive(false);
+            this.StopTimer();
+            yield break;
         }
         this.m_CurPhotoItem.m_PhotoType = EPhotoType.PersonalPhotoWall;
         this.m_CurPhotoItem.RefreshHeadFlag();
@@ -385,8 +399,8 @@ public class PicView : MonoBehaviour
             {
                 yield return null;
             }
-            // The item is renamed before the copy result is checked.
-            if (wallItem != null)
+            // The item is renamed only when the copy succeeds.
+            if (wallItem != null && ossCopyObject.m_Sucessed)
             {
                 wallItem.m_ObjectName = desObjectName;
             }

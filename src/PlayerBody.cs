@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 public class PlayerBody : MonoBehaviour
 {
@@ -753,7 +754,7 @@ public class PlayerBody : MonoBehaviour
             Transform find = FindChildTransformRecursive( m_OwnerPlayer.RoleBody.transform, child.name );
             if ( find != null )
             {
-                foreach ( Transform childTransform in child.transform )
+                foreach ( Transform childTransform in child.transform.Cast<Transform>().ToList() )
                 {
                     Vector3 position = childTransform.localPosition;
                     Quaternion rotation = childTransform.localRotation;
@@ -785,7 +786,7 @@ public class PlayerBody : MonoBehaviour
             Transform find = FindChildTransformRecursive( m_OwnerPlayer.RoleBody.transform, child.name );
             if ( find != null )
             {
-                foreach ( Transform childTransform in child.transform )
+                foreach ( Transform childTransform in child.transform.Cast<Transform>().ToList() )
                 {
                     DynamicBoneCollider collider = childTransform.GetComponent<DynamicBoneCollider>();
                     Vector3 position = childTransform.localPosition;
@@ -946,10 +947,11 @@ public class PlayerBody : MonoBehaviour
                 ChangeNormalFigure(eBodyType, figureInfo);
                 eBodyType++;
             }
-            // These figures are already stored in m_szBodyFigure, so the second CollectChange sees
-            // them as current. When the rebuilt info differs, it queues them for uninstall again.
+            // These figures are taken out of m_szBodyFigure as they are released, so the second
+            // CollectChange loads each of those slots again from the current info.
             for (int i = 0; i < installFigures.Count; i++)
             {
+                m_szBodyFigure[(int)installFigures[i].BodyType] = null;
                 installFigures[i].ReleaseFigure();
             }
             installFigures.Clear();

@@ -66,9 +66,9 @@ public class PlayerCardManager : MonoBehaviour
         if (m_BusinessCardList.Count > infoList.Count)
         {
             //将多余的隐藏
-            for (int i = infoList.Count; i < m_BusinessCardList.Count; i++)
+            for (int i = 0; i < m_BusinessCardList.Count; i++)
             {
-                m_BusinessCardList[i].gameObject.SetActive(false);
+                m_BusinessCardList[i].gameObject.SetActive(i < infoList.Count);
             }
         }
         else

@@ -48,7 +48,13 @@ public class PlayerDGDonateResBox : MonoBehaviour
             }
         }
 
-        // With nothing to donate, the method returns before any element is touched or refreshed.
+        for (int i = m_DonateElemList.Count - 1; i >= donateItemDic.Count; i--)
+        {
+            Destroy(m_DonateElemList[i].gameObject);
+            m_DonateElemList.RemoveAt(i);
+        }
+
+        // With nothing to donate, the method returns after the old elements are removed, without a refresh.
         if (donateItemDic.Count <= 0)
         {
             return;

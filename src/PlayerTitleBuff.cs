@@ -54,6 +54,7 @@ public class PlayerTitleBuff : MonoBehaviour
         }
         else
         {
+            m_AtlasLoader = null;
             IconSet = true;
         }
 

@@ -61,7 +61,7 @@ public class PopPushBtn : MonoBehaviour
         {
             // Closing stops any running tween and snaps the handle down, so the action gets false
             // at once.
-            TweenPosition.Deactive(this.gameObject);
+            TweenPosition.Deactive(m_Handle.gameObject);
             m_Handle.localPosition = m_DonwPos.localPosition;
             m_Handle.localRotation = m_DonwPos.localRotation;
             if (m_ToShowAction != null)

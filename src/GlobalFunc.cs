@@ -334,7 +334,7 @@ public static class GlobalFunc
                 brief = go.GetComponent<CommonItemBrief>();
                 items.Add(brief);
             }
-            GameItemBase reward = rewards[i];
+            ICommonGameItem reward = rewards[i];
             brief.InitItem(new CommonItemInfo { ItemId = reward.ItemId, Count = reward.ItemCount, LeftTime = reward.ItemDuration }, showModel, true);
             brief.SetViewVisible(true);
         }

@@ -310,7 +310,7 @@ namespace Protocols
     /// 普通游戏道具
     /// </summary>
     [ProtoContract]
-    public class GameNormalItem : GameItemBase
+    public class GameNormalItem : GameItemBase, ICommonGameItem
     {
         public override EItemCatalogues catalog
         {
@@ -367,7 +367,7 @@ namespace Protocols
     /// 资源类游戏道具
     /// </summary>
     [ProtoContract]
-    public class GameResourceItem : GameItemBase
+    public class GameResourceItem : GameItemBase, ICommonGameItem
     {
         public override EItemCatalogues catalog
         {

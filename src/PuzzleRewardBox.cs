@@ -58,7 +58,7 @@ public class PuzzleRewardBox : MonoBehaviour
 
     public void ShowBox(List<ItemAddInfo> list)
     {
-        m_InforList = list;
+        m_InforList = list != null ? new List<ItemAddInfo>(list) : new List<ItemAddInfo>();
 
         // Pooled reward slots are all hidden first, so slots beyond the new list stay hidden.
         for (int i = 0; i < m_RewardItemList.Count; i++)
@@ -115,9 +115,9 @@ public class PuzzleRewardBox : MonoBehaviour
             }
         }
         gameObject.SetActive(true);
-        if (list.Count > 1)
+        if (list != null && list.Count > 1)
             ActivityLogic.Instance.m_LuckTreasureRewardList = new List<ItemAddInfo>();
-        else
+        else if (list != null)
             ActivityLogic.Instance.m_LuckTreasureRewardList.RemoveAt(ActivityLogic.Instance.m_LuckTreasureRewardList.Count - 1);
     }
 

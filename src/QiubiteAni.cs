@@ -184,6 +184,9 @@ public class QiubiteAni : MonoBehaviour
     public void RefreshAni(EQiubiteAnimationType type)
     {
         m_CurType = type;
+        CancelInvoke("Play");
+        CancelInvoke("PlayWait2");
+        CancelInvoke("PlayWait3");
         Play();
     }
 

@@ -317,7 +317,9 @@ public class QuestUIControl : UIWindow {
 
         m_CurQuestType = type;
 
-        m_CurTemplateId = RefreshTitleZone(type, 0);
+        // The chosen quest is kept while this tab lists it; otherwise the tab's default pick is shown.
+        int templateId = QuestLogic.Instance.GetQuestByFilterType(type).Exists(q => q.InfoBody.TemplateId == m_CurTemplateId) ? m_CurTemplateId : 0;
+        m_CurTemplateId = RefreshTitleZone(type, templateId);
 		RefreshContentZone(type, m_CurTemplateId);
 
         // The empty view shows only when neither the detail title list nor the content zone is

@@ -62,9 +62,8 @@ public class RankBaseInfo : IComparable<RankBaseInfo>
         }
         else
         {
-            // On equal score, the earlier ReachTimePoint sorts first. Equal times return -1 both
-            // ways, so ties have no stable order.
-            resule = ((this.ReachTimePoint - y.ReachTimePoint).TotalSeconds <= 0) ? -1 : 1;
+            // On equal score, the earlier ReachTimePoint sorts first. Equal times compare as equal.
+            resule = this.ReachTimePoint.CompareTo(y.ReachTimePoint);
         }
         return resule;
     }

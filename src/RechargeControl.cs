@@ -249,11 +249,6 @@ public class RechargeControl : UIWindow
             CreateOrReuseItem(tempList, justDoneRecharge);
             HideUselessItem(itemCount, tempList.Count);
         }
-
-        // Rebuilding the view cancels any pending overlay timeout, so a later overlay will not be
-        // hidden by Update.
-        m_StartWaiting = false;
-        m_TimeStartWait = 0;
     }
 
     private void CreateOrReuseItem(List<RechargeStaticData> rechargeInfoList, bool justDoneRecharge)

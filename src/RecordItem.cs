@@ -120,7 +120,7 @@ public class RecordItem : CommonItemBase
                         // Non-equipment values are a count, not seconds.
                         this.m_TxtBuyTypes[i].text = timeOrCount + SystemTips.GetTipsContent("All_One");
                     }
-                    this.m_ToggleBuyType[index].gameObject.SetActive(true);
+                    this.m_ToggleBuyType[i].gameObject.SetActive(true);
                     index++;
                 }
             }
@@ -137,8 +137,8 @@ public class RecordItem : CommonItemBase
         this.gameObject.SetActive(true);
 
         this.m_SelectButtonGroup.SetAllTogglesOff();
-        // Index is a position in m_ToggleBuyType, but toggles are shown compacted by index while
-        // labels use slot i, so Index must point at a visible toggle or none will appear selected.
+        // Index is a position in m_ToggleBuyType, and toggle i is shown only for a nonzero slot i,
+        // so Index must point at a visible toggle or none will appear selected.
         this.m_ToggleBuyType[cartGoodInfo.Index].isOn = true;
         this.m_IsRefreshData = false;
     }

@@ -120,6 +120,7 @@ public class RedEnvelopeControl : MonoBehaviour
                     WeddingGrabRedEnvelopeReq req = new Protocols.WeddingGrabRedEnvelopeReq();
                     ClientNet.SendMessage(req);
                     this.gameObject.SetActive(false);
+                    return;
                 }
                 else
                 {

@@ -193,11 +193,11 @@ public class ScrollListView : MonoBehaviour,IBeginDragHandler,IEndDragHandler {
             }
             else
             {
-                while (m_ContentTrans.anchoredPosition.x - m_LayoutGroup.spacing - itemLength > m_TopLine && m_BottomIndex < m_InfoList.Count - 1)
+                while (-m_ContentTrans.anchoredPosition.x - m_LayoutGroup.spacing - itemLength > m_TopLine && m_BottomIndex < m_InfoList.Count - 1)
                 {
                     this.MoveTopItemBottom();
                 }
-                while (m_ContentTrans.anchoredPosition.x < m_TopLine && m_TopIndex > 0)
+                while (-m_ContentTrans.anchoredPosition.x < m_TopLine && m_TopIndex > 0)
                 {
                     this.MoveBottomItemTop();
                 }
@@ -216,7 +216,7 @@ public class ScrollListView : MonoBehaviour,IBeginDragHandler,IEndDragHandler {
         if (m_ScrollAxis == ScrollAxis.Vertical)
             anchoredPosition.y -=(GetPreferredLength(topItem.gameObject) + m_LayoutGroup.spacing);
         else
-            anchoredPosition.x -=(GetPreferredLength(topItem.gameObject) + m_LayoutGroup.spacing);
+            anchoredPosition.x +=(GetPreferredLength(topItem.gameObject) + m_LayoutGroup.spacing);
         m_ContentTrans.anchoredPosition = anchoredPosition;
         // Rebinds after the index moved, so the row shows the entry just past the previous last
         // row.
@@ -238,7 +238,7 @@ public class ScrollListView : MonoBehaviour,IBeginDragHandler,IEndDragHandler {
         if(m_ScrollAxis == ScrollAxis.Vertical)
             anchoredPosition.y += (GetPreferredLength(bottomItem.gameObject) + m_LayoutGroup.spacing);
         else
-            anchoredPosition.x +=(GetPreferredLength(bottomItem.gameObject) + m_LayoutGroup.spacing);
+            anchoredPosition.x -=(GetPreferredLength(bottomItem.gameObject) + m_LayoutGroup.spacing);
         m_ContentTrans.anchoredPosition = anchoredPosition;
         m_ItemList.RemoveAt(m_ItemList.Count - 1);
         m_ItemList.Insert(0, bottomItem);

@@ -195,6 +195,8 @@ public class SelectCoupleView : MonoBehaviour
             m_FriendElems[i].RefreshNextButtons(m_IsFriend);
         }
 
+        if (m_FriendElems.Count == 0)
+            return;
         if (m_MoveLast)
             Arrangement(m_FriendElems.Count - 1);
         else

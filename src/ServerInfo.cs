@@ -39,8 +39,8 @@ public class ServerInfo : IComparable<ServerInfo>
             else
             {
                 // Two different values that are both not recommended count as equal here and fall
-                // through to m_GetIndex.
-                nValue = 0;
+                // through to m_ServerSortedId, then m_GetIndex.
+                nValue = other.m_ServerSortedId - this.m_ServerSortedId;
             }
         }
         else

@@ -792,6 +792,15 @@ public class ActivityData
     }
 
     /// <summary>
+    /// When CrazyInfo arrived; its countdowns count down from then.
+    /// </summary>
+    public DateTime CrazyInfoTime
+    {
+        get;
+        set;
+    }
+
+    /// <summary>
     /// 当前累计充值数据
     /// </summary>
     public TotalRechargeData TotalRechargeData

@@ -378,6 +378,7 @@ public class ActivityLogic : LogicModule
         if (playerActivityCrazyInfoRsp != null)
         {
             m_ActivityData.CrazyInfo = playerActivityCrazyInfoRsp;
+            m_ActivityData.CrazyInfoTime = DateTime.Now;
         }
         // The event fires even when the body is not the expected type. In that case listeners see
         // whatever crazy info was stored before.

@@ -61,6 +61,7 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
     private void HandleActivityGetInfoListRsp()
     {
         PlayerActivityCrazyInfoRsp crazyInfo = ActivityLogic.Instance.GetActivityData().CrazyInfo;
+        m_CreateDateTime = ActivityLogic.Instance.GetActivityData().CrazyInfoTime;
         m_RewDuetime = crazyInfo.rewardCloseCountdownSeconds;
         // The buying phase ends four days before rewards close: with 500000 seconds left to claim,
         // 154400 remain to buy.
@@ -136,8 +137,7 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
     }
     void Update()
     {
-        // Countdowns are measured against Time.time since startup, so they assume the remaining
-        // seconds were received near time zero.
+        // Countdowns are measured from the moment the remaining seconds were received.
         float nowTime = Time.time;
         // Redraws roughly once per second instead of every frame.
         if (nowTime - m_CurTime > 1)
@@ -146,8 +146,9 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
             // Zero means no server data yet, so the texts keep their previous content.
             if (m_RewDuetime != 0)
             {
-                SetTimeToShow(m_ActDuetime - (int)m_CurTime, m_ActivityDueTimeText);
-                SetTimeToShow(m_RewDuetime - (int)m_CurTime, m_AchieveRewardDueTimeText);
+                int elapsed = (int)(DateTime.Now - m_CreateDateTime).TotalSeconds;
+                SetTimeToShow(m_ActDuetime - elapsed, m_ActivityDueTimeText);
+                SetTimeToShow(m_RewDuetime - elapsed, m_AchieveRewardDueTimeText);
             }
             
         }
@@ -170,12 +171,16 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
 
     }
     /// <summary>
-    /// Each call instantiates a new set of daily elements and adds them to the list without
-    /// removing earlier ones.
+    /// Each call destroys the earlier daily elements and instantiates a new set into the list.
     /// </summary>
     private void FreeRefreshUI()
     {
         Dictionary<int, StaticData.SevenDayCrazyConf> itemList = ActivityLogic.Instance.GetActivityData().SevenDayCarnivalStaticDataDic;
+        for (int i = 0; i < m_SevenDayCarDailyRewardItems.Count; i++)
+        {
+            Destroy(m_SevenDayCarDailyRewardItems[i].gameObject);
+        }
+        m_SevenDayCarDailyRewardItems.Clear();
         
         foreach (var item in itemList)
         {

@@ -70,9 +70,9 @@ public class SevenDayCarnivalDailyElem : MonoBehaviour
         // Surplus icons are hidden rather than destroyed so a later refresh can reuse them.
         if (m_SevenDayCarDailyRewardItems.Count > m_CrazyDailyRewardInfo.Count)
         {
-            for (int i = m_CrazyDailyRewardInfo.Count; i < m_SevenDayCarDailyRewardItems.Count; i++)
+            for (int i = 0; i < m_SevenDayCarDailyRewardItems.Count; i++)
             {
-                m_SevenDayCarDailyRewardItems[i].gameObject.SetActive(false);
+                m_SevenDayCarDailyRewardItems[i].gameObject.SetActive(i < m_CrazyDailyRewardInfo.Count);
             }
         }
         else

@@ -88,4 +88,28 @@ public class AchievementTests
             FramesUntil(() => ScreenShows("0/1") && !ScreenShows("1/1"), "the other role's achievements, none done");
         });
     }
+
+    /// <summary>
+    /// The board lists the completed achievements first, whatever the table's order: a guild joined puts "Guild
+    /// Member" above the table's first, "First Dance", not yet done.
+    /// </summary>
+    [Fact]
+    public void TheBoardListsACompletedAchievementAboveTheOthers()
+    {
+        Serve(server =>
+        {
+            EnterWorld("achiever3");
+            GameServer.AchievementHandlers.Act(server.World.Roles.Values.Single(), "Guild");
+            FramesUntil(() => AchievementLogic.Instance.IsCompleted(20101), "Guild Member completed");
+            FramesUntil(() => !ScreenShows("Guild Member"), "the tip goes");
+
+            const string Board = "UI_World/m_PersonalBoardControl(Clone)";
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+            FramesUntil(() => ScreenConsole.Find(Board + "/m_AchievementBtn") != null, "the own board");
+            Click(Board + "/m_AchievementBtn");
+            FramesUntil(() => ScreenShows("Guild Member") && ScreenShows("First Dance"), "the own achievements");
+            Transform rows = At(Board + "/m_AchievementInfoView/m_Parent").transform;
+            Assert.Contains(rows.GetChild(0).GetComponentsInChildren<UnityEngine.UI.Text>(false), t => t.text == "Guild Member");
+        });
+    }
 }

@@ -169,4 +169,24 @@ public class WardrobeTests
             Assert.Equal(-30f, At(Panel + "m_ManagerObj/m_Switch1/m_CheckmarkRect").GetComponent<UnityEngine.RectTransform>().anchoredPosition3D.x);
         });
     }
+
+    [Fact]
+    public void ClothManagerResetDropsTheModifyPickedBeforeIt()
+    {
+        Serve(server =>
+        {
+            EnterWorld("wardrobe6");
+            List<ProtoBody> saves = Record(ProtoID.CMD_ITEM_SAVE_TRAD_EQUIP_MODIFY_ATTR_REQ);
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_ClothManagerBtn");
+            FramesUntil(() => Showing(EWndID.UI_ClothManager), "the cloth manager");
+            Click("UI_ClothManager/m_ItemGroup/m_Layout/m_ItemElemPreb(Clone)#2");
+            Click("UI_ClothManager/m_TopButtons/m_EffectBtn");
+            Click("UI_ClothManager/ResetBtn");
+            Click("UI_ClothManager/m_SaveBtn");
+            Frames(0.5f);
+
+            Assert.Empty(saves);
+            Assert.Equal(0, GamePlayer.MainPlayer.PlayerAttr.AttrData.ModifySingleDisplayAction);
+        });
+    }
 }

@@ -44,4 +44,15 @@ public class MatchRulesTests
         Assert.Equal(343, score(ERoundRank.Perfect, 1, EDifficulty.Easy, 1));
         Assert.Equal(0, score(ERoundRank.Miss, 4, EDifficulty.Hard, 3));
     }
+
+    [Fact]
+    public void ABeatupChartSkipsANoteLineItCannotRead()
+    {
+        BeatupMatchStage stage = new BeatupMatchStage();
+        stage.ParseStageData(System.Text.Encoding.UTF8.GetBytes("#RoundPulse:16\n#Section\n1,1,0\n9,1,8\n2,2,0\n#End\n"));
+
+        Assert.Equal(new[] { EBeatupOperator.LTClick, EBeatupOperator.LBClick }, stage.BeatupOperator.Select(o => o.BeatupOpType));
+        Assert.Equal(new[] { 1 }, stage.BeatupSectionBegin);
+        Assert.Equal(new[] { 2 }, stage.BeatupSectionEnd);
+    }
 }

@@ -128,4 +128,21 @@ public class WeddingTests
             }
         });
     }
+
+    /// <summary>
+    /// Past five fireworks a new one plays only when the first of them in order, the lowest level then the oldest,
+    /// is a free one: four paid ones and a later free one let a sixth, paid, play.
+    /// </summary>
+    [Fact]
+    public void PastFiveFireworksAPaidOnePlaysWhileAFreeOneIsFirstInOrder()
+    {
+        WeddingRoomLogic logic = new WeddingRoomLogic();
+        int[] levels = { (int)EFireWorkLevel.Normal, (int)EFireWorkLevel.Normal, (int)EFireWorkLevel.Normal, (int)EFireWorkLevel.Normal, (int)EFireWorkLevel.Free };
+        for (int i = 0; i < levels.Length; i++)
+        {
+            logic.AddFireWork(new FireWorkInfo { index = i + 1, level = levels[i] });
+        }
+
+        Assert.True(logic.CanPlayFireWork(new FireWorkInfo { index = 6, level = (int)EFireWorkLevel.Normal }));
+    }
 }

@@ -280,4 +280,36 @@ public class CoupleTests
             }
         });
     }
+
+    /// <summary>
+    /// The lover breaks up while the player's board shows its personal tab, the couple tab not shown: the board takes
+    /// the notice without an error.
+    /// </summary>
+    [Fact]
+    public void TheLoverBreaksUpWhileTheBoardShowsThePersonalTab()
+    {
+        Serve(server =>
+        {
+            EnterWorld("couple9", 0);
+            using (OtherPlayer other = new OtherPlayer("couple10"))
+            {
+                AgreeToTheOthersProposal(server, other);
+                Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
+                List<string> errors = new List<string>();
+                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
+                Application.logMessageReceived += onLog;
+                try
+                {
+                    other.Send(new PlayerBreakUpCoupleReq());
+                    FramesUntil(() => CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleState == CoupleState.BrokeUp, "broken up");
+                }
+                finally
+                {
+                    Application.logMessageReceived -= onLog;
+                }
+                Assert.Empty(errors);
+            }
+        });
+    }
 }

@@ -160,4 +160,26 @@ public class ChatTests
             }
         });
     }
+
+    [Fact]
+    public void OnceTheHalfChatsRowsAreFullANewLineTakesTheOldestRow()
+    {
+        Serve(server =>
+        {
+            EnterWorld("chatter7");
+            using (OtherPlayer other = new OtherPlayer("chatter8"))
+            {
+                Click("UI_World/m_ChatAttachPoint/m_MiniChatControl");
+                FramesUntil(() => At(HalfChat).activeInHierarchy, "the mini chat opens the half chat");
+                Enter("toggle " + HalfChat + "/m_ChatTagToggles[5]");
+                // The half chat builds twenty rows; the twenty-first line is shown in the oldest one's place.
+                for (int i = 1; i <= 21; i++)
+                {
+                    other.Send(new PlayerChatReq { channel = EChatChannel.City, message = "line " + i });
+                }
+                FramesUntil(() => At(HalfChat).GetComponentsInChildren<UnityEngine.UI.Text>(false).Any(t => t.text != null && t.text.Contains("line 21")),
+                    "the newest line is shown once the rows are full");
+            }
+        });
+    }
 }

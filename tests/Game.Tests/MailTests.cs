@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using GameServer;
 using Protocols;
@@ -104,5 +106,32 @@ public class MailTests
             Assert.Equal(5, ItemBagLogic.Instance.GetItemCount(200002));
             FramesUntil(() => ScreenConsole.Find("UI_World/m_BtnCompensate") == null, "the claimed compensation's button hides");
         });
+    }
+
+    [Fact]
+    public void ReadMailWithoutAttachmentsLeavesNothingPending()
+    {
+        string data = MailHandlers.DataPath;
+        string notice = Path.Combine(Path.GetTempPath(), "mail-notice-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(notice, "{ \"Welcome\": { \"Sender\": \"Dance Club\", \"Title\": \"Notice\", \"Contents\": \"The floor opens at nine.\" } }");
+        MailHandlers.DataPath = notice;
+        try
+        {
+            Serve(server =>
+            {
+                EnterWorld("mail4");
+                OpenMail();
+                Click(Row);
+                FramesUntil(() => ScreenShows("The floor opens at nine."), "the notice's contents");
+                Click("UI_Mail/m_CloseBtn");
+                FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
+                Assert.Null(ScreenConsole.Find("UI_World/m_TopRightUI/m_MailObj"));
+            });
+        }
+        finally
+        {
+            MailHandlers.DataPath = data;
+            File.Delete(notice);
+        }
     }
 }

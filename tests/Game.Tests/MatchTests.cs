@@ -292,4 +292,29 @@ public class MatchTests
             FramesUntil(() => Showing(EWndID.UI_World), "back in the world");
         });
     }
+
+    /// <summary>A lyric hold let go right after its press reports none of its ticks as passed.</summary>
+    [Fact]
+    public void LyricHoldLetGoEarlyReportsOnlyTheTicksPassed()
+    {
+        Serve(server =>
+        {
+            var reports = Record(ProtoID.CMD_DANCESCENE_REPORT_ROUND_INFO_REQ);
+            StartMatch("dancer193", 3);
+            // Round 2 (a hold on F) comes on track B.
+            const string Track = "UI_KTVMode/m_LyricMatchTrackB/";
+            FramesUntil(() => Shows(Track + "m_ElemRoot/m_LyricElemPreb[3](Clone)"), "the hold note");
+            Transform hold = At(Track + "m_ElemRoot/m_LyricElemPreb[3](Clone)").transform, timeLine = hold.parent.parent.Find("m_TimeLine");
+            FramesUntil(() => timeLine.position.x < hold.position.x - 1, "the time line on its way");
+            FramesUntil(() => timeLine.position.x >= hold.position.x - 1, "the time line at the hold");
+            Enter("press F");
+            Frames(0.02f);
+            Enter("release F");
+            Func<KaraokeModeRoundInfo> held = () => reports.Cast<ReportRoundInfoReq>().SelectMany(r => r.listInfo).OfType<KaraokeModeRoundInfo>()
+                .FirstOrDefault(i => i.opera == EKaraokeOpera.LongSingleDirection);
+            FramesUntil(() => held() != null, "the hold's round reported");
+            Assert.Equal(ERoundRank.Perfect, held().rank);
+            Assert.Equal(0, held().midRankCount);
+        });
+    }
 }

@@ -140,4 +140,38 @@ public class PartyTests
             }
         });
     }
+
+    /// <summary>
+    /// In another's room the player in the audience has its body hidden; when the host leaves, the
+    /// player hosts and its body shows again.
+    /// </summary>
+    [Fact]
+    public void AudienceMadeHostShowsItsBodyAgain()
+    {
+        Serve(server =>
+        {
+            EnterWorld("party3");
+            using (OtherPlayer other = new OtherPlayer("party4"))
+            {
+                ItemBagHandlers.Give(server.World.Roles[other.RoleId], EItemActionSrc.None, new System.Collections.Generic.List<ItemAddInfo> { new ItemAddInfo { itemId = 200261, itemCount = 1 } });
+                other.Send(new PlayerJoinSceneReq { sceneType = (int)ESceneTypeDef.PartyLobby });
+                other.Send(new PlayerCreateSceneReq { sceneType = (int)ESceneTypeDef.PartyScene, sceneName = "Dusk", password = string.Empty, sceneEntryId = 1 });
+                Assert.Equal(ErrorID.Success, other.Wait<PlayerCreateSceneRsp>().errorCode);
+                Click("NewWorldMap/WeddingHall_3");
+                FramesUntil(() => Shown("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn"), "the themes");
+                Click("UI_PartySelect/m_Root/m_SceneItemPreb(Clone)/m_SelectBtn");
+                FramesUntil(() => Shown("UI_PartyHall/m_Layout/m_PartyRoomItemPreb(Clone)"), "the other's room in the hall");
+                Click("UI_PartyHall/m_Layout/m_PartyRoomItemPreb(Clone)");
+                Click("UI_PartyHall/m_JoinSceneTipView/BtnAudience");
+                FramesUntil(() => Showing(EWndID.UI_PartyRoom) && Party.GetAudianceList().Count == 1, "the player in the audience");
+                Frames(1);
+                GameObject body = GamePlayer.MainPlayer.RoleBody.BodyNode.gameObject;
+                Assert.False(body.activeSelf);
+                other.Send(new PlayerLeaveSceneReq());
+                FramesUntil(() => Party.GetAudianceList().Count == 0, "the player hosting");
+                Frames(1);
+                Assert.True(body.activeSelf);
+            }
+        });
+    }
 }

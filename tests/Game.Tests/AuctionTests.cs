@@ -158,4 +158,26 @@ public class AuctionTests
     {
         return server.World.Roles[player.RoleId];
     }
+
+    /// <summary>A kind of offer filtered out keeps its filter button when the pawn shop's window is made again.</summary>
+    [Fact]
+    public void ThePawnShopKeepsTheButtonOfAKindFilteredOut()
+    {
+        Serve(server =>
+        {
+            EnterWorld("pawner3");
+            Click("UI_World/m_TopRightUI/m_HockShopBtn");
+            FramesUntil(() => Showing(EWndID.UI_HockShop) && ScreenShows("Gift Box"), "the pawn shop lists its offers");
+            Click("UI_HockShop/m_TypeItemLayout/m_TypeItemPreb(Clone)");
+            Click("UI_HockShop/m_CloseBtn");
+            // The windows go as at a match's start, and the world's comes back.
+            UIManager.DestroyAllUI();
+            UIManager.ShowUISync(EWndID.UI_World);
+            FramesUntil(() => Showing(EWndID.UI_World), "the world");
+            Click("UI_World/m_TopRightUI/m_HockShopBtn");
+            FramesUntil(() => Showing(EWndID.UI_HockShop), "the pawn shop again");
+            Frames(1);
+            Assert.Equal(3, At("UI_HockShop/m_TypeItemLayout").transform.childCount);
+        });
+    }
 }

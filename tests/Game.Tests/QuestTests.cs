@@ -117,4 +117,20 @@ public class QuestTests
             Assert.Equal(0, role.Long("CurrencyG"));
         });
     }
+
+    [Fact]
+    public void TheWindowOpensOnTheFinishedQuestThoughItIsListedSecond()
+    {
+        Serve(server =>
+        {
+            EnterWorld("quest4");
+            FramesUntil(() => QuestLogic.Instance.GetQuestInfoBodyByTemplateId(1002) != null, "the role's quests");
+            // The first quest is back in progress and the second is done: the window shows the one to submit.
+            QuestLogic.Instance.GetQuestInfoBodyByTemplateId(1001).Status = (byte)AcceptedQuestStatus.InProgress;
+            QuestLogic.Instance.GetQuestInfoBodyByTemplateId(1002).Status = (byte)AcceptedQuestStatus.Completed;
+            Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_QuestBtn");
+            FramesUntil(() => Showing(EWndID.UI_Quest) && ScreenShows("Warming up"), "the quest window");
+            Assert.Equal("Warming up", TextAt("UI_Quest/m_QuestContentZone/m_NameText"));
+        });
+    }
 }

@@ -134,4 +134,19 @@ public class DramaTests
             typeof(ActivityStaticData).GetField("BeginTime").SetValue(activity, begin);
         }
     }
+
+    [Fact]
+    public void TheDramaQuestWindowShowsTheQuestsReward()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dramaquest1");
+            Click("NewWorldMap/PlayField_9");
+            FramesUntil(() => Showing(EWndID.UI_Drama), "the drama map");
+            Click("UI_Drama/m_BtnQuest");
+            FramesUntil(() => Showing(EWndID.UI_DramaQuest), "the drama quests");
+            Assert.Equal("Clear stage 1.        (0/1)", TextAt("UI_DramaQuest/m_QuestContentZone/m_ConditionDescText"));
+            Assert.Equal("X100", TextAt("UI_DramaQuest/m_QuestContentZone/m_CommonItemParent/m_CommonItemPreb(Clone)/m_CountText"));
+        });
+    }
 }

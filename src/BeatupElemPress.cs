@@ -179,7 +179,7 @@ public class BeatupElemPress : BeatupMatchElement
 				eBeatRank = EMatchBeatRank.Miss;
 
 				// 退出这个节拍判断
-				ClosePressElem2(m_eDownRank, eBeatRank, m_nTailPulse);
+				ClosePressElem2(m_eDownRank, eBeatRank, m_nTailStep);
 			}
 		}
 
@@ -315,7 +315,7 @@ public class BeatupElemPress : BeatupMatchElement
 	private void ResetTailExam()
 	{
 		// 取得划条的全长从头到尾的距离
-		float fTailLength = IsNegativeX ? m_TailEnd.localPosition.x : -m_TailEnd.localPosition.x;
+		float fTailLength = m_TailEnd.localPosition.x;
 		// 判断每个单位空间的位置值
 		m_fTailLocalX = ((m_nTailStep + 1) * fTailLength) / m_nTailPulse;
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 
 public class BeatupMatchStage : MatchStageBase
 {
@@ -77,8 +78,12 @@ public class BeatupMatchStage : MatchStageBase
                     {
                         string[] szOperator = szLineData.Split(OperatorSeparator);
                         // A line with fewer than three fields or an out-of-range type yields null,
-                        // which is still added to the list.
+                        // and that line is skipped.
                         BeatupMatchOperator beatupOperator = BuildBeatupOpetator(szOperator);
+                        if (beatupOperator == null)
+                        {
+                            continue;
+                        }
                         m_BeatupOperatorList.Add(beatupOperator);
 
                         // nStartRound stays 0 until the first operator after a #Section header, so
@@ -115,7 +120,7 @@ public class BeatupMatchStage : MatchStageBase
                         }
                         else if (HeadItems[0] == "#BPM")
                         {
-                            m_fBPM = float.Parse(HeadItems[1]);
+                            m_fBPM = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#Beat")
                         {
@@ -125,11 +130,11 @@ public class BeatupMatchStage : MatchStageBase
                         }
                         else if (HeadItems[0] == "#Offset")
                         {
-                            m_fOffset = float.Parse(HeadItems[1]);
+                            m_fOffset = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#DanceTime")
                         {
-                            m_fDance = float.Parse(HeadItems[1]);
+                            m_fDance = float.Parse(HeadItems[1], CultureInfo.InvariantCulture);
                         }
                         else if (HeadItems[0] == "#ShowTime")
                         {

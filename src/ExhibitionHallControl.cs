@@ -150,19 +150,7 @@ public class ExhibitionHallControl : UIWindow
 
 			// Switching between the featured look and the item list needs a different body, so any
 			// half-built body is abandoned and rebuilt.
-			if (m_PrepareCoroutin != null)
-			{
-				if (m_HasInit)
-				{
-					StopCoroutine(m_PrepareCoroutin);
-				}
-				else
-				{
-					GameMain.maingame.StopCoroutine(m_PrepareCoroutin);
-				}
-			}
-
-			m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
+			RestartBody();
 			Refresh();
 		}
 	}
@@ -533,19 +521,7 @@ public class ExhibitionHallControl : UIWindow
 
 		m_ModelView.gameObject.SetActive(false);
 
-		if (m_PrepareCoroutin != null)
-		{
-			if (m_HasInit)
-			{
-				StopCoroutine(m_PrepareCoroutin);
-			}
-			else
-			{
-				GameMain.maingame.StopCoroutine(m_PrepareCoroutin);
-			}
-		}
-
-		m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
+		RestartBody();
 
 		Refresh();
 	}
@@ -562,6 +538,17 @@ public class ExhibitionHallControl : UIWindow
 
 		m_ModelView.gameObject.SetActive(false);
 
+		RestartBody();
+
+		Refresh();
+	}
+
+	/// <summary>
+	/// Abandons a half-built body and builds it again: on this window once it is set up, else the
+	/// first build on GameMain.
+	/// </summary>
+	private void RestartBody()
+	{
 		if (m_PrepareCoroutin != null)
 		{
 			if (m_HasInit)
@@ -575,8 +562,6 @@ public class ExhibitionHallControl : UIWindow
 		}
 
 		m_PrepareCoroutin = m_HasInit ? StartCoroutine(PrepareCreateBody()) : GameMain.maingame.StartCoroutine(CreateRole());
-
-		Refresh();
 	}
 
 	private IEnumerator CreateRole()

@@ -276,14 +276,7 @@ public class OSSPhotoLoader
         }
         catch (WebException e)
         {
-            HttpWebResponse response = e.Response as HttpWebResponse;
-            // The WebException handlers read e.Response, which is null for failures without an
-            // HTTP reply such as DNS or connection errors.
-            statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
-            if (response != null)
-                DebugWriteErrorMsg(response);
-            else
-                GlobalFunc.LogError(e.Message);
+            statusCode = DebugWriteErrorMsg(e);
         }
         catch (Exception e)
         {
@@ -403,12 +396,7 @@ public class OSSPhotoLoader
             }
             catch (WebException e)
             {
-                HttpWebResponse response = e.Response as HttpWebResponse;
-                statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
-                if (response != null)
-                    DebugWriteErrorMsg(response);
-                else
-                    GlobalFunc.LogError(e.Message);
+                statusCode = DebugWriteErrorMsg(e);
             }
             catch (Exception e)
             {
@@ -464,12 +452,7 @@ public class OSSPhotoLoader
             }
             catch (WebException e)
             {
-                HttpWebResponse response = e.Response as HttpWebResponse;
-                statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
-                if (response != null)
-                    DebugWriteErrorMsg(response);
-                else
-                    GlobalFunc.LogError(e.Message);
+                statusCode = DebugWriteErrorMsg(e);
             }
             catch (Exception e)
             {
@@ -528,12 +511,7 @@ public class OSSPhotoLoader
             }
             catch (WebException e)
             {
-                HttpWebResponse rsp = e.Response as HttpWebResponse;
-                statusCode = rsp != null ? rsp.StatusCode : HttpStatusCode.BadRequest;
-                if (rsp != null)
-                    DebugWriteErrorMsg(rsp);
-                else
-                    GlobalFunc.LogError(e.Message);
+                statusCode = DebugWriteErrorMsg(e);
             }
             catch (Exception e)
             {
@@ -598,12 +576,7 @@ public class OSSPhotoLoader
         }
         catch (WebException e)
         {
-            HttpWebResponse response = e.Response as HttpWebResponse;
-            statusCode = response != null ? response.StatusCode : HttpStatusCode.BadRequest;
-            if (response != null)
-                DebugWriteErrorMsg(response);
-            else
-                GlobalFunc.LogError(e.Message);
+            statusCode = DebugWriteErrorMsg(e);
         }
         catch (Exception e)
         {
@@ -790,15 +763,23 @@ public class OSSPhotoLoader
     }
 
     /// <summary>
-    /// Logs the error body of a failed response. It must not be given null.
+    /// Logs the error body of a failed response and gives its status. e.Response is null for
+    /// failures without an HTTP reply, such as DNS or connection errors; those count as BadRequest.
     /// </summary>
-    private void DebugWriteErrorMsg(HttpWebResponse res)
+    private HttpStatusCode DebugWriteErrorMsg(WebException e)
     {
+        HttpWebResponse res = e.Response as HttpWebResponse;
+        if (res == null)
+        {
+            GlobalFunc.LogError(e.Message);
+            return HttpStatusCode.BadRequest;
+        }
         Stream resStream = res.GetResponseStream();
         StreamReader sr = new StreamReader(resStream);
         string resContent = sr.ReadToEnd();
         sr.Close();
         GlobalFunc.LogError("ErrorCode: " + res.StatusCode + "  " + resContent);
+        return res.StatusCode;
     }
 
     /// <summary>

@@ -194,16 +194,16 @@ public class FaceItem : MonoBehaviour
                             photoReady = false;
                         }
                     }
-                    if (photoReady && m_PhotoFtpLoader != null)
+                    if (!photoReady)
+                    {
+                        ShowDefaultHead(sex);
+                    }
+                    else if (m_PhotoFtpLoader != null)
                     {
                         m_RawImage.texture = m_PhotoFtpLoader.m_PhotoInfo.Texture;
                         m_RawImage.gameObject.SetActive(true);
                         if(m_SprImage != null)
                             m_SprImage.gameObject.SetActive(false);
-                    }
-                    else if (!photoReady)
-                    {
-                        ShowDefaultHead(sex);
                     }
                 }
                 else

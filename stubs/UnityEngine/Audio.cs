@@ -10,10 +10,11 @@ namespace UnityEngine
         public float volume = 1f, pitch = 1f;
         public bool loop, mute;
         public int priority = 128;
-        public bool isPlaying => m_Started >= 0 && clip != null && (loop || clip.length <= 0 || Time.realtimeSinceStartup - m_Started + m_Offset < clip.length);
+        float Elapsed => Time.realtimeSinceStartup - m_Started + m_Offset;
+        public bool isPlaying => m_Started >= 0 && clip != null && (loop || clip.length <= 0 || Elapsed < clip.length);
         public float time
         {
-            get { if (m_Started < 0) return m_Offset; float t = Time.realtimeSinceStartup - m_Started + m_Offset; return clip == null || clip.length <= 0 ? t : loop ? t % clip.length : t < clip.length ? t : 0; }
+            get { if (m_Started < 0) return m_Offset; float t = Elapsed; return clip == null || clip.length <= 0 ? t : loop ? t % clip.length : t < clip.length ? t : 0; }
             set { m_Offset = value; if (m_Started >= 0) m_Started = Time.realtimeSinceStartup; }
         }
         public void Play() { m_Started = Time.realtimeSinceStartup; }

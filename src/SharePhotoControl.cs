@@ -39,9 +39,9 @@ public class SharePhotoControl : MonoBehaviour
             itor = m_PhotoFtpLoader.LoadTextureLocal();
         }
 
-        while (itor.MoveNext()) yield return null;
+        while (itor != null && itor.MoveNext()) yield return null;
 
-        m_PhotoTexture.texture = m_PhotoFtpLoader.m_PhotoInfo.Texture;
+        m_PhotoTexture.texture = m_PhotoFtpLoader != null ? m_PhotoFtpLoader.m_PhotoInfo.Texture : null;
 
         if (m_PhotoTexture.texture != null)
         {
@@ -107,6 +107,10 @@ public class SharePhotoControl : MonoBehaviour
 
     public void OnClickShareToQQBtn()
     {
+        if (m_PhotoFtpLoader == null)
+        {
+            return;
+        }
         byte platformType = (byte)SharePlatform.QQ;
         CommonUI.Instance.LoadingControl.ShowLoading(false);
         // QQ gets the cropped square image, while WeChat uses the full capture.

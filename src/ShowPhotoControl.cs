@@ -289,8 +289,8 @@ public class ShowPhotoControl : UIWindow
     }
 
     /// <summary>
-    /// Replaces the player's face: deletes the old OSS object, uploads the new file under a name
-    /// built from its bytes, then redisplays it as a new face.
+    /// Replaces the player's face: uploads the new file under a name built from its bytes, deletes
+    /// the old OSS object once the upload succeeds, then redisplays it as a new face.
     /// </summary>
     IEnumerator DisplayPhotoBig(string filePath)
     {
@@ -303,21 +303,6 @@ public class ShowPhotoControl : UIWindow
         m_RawImage.gameObject.SetActive(false);
         m_SprImage.gameObject.SetActive(true);
         m_SprImage.sprite = CommonUI.Instance.GetHeadSprite(ESex.Max);
-        // The old object is deleted before upload; if the upload fails, the old photo is already
-        // gone and PhotoObjectName still holds its name.
-        if(!string.IsNullOrEmpty(m_ShowPhotoInfo.PhotoObjectName))
-        {
-            if(m_ShowPhotoInfo.IsOSSPhoto)
-            {
-                OSSPhotoLoader removeLoader = OSSPhotoLoader.RemovePhotoLoader(m_ShowPhotoInfo.PhotoType, m_ShowPhotoInfo.PhotoObjectName, m_ShowPhotoInfo.RoleId, LoginLogic.loginLogic.ServerZoneId);
-                itor = removeLoader.RemovePhoto();
-                while (itor.MoveNext())
-                {
-                    yield return null;
-                }
-                removeLoader.RelaseLoader();
-            }
-        }
         byte[] buffer = System.IO.File.ReadAllBytes(filePath);       
         string photoName = PhotoInfo.CreatePhotoName(buffer, m_ShowPhotoInfo.RoleId, EPhotoType.Face);
         OSSPhotoLoader photoLoader = OSSPhotoLoader.UploadPhoto(photoName, LoginLogic.loginLogic.ServerZoneId);
@@ -328,6 +313,20 @@ public class ShowPhotoControl : UIWindow
         }
         if (photoLoader.m_Sucessed)
         {
+            // The old object is deleted only after the new one is uploaded.
+            if(!string.IsNullOrEmpty(m_ShowPhotoInfo.PhotoObjectName) && m_ShowPhotoInfo.PhotoObjectName != photoName)
+            {
+                if(m_ShowPhotoInfo.IsOSSPhoto)
+                {
+                    OSSPhotoLoader removeLoader = OSSPhotoLoader.RemovePhotoLoader(m_ShowPhotoInfo.PhotoType, m_ShowPhotoInfo.PhotoObjectName, m_ShowPhotoInfo.RoleId, LoginLogic.loginLogic.ServerZoneId);
+                    itor = removeLoader.RemovePhoto();
+                    while (itor.MoveNext())
+                    {
+                        yield return null;
+                    }
+                    removeLoader.RelaseLoader();
+                }
+            }
             // Updated before redisplay so the inner call finds the freshly cached big image under
             // the new name.
             m_ShowPhotoInfo.PhotoObjectName = photoName;

@@ -89,9 +89,9 @@ public class MoodItem : MonoBehaviour
     public void LongClick(BaseEventData baseData)
     {
         PointerEventData pointerEventData = baseData as PointerEventData;
-        // A press held longer than 2 of clickTime's units sets the shared long-click flag. The
-        // flag is only ever set here, never cleared.
-        if (pointerEventData.clickTime > 2)
+        // A press held longer than 2 seconds sets the shared long-click flag. The flag is only
+        // ever set here, never cleared.
+        if (Time.unscaledTime - pointerEventData.clickTime > 2)
         {
             SignInLogic.signInLogic.m_IsLongClick = true;
         }

@@ -8,6 +8,7 @@ namespace UnityEngine
         public static float time => s_Time;
         public static float deltaTime => s_Delta;
         public static float realtimeSinceStartup => s_Real;
+        public static float unscaledTime => s_Real;
         public static int frameCount { get; private set; }
         internal static void Advance(float dt)
         {

@@ -46,11 +46,15 @@ namespace StaticData
 
         /// <summary>
         /// Groups are separated by '|' and fields within a group by ','. For example,
-        /// "101,2,0|102,1,7" yields two entries. A null desc throws at Split. An empty desc yields
+        /// "101,2,0|102,1,7" yields two entries. A null desc yields nothing. An empty desc yields
         /// nothing.
         /// </summary>
         private void ParseGroupItemPreviewList(string desc, List<PackageItemPreivewInfo> list)
         {
+            if (desc == null)
+            {
+                return;
+            }
             var array1 = desc.Split('|');
             foreach (var childArr1 in array1)
             {

@@ -72,8 +72,8 @@ namespace StaticData
         // 比较path结尾，没有补"/"
         public string ProcessPath(string path)
         {
-            // Adds "/" when the path has no trailing slash, but a trailing backslash is removed,
-            // not replaced. Example: "data" becomes "data/", "data\" becomes "data".
+            // Adds "/" when the path has no trailing slash, and a trailing backslash is replaced
+            // by "/". Example: "data" becomes "data/", "data\" becomes "data/".
             string Path = path;
             if (!String.IsNullOrEmpty(path))
             {
@@ -83,7 +83,7 @@ namespace StaticData
                 }
                 else if (path[path.Length - 1] == '\\')
                 {
-                    Path = path.Substring(0, path.Length - 1);
+                    Path = path.Substring(0, path.Length - 1) + "/";
                 }
             }
             return Path;

@@ -1038,7 +1038,7 @@ namespace StaticData
 		/// <summary>
 		/// Format is "key:ratio" pairs separated by '|'. For example, "9:0.1|29:0.2" gives {9: 0.1,
 		/// 29: 0.2}. A piece without ':' is skipped, and anything after a second ':' is ignored.
-		/// Parsing uses the current culture for the decimal separator. Dictionary.Add throws
+		/// Parsing uses the invariant culture, so the decimal separator is '.'. Dictionary.Add throws
 		/// ArgumentException on a repeated key, and that includes a second call into the same
 		/// dictionary, because the target is not cleared first. A null source string throws
 		/// NullReferenceException.
@@ -1052,7 +1052,7 @@ namespace StaticData
 				if (temp.Length > 1)
 				{
 					int constant = int.Parse(temp[0]);
-					decimal ratio = decimal.Parse(temp[1]);
+					decimal ratio = decimal.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
 					to.Add(constant, ratio);
 				}
 			}

@@ -87,6 +87,8 @@ public class StrategyItem : MonoBehaviour
         } 
         if (m_Change)
         {
+            if (m_Vector3Array == null)
+                m_Vector3Array = LanbetecCheatControl.Instance.GetVector3Array(key);
             Vector3 offset = LanbetecCheatControl.Instance.GetRandomVector3(m_Vector3Array);
             transform.localPosition = m_OrgPosition + offset;
         }
@@ -129,6 +131,8 @@ public class StrategyItem : MonoBehaviour
         }
         if (m_Change)
         {
+            if (m_Vector3Array == null)
+                m_Vector3Array = LanbetecCheatControl.Instance.GetVector3Array(key);
             // Uses the cached value, so the same key gets the same angle on every element until
             // the section changes.
             Vector3 v = LanbetecCheatControl.Instance.GetCacheVector3(key, m_Vector3Array);

@@ -83,9 +83,9 @@ public class SummarizeBossWnd : UIWindow
     {
         if (!autoClose)
             return;
-        // The countdown starts at Start, not when the window is shown. Before Start sets
-        // m_fAutoTime, adding 10 to float.MaxValue still gives float.MaxValue, so this test stays
-        // false.
+        // The countdown starts at Start and restarts each time the window is enabled. Before
+        // m_fAutoTime is set, adding 10 to float.MaxValue still gives float.MaxValue, so this test
+        // stays false.
         if (Time.time > m_fStrTime + m_fAutoTime)
         {
             // Reset to float.MaxValue so the leave request is sent only once; the close test can
@@ -248,9 +248,9 @@ public class SummarizeBossWnd : UIWindow
         // than destroyed, and the pool is only topped up when there are more rewards than widgets.
         if (m_VipRewardItems.Count > m_UpgradeRewards.Count)
         {
-            for (int i = m_UpgradeRewards.Count;i< m_VipRewardItems.Count; i++)
+            for (int i = 0;i< m_VipRewardItems.Count; i++)
             {
-                m_VipRewardItems[i].gameObject.SetActive(false);
+                m_VipRewardItems[i].gameObject.SetActive(i < m_UpgradeRewards.Count);
             }
         }
         else
@@ -315,6 +315,7 @@ public class SummarizeBossWnd : UIWindow
         // Each enable restarts auto-close and shows the seconds text again, undoing what
         // OnClickCamera did.
         autoClose = true;
+        m_fAutoTime = Time.time;
         m_SecondsText.transform.localScale = Vector3.one;
         // The share element is built once and kept. Later enables only refresh its visibility and
         // type, so the click listener is added only once.

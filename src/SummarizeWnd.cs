@@ -112,6 +112,7 @@ public class SummarizeWnd : UIWindow
 	{
 		// Rebuilt on every show, so players left from an earlier round do not carry over.
 		m_StagePlayerInfo = new Dictionary<ulong, EndStagePlayerInfo>();
+		m_CurPlayerId = 0;
 		EndStageNtf ntfData = uiData as EndStageNtf;
 		if (ntfData == null)
 		{
@@ -194,10 +195,7 @@ public class SummarizeWnd : UIWindow
 		//歌曲难度
 		for (int i = 0; i < m_SongDifArray.Length; i++)
 		{
-			if (i < (int)mutableInfo.difficulty)
-			{
-				m_SongDifArray[i].gameObject.SetActive(true);
-			}
+			m_SongDifArray[i].gameObject.SetActive(i < (int)mutableInfo.difficulty);
 		}
 		
 		// Exactly one title is active, and it matches the team mode. Index 0 is free, 1 is normal
@@ -284,7 +282,7 @@ public class SummarizeWnd : UIWindow
 			}
 			else
 			{
-				OnClickScoreRankItem(playerIdList[0]);
+				OnClickScoreRankItem(playerIdList.Count > 0 ? playerIdList[0] : 0);
 			}
 		}
 
@@ -519,6 +517,10 @@ public class SummarizeWnd : UIWindow
 	/// </summary>
 	private void CreateTeamRankItems(List<EndStageTeamInfo> teamInfos,Dictionary<ulong,EndStagePlayerInfo> playerInfos)
 	{
+		foreach (TeamRankItem oldItem in m_TeamRankItems.Values)
+		{
+			oldItem.gameObject.SetActive(false);
+		}
 		for (int i = 0; i < teamInfos.Count; i++)
 		{
 			TeamRankItem teamRankItem;
@@ -648,6 +650,7 @@ public class SummarizeWnd : UIWindow
 		// Every show restarts with the countdown running and the label visible, even if screenshot
 		// sharing had stopped it before.
 		autoClose = true;
+		m_fAutoTime = Time.time;
 		m_SecondsText.transform.localScale = Vector3.one;
 		//截图分享
 		if (m_CaptureScreenShotToShareElem == null)

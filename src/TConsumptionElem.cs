@@ -108,9 +108,9 @@ public class TConsumptionElem : MonoBehaviour
 		// Hidden icons keep their index, so icon i always maps to reward i.
 		if(m_TemplateRewardItems.Count > m_UpgradeRewards.Count)
 		{
-			for (int i = m_UpgradeRewards.Count; i < m_TemplateRewardItems.Count; i++)
+			for (int i = 0; i < m_TemplateRewardItems.Count; i++)
 			{
-				m_TemplateRewardItems[i].gameObject.SetActive(false);
+				m_TemplateRewardItems[i].gameObject.SetActive(i < m_UpgradeRewards.Count);
 			}
 		}
 		else

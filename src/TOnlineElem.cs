@@ -93,9 +93,9 @@ public class TOnlineElem : MonoBehaviour
 		if (m_TemplateRewardItems.Count > m_UpgradeRewards.Count)
 		{
 			// Hidden icons keep their index, so icon i always maps to reward i.
-			for (int i = m_UpgradeRewards.Count; i < m_TemplateRewardItems.Count; i++)
+			for (int i = 0; i < m_TemplateRewardItems.Count; i++)
 			{
-				m_TemplateRewardItems[i].gameObject.SetActive(false);
+				m_TemplateRewardItems[i].gameObject.SetActive(i < m_UpgradeRewards.Count);
 			}
 		}
 		else

@@ -92,6 +92,7 @@ public class TeamRankItem : MonoBehaviour
             // Rows step 67 units down from y = -32. For example, the third row (i = 2) sits at y =
             // -166.
             item.gameObject.GetComponent<RectTransform>().anchoredPosition3D = new Vector3(255, -32 - 67 * i, 0.0f);
+            item.gameObject.SetActive(false);
             item.RefreshUI(playerInfos[i],m_TeamExp);
             item.gameObject.SetActive(true);
         }

@@ -217,7 +217,7 @@ public class TextDependencySearch : MonoBehaviour
             var gos = (GameObject[])FindObjectsOfType(typeof(GameObject));
             foreach (GameObject go in gos)
             {
-                if(lockObjs.IndexOf(go) < 0)
+                if(lockObjs.IndexOf(go) < 0 && go.transform.parent == null)
                     go.gameObject.transform.SetParent(searchParentObj);
             }
 

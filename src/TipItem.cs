@@ -104,10 +104,11 @@ public class TipItem : MonoBehaviour
         // The callback runs after Reset, so it may start a new move, and it is cleared so it only
         // fires once.
         Reset();
-        if (m_MoveCompletedAction != null)
+        Action moveCompleted = m_MoveCompletedAction;
+        m_MoveCompletedAction = null;
+        if (moveCompleted != null)
         {
-            m_MoveCompletedAction();
-            m_MoveCompletedAction = null;
+            moveCompleted();
         }
     }
 }

@@ -36,12 +36,13 @@ public class TitleHeartManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the angel heart is checked, so a shown demon heart alone does not count as visible and
-    /// blocks percent updates for both teams.
+    /// Either heart being shown counts as visible.
     /// </summary>
     public bool HeartVisible()
     {
         if (m_AngelHeart != null && m_AngelHeart.gameObject.activeSelf == true)
+            return true;
+        if (m_DemonHeart != null && m_DemonHeart.gameObject.activeSelf == true)
             return true;
 
         return false;

@@ -200,7 +200,8 @@ public class TrueLoveRankItem : MonoBehaviour
                     m_CoupleScore.gameObject.transform.localPosition = new Vector3(180f, 30f, 0f);
                     m_CoupleScore.gameObject.transform.localRotation = Quaternion.Euler(0f, 0f, 0f);
                     // Reuses an existing TipItem so repeated runs do not stack components.
-                    TipItem tip = m_CoupleScore.GetComponent<TipItem>() ?? m_CoupleScore.gameObject.AddComponent<TipItem>();
+                    TipItem tip = m_CoupleScore.GetComponent<TipItem>();
+                    if (tip == null) tip = m_CoupleScore.gameObject.AddComponent<TipItem>();
                     tip.StartMove(m_CoupleScore.gameObject.transform.localPosition, new Vector3(180f, 35f, 0f), false, 2, delegate { m_CoupleScore.gameObject.SetActive(false); }, true);
 
                     TweenRotation.Tween(m_DanceScore.gameObject, new Vector3(360f, 0f, 0f), true, EaseType.Linear, LoopType.None, 1.5f, new TweenFinishCB(() => { m_DanceScore.text = total_Score.ToString(); }));

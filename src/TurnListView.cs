@@ -146,8 +146,8 @@ public class TurnListView : MonoBehaviour
                 this.m_ItemMaxCount = Mathf.CeilToInt(num3);
             }
         }
-        // The window starts at the current turn, which is 1-based.
-        this.m_TopIndex = curTurn - 1;
+        // The window starts at the current turn, which is 1-based, unless every turn fits in the rows.
+        this.m_TopIndex = (this.m_ItemMaxCount <= this.m_InfoList.Count) ? (curTurn - 1) : 0;
         this.m_BottomIndex = ((this.m_ItemMaxCount <= this.m_InfoList.Count) ? ((this.m_ItemMaxCount + curTurn) - 1) : this.m_InfoList.Count) - 1;
         // If the window would run past the end, it is moved so it ends on the last turn.
         if (this.m_BottomIndex > (infoList.Count - 1))

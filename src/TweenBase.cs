@@ -141,6 +141,7 @@ public abstract class TweenBase : MonoBehaviour
 	private void TweenComplete()
 	{
 		ApplyUpdate();
+		bool bFinished = false;
 		
 		if (m_LoopType == LoopType.Loop)
 		{
@@ -155,12 +156,18 @@ public abstract class TweenBase : MonoBehaviour
 		}
 		else
 		{
-			Destroy(this);
+			bFinished = true;
+			m_bActive = false;
 		}
 		
 		if (m_TweenFinish != null)
 		{
 			m_TweenFinish();
+		}
+		
+		if (bFinished && !m_bActive)
+		{
+			Destroy(this);
 		}
 	}
 	

@@ -58,7 +58,7 @@ namespace Utility.Common
             // as seen.
             if (element == null || element is ValueType || element is string)
             {
-                Write(FormatValue(element));
+                Write("{0}", FormatValue(element));
             }
             else
             {
@@ -91,7 +91,7 @@ namespace Utility.Common
                         else
                         {
                             string testRefName = string.Empty;
-                            if (!AlreadyTouched(item, out testRefName))
+                            if (item == null || !AlreadyTouched(item, out testRefName))
                             {
                                 DumpElement(item, string.Empty);
                             }

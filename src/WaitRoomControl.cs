@@ -558,7 +558,7 @@ public class WaitRoomControl : UIWindow
         // States 7 and 2 are not kept as the previous state, so OnHandelUIWindowChanged can
         // restore the state from before them (ready or wait) when the window that caused them
         // closes.
-        if (playerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId && playerById.PlayerInfo.state != 7 && playerById.PlayerInfo.state != 2)
+        if (playerById != null && playerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId && playerById.PlayerInfo.state != 7 && playerById.PlayerInfo.state != 2)
         {
             this.m_MyPreState = (EDanceScenePlayerState)playerById.PlayerInfo.state;
         }

@@ -1055,8 +1055,8 @@ public class WaitRoomLogic : LogicModule
     {
         CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         // m_IsCreatingRoom works as a simple lock shared by the scene coroutines and RemovePlayer;
-        // it is taken here and released at the end, so a coroutine that stops midway leaves it
-        // held and blocks the others.
+        // it is taken here and released at the end, or by ClearLogicData when a logout stops the
+        // coroutine midway.
         while (waitRoomlogic.m_IsCreatingRoom)
         {
             yield return null;
@@ -1243,6 +1243,10 @@ public class WaitRoomLogic : LogicModule
         m_AngelTeam = null;
         m_DemonTeam = null;
 
+        while (m_IsCreatingRoom)
+        {
+            yield return null;
+        }
         // The flag is held from here until the waiting-room UI is shown, so RemovePlayer waits and
         // no player is removed while bodies are being set up.
         m_IsCreatingRoom = true;
@@ -1308,6 +1312,7 @@ public class WaitRoomLogic : LogicModule
     /// </summary>
     public override void ClearLogicData()
     {
+        m_IsCreatingRoom = false;
         m_coroutineList.Clear();
         m_coroutnieSign = 0;
         foreach (var item in m_DicCoroutine)
@@ -1839,16 +1844,16 @@ public class WaitRoomLogic : LogicModule
 
                 if (msg.status == (int)EDanceScenePlayerStatus.Dancer)
                 {
-                    // The team is chosen from the stored position, which still holds the old value
-                    // at this point; msg.position is written only afterwards.
-                    if (m_DanceTeamDic.ContainsKey(playerInfo.PlayerInfo.position))
+                    // The team is chosen from the new position in the message; the stored position
+                    // still holds the old value and is written only afterwards.
+                    if (m_DanceTeamDic.ContainsKey(msg.position))
                     {
-                        WaitRoomTeamInfo danceTeam = m_DanceTeamDic[playerInfo.PlayerInfo.position];
+                        WaitRoomTeamInfo danceTeam = m_DanceTeamDic[msg.position];
                         danceTeam.AddPlayer(playerInfo);
                     }
                     else
                     {
-                        GlobalFunc.LogError("available postion for danceplayer:" + playerInfo.PlayerInfo.position);
+                        GlobalFunc.LogError("available postion for danceplayer:" + msg.position);
                     }
                 }
                 else if (msg.status == (int)EDanceScenePlayerStatus.Audiance)

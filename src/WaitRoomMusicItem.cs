@@ -109,7 +109,7 @@ public class WaitRoomMusicItem : MonoBehaviour
         }
 
         //收藏按钮状态
-        if (MusicData.GetIsCollectById(data.MusicID) == false)
+        if (MusicData.GetIsCollectById(data.MusicID) == true)
         {
             m_CollectButton.SetActive(false);
             m_UnCollectButton.SetActive(true);

@@ -241,7 +241,7 @@ public class DanceRoomTests
             // A song collected from the list is the one the collected songs' filter lists.
             Click("UI_WaitRoom/m_MusicInfoClickArea");
             WaitRoomMusicItem song = UnityEngine.Object.FindObjectsOfType<WaitRoomMusicItem>().First(i => i.name == "m_PreMusicItem(Clone)" && i.gameObject.activeInHierarchy);
-            Click(ScreenConsole.PathOf(song.transform) + "/m_UnCollectButton");
+            Click(ScreenConsole.PathOf(song.transform) + "/m_CollectButton");
             FramesUntil(() => MusicData.GetIsCollectById(song.MusicInfo.MusicID), "the song collected");
             Assert.Contains(song.MusicInfo.MusicID, server.World.Roles[GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId].Part<GameServer.DanceRoomHandlers.Favourites>().Songs);
             Enter("toggle UI_WaitRoom/m_MusicListWnd/Filters/CollectArea");

@@ -113,7 +113,7 @@ public class WeddingHallControl : UIWindow
             if (item != null)
             {
                 item.ClearData();
-                Destroy(item);
+                Destroy(item.gameObject);
             }
         }
     }    

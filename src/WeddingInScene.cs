@@ -173,12 +173,12 @@ public class WeddingInScene : MonoBehaviour
 				}
 
 				//挂点动画
-				Transform bridePosTrans = posArray[9];
+				Transform bridePosTrans = posArray.Length > 9 ? posArray[9] : null;
 				// Slot 9 is reparented under the bride model's right finger bone so it follows her
 				// hand. If the bone path is not found, the slot stays where it is.
 				string path = "Church_effect/playersPostion/W_bride_zoulu/W_bride/Bip01/Bip01 Pelvis/Bip01 Spine/Bip01 Spine1/Bip01 Neck/Bip01 R Clavicle/Bip01 R UpperArm/Bip01 R Forearm/Bip01 R Hand/Bip01 R Finger2/Bip01 R Finger21";
 				GameObject go = GameObject.Find(path);
-				if (go != null)
+				if (go != null && bridePosTrans != null)
 				{
 					bridePosTrans.SetParent(go.transform);
 				}

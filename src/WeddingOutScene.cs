@@ -58,14 +58,13 @@ public class WeddingOutScene : MonoBehaviour
         if (MSceneBehaviour.Current.SpringCameraControl != null)
             UnityEngine.Object.Destroy(MSceneBehaviour.Current.SpringCameraControl);
 
-        // This check admits exactly four points, yet the camera below reads index 4, so the scene
-        // needs at least five stand points.
-        if (realPos.Length >= 4)
+        // The camera below reads index 4, so the scene needs at least five stand points.
+        if (realPos.Length >= 5)
         {
             for (int i = 0; i < WeddingRoomLogic.Instance.m_GuestList.Count; i++)
             {
                 WeddingRoomPlayer wrp = WeddingRoomLogic.Instance.m_GuestList[i];
-                if (wrp != null && wrp.m_GamePlayer != null)
+                if (wrp != null && wrp.m_GamePlayer != null && wrp.m_GamePlayer.RoleAni != null)
                 {
                     // Movement and existing animations are stripped before the couple animation is
                     // added, so guests can no longer walk during the proposal.

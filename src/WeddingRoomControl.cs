@@ -394,16 +394,23 @@ public class WeddingRoomControl : UIWindow
         }
 
         // While the ceremony state holds, m_qiuhunTime counts down from 10 seconds, then starts
-        // the room switch and restores the interface. It is never reset here, so once below zero
-        // both calls repeat every frame for as long as the state stays InCeremony.
+        // the room switch and restores the interface once. It is reset to 10 seconds whenever
+        // the state is not InCeremony, ready for the next ceremony.
         if(WeddingRoomLogic.Instance.m_WeddingSceneState == EWeddingSceneState.InCeremony)
         {
-            m_qiuhunTime -= Time.deltaTime;
-            if(m_qiuhunTime < 0)
+            if(m_qiuhunTime >= 0)
             {
-                GameMain.maingame.StartCoroutine(WeddingRoomLogic.Instance.OnSwitchWeddingInRoom());
-                OnShowUI();
+                m_qiuhunTime -= Time.deltaTime;
+                if(m_qiuhunTime < 0)
+                {
+                    GameMain.maingame.StartCoroutine(WeddingRoomLogic.Instance.OnSwitchWeddingInRoom());
+                    OnShowUI();
+                }
             }
+        }
+        else
+        {
+            m_qiuhunTime = 10f;
         }
 
         // After a background click the show-UI button stays opaque for m_HideBtnDelay seconds,

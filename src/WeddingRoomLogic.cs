@@ -904,10 +904,15 @@ public class WeddingRoomLogic : LogicModule
                     // body is started here only once loading has finished.
                     if (!Instance.m_IsCreatingRoom)
                     {
-                        Coroutine coroutine = GameMain.maingame.StartCoroutine(CreateWeddingPlayerPhysics(player, true));
+                        bool[] done = new bool[1];
+                        Coroutine coroutine = GameMain.maingame.StartCoroutine(RunWithDoneFlag(CreateWeddingPlayerPhysics(player, true), done));
                         // Dictionary.Add throws if this role id already has an entry; the
-                        // duplicate-id check above keeps one entry per player.
-                        m_CoroutineDic.Add(player.m_RoleId, coroutine);
+                        // duplicate-id check above keeps one entry per player. A build that ends at
+                        // once has passed its own removal of the entry, so none is added for it.
+                        if (!done[0])
+                        {
+                            m_CoroutineDic.Add(player.m_RoleId, coroutine);
+                        }
                     }
                 }
                 else
@@ -921,6 +926,12 @@ public class WeddingRoomLogic : LogicModule
             }
 
         }
+    }
+
+    private IEnumerator RunWithDoneFlag(IEnumerator inner, bool[] done)
+    {
+        while (inner.MoveNext()) { yield return inner.Current; }
+        done[0] = true;
     }
 
     /// <summary>

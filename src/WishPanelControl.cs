@@ -85,16 +85,20 @@ public class WishPanelControl : MonoBehaviour
                     {
                         m_TxtBuyTypes[i].text = timeOrCount + SystemTips.GetTipsContent("All_One");
                     }
-                    // Labels use the slot index i but toggles are enabled in order with j. With a
-                    // gap, the labels and the enabled toggles do not line up.
-                    m_ToggleBuyType[j].gameObject.SetActive(true);
+                    // Labels and toggles both use the slot index i; the first offered slot is selected.
+                    m_ToggleBuyType[i].gameObject.SetActive(true);
+                    if (j == 0)
+                    {
+                        m_Index = i;
+                    }
                     j++;
                 }
             }
             this.gameObject.SetActive(true);
             m_SelectButtonGroup.SetAllTogglesOff();
-            // The first toggle is forced on; m_Index was already reset to 0 above.
-            m_ToggleBuyType[0].isOn = true;
+            // The toggle of the first offered option is forced on; m_Index was set to it above.
+            m_ToggleBuyType[m_Index].isOn = true;
+            ResetPrice();
             m_IsRefreshData = false;
         }
     }

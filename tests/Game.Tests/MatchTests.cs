@@ -310,8 +310,15 @@ public class MatchTests
             Enter("press F");
             Frames(0.02f);
             Enter("release F");
-            Func<KaraokeModeRoundInfo> held = () => reports.Cast<ReportRoundInfoReq>().SelectMany(r => r.listInfo).OfType<KaraokeModeRoundInfo>()
-                .FirstOrDefault(i => i.opera == EKaraokeOpera.LongSingleDirection);
+            // the server stand-in's thread adds to the list under its lock
+            Func<KaraokeModeRoundInfo> held = () =>
+            {
+                lock (reports)
+                {
+                    return reports.Cast<ReportRoundInfoReq>().SelectMany(r => r.listInfo).OfType<KaraokeModeRoundInfo>()
+                        .FirstOrDefault(i => i.opera == EKaraokeOpera.LongSingleDirection);
+                }
+            };
             FramesUntil(() => held() != null, "the hold's round reported");
             Assert.Equal(ERoundRank.Perfect, held().rank);
             Assert.Equal(0, held().midRankCount);

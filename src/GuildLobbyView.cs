@@ -253,12 +253,12 @@ public class GuildLobbyView : MonoBehaviour
                 if (i < m_ItemList.Length)
                 {
                     m_ItemList[i].InitItem(rsp.DanceGroupSet[i], OnGuildListItemClick, i, OnGuildListItemSelectedAction, rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id);
-                }
-                // If HighlightGroupId matches no displayed entry, highlightIndex stays 0 and the
-                // first row is selected.
-                if (i < m_ItemList.Length && rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id)
-                {
-                    highlightIndex = i;
+                    // If HighlightGroupId matches no displayed entry, highlightIndex stays 0 and
+                    // the first row is selected.
+                    if (rsp.HighlightGroupId == rsp.DanceGroupSet[i].GroupBaseInfo.id)
+                    {
+                        highlightIndex = i;
+                    }
                 }
             }
         }

@@ -51,7 +51,7 @@ public class AchievementInfoView : MonoBehaviour
         }
         else
         {
-            GameObject obj = GameObject.Instantiate(m_PBItemPreb) as GameObject;
+            GameObject obj = GameObject.Instantiate(m_PBItemPreb);
             item = obj.GetComponent<PBAchivementItem>();
             creatIndex += 1;
             obj.name = "item" + creatIndex;
@@ -187,11 +187,11 @@ public class AchievementInfoView : MonoBehaviour
         m_SelfTag.SetActive(!isSelf);
         m_DataList.Sort((a1, a2) =>
         {
-            if (a1.flag == EAchievementFlag.Completed && (int)a2.flag == 0)
+            if (a1.flag == EAchievementFlag.Completed && a2.flag == 0)
                 return -1;
             if (a1.flag == EAchievementFlag.Completed && a2.flag == EAchievementFlag.Completed)
                 return a1.completeDate.CompareTo(a2.completeDate);
-            if ((int)a1.flag == 0 && (int)a2.flag == 0)
+            if (a1.flag == 0 && a2.flag == 0)
                 return a1.priority - a2.priority;
             return 1;
         });

@@ -45,7 +45,7 @@ public class AchievementItemPool
             }
             else
             {
-                GameObject obj = GameObject.Instantiate(m_ItemPrebs[(int)type - 1]) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_ItemPrebs[(int)type - 1]);
                 item = obj.GetComponent<AchievementTipItemBase>();
                 // Names are only a running counter, reset by Clear.
                 obj.name = m_NameIndex.ToString();

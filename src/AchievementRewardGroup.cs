@@ -63,7 +63,7 @@ public class AchievementRewardGroup : MonoBehaviour
             {
                 // Clones are only made when the list outgrows the pool; they are kept and hidden
                 // later rather than destroyed.
-                CommonItemBrief obj = Instantiate(m_TheRewardItem) as CommonItemBrief;
+                CommonItemBrief obj = Instantiate(m_TheRewardItem);
                 obj.transform.SetParent(m_ItemParent);
                 RectTransform objRectTransform = obj.GetComponent<RectTransform>();
                 if(null != objRectTransform)

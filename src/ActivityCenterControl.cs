@@ -34,7 +34,7 @@ public class ActivityCenterControl : UIWindow {
         // default-view rules below.
         if (uiDataDic != null && uiDataDic.ContainsKey("SelectedActivity"))
         {
-            StartCoroutine(m_ActivityContent.ShowView((int)uiDataDic["SelectedActivity"]));
+            StartCoroutine(m_ActivityContent.ShowView(uiDataDic["SelectedActivity"]));
         }
         else
         {

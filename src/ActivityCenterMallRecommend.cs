@@ -800,7 +800,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
                 itemInfo.Count = 1;
                 // Duration is narrowed to int by an unchecked cast, so values above int.MaxValue
                 // wrap around.
-                itemInfo.LeftTime =(int) item.duration;
+                itemInfo.LeftTime = item.duration;
                 customItem.flag = 1;
                 customItem.itemInfo = itemInfo;
                 tempFemaleList.Add(customItem);
@@ -816,7 +816,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
-                itemInfo.LeftTime = (int)item.duration;
+                itemInfo.LeftTime = item.duration;
                 customItem.flag = 2;
                 customItem.itemInfo = itemInfo;
                 tempFemaleList.Add(customItem);
@@ -832,7 +832,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
-                itemInfo.LeftTime = (int)item.duration;
+                itemInfo.LeftTime = item.duration;
                 customItem.flag = 1;
                 customItem.itemInfo = itemInfo;
                 tempMaleList.Add(customItem);
@@ -848,7 +848,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
                 CommonItemInfo itemInfo = new CommonItemInfo();
                 itemInfo.ItemId = item.itemID;
                 itemInfo.Count = 1;
-                itemInfo.LeftTime = (int)item.duration;
+                itemInfo.LeftTime = item.duration;
                 customItem.flag = 2;
                 customItem.itemInfo = itemInfo;
                 tempMaleList.Add(customItem);

@@ -71,7 +71,7 @@ public class ActivityChest : ActivityDetailBase
                 }
                 else
                 {
-                    GameObject go = Instantiate(m_ChestElemPre) as GameObject;
+                    GameObject go = Instantiate(m_ChestElemPre);
                     go.transform.SetParent(m_LayOutGroup.transform);
                     GlobalFunc.InitialRectTransform(go.GetComponent<RectTransform>());
                     tempElem = go.GetComponent<ActivityChestElem>();

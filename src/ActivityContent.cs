@@ -66,7 +66,7 @@ public class ActivityContent : MonoBehaviour
         {
             if (m_SystemIntro == null)
             {
-                GameObject go = GameObject.Instantiate(m_SystemInfoPreb) as GameObject;
+                GameObject go = GameObject.Instantiate(m_SystemInfoPreb);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -98,7 +98,7 @@ public class ActivityContent : MonoBehaviour
         {
             if (m_ClothPackageView == null)
             {
-                GameObject go = GameObject.Instantiate(m_ClothPackagePreb) as GameObject;
+                GameObject go = GameObject.Instantiate(m_ClothPackagePreb);
                 go.transform.SetParent(transform);
 
                 RectTransform rectTransform = go.GetComponent<RectTransform>();

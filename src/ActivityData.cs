@@ -928,7 +928,7 @@ public class ActivityData
                 var iter = hashTable.GetEnumerator();
                 while (iter.MoveNext())
                 {
-                    var staticData = iter.Current as LoverDateSuitConf;
+                    var staticData = iter.Current;
                     if (staticData != null)
                     {
                         if (!m_LoverDateSuitConfDic.ContainsKey(staticData.Id))
@@ -958,7 +958,7 @@ public class ActivityData
                 var iter = hashTable.GetEnumerator();
                 while (iter.MoveNext())
                 {
-                    var staticData = iter.Current as LoverDateExchangeConf;
+                    var staticData = iter.Current;
                     if (staticData != null)
                     {
                         if (!m_LoverDateExchangeStaticDic.ContainsKey(staticData.Id))
@@ -988,7 +988,7 @@ public class ActivityData
                 var iter = hashTable.GetEnumerator();
                 while (iter.MoveNext())
                 {
-                    var staticData = iter.Current as IndianaItemEntry;
+                    var staticData = iter.Current;
                     if (staticData != null)
                     {
                         if (!m_IndianaItemEntryDic.ContainsKey(staticData.Id))
@@ -1066,7 +1066,7 @@ public class ActivityData
                 var iter = hashTable.GetEnumerator();
                 while (iter.MoveNext())
                 {
-                    var staticData = iter.Current as ConsumptionRecommendConf;
+                    var staticData = iter.Current;
                     if (staticData != null)
                     {
                         m_ConsumptionRecommendConf = staticData;

@@ -84,7 +84,7 @@ public class ActivityDayRecharge : ActivityDetailBase
                 }
                 else
                 {
-                    var gridItem = Instantiate(m_ElemPrefab.gameObject) as GameObject;
+                    var gridItem = Instantiate(m_ElemPrefab.gameObject);
                     var control = gridItem.GetComponent<DayRechargeElem>();
                     this.m_Elems.Add(control);
                     control.InitUI(info.GetConfigById(keys[i]), info.TargetStatus[keys[i]]);

@@ -81,7 +81,7 @@ public class ActivityDetail7DaysTarget : ActivityDetailBase
             // rows by index, so the config order must match the order of the server's status list.
             foreach(KeyValuePair<int,StaticData.SevenDayTargetConf> elem in dic)
             {
-                GameObject go = Instantiate<GameObject>(m_ElemPrefab.gameObject) as GameObject;
+                GameObject go = Instantiate<GameObject>(m_ElemPrefab.gameObject);
                 ActivityElem7DaysTarget comp = go.GetComponent<ActivityElem7DaysTarget>();
                 m_Elems.Add(comp);
                 comp.RefreshUI(elem.Value);

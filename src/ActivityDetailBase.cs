@@ -47,7 +47,7 @@ public class ActivityDetailBase : MonoBehaviour
         m_ScrollContent.anchoredPosition3D = pos;
 
         // Zeroing the scroll velocity stops inertia from carrying the content away from the top.
-        ScrollRect panel = ((Transform)m_ScrollContent).GetComponentInParent<ScrollRect>();
+        ScrollRect panel = m_ScrollContent.GetComponentInParent<ScrollRect>();
         if (panel != null)
         {
             panel.velocity = Vector2.zero;

@@ -60,7 +60,7 @@ public class ActivityDiscountBuyControl : ActivityDetailBase
             {
                 // A row whose instantiation yields null is skipped, so the pooled list can hold
                 // fewer rows than entries.
-                var gridItem = Instantiate(m_ActivityItemPre) as GameObject;
+                var gridItem = Instantiate(m_ActivityItemPre);
                 if (gridItem != null)
                 {
                     gridItem.transform.SetParent(this.m_LayOutGroup.transform);

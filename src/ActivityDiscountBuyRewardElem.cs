@@ -234,7 +234,7 @@ public class ActivityDiscountBuyRewardElem : MonoBehaviour
                 }
                 else
                 {
-                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject) as GameObject;
+                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject);
                     // A failed instantiation is skipped, so fewer views than rewards can exist.
                     if (gridItem != null)
                     {

@@ -133,7 +133,7 @@ public class ActivityElem7DaysTarget : MonoBehaviour
                 else
                 {
                     //显示不足的，创建
-                    GameObject go = Instantiate<GameObject>(m_RewardItemPrefab.gameObject) as GameObject;
+                    GameObject go = Instantiate<GameObject>(m_RewardItemPrefab.gameObject);
                     m_VipRewardItems.Add(go.GetComponent<ActivityRewardItem>());
                 }
             }
@@ -173,7 +173,7 @@ public class ActivityElem7DaysTarget : MonoBehaviour
                 else if (m_UpgradeRewards[i].catalog == Protocols.EItemCatalogues.Resource)
                 {
                     Protocols.GameResourceItem data = m_UpgradeRewards[i] as Protocols.GameResourceItem;
-                    item.InitItem(new CommonItemInfo(){ItemId = data.ItemId, Count = (int)data.ItemCount, LeftTime = data.ItemDuration}, false);
+                    item.InitItem(new CommonItemInfo(){ItemId = data.ItemId, Count = data.ItemCount, LeftTime = data.ItemDuration}, false);
                     item.SetViewVisible(true);
                 }
             }

@@ -142,7 +142,7 @@ public class ActivityItemGetWayView : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(m_ActivityGetWayItem.gameObject) as GameObject;
+                GameObject go = Instantiate(m_ActivityGetWayItem.gameObject);
                 go.transform.SetParent(parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

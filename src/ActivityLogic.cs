@@ -218,7 +218,7 @@ public class ActivityLogic : LogicModule
             {
                 // Entries are matched on the dictionary key against the update's entryId. This
                 // assumes m_IndianaItems is keyed by entry id.
-                if (keys[i] == (int)rsp.item.entryId)
+                if (keys[i] == rsp.item.entryId)
                 {
                     m_IndianaItems[keys[i]] = rsp.item;
                     break;

@@ -34,7 +34,7 @@ public class ActivityNewsTabGroup : MonoBehaviour {
             {
                 // Built lazily on first access with a fixed layout (local position 90, -13; size
                 // 518 by 380) and starts hidden.
-                m_ActivityNewMessage = (Instantiate(m_NewMessage.gameObject) as GameObject).GetComponent<ActivityNewMessage>();
+                m_ActivityNewMessage = Instantiate(m_NewMessage.gameObject).GetComponent<ActivityNewMessage>();
                 Transform transform = m_ActivityNewMessage.transform;
                 transform.SetParent(m_RectTransform.transform);
                 transform.localPosition = new Vector3(90, -13, 0);
@@ -137,7 +137,7 @@ public class ActivityNewsTabGroup : MonoBehaviour {
             }
             else
             {
-                GameObject obj = (GameObject)Instantiate(m_ActivityTabPreb);
+                GameObject obj = Instantiate(m_ActivityTabPreb);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

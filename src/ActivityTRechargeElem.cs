@@ -138,7 +138,7 @@ public class ActivityTRechargeElem :MonoBehaviour
 
                 // New slots keep the prefab's active state, so they are only laid out below if the
                 // prefab itself is active.
-                GameObject rewardItemGo = GameObject.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                GameObject rewardItemGo = GameObject.Instantiate(m_PreCommonRewardItem.gameObject);
                 m_TemplateRewardItems.Add(rewardItemGo.GetComponent<ActivityRewardItem>());
             }
         }
@@ -160,7 +160,7 @@ public class ActivityTRechargeElem :MonoBehaviour
 
             // A catalog value of 0 is handled as a normal item; catalogs other than 0 and Resource
             // leave the slot showing whatever it held before.
-            if ((byte)m_UpgradeRewards[i].catalog == 0)
+            if (m_UpgradeRewards[i].catalog == 0)
             {
                 var itemInfo = (Protocols.GameNormalItem)m_UpgradeRewards[i];
                 rewardItem.InitItem( new CommonItemInfo()

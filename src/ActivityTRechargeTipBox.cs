@@ -88,7 +88,7 @@ public class ActivityTRechargeTipBox :MonoBehaviour
                     continue;
                 }
 
-                GameObject rewardItemGo = GameObject.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                GameObject rewardItemGo = GameObject.Instantiate(m_PreCommonRewardItem.gameObject);
                 rewardItemGo.SetActive(true);
                 m_TemplateRewardItems.Add(rewardItemGo.GetComponent<ActivityRewardItem>());
             }
@@ -111,7 +111,7 @@ public class ActivityTRechargeTipBox :MonoBehaviour
 
             // Catalog 0 is treated as a normal item; any other catalog that is not Resource leaves
             // the slot unchanged.
-            if ((byte)m_UpgradeRewards[i].catalog == 0)
+            if (m_UpgradeRewards[i].catalog == 0)
             {
                 var itemInfo = (Protocols.GameNormalItem)m_UpgradeRewards[i];
                 rewardItem.InitItem(new CommonItemInfo()

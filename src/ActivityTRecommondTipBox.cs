@@ -152,7 +152,7 @@ public class ActivityTRecommondTipBox : MonoBehaviour {
                     m_TemplateRewardItems[itemIndex].gameObject.SetActive(true);
                 }
                 else {
-                    var go = Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                    var go = Instantiate(m_PreCommonRewardItem.gameObject);
                     go.SetActive(true);
                     m_TemplateRewardItems.Add(go.GetComponent<ActivityRewardItem>());
                 }
@@ -165,7 +165,7 @@ public class ActivityTRecommondTipBox : MonoBehaviour {
                 t.SetParent(m_RewardParent);
                 t.localPosition = Vector3.zero;
                 t.localScale = Vector3.one;
-                if ((EItemCatalogues)m_UpgradeRewards[i].catalog == EItemCatalogues.NormalItem) {
+                if (m_UpgradeRewards[i].catalog == EItemCatalogues.NormalItem) {
                     var rewardItem = m_UpgradeRewards[i];
                     tempItem.InitItem(new CommonItemInfo() { ItemId = rewardItem.ItemId, Count = rewardItem.ItemCount, LeftTime = rewardItem.ItemDuration }, false);
                     tempItem.SetViewVisible(true);

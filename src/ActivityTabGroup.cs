@@ -118,7 +118,7 @@ public class ActivityTabGroup : MonoBehaviour
             }
             else
             {
-                GameObject obj = (GameObject)Instantiate(m_ActivityTabPreb );
+                GameObject obj = Instantiate(m_ActivityTabPreb);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

@@ -122,7 +122,7 @@ public class AgentTaskView : MonoBehaviour
         }
         else
         {
-            GameObject go = Instantiate(m_AgentTaskPreb) as GameObject;
+            GameObject go = Instantiate(m_AgentTaskPreb);
             taskItem = go.GetComponent<AgentTaskItem>();
             Transform nt = go.gameObject.transform;
             nt.SetParent(m_ItemContainer);

@@ -66,7 +66,7 @@ public class AppliedGuildListItem : MonoBehaviour
     public UInt32 GuildId
     {
         // Returns 0 before InitItem has set the guild info.
-        get { return (UInt32)(m_GuildInfo != null ? m_GuildInfo.id : 0); }
+        get { return m_GuildInfo != null ? m_GuildInfo.id : 0; }
     }
 
     public void InitItem(DanceGroupBaseInfo itemInfo, Action<DanceGroupBaseInfo, int> onItemClick, int index, bool hasApplied)

@@ -115,7 +115,7 @@ public class AppointJobBox : MonoBehaviour
                 // warning.
                 if (m_TargetJob == EDGJob.Leader)
                 {
-                    CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Guild_DoTransferChaiman",m_MemberInfo.name), string.Empty, (List<CommonItemInfo>)null, false), 
+                    CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Guild_DoTransferChaiman",m_MemberInfo.name), string.Empty, null, false), 
                    delegate
                     {
                         // A logout time of 3 * 24 * 60 * 60 = 259200 or more triggers the
@@ -130,18 +130,18 @@ public class AppointJobBox : MonoBehaviour
                         }
                         if(showTips != null)
                         {
-                            CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(showTips, string.Empty, (List<CommonItemInfo>)null, false), 
+                            CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(showTips, string.Empty, null, false), 
                               () => { 
                                 playerChangeMemberJobReq.job = m_TargetJob;
                                 ClientNet.SendMessage(playerChangeMemberJobReq);
-                            }, (TipsBoxControl.CallBKNoData)null, false);
+                            }, null, false);
                         }
                         else
                         {
                             playerChangeMemberJobReq.job = m_TargetJob;
                             ClientNet.SendMessage(playerChangeMemberJobReq);
                         }
-                    }, (TipsBoxControl.CallBKNoData)null, false);
+                    }, null, false);
                     // The box closes at once, so the request is sent later from the dialog
                     // callbacks.
                     gameObject.SetActive(false);

@@ -52,7 +52,7 @@ public abstract class AttachLoader : AssetLoader
         for (int i = 0; i < m_AttachPrebs.Count; i++)
         {
             GameObject attach = m_AttachPrebs[i];
-            GameObject attachClone = (GameObject)GameObject.Instantiate(attach);
+            GameObject attachClone = GameObject.Instantiate(attach);
             // Drops the suffix Unity adds to cloned objects so the clone keeps the prefab's name.
             attachClone.name = attachClone.name.Replace("(Clone)", string.Empty);
             // 添加到列表中

@@ -144,7 +144,7 @@ public class AuctionFriendView : MonoBehaviour
         }
         else
         {
-            var go = GameObject.Instantiate(m_AuctionFriendItemPreb) as GameObject;
+            var go = GameObject.Instantiate(m_AuctionFriendItemPreb);
             go.transform.SetParent(m_Layout);
             GlobalFunc.InitialRectTransform(go.GetComponent<RectTransform>());
             item = go.GetComponent<AuctionFriendItem>();

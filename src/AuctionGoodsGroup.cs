@@ -49,7 +49,7 @@ public class AuctionGoodsGroup : MonoBehaviour
         }
         else
         {
-            GameObject goodsItem = GameObject.Instantiate(m_AuctionGoodsPreb) as GameObject;
+            GameObject goodsItem = GameObject.Instantiate(m_AuctionGoodsPreb);
             goodsItem.transform.SetParent(m_GoodsParent);
             RectTransform rect = goodsItem.GetComponent<RectTransform>();
             if (rect != null)

@@ -82,7 +82,7 @@ public class AuctionWinnerInforGroup : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_Preb) as GameObject;
+                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_Preb);
                     gameObject.transform.SetParent(this.m_Parent);
                     RectTransform component = gameObject.GetComponent<RectTransform>();
                     if (component != null)

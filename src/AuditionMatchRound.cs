@@ -210,7 +210,7 @@ public class AuditionMatchRound : MonoBehaviour
 			}
 			else // 要创建
 			{
-				GameObject auBallGo = (GameObject)GameObject.Instantiate(m_AuBallPrefab[(int)eAuBallType]);
+				GameObject auBallGo = GameObject.Instantiate(m_AuBallPrefab[(int)eAuBallType]);
 				ballElem = auBallGo.GetComponent<AuditionBallElem>();
 			}
 

@@ -16,7 +16,7 @@ public class AuditionScoreAlgorithm
                 // The ball count grows the base quadratically: with RatioB 1 and 3 balls,
                 // upperValue is 1*3*2+1 = 7.
                 decimal upperValue = auConfig.RatioB * auRoundInfo.ballCount * (auRoundInfo.ballCount - 1) + 1;
-                decimal decBaseScore = upperValue * (decimal)auConfig.ConstantA * decRankRatio;
+                decimal decBaseScore = upperValue * auConfig.ConstantA * decRankRatio;
 
                 decimal decBonusScore = 0m;
                 if (auRoundInfo.rank > ERoundRank.Bad)

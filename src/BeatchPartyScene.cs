@@ -54,7 +54,7 @@ public class BeatchPartyScene : PartyScene
                         // the item at 2.5 units.
                         item.transform.position = new Vector3(infoList[i].x / 10000f, 0f, infoList[i].z / 10000f);
                         // dir is taken as degrees about the vertical axis.
-                        item.transform.localRotation = Quaternion.AngleAxis((float)infoList[i].dir, Vector3.up);
+                        item.transform.localRotation = Quaternion.AngleAxis(infoList[i].dir, Vector3.up);
                     }
                 }
             }
@@ -92,7 +92,7 @@ public class BeatchPartyScene : PartyScene
         }
         else
         {
-            GameObject go = Instantiate(prefab) as GameObject;
+            GameObject go = Instantiate(prefab);
             item = go.GetComponent<PartySceneItem>();
         }
         // Init runs on both reused and new items so a recycled item takes the new id.

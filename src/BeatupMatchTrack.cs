@@ -270,7 +270,7 @@ public class BeatupMatchTrack : MonoBehaviour
         }
         else
         {
-            GameObject tmpObj = (GameObject)GameObject.Instantiate(bPressElem ? m_PressPreb : m_ClickPreb);
+            GameObject tmpObj = GameObject.Instantiate(bPressElem ? m_PressPreb : m_ClickPreb);
             beatupElem = tmpObj.GetComponent<BeatupMatchElement>();
             beatupElem.AttachToTrack(BeatupElemFinish);
         }

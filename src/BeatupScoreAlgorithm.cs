@@ -15,7 +15,7 @@ public class BeatupScoreAlgorithm
                 // note types give 0.
                 decimal decRankRatio = GetRankRatio(beatupRoundInfo.rank, beatupConfig);
                 decimal decOperRatio = GetOperRatio(beatupRoundInfo.opera, beatupConfig);
-                decimal decBaseScore = (decimal)beatupConfig.ConstantA * decRankRatio * decOperRatio;
+                decimal decBaseScore = beatupConfig.ConstantA * decRankRatio * decOperRatio;
                 // Counts are updated before scoring, so this note counts in its own streak;
                 // anything at Bad or below resets the combo.
                 nComboCount = beatupRoundInfo.rank > ERoundRank.Bad ?
@@ -31,7 +31,7 @@ public class BeatupScoreAlgorithm
                 if (beatupRoundInfo.opera == EBeatupOpera.LongPress)
                 {
                     decimal decMidRankRatio = GetRankRatio(ERoundRank.Perfect, beatupConfig);
-                    decimal decMidBaseScore = (decimal)beatupConfig.ConstantA * decMidRankRatio * decOperRatio;
+                    decimal decMidBaseScore = beatupConfig.ConstantA * decMidRankRatio * decOperRatio;
                     // The added mid base is scaled by RatioC, but each mid point's bonuses use the
                     // unscaled mid base.
                     decBaseScore += decMidBaseScore * beatupRoundInfo.midRankCount * beatupConfig.RatioC;
@@ -47,7 +47,7 @@ public class BeatupScoreAlgorithm
                     decimal decEndRankRatio = GetRankRatio(beatupRoundInfo.endRank, beatupConfig);
                     // The release uses RatioPressE in place of the note type scale, and its rank
                     // can break the streaks built by the hold.
-                    decimal decEndBaseScore = (decimal)beatupConfig.ConstantA * decEndRankRatio * beatupConfig.RatioPressE;
+                    decimal decEndBaseScore = beatupConfig.ConstantA * decEndRankRatio * beatupConfig.RatioPressE;
                     decBaseScore += decEndBaseScore;
                     nComboCount = beatupRoundInfo.endRank > ERoundRank.Bad ?
                         nComboCount + 1 : 0;

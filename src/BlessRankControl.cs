@@ -238,7 +238,7 @@ public class BlessRankControl : MonoBehaviour
             }
             else
             {
-                GameObject commonSkillItemGO = (GameObject)UnityEngine.Object.Instantiate(m_PreRankCoupleItem);
+                GameObject commonSkillItemGO = UnityEngine.Object.Instantiate(m_PreRankCoupleItem);
                 item = commonSkillItemGO.GetComponent<BlessRankItem>();
                 item.InitTemplate(m_RankItemParent, this);
             }

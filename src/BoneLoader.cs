@@ -54,7 +54,7 @@ public class BoneLoader : AssetLoader
         // returns null until the bone has been processed.
         if (s_BoneLoader.m_BonePreb != null)
         {
-            bone = (GameObject)GameObject.Instantiate(s_BoneLoader.m_BonePreb);
+            bone = GameObject.Instantiate(s_BoneLoader.m_BonePreb);
             bone.name = bone.name.Replace("(Clone)", string.Empty);
         }
         return bone;

@@ -94,7 +94,7 @@ public class BoutiqueView : MonoBehaviour
             // Pool grows on demand; existing items are reused by index and are never destroyed.
             if (i >= itemBaseList.Count)
             {
-                GameObject clone = Instantiate(m_ItemPreb) as GameObject;
+                GameObject clone = Instantiate(m_ItemPreb);
                 clone.transform.SetParent(parent);
                 if (clone.GetComponent<RectTransform>() != null)
                 {

@@ -72,7 +72,7 @@ public class BubbleTipsPool
 		}
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = (GameObject)Object.Instantiate(m_ItemPreb);
+			GameObject gameObject = Object.Instantiate(m_ItemPreb);
 			gameObject.transform.SetParent(m_ParentTran);
 			GlobalFunc.InitialRectTransform(gameObject.GetComponent<RectTransform>());
 			gameObject.SetActive(false);

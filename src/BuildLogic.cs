@@ -21,7 +21,7 @@ public class BuildLogic : LogicModule
                 var ie = ieh.GetEnumerator();
                 while (ie.MoveNext())
                 {
-                    StaticData.HalosGorgeousConf t = ie.Current as StaticData.HalosGorgeousConf;
+                    StaticData.HalosGorgeousConf t = ie.Current;
                     if (null != t)
                     {
                         // Contains compares references, so this only catches the same object

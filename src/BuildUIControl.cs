@@ -61,7 +61,7 @@ public class BuildUIControl : UIWindow
         get {
             if (m_SystemIntro == null)
             {
-                GameObject go = (GameObject)Instantiate(m_SystemInfoPreb);
+                GameObject go = Instantiate(m_SystemInfoPreb);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -110,7 +110,7 @@ public class BuildUIControl : UIWindow
             return (a1 == 0) ? 1 : (a2 == 0 ? -1 : (a1 - a2));
         });
         for (int i = 0; i < resTypeList.Count;i++ ) {
-            GameObject go = Instantiate(m_TopItemPre) as GameObject;
+            GameObject go = Instantiate(m_TopItemPre);
             go.transform.SetParent(m_TopToggleParent.transform);
             GlobalFunc.InitialRectTransform(go.GetComponent<RectTransform>());
             ProduceTopItem uiItem = go.GetComponent<ProduceTopItem>();

@@ -78,12 +78,12 @@ public class CampRewardView : UINetBehaviour
                 {
                     if (campData.FriendshipValue >= dicDram[i + 1].TotalExp)
                     {
-                        m_ValueSlider.value = (float)campData.FriendshipValue / (float)dicDram[Mathf.Min(i + 2, dicDram.Count - 1)].TotalExp;
+                        m_ValueSlider.value = campData.FriendshipValue / (float)dicDram[Mathf.Min(i + 2, dicDram.Count - 1)].TotalExp;
                         m_CampFriendDegreeText.text = campData.FriendshipValue + "/" + dicDram[Mathf.Min(i + 2, dicDram.Count - 1)].TotalExp;
                     }
                     else
                     {
-                        m_ValueSlider.value = (float)campData.FriendshipValue / (float)dicDram[i + 1].TotalExp;
+                        m_ValueSlider.value = campData.FriendshipValue / (float)dicDram[i + 1].TotalExp;
                         m_CampFriendDegreeText.text = campData.FriendshipValue + "/" + dicDram[i + 1].TotalExp;
                         break;
                     }
@@ -118,7 +118,7 @@ public class CampRewardView : UINetBehaviour
                 // keep the prefab's active state.
                 for (int i = m_Elems.Count; i < lvs.Count; i++)
                 {
-                    GameObject obj = Instantiate(m_DramaRewardElem) as GameObject;
+                    GameObject obj = Instantiate(m_DramaRewardElem);
                     elem = obj.GetComponent<DramRewardElem>();
                     m_Elems.Add(elem);
 

@@ -43,13 +43,13 @@ public class ChangeGuildName : MonoBehaviour
         // The limit counts UTF-16 characters, so each Chinese character counts as one.
         if (m_NewGuildNameTxt.text.Length > 8)
         {
-            CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Greate_CharacterLimit"), string.Empty, (System.Collections.Generic.List<CommonItemInfo>)null, false), (TipsBoxControl.CallBKNoData)null, false);
+            CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Greate_CharacterLimit"), string.Empty, null, false), null, false);
             return;
         }
 
         if(m_NewGuildNameTxt.text.Length <= 0)
         {
-            CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(ETipsCode.Guild_CharacterIsNull), string.Empty, (System.Collections.Generic.List<CommonItemInfo>)null, false), (TipsBoxControl.CallBKNoData)null, false);
+            CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(ETipsCode.Guild_CharacterIsNull), string.Empty, null, false), null, false);
             return;
         }
 
@@ -70,10 +70,10 @@ public class ChangeGuildName : MonoBehaviour
         else
         {
             var itemInfoData = GlobalFunc.GetStaticDataById<ItemStaticData>(ServerSetting.ItemSetting.renameGroupItemId);
-            CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Item_NeedBuyItem", itemInfoData.Name), string.Empty, (System.Collections.Generic.List<CommonItemInfo>)null, false), SystemTips.GetTipsContent("Item_BuyNowTip"), 
+            CommonUI.Instance.TipsBox.ShowYesNoTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Item_NeedBuyItem", itemInfoData.Name), string.Empty, null, false), SystemTips.GetTipsContent("Item_BuyNowTip"), 
               () => {
-                ShoppingCartLogic.Instance.OnQuickBuyItem(itemInfoData.Id, (System.Action)null);
-            }, string.Empty, (TipsBoxControl.CallBKNoData)null, false);
+                ShoppingCartLogic.Instance.OnQuickBuyItem(itemInfoData.Id, null);
+            }, string.Empty, null, false);
         }
     }
 }

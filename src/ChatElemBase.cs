@@ -42,7 +42,7 @@ public abstract class ChatElemBase : MonoBehaviour
     {
         if (m_RichTextBox != null)
             return;
-        GameObject go = Instantiate(m_RichTextBoxPrefab.gameObject) as GameObject;
+        GameObject go = Instantiate(m_RichTextBoxPrefab.gameObject);
         go.transform.SetParent(parent);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

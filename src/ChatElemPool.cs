@@ -22,7 +22,7 @@ public class ChatElemPool
         }
         else
         {
-            go = Object.Instantiate(prefab) as GameObject;
+            go = Object.Instantiate(prefab);
         }
         go.SetActive(true);
         GetActiveElemsByType(type).Add(go);

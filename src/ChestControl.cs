@@ -46,7 +46,7 @@ public class ChestControl : UIWindow
         for (int i = 0; i < m_RewardDataList.Count; i++)
         {
             //AddItem
-            GameObject itemObj = Instantiate(m_ItemPreb) as GameObject;
+            GameObject itemObj = Instantiate(m_ItemPreb);
             itemObj.transform.SetParent(m_ItemParent.transform);
             itemObj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             itemObj.transform.localScale = Vector3.one;

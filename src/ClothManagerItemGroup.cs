@@ -180,7 +180,7 @@ public class ClothManagerItemGroup : MonoBehaviour
             else
             {
                 // The pool grows on demand up to the largest page shown.
-                GameObject obj = Instantiate(m_ItemElemPreb) as GameObject;
+                GameObject obj = Instantiate(m_ItemElemPreb);
                 obj.transform.SetParent(m_Layout.transform);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

@@ -106,7 +106,7 @@ public class ClothManagerLogic : LogicModule
                 var react = enumerator.GetEnumerator();
                 while (react.MoveNext())
                 {
-                    TradEquipExStaticData item = react.Current as TradEquipExStaticData;
+                    TradEquipExStaticData item = react.Current;
                     if (item != null)
                     {
                         // Contains uses the item's equality, so whether a duplicate is caught
@@ -153,7 +153,7 @@ public class ClothManagerLogic : LogicModule
                 var react = enumerator.GetEnumerator();
                 while (react.MoveNext())
                 {
-                    TradEquipModifyConf item = react.Current as TradEquipModifyConf;
+                    TradEquipModifyConf item = react.Current;
                     if (item != null)
                     {
                         if (!m_TradEquipModifyConfList.Contains(item))
@@ -193,7 +193,7 @@ public class ClothManagerLogic : LogicModule
                 var react = enumerator.GetEnumerator();
                 while (react.MoveNext())
                 {
-                    PackageItemPreviewStaticData item = react.Current as PackageItemPreviewStaticData;
+                    PackageItemPreviewStaticData item = react.Current;
                     if (item != null)
                     {
                         if (!m_PackageItemPreviewStaticDataList.Contains(item))

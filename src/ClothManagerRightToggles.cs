@@ -84,7 +84,7 @@ public class ClothManagerRightToggles : MonoBehaviour
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(m_ToggleItemPreb);
+                GameObject go = Instantiate(m_ToggleItemPreb);
                 go.transform.SetParent(m_Layout.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;

@@ -208,7 +208,7 @@ public class ClothView : MonoBehaviour, IStaticAttachedCommonUI
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(m_ClothItemPreb);
+                GameObject go = Instantiate(m_ClothItemPreb);
 
                 // SetParent keeps the world transform, so scale and position are reset to sit in
                 // the grid.

@@ -103,7 +103,7 @@ public class ClothesLoader : AssetLoader
             return null;
         }
 
-        GameObject go = GameObject.Instantiate(m_DynamicPreb) as GameObject;
+        GameObject go = GameObject.Instantiate(m_DynamicPreb);
         return go;
     }
 
@@ -114,7 +114,7 @@ public class ClothesLoader : AssetLoader
             return null;
         }
 
-        GameObject go = GameObject.Instantiate(m_DynamicColliderPreb) as GameObject;
+        GameObject go = GameObject.Instantiate(m_DynamicColliderPreb);
         return go;
     }
 
@@ -123,7 +123,7 @@ public class ClothesLoader : AssetLoader
         List<SkinnedMeshRenderer> res = new List<SkinnedMeshRenderer>();
         if (m_ClothesPreb != null)
         {
-            GameObject clone = GameObject.Instantiate(m_ClothesPreb) as GameObject;
+            GameObject clone = GameObject.Instantiate(m_ClothesPreb);
             clone.name = clone.name.Replace("(Clone)", string.Empty);
 
             // Replaced on every clone, so it holds only the DynamicBone components of the latest

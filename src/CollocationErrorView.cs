@@ -62,7 +62,7 @@ public class CollocationErrorView : MonoBehaviour
             }
             else
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_PreItemElement);
+                GameObject obj = GameObject.Instantiate(m_PreItemElement);
                 oneElem = obj.GetComponent<ItemElem>();
                 oneElem.transform.SetParent(m_ErrorItemParent);
                 RectTransform rectTransform = oneElem.GetComponent<RectTransform>();

@@ -150,7 +150,7 @@ public class CollocationPanel : MonoBehaviour
             }
             else
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_ItemElemPreb);
+                GameObject obj = GameObject.Instantiate(m_ItemElemPreb);
                 obj.transform.SetParent(m_Layout.transform);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

@@ -230,7 +230,7 @@ public class CommonGuide : MonoBehaviour, IStaticAttachedCommonUI
             int count = (m_GuideBodys.Count - m_GuideBodyUIs.Count);
             for (int i = 0; i < count; ++i)
             {
-                GameObject go = UnityEngine.Object.Instantiate(m_GuideBodyUIPrefab.gameObject) as GameObject;
+                GameObject go = UnityEngine.Object.Instantiate(m_GuideBodyUIPrefab.gameObject);
                 go.transform.SetParent(this.transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -195,7 +195,7 @@ public class CommonUI : MonoBehaviour
             // Created once and shared. Every caller gets the same instance, not the prefab.
             if (m_UIBodyLight == null)
             {
-                m_UIBodyLight = Instantiate(m_UIBodyLightPreb.gameObject) as GameObject;
+                m_UIBodyLight = Instantiate(m_UIBodyLightPreb.gameObject);
                 Transform t = m_UIBodyLight.transform;
                 t.localPosition = Vector3.zero;
                 t.localScale = Vector3.one;
@@ -240,7 +240,7 @@ public class CommonUI : MonoBehaviour
                 // Levels below 17 map to (level - 1) mod count, so level 1 uses the first prefab.
                 index = (vipLevel - 1) % m_VipEffectPreb.Length;
             }
-            go = Instantiate(m_VipEffectPreb[index]) as GameObject;
+            go = Instantiate(m_VipEffectPreb[index]);
         }
         return go;
     }
@@ -467,7 +467,7 @@ public class CommonUI : MonoBehaviour
         {
             if (vipControl == null)
             {
-                vipControl = (Instantiate(m_VipControl.gameObject) as GameObject).GetComponent<VipControl>();
+                vipControl = Instantiate(m_VipControl.gameObject).GetComponent<VipControl>();
                 vipControl.gameObject.SetActive(false);
                 vipControl.transform.SetParent(m_Transform);
                 vipControl.InitVipControl();
@@ -553,7 +553,7 @@ public class CommonUI : MonoBehaviour
         {
             if (operatePanel == null)
             {
-                operatePanel = (Instantiate(m_OperatePanel.gameObject) as GameObject).GetComponent<OperatePanel>();
+                operatePanel = Instantiate(m_OperatePanel.gameObject).GetComponent<OperatePanel>();
                 operatePanel.RegisterAttach(m_Transform);
             }
 
@@ -570,7 +570,7 @@ public class CommonUI : MonoBehaviour
         {
             if (personalBoardControl == null)
             {
-                personalBoardControl = (Instantiate(m_PersonalBoardControl.gameObject) as GameObject).GetComponent<PersonalBoardControl>();
+                personalBoardControl = Instantiate(m_PersonalBoardControl.gameObject).GetComponent<PersonalBoardControl>();
                 personalBoardControl.transform.SetParent(m_Transform);
                 personalBoardControl.RegisterAttach(m_Transform);
             }
@@ -668,7 +668,7 @@ public class CommonUI : MonoBehaviour
         {
             if (itemDetailView == null)
             {
-                itemDetailView = (Instantiate(m_ItemDetailView.gameObject) as GameObject).GetComponent<ItemDetailView>();
+                itemDetailView = Instantiate(m_ItemDetailView.gameObject).GetComponent<ItemDetailView>();
                 itemDetailView.transform.SetParent(m_Transform);
             }
 
@@ -685,7 +685,7 @@ public class CommonUI : MonoBehaviour
         {
             if (clothDetailControl == null)
             {
-				clothDetailControl = (Instantiate(m_ClothDetailControl.gameObject) as GameObject).GetComponent<ClothDetailControl>();
+				clothDetailControl = Instantiate(m_ClothDetailControl.gameObject).GetComponent<ClothDetailControl>();
                 clothDetailControl.transform.SetParent(m_Transform);
             }
 			
@@ -711,7 +711,7 @@ public class CommonUI : MonoBehaviour
         {
             if (wishView == null)
             {
-                wishView = (Instantiate(m_WishView.gameObject) as GameObject).GetComponent<WishView>();
+                wishView = Instantiate(m_WishView.gameObject).GetComponent<WishView>();
                 wishView.gameObject.SetActive(false);
                 wishView.InitWishView();
                 wishView.RegisterAttach(m_Transform);

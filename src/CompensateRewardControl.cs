@@ -105,7 +105,7 @@ public class CompensateRewardControl : MonoBehaviour
                 }
                 else
                 {
-                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject) as GameObject;
+                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject);
                     this.m_TemplateRewardItems.Add(gridItem.GetComponent<ActivityRewardItem>());
                 }
             }

@@ -32,7 +32,7 @@ public class CompleteAchievementBox : MonoBehaviour
         {
             if (i >= m_Items.Count)
             {
-                GameObject go = Instantiate(m_ItemPrefab.gameObject) as GameObject;
+                GameObject go = Instantiate(m_ItemPrefab.gameObject);
                 go.transform.SetParent(m_ItemParent);
                 go.transform.localScale = Vector3.one;
                 m_Items.Add(go.GetComponent<AchievementCompletedItem>());

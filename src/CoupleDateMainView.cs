@@ -25,7 +25,7 @@ public class CoupleDateMainView : MonoBehaviour {
     private SystemIntro SystemIntro {
         get {
             if (m_SystemIntro == null) {
-                var introObj = Instantiate(m_SystemInfoPreb) as GameObject;
+                var introObj = Instantiate(m_SystemInfoPreb);
                 introObj.transform.SetParent(transform.parent);
                 introObj.transform.localPosition = Vector3.zero;
                 introObj.transform.localScale = Vector3.one;

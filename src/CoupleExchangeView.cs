@@ -112,7 +112,7 @@ public class  CoupleExchangeView : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(m_Prefab.gameObject) as GameObject;
+                GameObject go = Instantiate(m_Prefab.gameObject);
                 go.transform.SetParent(parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -138,16 +138,16 @@ public class CoupleInfoView : MonoBehaviour
 
         // From here CoupleData is known to be an active relationship, so both partners' attribute
         // data are used.
-        m_MaleFaceItem.InitImageItem(coupleData.MaleAttrData.RoleId, (ESex)coupleData.MaleAttrData.Sex, coupleData.MaleAttrData.Avatar, (ushort)coupleData.MaleAttrData.HeadFrameID);
-        m_FemaleFaceItem.InitImageItem(coupleData.FemaleAttrData.RoleId, (ESex)coupleData.FemaleAttrData.Sex, coupleData.FemaleAttrData.Avatar, (ushort)coupleData.FemaleAttrData.HeadFrameID);
+        m_MaleFaceItem.InitImageItem(coupleData.MaleAttrData.RoleId, coupleData.MaleAttrData.Sex, coupleData.MaleAttrData.Avatar, (ushort)coupleData.MaleAttrData.HeadFrameID);
+        m_FemaleFaceItem.InitImageItem(coupleData.FemaleAttrData.RoleId, coupleData.FemaleAttrData.Sex, coupleData.FemaleAttrData.Avatar, (ushort)coupleData.FemaleAttrData.HeadFrameID);
         m_MaleNameText.text = coupleData.MaleAttrData.Name;
         m_FemaleNameText.text = coupleData.FemaleAttrData.Name;
         m_MaleLevelText.text = SystemTips.GetTipsContent("All_Level") + coupleData.MaleAttrData.Level;
         m_FemaleLevelText.text = SystemTips.GetTipsContent("All_Level") + coupleData.FemaleAttrData.Level;
         // 男女的性别图标
-        m_LeftSexImg.sprite = CommonUI.Instance.GetSexSmallSprite((ESex)coupleData.MaleAttrData.Sex);
+        m_LeftSexImg.sprite = CommonUI.Instance.GetSexSmallSprite(coupleData.MaleAttrData.Sex);
         m_LeftSexImg.SetNativeSize();
-        m_RightSexImg.sprite = CommonUI.Instance.GetSexSmallSprite((ESex)coupleData.FemaleAttrData.Sex);
+        m_RightSexImg.sprite = CommonUI.Instance.GetSexSmallSprite(coupleData.FemaleAttrData.Sex);
         m_RightSexImg.SetNativeSize();
 
         Sprite sp = CommonUI.Instance.GetVipSmallSprite(coupleData.MaleAttrData.IsVip, coupleData.MaleAttrData.VipLevel);
@@ -759,7 +759,7 @@ public class CoupleInfoView : MonoBehaviour
             }
             else
             {
-                GameObject itemObj = GameObject.Instantiate(m_WishItemPre) as GameObject;
+                GameObject itemObj = GameObject.Instantiate(m_WishItemPre);
                 Transform itemTrans = itemObj.GetComponent<Transform>();
                 itemTrans.SetParent(m_ItemParent);
                 // The position and scale are reset because SetParent keeps the world transform,

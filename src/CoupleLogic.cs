@@ -24,7 +24,7 @@ public class CoupleLogic : LogicModule
                 while (enumerator.MoveNext())
                 {
                     //临时判断
-                    var el = enumerator.Current as StaticData.LoverDateQuestConf;
+                    var el = enumerator.Current;
                     // Rows that are not LoverDateQuestConf are skipped silently.
                     if (el != null)
                     {

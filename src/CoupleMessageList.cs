@@ -35,7 +35,7 @@ public class CoupleMessageList : MonoBehaviour
             }
             else
             {
-                GameObject itemObj = (GameObject)GameObject.Instantiate(m_MsgItemPreb);
+                GameObject itemObj = GameObject.Instantiate(m_MsgItemPreb);
                 item = itemObj.GetComponent<CoupleMessageItem>();
 
                 m_ItemObjList.Add(item);

@@ -37,7 +37,7 @@ public class CoupleMoreMsgList : MonoBehaviour
                 }
                 else
                 {
-                    GameObject itemObj = (GameObject)GameObject.Instantiate(m_MoreMsgItemPreb);
+                    GameObject itemObj = GameObject.Instantiate(m_MoreMsgItemPreb);
                     itemObj.name = "MoreMessageItem" + i;
                     itemObj.transform.SetParent(transform);
                     itemObj.transform.localScale = Vector3.one;

@@ -302,7 +302,7 @@ public class CoupleTaskView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject itemobj = Instantiate(m_CoupleTaskItemPrefab.gameObject) as GameObject;
+                    GameObject itemobj = Instantiate(m_CoupleTaskItemPrefab.gameObject);
                     itemobj.transform.SetParent(parent);
                     itemobj.transform.localPosition = Vector3.zero;
                     itemobj.transform.localScale = Vector3.one;

@@ -216,7 +216,7 @@ public class CreateRoleControl : UIWindow
         // m_ConstellationSprites must cover every index GetConstellationIndex can return.
         m_ConstellationImg.sprite = m_ConstellationSprites[index];
         //实例化地点选择
-        m_LocationView = (LocationView)Instantiate(m_PreLocationView);
+        m_LocationView = Instantiate(m_PreLocationView);
         // The location picker is created hidden and opened later by OnAreaBtnClick.
         m_LocationView.gameObject.SetActive(false);
         m_LocationView.transform.SetParent(transform);

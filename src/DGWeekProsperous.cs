@@ -67,7 +67,7 @@ public class DGWeekProsperous : MonoBehaviour
 		float f = 0;
 		if (MaxProsperous != 0)
 		{
-			f = (float)CurProsperous / (float)MaxProsperous;
+			f = CurProsperous / (float)MaxProsperous;
 		}
         
         // 399 is the full bar width; for example 150 of 300 points gives a width of 199.5.

@@ -71,7 +71,7 @@ public class DailyActivityControl : UIWindow
         {
             if (m_SystemIntro == null)
             {
-                GameObject systemIntroGo = (GameObject)GameObject.Instantiate(m_SystemDescriptionPre);
+                GameObject systemIntroGo = GameObject.Instantiate(m_SystemDescriptionPre);
                 systemIntroGo.transform.SetParent(transform);
                 systemIntroGo.transform.localPosition = Vector3.zero;
                 systemIntroGo.transform.localScale = Vector3.one;
@@ -223,7 +223,7 @@ public class DailyActivityControl : UIWindow
             }
             else
             {
-                GameObject rewardItemPre = GameObject.Instantiate(m_RewardItemPrefab) as GameObject;
+                GameObject rewardItemPre = GameObject.Instantiate(m_RewardItemPrefab);
                 rewardItemPre.transform.SetParent(m_TemporaryParent);
                 rewardItemPre.transform.localScale = Vector3.one;
                 rewardItemPre.transform.localPosition = Vector3.zero;
@@ -247,7 +247,7 @@ public class DailyActivityControl : UIWindow
             }
             else
             {
-                GameObject rewardItemPre = GameObject.Instantiate(m_RewardItemPrefab) as GameObject;
+                GameObject rewardItemPre = GameObject.Instantiate(m_RewardItemPrefab);
                 rewardItemPre.transform.SetParent(m_TemporaryParent);
                 rewardItemPre.transform.localScale = Vector3.one;
                 rewardItemPre.transform.localPosition = Vector3.zero;
@@ -318,7 +318,7 @@ public class DailyActivityControl : UIWindow
                 float containWidth = m_ChestParent.GetComponent<RectTransform>().sizeDelta.x;
                 for (int i = 0; i < chestCount; i++)
                 {
-                    GameObject chestPrefab = GameObject.Instantiate(m_ChestPrefab) as GameObject;
+                    GameObject chestPrefab = GameObject.Instantiate(m_ChestPrefab);
                     Transform trans = chestPrefab.transform;
                     trans.SetParent(m_ChestParent.transform);
                     trans.localScale = Vector3.one;
@@ -373,7 +373,7 @@ public class DailyActivityControl : UIWindow
             {
                 for (int i = 0; i < confs.Count; i++)
                 {
-                    GameObject go = GameObject.Instantiate(m_DailyActivityElePrefab) as GameObject;
+                    GameObject go = GameObject.Instantiate(m_DailyActivityElePrefab);
                     Transform trans = go.transform;
                     trans.SetParent(m_DailyActivityEleParent.transform);
                     trans.localPosition = Vector3.zero;

@@ -81,7 +81,7 @@ public class DailyActivityData
         ResetTimeHour = ntf.beginTime.Hour;
         Chests = ntf.chests;
         TargetConfs = ntf.targetConfs;
-        CurActivityPoints = (int)ntf.curActivityPoints;
+        CurActivityPoints = ntf.curActivityPoints;
         CompletedTargetTimes = ntf.completedTargetTimes;
         CompletedTargetMaxTimes = ntf.completedTargetMaxTimes;
     }

@@ -90,7 +90,7 @@ public class DanceGroupLobbyContral : UIWindow
             if (danceGroupList != null && danceGroupList.Count > 0)
             {
                 
-                m_DanceGroupPaginnation.SetPagination((int)rsp.CurPageIndex, (int)rsp.PageIndexCount, danceGroupList);
+                m_DanceGroupPaginnation.SetPagination(rsp.CurPageIndex, rsp.PageIndexCount, danceGroupList);
                 m_DanceGroupParticularInfo.gameObject.SetActive(true);
                 m_DanceGroupParticularInfo.InitDanceGroupParticlar(danceGroupList[0]);
 
@@ -109,7 +109,7 @@ public class DanceGroupLobbyContral : UIWindow
             else
             {
                 // An empty or null page still updates the pager, but the detail panel is hidden.
-                m_DanceGroupPaginnation.SetPagination((int)rsp.CurPageIndex, (int)rsp.PageIndexCount, danceGroupList);
+                m_DanceGroupPaginnation.SetPagination(rsp.CurPageIndex, rsp.PageIndexCount, danceGroupList);
                 m_DanceGroupParticularInfo.gameObject.SetActive(false);
             }
         }

@@ -164,7 +164,7 @@ public class DanceLobbyControl : UIWindow
         // The music player is instantiated once per show and destroyed in AlreadyHide.
         if (m_MusicPlayer == null)
         {
-            m_MusicPlayer = (GameObject.Instantiate(m_PreMusicPlayer.gameObject) as GameObject).GetComponent<MusicPlayer>();
+            m_MusicPlayer = GameObject.Instantiate(m_PreMusicPlayer.gameObject).GetComponent<MusicPlayer>();
         }
         if (m_MusicPlayer != null)
         {
@@ -477,7 +477,7 @@ public class DanceLobbyControl : UIWindow
                 else
                 {
                     GameObject go = GameObject.Instantiate(
-                        m_PreDanceRoomItem.gameObject) as GameObject;
+                        m_PreDanceRoomItem.gameObject);
                     go.name = "DanceRoomItem" + i;
                     go.transform.SetParent(m_DanceRoomGrid);
                     go.transform.localScale = Vector3.one;

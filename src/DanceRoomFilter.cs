@@ -118,7 +118,7 @@ public class DanceRoomFilter : MonoBehaviour
                 else
                 {
                     // New clones are left active, so the loop below picks them up by activeSelf.
-                    GameObject itemObj = Instantiate(m_PreModeItem.gameObject) as GameObject;
+                    GameObject itemObj = Instantiate(m_PreModeItem.gameObject);
                     m_ModeItems.Add(itemObj.GetComponent<ModeItem>());
                 }
             }

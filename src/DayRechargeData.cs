@@ -17,7 +17,7 @@ public class DayRechargeData
 
     public void RefreshData(PlayerActivityDayRechargeStateNtf ntf)
     {
-        CurDayRecharge = (int)ntf.totalRecharge;
+        CurDayRecharge = ntf.totalRecharge;
         TargetStatus = ntf.targetStatus;
     }
 

@@ -162,7 +162,7 @@ public class DayRechargeElem : MonoBehaviour
                 }
                 else
                 {
-                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject) as GameObject;
+                    var gridItem = Instantiate(this.m_PreCommonRewardItem.gameObject);
                     this.m_TemplateRewardItems.Add(gridItem.GetComponent<ActivityRewardItem>());
                 }
             }

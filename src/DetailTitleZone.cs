@@ -38,7 +38,7 @@ public class DetailTitleZone : MonoBehaviour
         // hidden from the loop above.
         for (int i = m_QuestItemList.Count; i < tempBodyList.Count; i++)
         {   
-            var tmpObj = (GameObject)Instantiate(m_PreQDetailItem.gameObject);
+            var tmpObj = Instantiate(m_PreQDetailItem.gameObject);
             var tmpQuestDetailItem = tmpObj.GetComponent<QuestDetailItem>();
 
             tmpQuestDetailItem.InitTemplate(m_ItemParentRectt,this);

@@ -44,7 +44,7 @@ public class DoubleRewardContent : ActivityDetailBase
                // the order the rows appear in the container.
                foreach(var item in DoubleWeekendDic)
                {
-                    GameObject      obj             = Instantiate((m_ElemPrefab as Component).gameObject) as GameObject;
+                    GameObject      obj             = Instantiate(m_ElemPrefab.gameObject);
                     DoubleRewardElem doubleReward    = obj.GetComponent<DoubleRewardElem>();
                     m_Elems.Add(doubleReward);
 

@@ -23,7 +23,7 @@ public class DoubleRewardElem : MonoBehaviour
           m_TxtTimeRange.text = data.BeginTime + " - " + data.EndTime;
 
           // Each row gets exactly one buff icon, for the period's experience bonus buff.
-          GameObject buffObj = Instantiate((m_PreBuffItem as Component).gameObject) as GameObject;
+          GameObject buffObj = Instantiate(m_PreBuffItem.gameObject);
           BuffItem   BuffItem= buffObj.GetComponent<BuffItem>();
           RectTransform rect = BuffItem.GetComponent<RectTransform>();
           rect.SetParent(m_RecttBuffPos);

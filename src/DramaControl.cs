@@ -45,7 +45,7 @@ public class DramaControl : UIWindow
             {
                 // The intro panel is created on first use, parented to this window, and stretched
                 // to its parent's rect.
-                var go = (GameObject)GameObject.Instantiate(m_SystemDescriptionPre.gameObject);
+                var go = GameObject.Instantiate(m_SystemDescriptionPre.gameObject);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

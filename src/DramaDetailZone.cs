@@ -29,7 +29,7 @@ public class DramaDetailZone : MonoBehaviour
             // Only the shortfall is instantiated; e.g. 3 pooled and 5 quests creates 2.
             for (int i = m_QuestItemList.Count; i < dQuestList.Count; i++)
             {
-                GameObject quest = GameObject.Instantiate(m_PreQDetailItem.gameObject) as GameObject;
+                GameObject quest = GameObject.Instantiate(m_PreQDetailItem.gameObject);
                 DramaQuestElem questElem = quest.GetComponent<DramaQuestElem>();
                 questElem.InitRect(m_ItemParentRect, this);
                 questElem.gameObject.SetActive(false);

@@ -41,8 +41,8 @@ public class DramaMapView : MonoBehaviour
         List<Protocols.StageDataInfo> reached = DramaLogic.Instance.GetStageInfoListByCampId(campId);
         foreach (DramaStageEntry entry in DramaLogic.Instance.GetStageEntryListByCampId(campId))
         {
-            StageBaseItem prefab = (EDramaStageType)entry.Type == EDramaStageType.Dance ? (StageBaseItem)m_BossItemPrefab : m_NormalItemPrefab;
-            GameObject go = Instantiate(prefab.gameObject) as GameObject;
+            StageBaseItem prefab = (EDramaStageType)entry.Type == EDramaStageType.Dance ? m_BossItemPrefab : m_NormalItemPrefab;
+            GameObject go = Instantiate(prefab.gameObject);
             go.transform.SetParent(m_StageParent);
             go.transform.localScale = Vector3.one;
             go.SetActive(true);

@@ -85,7 +85,7 @@ public class DramaQuestElem : MonoBehaviour
                     continue;
                 }
 
-                GameObject reward = (GameObject)GameObject.Instantiate(m_CommonItemPreb.gameObject);
+                GameObject reward = GameObject.Instantiate(m_CommonItemPreb.gameObject);
                 m_RewardList.Add(reward.GetComponent<CommonItemBrief>());
             }
         }

@@ -115,7 +115,7 @@ public class DramaRankView : UINetBehaviour
         DramaRankItem item = null;
         // Clones the template item and places it under the container with a reset transform. The
         // type argument is not used.
-        GameObject itemObj = Object.Instantiate(m_DramaRankItem.gameObject) as GameObject;
+        GameObject itemObj = Object.Instantiate(m_DramaRankItem.gameObject);
         item = itemObj.GetComponent<DramaRankItem>();
         Transform trans = item.transform;
         trans.SetParent(m_ItemContainer);

@@ -99,8 +99,8 @@ public class DramaRewardInfoView : MonoBehaviour
                 if (item.Length > 2)
                 {
                     Protocols.GameNormalItem tempItem = new Protocols.GameNormalItem();
-                    tempItem.itemId = (int)itemType;
-                    tempItem.quantity = (int)int.Parse(item[1]);
+                    tempItem.itemId = itemType;
+                    tempItem.quantity = int.Parse(item[1]);
                     tempItem.duration = int.Parse(item[2]);
 
                     info.Add(tempItem);
@@ -110,14 +110,14 @@ public class DramaRewardInfoView : MonoBehaviour
                     if (item[1].Contains(":"))
                     {
                         Protocols.GameNormalItem tempItem = new Protocols.GameNormalItem();
-                        tempItem.ItemId = (int)itemType;
+                        tempItem.ItemId = itemType;
                         info.Add(tempItem);
                     }
                     else
                     {
                         Protocols.GameResourceItem tempItem = new Protocols.GameResourceItem();
-                        tempItem.ItemId = (int)itemType;
-                        tempItem.amount = (int)int.Parse(item[1]);
+                        tempItem.ItemId = itemType;
+                        tempItem.amount = int.Parse(item[1]);
 
                         info.Add(tempItem);
                     }

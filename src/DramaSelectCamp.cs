@@ -121,7 +121,7 @@ public class CampBtnItem : MonoBehaviour
     private Sprite GetBGSpr(ECampColor campColor, bool isSelectBG)
     {
         Sprite bgSprite;
-       if((int)campColor == 0)
+       if(campColor == 0)
         {
             bgSprite = m_CampBgSprs[0].m_BGSprs[isSelectBG ? 0 : 1];
             

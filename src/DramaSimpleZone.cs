@@ -38,7 +38,7 @@ public class DramaSimpleZone : MonoBehaviour
             }
             for (int i = m_QuestItemList.Count; i < InfoList.Count; i++)
             {
-                    GameObject quest = GameObject.Instantiate(m_PreQSimpleItem.gameObject) as GameObject;
+                    GameObject quest = GameObject.Instantiate(m_PreQSimpleItem.gameObject);
                     DramaQuestSimpleItem questElem = quest.GetComponent<DramaQuestSimpleItem>();
                     questElem.InitTemplate(m_ItemParentRectt, this);
                     questElem.gameObject.SetActive(false);

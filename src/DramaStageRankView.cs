@@ -102,7 +102,7 @@ public class DramaStageRankView : UINetBehaviour {
     StageRankItem CreateRankItem(RANK_TYPE type)
     {
         StageRankItem item = null;
-        GameObject itemObj = Object.Instantiate(m_RankItem.gameObject) as GameObject;
+        GameObject itemObj = Object.Instantiate(m_RankItem.gameObject);
         item = itemObj.GetComponent<StageRankItem>();
         Transform trans = item.transform;
         trans.SetParent(m_ItemContainer);

@@ -72,7 +72,7 @@ public class DramaStageView : MonoBehaviour {
         {
             if (m_StageRankView == null)
             {
-                GameObject itemView = (GameObject)Instantiate(m_StageRankPreb.gameObject);
+                GameObject itemView = Instantiate(m_StageRankPreb.gameObject);
                 itemView.transform.SetParent(this.transform.parent);
                 itemView.transform.localPosition = Vector3.zero;
                 itemView.transform.localScale = Vector3.one;

@@ -173,7 +173,7 @@ public class DramaSummarizeWnd : UIWindow {
             if(item.GetType() == typeof(GameResourceItem))
             {
                 GameResourceItem resItem = (GameResourceItem)item;
-                if((int)resItem.ItemId >=200 && (int)resItem.ItemId <= 255)
+                if(resItem.ItemId >= 200 && resItem.ItemId <= 255)
                 {
                     count = resItem.ItemCount;
                     itemList.RemoveAt(i);

@@ -234,7 +234,7 @@ public class EggDetailView : MonoBehaviour
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(m_ItemPrefab);
+                GameObject go = Instantiate(m_ItemPrefab);
                 go.transform.SetParent(m_Layout.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;

@@ -114,14 +114,14 @@ public class EmotionPopupControl : MonoBehaviour, IStaticAttachedCommonUI
 		int emotionCount = StaticData.StaticDataVisitor.Instance.GetCount(typeof(StaticData.ChatEmotionStaticData));
         // The float division keeps a partial last page. A count of 0 gives 0 pages, so every page
         // refresh is skipped by its range check.
-        m_TotalEmotionPage = Mathf.CeilToInt((float)emotionCount / (float)m_EmotionNumPerPage);
+        m_TotalEmotionPage = Mathf.CeilToInt(emotionCount / (float)m_EmotionNumPerPage);
         m_Emotions.Add(m_Emotion);
 
 		//initial normal chat
         this.m_NormalChatScrollRect.OnGoPrePageAction = this.OnPreNormalChatPage;
         this.m_NormalChatScrollRect.OnGoNextPageAction = this.OnNextNormalChatPage;
 		int normalChatCount = StaticData.StaticDataVisitor.Instance.GetCount(typeof(StaticData.NormalChatStaticData));
-        m_TotalNormalChatPage = Mathf.CeilToInt((float)normalChatCount / (float)m_NormalChatNumPerPage);
+        m_TotalNormalChatPage = Mathf.CeilToInt(normalChatCount / (float)m_NormalChatNumPerPage);
         m_NormalChats.Add(m_NormalChat);
 
         //initial nearest chat
@@ -317,7 +317,7 @@ public class EmotionPopupControl : MonoBehaviour, IStaticAttachedCommonUI
     }
     private EmotionControl AddEmotion()
     {
-        GameObject newObj = (GameObject)GameObject.Instantiate(m_Emotion.gameObject);
+        GameObject newObj = GameObject.Instantiate(m_Emotion.gameObject);
         // SetParent keeps the world transform, so scale and position are reset to stop the canvas
         // scale carrying into the clone.
         newObj.transform.SetParent(m_EmotionPage);
@@ -340,7 +340,7 @@ public class EmotionPopupControl : MonoBehaviour, IStaticAttachedCommonUI
 
     private NormalChatControl AddNormalChat()
     {
-        GameObject go = (GameObject)GameObject.Instantiate(m_NormalChat.gameObject);
+        GameObject go = GameObject.Instantiate(m_NormalChat.gameObject);
         go.transform.SetParent(m_NormalChatPage);
         go.transform.localScale = Vector3.one;
         go.transform.localPosition = Vector3.zero;

@@ -67,7 +67,7 @@ public class ExchangeActivity : ActivityDetailBase
                {
                     // A new row is only added once every pooled row is in use, so the pool grows
                     // but never shrinks.
-                    GameObject itemObj          = Instantiate(m_ActivityItemPre) as GameObject;
+                    GameObject itemObj          = Instantiate(m_ActivityItemPre);
                     itemObj.transform.SetParent(m_LayOutGroup.transform);
                     itemObj.transform.localPosition     = Vector3.zero;
                     itemObj.transform.localRotation     = Quaternion.identity;

@@ -401,7 +401,7 @@ public class FireWorksControl : UIWindow
         // values.
         if (fireworkEffect == null && info.level < m_PreFireWorkEffectList.Length)
         {
-            GameObject effectObj = Object.Instantiate(m_PreFireWorkEffectList[info.level].gameObject) as GameObject;
+            GameObject effectObj = Object.Instantiate(m_PreFireWorkEffectList[info.level].gameObject);
             fireworkEffect = effectObj.GetComponent<FireWorkEffect>();
             fireworkEffect.InitTemplate(m_FireWorkEffectParent, this);
         }

@@ -73,7 +73,7 @@ public class FriendControl : UIWindow
         {
             if (i >= m_Elems.Count)
             {
-                GameObject go = Instantiate(m_FriendElemPrefab.gameObject) as GameObject;
+                GameObject go = Instantiate(m_FriendElemPrefab.gameObject);
                 go.transform.SetParent(m_ListParent);
                 go.transform.localScale = Vector3.one;
                 FriendElem elem = go.GetComponent<FriendElem>();

@@ -33,7 +33,7 @@ public class GBOccupyFlagLayout : MonoBehaviour
             }
             else
             {
-                go = Instantiate(m_FlagObj) as GameObject;
+                go = Instantiate(m_FlagObj);
                 if (go != null)
                 {
                     go.transform.SetParent(m_FlagParent);

@@ -41,7 +41,7 @@ public class GBPersonRewardLevelElem : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(m_RewardItemPRe) as GameObject;
+                GameObject go = Instantiate(m_RewardItemPRe);
                 go.transform.SetParent(m_LayOut);
                 // Resets the clone's layout after reparenting so it sits correctly inside the
                 // layout group.
@@ -59,7 +59,7 @@ public class GBPersonRewardLevelElem : MonoBehaviour
             CommonItemInfo info = new CommonItemInfo();
             info.ItemId = list[index].ItemId;
             info.Count = list[index].ItemCount;
-            info.LeftTime = (int)list[index].ItemDuration;
+            info.LeftTime = list[index].ItemDuration;
             brief.InitItem(info, true);
             brief.SetViewVisible(true);
         }

@@ -49,7 +49,7 @@ public class GBPrepare : MonoBehaviour
         {
             if (m_GBRwardView == null)
             {
-                GameObject view = Instantiate(m_RewardPreb) as GameObject;
+                GameObject view = Instantiate(m_RewardPreb);
                 view.transform.SetParent(this.transform);
 
                 RectTransform rTran = view.GetComponent<RectTransform>();

@@ -46,7 +46,7 @@ public class GBRankRecordView : MonoBehaviour
         {
             if (m_SystemIntro == null)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_SystemDescriptionPre);
+                GameObject go = GameObject.Instantiate(m_SystemDescriptionPre);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -43,7 +43,7 @@ public class GBRewardLevelElem : MonoBehaviour
 			}
 			else
 			{
-				var go = Instantiate(m_RewardItemPRe) as GameObject;
+				var go = Instantiate(m_RewardItemPRe);
 				go.transform.SetParent(m_LayOut);
 				var rect = go.GetComponent<RectTransform>();
 				if (rect != null)

@@ -22,7 +22,7 @@ public class GBRewardView : MonoBehaviour
 		{
 			if (m_SystemIntro == null)
 			{
-				var go = (GameObject) GameObject.Instantiate(m_SystemIntroPreb);
+				var go = GameObject.Instantiate(m_SystemIntroPreb);
 				go.transform.SetParent(transform);
 				var rect = go.GetComponent<RectTransform>();
 				GlobalFunc.InitialRectTransform(rect);

@@ -138,7 +138,7 @@ public class GBStageInfoView : MonoBehaviour
             {
                 // The outfit view is parented to this panel's parent, not to the panel, so it
                 // stays visible while the panel is hidden.
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_ClothViewPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(m_ClothViewPreb);
                 gameObject.transform.SetParent(base.transform.parent);
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -157,7 +157,7 @@ public class GBStageInfoView : MonoBehaviour
             {
                 // The detail and confirm views are children of the panel, so hiding the panel
                 // hides them too.
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_RecordDetailPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(m_RecordDetailPreb);
                 gameObject.transform.SetParent(base.transform);
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -174,7 +174,7 @@ public class GBStageInfoView : MonoBehaviour
         {
             if (m_ConfirmView == null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_ConfirmViewPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(m_ConfirmViewPreb);
                 gameObject.transform.SetParent(base.transform);
                 gameObject.transform.localScale = Vector3.one;
                 gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -410,7 +410,7 @@ public class GBStageInfoView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_RecordPreb);
+                    GameObject gameObject = UnityEngine.Object.Instantiate(m_RecordPreb);
                     gameObject.transform.SetParent(m_RecordParent);
                     gameObject.transform.localPosition = Vector3.zero;
                     gameObject.transform.localScale = Vector3.one;

@@ -34,7 +34,7 @@ public class GBossBox : MonoBehaviour
         {
             if(m_UnSelectView == null)
             {
-                var unSelectView = Instantiate(m_UnSelectPreb) as GameObject;
+                var unSelectView = Instantiate(m_UnSelectPreb);
                 unSelectView.transform.SetParent(transform);
                 RectTransform rect = unSelectView.GetComponent<RectTransform>();
                 if (rect != null)
@@ -56,7 +56,7 @@ public class GBossBox : MonoBehaviour
         {
             if(m_SelectView == null)
             {
-                var selectedView = Instantiate(m_SelectedPreb) as GameObject;
+                var selectedView = Instantiate(m_SelectedPreb);
                 selectedView.transform.SetParent(transform);
                 RectTransform rect = selectedView.GetComponent<RectTransform>();
                 if (rect != null)
@@ -79,7 +79,7 @@ public class GBossBox : MonoBehaviour
         {
             if(m_PrepareView == null)
             {
-                var prepareView = Instantiate(m_PreparePreb) as GameObject;
+                var prepareView = Instantiate(m_PreparePreb);
                 prepareView.transform.SetParent(transform);
                 RectTransform rect = prepareView.GetComponent<RectTransform>();
                 if (rect != null)
@@ -102,7 +102,7 @@ public class GBossBox : MonoBehaviour
         {
             if(m_SystemIntro == null)
             {
-                GameObject obj = (GameObject)Instantiate(m_SystemInfoPreb);
+                GameObject obj = Instantiate(m_SystemInfoPreb);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;

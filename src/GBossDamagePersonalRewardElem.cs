@@ -95,7 +95,7 @@ public class GBossDamagePersonalRewardElem : MonoBehaviour
                 {
                     // New instances are active because they are copies of the prefab object, so
                     // the reparent loop below picks them up.
-                    var obj = Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                    var obj = Instantiate(m_PreCommonRewardItem.gameObject);
                     m_TemplateRewardItems.Add(obj);
                 }
             }

@@ -84,7 +84,7 @@ public class GBossDamageRewardInfo : MonoBehaviour
         {
             foreach (var conf in elemConfs)
             {
-                var obj = Instantiate(m_BossDamagePersonalRewardElem.gameObject) as GameObject;
+                var obj = Instantiate(m_BossDamagePersonalRewardElem.gameObject);
                 var elem = obj.GetComponent<GBossDamagePersonalRewardElem>();
                 m_Elems.Add(conf.Key, elem);
                 elem.InitElem(conf.Value);

@@ -119,7 +119,7 @@ public class GBossFightView : MonoBehaviour
             // response. It is parented under this view and reused afterwards.
             if (m_BossChallengeRewardView == null)
             {
-                GameObject view = Instantiate(m_ChallengeRewardPrefab) as GameObject;
+                GameObject view = Instantiate(m_ChallengeRewardPrefab);
                 view.transform.SetParent(transform);
                 RectTransform rt = view.GetComponent<RectTransform>();
                 if (rt != null)
@@ -320,7 +320,7 @@ public class GBossFightView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject item = Instantiate(m_ReportItemPreb.gameObject) as GameObject;
+                    GameObject item = Instantiate(m_ReportItemPreb.gameObject);
                     m_ReportItems.Add(item);
                     extraItems.Add(item);
                 }
@@ -362,7 +362,7 @@ public class GBossFightView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject item = Instantiate(m_ReportItemPreb.gameObject) as GameObject;
+                    GameObject item = Instantiate(m_ReportItemPreb.gameObject);
                     m_ReportItems.Add(item);
                 }
             }
@@ -399,7 +399,7 @@ public class GBossFightView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject item = Instantiate(m_DamageBaseItemPreb) as GameObject;
+                    GameObject item = Instantiate(m_DamageBaseItemPreb);
                     m_RankItems.Add(item);
                 }
             }
@@ -439,7 +439,7 @@ public class GBossFightView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject item = Instantiate(m_RewardItemPreb) as GameObject;
+                    GameObject item = Instantiate(m_RewardItemPreb);
                     m_StageRewardItems.Add(item);
                 }
             }

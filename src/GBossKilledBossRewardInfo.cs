@@ -210,7 +210,7 @@ public class GBossKilledBossRewardInfo : MonoBehaviour
                 {
                     // A clone keeps the template's active state, so it is parented below only if
                     // the template is active.
-                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject);
                     m_StageRewardItems.Add(elem);
                 }
             }
@@ -256,7 +256,7 @@ public class GBossKilledBossRewardInfo : MonoBehaviour
                 }
                 else
                 {
-                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject);
                     m_GroupScoutRewardItems.Add(elem);
                 }
             }

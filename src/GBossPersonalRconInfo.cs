@@ -83,7 +83,7 @@ public class GBossPersonalRconInfo : MonoBehaviour
             {
                 foreach (var item in dic)
                 {
-                    GameObject cloneGo = GameObject.Instantiate(m_BossPersonalRconRewardElem.gameObject) as GameObject;
+                    GameObject cloneGo = GameObject.Instantiate(m_BossPersonalRconRewardElem.gameObject);
                     GBossPersonalRconRewardElem bossPersonalRconRewardElem = cloneGo.GetComponent<GBossPersonalRconRewardElem>(); ;
                     m_Elems.Add(item.Key, bossPersonalRconRewardElem);
                     bossPersonalRconRewardElem.InitElem(item.Value);

@@ -108,7 +108,7 @@ public class GBossPersonalRconRewardElem : MonoBehaviour
                 {
                     // A clone keeps the template's active state, so it is parented below only if
                     // the template is active.
-                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                    GameObject elem = GameObject.Instantiate(m_PreCommonRewardItem.gameObject);
                     m_TemplateRewardItems.Add(elem);
                 }
             }

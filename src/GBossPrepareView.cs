@@ -95,7 +95,7 @@ public class GBossPrepareView : MonoBehaviour
         {
             if (m_BossRconRewardView == null)
             {
-                GameObject rconRewardObj = GameObject.Instantiate(m_BossRconRewardViewPreb.gameObject) as GameObject;
+                GameObject rconRewardObj = GameObject.Instantiate(m_BossRconRewardViewPreb.gameObject);
                 rconRewardObj.transform.SetParent(this.transform);
 
                 RectTransform rconRewardTrans = rconRewardObj.GetComponent<RectTransform>();
@@ -123,7 +123,7 @@ public class GBossPrepareView : MonoBehaviour
         {
             if (null == m_BatchScoutView)
             {
-                GameObject batchViewObj = GameObject.Instantiate(m_BatchScoutViewPrefab.gameObject) as GameObject;
+                GameObject batchViewObj = GameObject.Instantiate(m_BatchScoutViewPrefab.gameObject);
                 batchViewObj.transform.SetParent(this.transform);
 
                 RectTransform batchViewTrans = batchViewObj.GetComponent<RectTransform>();
@@ -372,7 +372,7 @@ public class GBossPrepareView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject newElem = GameObject.Instantiate(m_PreCommonRewardItem) as GameObject;
+                    GameObject newElem = GameObject.Instantiate(m_PreCommonRewardItem);
                     m_StageRewardItems.Add(newElem);
                 }
             }
@@ -413,7 +413,7 @@ public class GBossPrepareView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject newElem = GameObject.Instantiate(m_PreCommonRewardItem) as GameObject;
+                    GameObject newElem = GameObject.Instantiate(m_PreCommonRewardItem);
                     m_GroupScoutRewardItems.Add(newElem);
                 }
             }
@@ -460,7 +460,7 @@ public class GBossPrepareView : MonoBehaviour
                     }
                     else
                     {
-                        GameObject newElem = GameObject.Instantiate(m_RankBaseItem) as GameObject;
+                        GameObject newElem = GameObject.Instantiate(m_RankBaseItem);
                         m_RankItems.Add(newElem);
                     }
                 }

@@ -48,8 +48,8 @@ public class GVGCamera : MonoBehaviour
 
     private void AdjustCamera()
     {
-        float num = (float)Screen.width / m_AspectWidth;
-        float num2 = (float)Screen.height / m_AspectHeight;
+        float num = Screen.width / m_AspectWidth;
+        float num2 = Screen.height / m_AspectHeight;
         // The height is scaled so the visible width matches the 960x540 reference. At 4:3 the size
         // becomes 5 × (4/3)/(16/9) = 3.75.
         m_TargetCamera.orthographicSize = m_OriSize * num2 / num;

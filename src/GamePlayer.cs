@@ -536,7 +536,7 @@ public class GamePlayer : MonoBehaviour
     {
         if (m_NpcTitle == null)
         {
-            GameObject titleGo = (GameObject)Instantiate(CommonUI.Instance.NpcPlayerTitle.gameObject);
+            GameObject titleGo = Instantiate(CommonUI.Instance.NpcPlayerTitle.gameObject);
             GlobalFunc.SetLayer(titleGo, EGameLayer.Player_Title, true);
             NpcPlayerTitle titleTip = titleGo.GetComponent<NpcPlayerTitle>();
             if (titleTip != null)
@@ -569,7 +569,7 @@ public class GamePlayer : MonoBehaviour
     {
         if (m_RoleTitle == null)
         {
-            GameObject titleGo = (GameObject)Instantiate(CommonUI.Instance.PlayerTitle.gameObject);
+            GameObject titleGo = Instantiate(CommonUI.Instance.PlayerTitle.gameObject);
             GlobalFunc.SetLayer(titleGo, EGameLayer.Player_Title, true);
             PlayerTitle titleTip = titleGo.GetComponent<PlayerTitle>();
             if (titleTip != null)
@@ -615,7 +615,7 @@ public class GamePlayer : MonoBehaviour
     {
         if (m_RoleEmoji == null)
         {
-            GameObject emojiGo = (GameObject)Instantiate(CommonUI.Instance.PlayerEmoji);
+            GameObject emojiGo = Instantiate(CommonUI.Instance.PlayerEmoji);
             GlobalFunc.SetLayer(emojiGo, EGameLayer.Player_Title, true);
             emojiGo.name = "PlayerEmoji";
             emojiGo.transform.SetParent(RolePivot.PlayerToCamH);

@@ -147,7 +147,7 @@ public class GemstoneBagView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_StonePre) as GameObject;
+                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_StonePre);
                     gameObject.transform.SetParent(this.m_Layout);
                     GlobalFunc.InitialRectTransform(gameObject.GetComponent<RectTransform>());
                     produceStoneItem = gameObject.GetComponent<ProduceStoneItem>();

@@ -328,7 +328,7 @@ public static class GlobalFunc
             }
             else
             {
-                GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
+                GameObject go = UnityEngine.Object.Instantiate(prefab);
                 go.transform.SetParent(container);
                 InitialTransform(go.transform);
                 brief = go.GetComponent<CommonItemBrief>();

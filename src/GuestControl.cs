@@ -58,7 +58,7 @@ public class GuestControl : MonoBehaviour
             }
             else
             {
-                GameObject go = Object.Instantiate(m_WeddingGustPre) as GameObject;
+                GameObject go = Object.Instantiate(m_WeddingGustPre);
                 item = go.GetComponent<WeddingGuestItem>();
                 item.InitTemplate(m_ParentTrans, m_GuestStatusControl, this);
             }

@@ -46,7 +46,7 @@ public class GuestStatusControl : MonoBehaviour
             }
             else
             {
-                GameObject go = Object.Instantiate(m_PreWeddingStatusItem) as GameObject;
+                GameObject go = Object.Instantiate(m_PreWeddingStatusItem);
                 item = go.GetComponent<GuestStatusItem>();
                 item.InitTemplate(m_StatusListHLG.transform, this);
             }

@@ -100,13 +100,13 @@ public class GuideBodyUI : MonoBehaviour
                 m_FrameImg.sprite = m_FrameSprites[0]; m_FrameImg.gameObject.SetActive(true); 
                 break;
             case EGuideFrame.GameHall:
-                m_FrameEffect = Instantiate(m_GameHallFramePrefab) as GameObject;
+                m_FrameEffect = Instantiate(m_GameHallFramePrefab);
                 break;
             case EGuideFrame.Mall:
-                m_FrameEffect = Instantiate(m_MallFramePrefab) as GameObject;
+                m_FrameEffect = Instantiate(m_MallFramePrefab);
                 break;
             case EGuideFrame.Activity:
-                m_FrameEffect = Instantiate(m_ActivityFramePrefab) as GameObject;
+                m_FrameEffect = Instantiate(m_ActivityFramePrefab);
                 break;
         }
 

@@ -644,7 +644,7 @@ public class GuideData
         // Relies on the enum values for a quest's steps being consecutive; the value after the
         // last step of a range is returned as is, and Max maps to itself so repeated calls stop
         // there.
-        EGuideStep newStep = (EGuideStep)(step + 1);
+        EGuideStep newStep = step + 1;
         return newStep;
     }
 

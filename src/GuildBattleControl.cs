@@ -97,7 +97,7 @@ public class GuildBattleControl : UIWindow
         {
             if (m_RewardBox == null)
             {
-                var win = Instantiate(m_RewardPreb) as GameObject;
+                var win = Instantiate(m_RewardPreb);
                 win.transform.SetParent(transform);
                 // If the prefab has no RectTransform, m_RewardBox stays null. Every later access
                 // then instantiates another copy.
@@ -119,7 +119,7 @@ public class GuildBattleControl : UIWindow
         {
             if (m_StageInfoView == null)
             {
-                var win = Instantiate(m_StageInfoViewPreb) as GameObject;
+                var win = Instantiate(m_StageInfoViewPreb);
                 win.transform.SetParent(transform);
                 // Same lazy pattern as the reward box. Without a RectTransform the view is not
                 // cached, and each access creates a new instance.
@@ -141,7 +141,7 @@ public class GuildBattleControl : UIWindow
         {
             if (m_RankRecordView == null)
             {
-                var win = Instantiate(m_RankViewPreb) as GameObject;
+                var win = Instantiate(m_RankViewPreb);
                 win.transform.SetParent(transform);
                 if (win.GetComponent<RectTransform>() != null)
                 {

@@ -64,7 +64,7 @@ public class GuildBossControl : UIWindow
             // component.
             if (m_GuildBossMapExchangeView == null)
             {
-                GameObject obj = GameObject.Instantiate(m_GuildBossMapExchangeViewPreb.gameObject) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_GuildBossMapExchangeViewPreb.gameObject);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -88,7 +88,7 @@ public class GuildBossControl : UIWindow
         {
             if (m_GBossReportView == null)
             {
-                GameObject obj = GameObject.Instantiate(m_GBossReportViewPrefab.gameObject) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_GBossReportViewPrefab.gameObject);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -113,7 +113,7 @@ public class GuildBossControl : UIWindow
         {
             if (m_SystemIntro == null)
             {
-                GameObject obj = (GameObject) GameObject.Instantiate(m_SystemInfoPreb);
+                GameObject obj = GameObject.Instantiate(m_SystemInfoPreb);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -175,7 +175,7 @@ public class GuildBossControl : UIWindow
         {
             if (m_GBossFightView == null)
             {
-                GameObject obj = GameObject.Instantiate(m_GBossFightViewPreb.gameObject) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_GBossFightViewPreb.gameObject);
                 obj.transform.SetParent(transform);
 
                 RectTransform rect = obj.GetComponent<RectTransform>();
@@ -377,7 +377,7 @@ public class GuildBossControl : UIWindow
         {
             if (index < m_Positions.Length)
             {
-                GameObject obj = GameObject.Instantiate(m_GBossMapStageItemPreb.gameObject) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_GBossMapStageItemPreb.gameObject);
                 obj.transform.SetParent(m_Positions[index]);
 
                 RectTransform rect = obj.GetComponent<RectTransform>();

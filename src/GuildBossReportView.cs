@@ -297,7 +297,7 @@ public class GBossReportView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject newReportItem = Instantiate(m_ReportItemPrefab.gameObject) as GameObject;
+                    GameObject newReportItem = Instantiate(m_ReportItemPrefab.gameObject);
                     m_ReportItems.Add(newReportItem);
                     // New items are also added to the pool, so the next full refresh reuses them.
                     unactiveItems.Add(newReportItem);
@@ -341,7 +341,7 @@ public class GBossReportView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject newReportItem = Instantiate(m_ReportItemPrefab.gameObject) as GameObject;
+                    GameObject newReportItem = Instantiate(m_ReportItemPrefab.gameObject);
                     m_ReportItems.Add(newReportItem);
                 }
             }
@@ -377,7 +377,7 @@ public class GBossReportView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject newReportRankItem = Instantiate(m_ReportRankItemPrefab.gameObject) as GameObject;
+                    GameObject newReportRankItem = Instantiate(m_ReportRankItemPrefab.gameObject);
                     m_ReportRankItems.Add(newReportRankItem);
                 }
             }

@@ -35,12 +35,12 @@ public class GuildInvitationItem : MonoBehaviour
         m_NameText.text = playerInfo.name;
         m_LevelText.text = SystemTips.GetTipsContent("All_Level") + playerInfo.level;
         m_FaceItem.InitImageItem(playerInfo.id, playerInfo.sex, playerInfo.headIcon, playerInfo.headFrameID);
-        m_SexImg.sprite = CommonUI.Instance.GetSexSmallSprite((Protocols.ESex)playerInfo.sex);
+        m_SexImg.sprite = CommonUI.Instance.GetSexSmallSprite(playerInfo.sex);
         m_SexImg.SetNativeSize();
         if (playerInfo.isVIP)
         {
             m_VipLevelImg.gameObject.SetActive(true);
-            m_VipLevelImg.sprite = CommonUI.Instance.GetVipBigSprite(playerInfo.isVIP, (int)playerInfo.vipLevel);
+            m_VipLevelImg.sprite = CommonUI.Instance.GetVipBigSprite(playerInfo.isVIP, playerInfo.vipLevel);
         }
         else
         {

@@ -113,7 +113,7 @@ public class GuildInvitationView : MonoBehaviour
         m_FriendInfos = itemInfoList;
         for (int i = m_Elems.Count; i < itemInfoList.Count; i++)
         {
-            GameObject obj = Instantiate(m_FriendElem) as GameObject;
+            GameObject obj = Instantiate(m_FriendElem);
             m_Elems.Add(obj.GetComponent<GuildInvitationItem>());
         }
         for (int i = 0; i < itemInfoList.Count; i++)

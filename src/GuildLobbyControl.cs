@@ -20,7 +20,7 @@ public class GuildLobbyControl : UIWindow
         {
             if (m_AppliedGuildView == null)
             {
-                GameObject obj = Instantiate(m_AppliedGuildViewPreb) as GameObject;
+                GameObject obj = Instantiate(m_AppliedGuildViewPreb);
                 obj.name = "AppliedGuildView";
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;

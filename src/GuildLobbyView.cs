@@ -183,7 +183,7 @@ public class GuildLobbyView : MonoBehaviour
         {
             if (m_CreateGuildView == null)
             {
-                GameObject obj = Instantiate(m_CreateGuildViewPreb) as GameObject;
+                GameObject obj = Instantiate(m_CreateGuildViewPreb);
                 obj.name = "CreateGuildView";
                 obj.transform.SetParent(transform.parent);
                 obj.transform.localScale = Vector3.one;

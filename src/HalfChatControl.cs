@@ -43,7 +43,7 @@ public class HalfChatControl : MonoBehaviour, IStaticAttachedCommonUI
         {
             if (m_ExchangeView == null)
             {
-                GameObject go = (GameObject)Instantiate(m_ExchangeViewPreb);
+                GameObject go = Instantiate(m_ExchangeViewPreb);
                 go.name = "ExchangeView";
                 go.transform.SetParent(gameObject.transform);
                 go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -127,7 +127,7 @@ public class HalfChatControl : MonoBehaviour, IStaticAttachedCommonUI
         CommonUI.Instance.MiniChatControl.ResetJudgeRecord();
         if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCESCENE)
         {
-            DanceMiniChatControl controlLogic = FindObjectOfType<DanceMiniChatControl>() as DanceMiniChatControl;
+            DanceMiniChatControl controlLogic = FindObjectOfType<DanceMiniChatControl>();
             if (controlLogic != null)
             {
                 controlLogic.ResetJudgeRecord();

@@ -513,7 +513,7 @@ public class HalfChatElem : ChatElemBase
             GameObject newObj;
             if (m_VoiceItem == null)
             {
-                newObj = Instantiate(m_VoiceItemPrefab.gameObject) as GameObject;
+                newObj = Instantiate(m_VoiceItemPrefab.gameObject);
                 newObj.transform.SetParent(parent);
                 newObj.transform.localScale = Vector3.one;
                 newObj.transform.localPosition = Vector3.zero;

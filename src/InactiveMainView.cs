@@ -59,7 +59,7 @@ public class InactiveMainView : MonoBehaviour
 		{
 			if (m_SystemIntro == null)
 			{
-				GameObject obj = (GameObject)UnityEngine.Object.Instantiate(m_SystemInfoPreb);
+				GameObject obj = UnityEngine.Object.Instantiate(m_SystemInfoPreb);
 				// The intro is parented to this view's parent rather than to the view itself, so
 				// hiding this view does not hide the intro.
 				obj.transform.SetParent(base.transform.parent);
@@ -80,7 +80,7 @@ public class InactiveMainView : MonoBehaviour
 		{
 			if (m_ManualBuyConfirmBox == null)
 			{
-				GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(m_BuyTipsPreb.gameObject);
+				GameObject gameObject = UnityEngine.Object.Instantiate(m_BuyTipsPreb.gameObject);
 				// The confirm box is a child of this view, so it is hidden along with it.
 				gameObject.transform.SetParent(base.transform);
 				gameObject.transform.localPosition = Vector3.zero;
@@ -139,7 +139,7 @@ public class InactiveMainView : MonoBehaviour
 		int num = ((m_LevelConf.UnlockTaskType != 0) ? (m_Infos.Count + 1) : m_Infos.Count);
 		for (int j = m_RewardItems.Count; j < num; j++)
 		{
-			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb) as GameObject;
+			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb);
 			m_RewardItems.Add(item.GetComponent<InactiveRewardItem>());
 			Transform transform = item.gameObject.transform;
 			transform.SetParent(m_RewardContainer);
@@ -174,7 +174,7 @@ public class InactiveMainView : MonoBehaviour
 		}
 		for (int j = m_SpecialItems.Count; j < m_SpecialInfos.Count; j++)
 		{
-			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb) as GameObject;
+			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb);
 			m_SpecialItems.Add(item.GetComponent<InactiveRewardItem>());
 			Transform transform = item.gameObject.transform;
 			transform.SetParent(m_SpecialRewardContainer);

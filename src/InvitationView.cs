@@ -71,7 +71,7 @@ public class InvitationView : MonoBehaviour
 		if (this.m_InvitationTime.ContainsKey(playerId))
 		{
 			TimeSpan timeSpan = DateTime.Now.Subtract(this.m_InvitationTime[playerId]);
-			return timeSpan.TotalSeconds >= (double)this.m_InviteInterval;
+			return timeSpan.TotalSeconds >= m_InviteInterval;
 		}
 		return true;
 	}
@@ -280,7 +280,7 @@ public class InvitationView : MonoBehaviour
 			{
 				ulong num = list[i];
 				DateTime dateTime = this.m_InvitationTime[num];
-				if (DateTime.Now.Subtract(dateTime).TotalSeconds >= (double)this.m_InviteInterval)
+				if (DateTime.Now.Subtract(dateTime).TotalSeconds >= m_InviteInterval)
 				{
 					this.m_InvitationTime.Remove(num);
 				}

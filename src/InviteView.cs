@@ -272,7 +272,7 @@ public class InviteView : MonoBehaviour
             m_BeGreetingText.text = ntf.word;
             m_SenderPlayerName.text = ntf.senderName;
             m_SenderRoleId = ntf.senderRoleId;
-            m_BeGreetingFaceItem.InitImageItem(ntf.senderRoleId, (ESex) ntf.senderSex, ntf.senderHeadIcon,ntf.senderHeadFrameID);
+            m_BeGreetingFaceItem.InitImageItem(ntf.senderRoleId, ntf.senderSex, ntf.senderHeadIcon,ntf.senderHeadFrameID);
             // Picks the couple label when couple data exists with a nonzero CoupleId, and the
             // temporary-couple label otherwise.
             bool isCouple = CoupleLogic.Instance.MyCoupleData.GetCoupleData() != null &&

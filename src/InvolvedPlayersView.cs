@@ -160,7 +160,7 @@ public class InvolvedPlayersView : MonoBehaviour
         }
         else
         {
-            GameObject gameObject = Object.Instantiate(m_TurnPreb) as GameObject;
+            GameObject gameObject = Object.Instantiate(m_TurnPreb);
             indianaTurnItem = gameObject.GetComponent<IndianaTurnItem>();
             Transform transform = gameObject.transform;
             transform.SetParent(m_TurnLayout);

@@ -185,7 +185,7 @@ public class ItemBagControl : UIWindow
         // Share switch on each enable.
         if(m_CaptureScreenShotToShareElem == null)
         {
-            m_CaptureScreenShotToShareElem = (Instantiate(m_ScreenShotPrefab) as GameObject).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
             RectTransform captrueRectTrans = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             captrueRectTrans.transform.SetParent(transform);
             captrueRectTrans.localScale = Vector3.one;
@@ -541,7 +541,7 @@ public class ItemBagControl : UIWindow
     {
         if (m_RenameCollocation == null)
         {
-            GameObject colObj = (GameObject)Instantiate(m_RenameColObj);
+            GameObject colObj = Instantiate(m_RenameColObj);
             colObj.transform.SetParent(transform);
             colObj.name = "RenameCollocation";
             RectTransform rectTransform = colObj.GetComponent<RectTransform>();
@@ -733,7 +733,7 @@ public class ItemBagControl : UIWindow
     {
         if (m_ColErrorView == null)
         {
-            GameObject obj = (GameObject)Instantiate(m_ColErrorViewObj);
+            GameObject obj = Instantiate(m_ColErrorViewObj);
             obj.transform.SetParent(transform);
             obj.name = "CollocationErrorView";
             RectTransform rectTransform = obj.GetComponent<RectTransform>();
@@ -749,7 +749,7 @@ public class ItemBagControl : UIWindow
     {
         if (m_UseItemView == null)
         {
-            GameObject useItemObj = (GameObject)Instantiate(m_UseItemViewPreb);
+            GameObject useItemObj = Instantiate(m_UseItemViewPreb);
             useItemObj.transform.SetParent(transform);
             useItemObj.transform.localPosition = Vector3.zero;
             useItemObj.transform.localScale = Vector3.one;

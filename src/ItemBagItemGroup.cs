@@ -229,7 +229,7 @@ public class ItemBagItemGroup : MonoBehaviour
 			}
 			else
 			{
-				GameObject tempObj = (GameObject)Instantiate(m_ItemElemPreb);
+				GameObject tempObj = Instantiate(m_ItemElemPreb);
 				// After reparenting under the layout, scale and position are reset so the new
 				// element sits in the grid at its normal size.
 				tempObj.transform.SetParent(m_Layout.transform);

@@ -107,7 +107,7 @@ public class ItemBagRightToggles : MonoBehaviour
 			}
 			else
 			{
-				GameObject tempObj = (GameObject)Instantiate(m_ToggleItemPreb);
+				GameObject tempObj = Instantiate(m_ToggleItemPreb);
 				tempObj.transform.SetParent(m_Layout.transform);
 				tempObj.transform.localScale = Vector3.one;
 				tempObj.transform.localPosition = Vector3.zero;

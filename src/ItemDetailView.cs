@@ -414,7 +414,7 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
             m_Player = null;
         }
 
-        if (m_ItemIcon.ItemStaticData.Sex == 0 || (int)m_ItemIcon.ItemStaticData.Sex == (int)GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex)
+        if (m_ItemIcon.ItemStaticData.Sex == 0 || m_ItemIcon.ItemStaticData.Sex == (int)GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex)
         {
             if (m_Player == null)
             {

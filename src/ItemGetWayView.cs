@@ -165,7 +165,7 @@ public class ItemGetWayView : MonoBehaviour
             }
             else
             {
-                GameObject obj = Instantiate(m_GetWayItem.gameObject) as GameObject;
+                GameObject obj = Instantiate(m_GetWayItem.gameObject);
                 obj.transform.SetParent(parent);
                 // Resets position and scale after reparenting so a fresh row sits cleanly under
                 // the layout parent.

@@ -22,7 +22,7 @@ public class KickPlayerWnd : MonoBehaviour
 		{
 			if (this.m_CardItem == null)
 			{
-				this.m_CardItem = (UnityEngine.Object.Instantiate(this.m_PreCardItem.gameObject) as GameObject).GetComponent<BusinessCardItem>();
+				this.m_CardItem = UnityEngine.Object.Instantiate(this.m_PreCardItem.gameObject).GetComponent<BusinessCardItem>();
 				this.m_CardItem.InitTemplate(this.m_CardParent);
 			}
 			this.m_CardItem.RefreshUI(playerByPosition.ConverToBusinessCardInfo());

@@ -71,7 +71,7 @@ public class LanbetecCheatControl : MonoBehaviour
         var iterator = iter.GetEnumerator();
         while (iterator.MoveNext())
         {
-            var data = iterator.Current as LanbetecCheatStaticData;
+            var data = iterator.Current;
             if (data != null && !string.IsNullOrEmpty(data.name))
             {
                 // Add throws if two config rows share a name.

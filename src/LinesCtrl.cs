@@ -37,7 +37,7 @@ public class LinesCtrl : MonoBehaviour {
                 item = m_LinePool[0];
                 m_LinePool.RemoveAt(0);
             } else {
-                item = (Instantiate(m_PreLineItem) as GameObject).GetComponent<LineItem>();
+                item = Instantiate(m_PreLineItem).GetComponent<LineItem>();
                 item.InitTemplate(m_LineItemParent, this);
             }
             item.RefreshData(lineInfo);

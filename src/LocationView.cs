@@ -53,7 +53,7 @@ public class LocationView : MonoBehaviour
             {
                 break;
             }
-            GameObject locationItemGo = Instantiate(m_LocationItemPreb) as GameObject;
+            GameObject locationItemGo = Instantiate(m_LocationItemPreb);
             // Items are scaled to one and placed at zero after reparenting so the grid layout
             // positions them.
             locationItemGo.transform.SetParent(m_GridLayoutGroup.transform);

@@ -49,7 +49,7 @@ public class LoveInviteControl : MonoBehaviour
     {
         if (m_InviteView == null)
         {
-            GameObject obj = (GameObject) GameObject.Instantiate(m_InviteViewPrefab.gameObject);
+            GameObject obj = GameObject.Instantiate(m_InviteViewPrefab.gameObject);
             m_InviteView = obj.GetComponent<InviteView>();
             RectTransform rect = m_InviteView.gameObject.GetComponent<RectTransform>();
             rect.SetParent(m_Parent);

@@ -50,7 +50,7 @@ public class LuckTreasureControl : UIWindow
         {
             if (m_GetRewardBox == null)
             {
-                GameObject box = (GameObject)GameObject.Instantiate(m_GetRewardPreb);
+                GameObject box = GameObject.Instantiate(m_GetRewardPreb);
                 box.transform.SetParent(this.transform);
                 box.transform.localPosition = Vector3.zero;
                 box.transform.localScale = Vector3.one;
@@ -74,7 +74,7 @@ public class LuckTreasureControl : UIWindow
         {
             if (m_SystemIntro == null)
             {
-                GameObject descriptionObj = (GameObject)GameObject.Instantiate(m_SystemDescriptionPre.gameObject);
+                GameObject descriptionObj = GameObject.Instantiate(m_SystemDescriptionPre.gameObject);
                 descriptionObj.transform.SetParent(this.transform);
                 descriptionObj.transform.localPosition = Vector3.zero;
                 descriptionObj.transform.localScale = Vector3.one;
@@ -486,7 +486,7 @@ public class LuckTreasureControl : UIWindow
                     m_Elems[i].gameObject.SetActive(true);
                     continue;
                 }
-                GameObject tagObj = GameObject.Instantiate(m_TreasureItem) as GameObject;
+                GameObject tagObj = GameObject.Instantiate(m_TreasureItem);
                 m_Elems.Add(tagObj.GetComponent<TreasureItem>());
                 Transform tf = tagObj.gameObject.transform;
                 tf.SetParent(m_ItemLayout);

@@ -100,7 +100,7 @@ public class LyricMatchMark : MatchMarkBase
         ERoundRank eRankAchieve = ERoundRank.Miss;
         if (lyricRoundInfo.opera == EKaraokeOpera.SingleDirection || lyricRoundInfo.opera == EKaraokeOpera.DoubleDirection)
         {
-            eRankAchieve = (ERoundRank)lyricRoundInfo.rank;
+            eRankAchieve = lyricRoundInfo.rank;
         }
         else
         {

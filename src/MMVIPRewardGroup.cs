@@ -47,7 +47,7 @@ public class MMVIPRewardGroup : MonoBehaviour
                 {
                     // New cells are left active, so the loop below parents them under
                     // m_RewardParent and fills them.
-                    GameObject item = Object.Instantiate(this.m_PreCommonRewardItem.gameObject) as GameObject;
+                    GameObject item = Object.Instantiate(this.m_PreCommonRewardItem.gameObject);
                     this.m_TemplateRewardItems.Add(item.GetComponent<MMVIPRewardItem>());
                 }
             }

@@ -93,7 +93,7 @@ public class MailDetailView : MonoBehaviour {
             } else {
                 // New slots are added only when the pool is too small; slots are reused and hidden
                 // but never destroyed.
-                GameObject attacherObj = (GameObject) Instantiate (m_AttachItemPreb);
+                GameObject attacherObj = Instantiate(m_AttachItemPreb);
                 attacherObj.transform.SetParent (m_AttacherParent.transform);
                 attacherObj.transform.localScale = Vector3.one;
                 attacherObj.transform.localPosition = Vector3.zero;

@@ -234,7 +234,7 @@ public class MailElemGroup : MonoBehaviour {
             if (i < mailElemCount) {
                 mailElem = m_MailElemList[i];
             } else {
-                GameObject elemObj = (GameObject)Instantiate(m_MailElemPreb);
+                GameObject elemObj = Instantiate(m_MailElemPreb);
                 elemObj.transform.SetParent(m_Layout.transform);
                 elemObj.transform.localScale = Vector3.one;
                 elemObj.transform.localPosition = Vector3.zero;

@@ -33,7 +33,7 @@ public class MallGoodsTogglesGroup : MonoBehaviour
             }
             else
             {
-                GameObject obj = Instantiate(m_GoodsTogglePreb) as GameObject;
+                GameObject obj = Instantiate(m_GoodsTogglePreb);
                 toggleItem = obj.GetComponent<MallGoodsToggleItem>();
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;

@@ -92,7 +92,7 @@ public class ManualBuyExpBox : MonoBehaviour
         {
             if (m_ManualBuyConfirmBox == null)
             {
-                GameObject game = GameObject.Instantiate(m_BuyTipsPreb.gameObject) as GameObject;
+                GameObject game = GameObject.Instantiate(m_BuyTipsPreb.gameObject);
                 game.transform.SetParent(transform.parent);
                 game.transform.localPosition = Vector3.zero;
                 game.transform.localScale = Vector3.one;

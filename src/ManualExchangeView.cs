@@ -247,7 +247,7 @@ public class ManualExchangeView : MonoBehaviour
 		// Config key 12 is treated as the final point threshold for both the label and the slider
 		// fraction. For example, 30 of 120 points fills the slider to 0.25.
 		m_CurPoints.text = "<color=#3AFF00>" + m_CurPoint + "</color>/" + ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
-		m_PointsSlider.value = (float)m_CurPoint / (float)ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
+		m_PointsSlider.value = m_CurPoint / (float)ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
 		m_InactivedQuestView.ShowView(rsp.template, rsp.curExchangeQuestState);
 		// Must run before SetContentPosition, which reads rewardSet and the element positions set
 		// here.
@@ -277,7 +277,7 @@ public class ManualExchangeView : MonoBehaviour
 		}
 		else
 		{
-			m_PointsSlider.value = (float)m_CurPoint / (float)ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
+			m_PointsSlider.value = m_CurPoint / (float)ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
 			m_CurPointDesc.text = SystemTips.GetTipsContent("Manual_PiecesTxt");
 			m_CurPoints.text = "<color=#3AFF00>" + m_CurPoint + "</color>/" + ManualLogic.Instance.m_DicPointsRewardConf[12].NeedPoints;
 			CheckAndReusePointRewardItem(ManualLogic.Instance.m_PointsReward);
@@ -374,7 +374,7 @@ public class ManualExchangeView : MonoBehaviour
 		}
 		for (int j = m_InactivedElems.Count; j < ManualLogic.Instance.m_DicPointsRewardConf.Count; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_RewardPreb) as GameObject;
+			GameObject gameObject = UnityEngine.Object.Instantiate(m_RewardPreb);
 			ChestItemElement component = gameObject.GetComponent<ChestItemElement>();
 			m_InactivedElems.Add(component);
 			Transform transform = component.transform;
@@ -398,7 +398,7 @@ public class ManualExchangeView : MonoBehaviour
 				Transform transform2 = m_InactivedElems[current.Key - 1].transform;
 				// Positions are proportional along a 1546-unit track. For example, 60 of 120
 				// points places the element at x=773.
-				float num = 1546f * ((float)current.Value.NeedPoints / (float)needPoints);
+				float num = 1546f * (current.Value.NeedPoints / (float)needPoints);
 				transform2.localPosition = new Vector3(num, 37f, 0f);
 				m_InactivedElems[current.Key - 1].IntiItemElem(current.Value, hadReward, m_CurPoint);
 				m_InactivedElems[current.Key - 1].gameObject.SetActive(true);
@@ -429,7 +429,7 @@ public class ManualExchangeView : MonoBehaviour
 		}
 		for (int j = m_RewardList.Count; j < m_Infos.Count; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_ExchangePreb) as GameObject;
+			GameObject gameObject = UnityEngine.Object.Instantiate(m_ExchangePreb);
 			ManualExchangeItem component = gameObject.GetComponent<ManualExchangeItem>();
 			m_RewardList.Add(component);
 			Transform transform = component.transform;
@@ -463,7 +463,7 @@ public class ManualExchangeView : MonoBehaviour
 		yield return new WaitForSeconds(1f);
 		// Duration is the distance from the starting offset at about -405, divided by the speed.
 		// For example, a target of x=40 gives 445/200 = 2.225 s.
-		float time = (m_TargetPosition.x + 405f) / (float)m_Speed;
+		float time = (m_TargetPosition.x + 405f) / m_Speed;
 		TweenPosition.Tween(m_Content.gameObject, m_TargetPosition, true, EaseType.Linear, LoopType.None, time, null);
 	}
 

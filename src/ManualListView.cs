@@ -157,7 +157,7 @@ public class ManualListView : MonoBehaviour
 	private ManualRewardElem CreateElems()
 	{
 		ManualRewardElem result = null;
-		GameObject gameObject = UnityEngine.Object.Instantiate(m_ManualRewardElemPreb) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(m_ManualRewardElemPreb);
 		result = gameObject.GetComponent<ManualRewardElem>();
 		Transform transform = gameObject.gameObject.transform;
 		transform.SetParent(m_HorizontalLayoutGroup.transform);

@@ -54,7 +54,7 @@ public class ManualMainView : MonoBehaviour
         {
             if (m_ManualBuyExpBox == null)
             {
-                GameObject temp = (GameObject)GameObject.Instantiate(m_BuyExpBox.gameObject);
+                GameObject temp = GameObject.Instantiate(m_BuyExpBox.gameObject);
                 temp.transform.SetParent(transform.parent.parent);
                 temp.transform.localPosition = Vector3.zero;
                 temp.transform.localScale = Vector3.one;

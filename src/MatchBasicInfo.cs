@@ -48,7 +48,7 @@ public class MatchBasicInfo : MonoBehaviour
         {
             if (m_SettingsView == null)
             {
-                GameObject objView = Instantiate(m_SceneSettingsViewPreb) as GameObject;
+                GameObject objView = Instantiate(m_SceneSettingsViewPreb);
                 objView.name = "SceneSettingsView";
                 objView.transform.SetParent(GetUiCanvas() ?? transform);
                 objView.transform.SetAsLastSibling();

@@ -123,7 +123,7 @@ public abstract class MatchControlBase : UIWindow
         // Match panel
         if (m_MatchBasicPreb != null && m_MatchBasicRoot != null)
         {
-            GameObject obj = GameObject.Instantiate(m_MatchBasicPreb) as GameObject;
+            GameObject obj = GameObject.Instantiate(m_MatchBasicPreb);
             obj.transform.SetParent(m_MatchBasicRoot);
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localScale = Vector3.one;
@@ -136,7 +136,7 @@ public abstract class MatchControlBase : UIWindow
         {
             if (m_MarkBasicRoot != null && m_GuildBossPanelPreb != null)
             {
-                GameObject obj = GameObject.Instantiate(m_GuildBossPanelPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_GuildBossPanelPreb);
                 obj.transform.SetParent(m_MarkBasicRoot);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -151,14 +151,14 @@ public abstract class MatchControlBase : UIWindow
                 // of them are refreshed together.
                 if (m_MarkBasicPreb != null && m_MarkBasicRoot != null)
                 {
-                    GameObject obj2 = GameObject.Instantiate(m_MarkBasicPreb) as GameObject;
+                    GameObject obj2 = GameObject.Instantiate(m_MarkBasicPreb);
                     obj2.transform.SetParent(m_MarkBasicRoot);
                     obj2.transform.localPosition = new Vector3(0, 5, 0);
                     obj2.transform.localScale = Vector3.one;
                     m_MarkBasic = obj2.GetComponent<MarkPanelBasic>();
                 }
 
-                GameObject obj = GameObject.Instantiate(m_DramaStarPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_DramaStarPreb);
                 obj.transform.SetParent(m_MarkBasicRoot);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -172,7 +172,7 @@ public abstract class MatchControlBase : UIWindow
             // stays non-null, and the refresh calls elsewhere check exactly that.
             if (m_MarkBasicPreb != null && m_MarkBasicRoot != null && WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.SINGLE_TEAM)
             {
-                GameObject obj = GameObject.Instantiate(m_MarkBasicPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_MarkBasicPreb);
                 obj.transform.SetParent(m_MarkBasicRoot);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -181,7 +181,7 @@ public abstract class MatchControlBase : UIWindow
 
             if (m_TeamMarkBasicPreb != null && m_MarkBasicRoot != null && WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.NORMAL_TEAM)
             {
-                GameObject obj = GameObject.Instantiate(m_TeamMarkBasicPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_TeamMarkBasicPreb);
                 obj.transform.SetParent(m_MarkBasicRoot);
                 obj.transform.localPosition = new Vector3(0, -40, 0);
                 obj.transform.localScale = Vector3.one;
@@ -190,7 +190,7 @@ public abstract class MatchControlBase : UIWindow
 
             if (m_TrueLoveMarkPreb != null && m_MarkBasicRoot != null && WaitRoomLogic.waitRoomlogic.TeamMode == EDanceTeamMode.LOVER_TEAM)
             {
-                GameObject obj = GameObject.Instantiate(m_TrueLoveMarkPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_TrueLoveMarkPreb);
                 obj.transform.SetParent(m_MarkBasicRoot);
                 obj.transform.localPosition = new Vector3(0, -40, 0);
                 obj.transform.localScale = Vector3.one;
@@ -203,7 +203,7 @@ public abstract class MatchControlBase : UIWindow
         //Cal extro mark panel
         if (m_MarkExtraPreb != null && m_MarkExtraRoot != null)
         {
-            GameObject extraObj = GameObject.Instantiate(m_MarkExtraPreb) as GameObject;
+            GameObject extraObj = GameObject.Instantiate(m_MarkExtraPreb);
             extraObj.transform.SetParent(m_MarkExtraRoot);
             extraObj.transform.localPosition = Vector3.zero;
             extraObj.transform.localScale = Vector3.one;
@@ -213,7 +213,7 @@ public abstract class MatchControlBase : UIWindow
         //mini chat
         if (m_DanceMiniChatPreb != null)
         {
-            GameObject chatObj = GameObject.Instantiate(m_DanceMiniChatPreb) as GameObject;
+            GameObject chatObj = GameObject.Instantiate(m_DanceMiniChatPreb);
             chatObj.transform.SetParent(UICanvas.transform);
             chatObj.transform.localPosition = Vector3.zero;
             chatObj.transform.localScale = Vector3.one;

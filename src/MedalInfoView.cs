@@ -47,7 +47,7 @@ public class MedalInfoView : MonoBehaviour
             // parented afterwards and are reused next time.
             for(int i = childCount; i < conLength; i ++)
             {
-                obj = GameObject.Instantiate(this.m_MedalInfoItemPrefab) as GameObject;
+                obj = GameObject.Instantiate(this.m_MedalInfoItemPrefab);
                 // Scale and position are reset after parenting, since SetParent keeps world values
                 // by default.
                 obj.transform.SetParent(this.m_ItemParent);

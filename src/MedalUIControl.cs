@@ -50,7 +50,7 @@ public class MedalUIControl : MonoBehaviour
         {
             if (m_SystemIntro == null)
             {
-                GameObject tipsObj = (GameObject)Instantiate(m_SystemInfoPreb);
+                GameObject tipsObj = Instantiate(m_SystemInfoPreb);
                 tipsObj.transform.SetParent(transform.parent);
                 tipsObj.transform.localPosition = Vector3.zero;
                 tipsObj.transform.localScale = Vector3.one;
@@ -73,7 +73,7 @@ public class MedalUIControl : MonoBehaviour
         {
             if (m_MedalInfoView == null)
             {
-                GameObject MedalInfoObj = (GameObject)Instantiate(m_MedalInfoViewPrefab);
+                GameObject MedalInfoObj = Instantiate(m_MedalInfoViewPrefab);
                 MedalInfoObj.transform.SetParent(transform.parent);
                 MedalInfoObj.transform.localPosition = Vector3.zero;
                 MedalInfoObj.transform.localScale = Vector3.one;
@@ -136,7 +136,7 @@ public class MedalUIControl : MonoBehaviour
         int Count = 8;
         for (int i = 0; i < Count; i++)
         {
-            GameObject obj = (GameObject)Instantiate(m_MedalItemPrefab);
+            GameObject obj = Instantiate(m_MedalItemPrefab);
             obj.transform.SetParent(m_HeadMediaItemsParent);
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;
@@ -171,7 +171,7 @@ public class MedalUIControl : MonoBehaviour
         int[] types = { (int)EMedalType.All, (int)EMedalType.Tiaowu, (int)EMedalType.Qita, (int)EMedalType.Miyou, (int)EMedalType.Wutuan };
         for (int i = 0; i < types.Length; i++)
         {
-            GameObject obj = (GameObject)Instantiate(m_MyMediaTypeTabPrefab);
+            GameObject obj = Instantiate(m_MyMediaTypeTabPrefab);
             obj.transform.SetParent(m_MyMediaTypeTabToggleGroup.transform);
             obj.transform.localScale = Vector3.one;
             obj.transform.localPosition = Vector3.zero;
@@ -297,7 +297,7 @@ public class MedalUIControl : MonoBehaviour
             }
             for (int i = TransCount; i < medalCount; i++)
             {
-                GameObject obj = (GameObject)Instantiate(m_MedalItemPrefab);
+                GameObject obj = Instantiate(m_MedalItemPrefab);
                 obj.transform.SetParent(m_MyMediaItemsParent);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

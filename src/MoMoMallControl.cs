@@ -309,7 +309,7 @@ public class MoMoMallControl : UIWindow
 
         if (m_CaptureScreenShotToShareElem == null)
         {
-            m_CaptureScreenShotToShareElem = (Instantiate(m_ScreenShotPrefab) as GameObject).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
 
             RectTransform view_rect = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             view_rect.transform.SetParent(transform);
@@ -323,7 +323,7 @@ public class MoMoMallControl : UIWindow
 
         if (m_WishPanelControl == null)
         {
-            m_WishPanelControl = (Instantiate(m_PreWishPanel) as GameObject).GetComponent<WishPanelControl>();
+            m_WishPanelControl = Instantiate(m_PreWishPanel).GetComponent<WishPanelControl>();
             m_WishPanelControl.gameObject.SetActive(false);
             var rect = m_WishPanelControl.GetComponent<RectTransform>();
             rect.SetParent(transform);
@@ -1729,7 +1729,7 @@ public class MoMoMallControl : UIWindow
                 }
                 else
                 {
-                    GameObject obj = (GameObject)Instantiate(m_GoodItemPreb);
+                    GameObject obj = Instantiate(m_GoodItemPreb);
                     obj.name = "GoodsItem" + i;
                     obj.transform.SetParent(m_RecommendGrid.transform);
                     obj.transform.localScale = Vector3.one;
@@ -1782,7 +1782,7 @@ public class MoMoMallControl : UIWindow
                 }
                 else
                 {
-                    GameObject obj = (GameObject)Instantiate(m_GoodItemPreb);
+                    GameObject obj = Instantiate(m_GoodItemPreb);
                     obj.name = "GoodsItem" + i;
                     obj.transform.SetParent(m_GoodGrid.transform);
                     obj.transform.localScale = Vector3.one;

@@ -29,7 +29,7 @@ public class ModifyBasicInfoView : MonoBehaviour
         {
             if (m_LocationView == null)
             {
-                GameObject locationViewGo = (GameObject)GameObject.Instantiate(m_LocationViewPreb);
+                GameObject locationViewGo = GameObject.Instantiate(m_LocationViewPreb);
                 locationViewGo.transform.SetParent(transform);
                 RectTransform rectTransformLocationView = locationViewGo.GetComponent<RectTransform>();
                 rectTransformLocationView.anchoredPosition3D = Vector3.zero;

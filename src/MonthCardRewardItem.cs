@@ -24,7 +24,7 @@ public class MonthCardRewardItem : CommonItemBase
 
         if (null != gameItem)
         {
-            InitItem((int)gameItem.ItemId, false, true);
+            InitItem(gameItem.ItemId, false, true);
             mTxtDesc.text = string.Empty;
             // The count suffix is added only for counts above one, e.g. 5 gives "Name  X5".
             if (gameItem.ItemCount > 1)

@@ -66,8 +66,8 @@ public class MoodBoard : MonoBehaviour
                 {
                     PlayerBehaviourReportReq req = new PlayerBehaviourReportReq();
                     req.behaviourId = 8;
-                    req.param1 = (int)i;
-                    req.param2 = (int)(SignInLogic.signInLogic.m_IsLongClick ? 1 : 0);
+                    req.param1 = i;
+                    req.param2 = SignInLogic.signInLogic.m_IsLongClick ? 1 : 0;
                     GlobalFunc.SendPlayerBehavious(req);
 
                     PlayerBehaviourReportReq req2 = new PlayerBehaviourReportReq();
@@ -139,7 +139,7 @@ public class MoodBoard : MonoBehaviour
 
         for (int i = createdCount; i < MoodNum; ++i)
         {
-            GameObject item = Instantiate(m_MoodItemPrefab.gameObject) as GameObject;
+            GameObject item = Instantiate(m_MoodItemPrefab.gameObject);
             item.transform.SetParent(m_MoodItemContainer);
             item.transform.localPosition = Vector3.zero;
             item.transform.localScale = Vector3.one;

@@ -58,7 +58,7 @@ public class MoppingSucView : MonoBehaviour {
             if(item.GetType() == typeof(GameResourceItem))
             {
                 GameResourceItem resItem = (GameResourceItem)item;
-                if((int)resItem.ItemId >=200 && (int)resItem.ItemId <= 255)
+                if(resItem.ItemId >= 200 && resItem.ItemId <= 255)
                 {
                     count = resItem.ItemCount;
                     m_RewardInfos.RemoveAt(i);

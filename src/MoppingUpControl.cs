@@ -378,9 +378,9 @@ public class MoppingUpControl : MonoBehaviour {
 	private string CalOnlineTime(float seconds)
 	{
 		int secondInt = (int)seconds;
-		int hour = (int)(secondInt / 3600);
-		int minute = (int)((secondInt - hour * 3600) / 60);
-		int second = (int)(secondInt - hour * 3600 - minute * 60);
+		int hour = secondInt / 3600;
+		int minute = (secondInt - hour * 3600) / 60;
+		int second = secondInt - hour * 3600 - minute * 60;
 		if (hour > 0)
 		{
 			return string.Format("{0:D2}:{1:D2}:{2:D2}", hour,minute, second);

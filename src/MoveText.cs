@@ -147,7 +147,7 @@ public class MoveText : MonoBehaviour
 
             // The second slot is a clone of the original text. Tweens copied with it are removed
             // below.
-            m_TextRight = (GameObject.Instantiate(m_TextLeft.gameObject) as GameObject).GetComponent<Text>();
+            m_TextRight = GameObject.Instantiate(m_TextLeft.gameObject).GetComponent<Text>();
             m_TextRight.transform.SetParent(transform);
             m_TextRight.transform.localScale = Vector3.one;
             m_TextRight.transform.localRotation = Quaternion.identity;

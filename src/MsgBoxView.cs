@@ -101,7 +101,7 @@ public class MsgBoxView : MonoBehaviour
 			}
 			else
 			{
-				GameObject go = Instantiate(m_MsgBoxItemPreb) as GameObject;
+				GameObject go = Instantiate(m_MsgBoxItemPreb);
                 go.name = "MsgBoxViewItem" + i;
 				go.transform.SetParent(m_PageScrollGrid.transform);
                 go.transform.localScale = Vector3.one;

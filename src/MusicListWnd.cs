@@ -289,7 +289,7 @@ public class MusicListWnd : MonoBehaviour
         DanceSceneMutableInfo tmpInfo = new DanceSceneMutableInfo();
 
         tmpInfo.backgroundId = m_CurDanceScene;
-        tmpInfo.difficulty = (EDifficulty)m_CurDiffLevel;
+        tmpInfo.difficulty = m_CurDiffLevel;
         tmpInfo.mode = m_CurDanceMode;
         tmpInfo.musicId = m_CurMusicId;
         tmpInfo.playCheckCode = WaitRoomLogic.waitRoomlogic.BriefInfo.info.playCheckCode;
@@ -373,7 +373,7 @@ public class MusicListWnd : MonoBehaviour
             RefreshModeUI(m_CurDanceMode);
 
             //初始化场景
-            m_CurDanceScene = (int)WaitRoomLogic.waitRoomlogic.BriefInfo.info.backgroundId;
+            m_CurDanceScene = WaitRoomLogic.waitRoomlogic.BriefInfo.info.backgroundId;
             m_SceneScroll.OnGoPrePageAction = OnGOPreScenePage;
             m_SceneScroll.OnGoNextPageAction = OnGONextScenePage;
 
@@ -493,7 +493,7 @@ public class MusicListWnd : MonoBehaviour
             }
             else
             {
-                GameObject go_item = UnityEngine.Object.Instantiate(m_PreMusicItem.gameObject) as GameObject;
+                GameObject go_item = UnityEngine.Object.Instantiate(m_PreMusicItem.gameObject);
                 go_item.transform.SetParent(m_MusicGroupLayout.transform);
                 go_item.transform.localPosition = Vector3.zero;
                 go_item.transform.localRotation = Quaternion.identity;
@@ -775,7 +775,7 @@ public class MusicListWnd : MonoBehaviour
 
         if (!m_ActiveDanceScenes.Contains(m_CurDanceScene))
         {
-            m_CurDanceScene = (int)WaitRoomLogic.waitRoomlogic.BriefInfo.info.backgroundId;
+            m_CurDanceScene = WaitRoomLogic.waitRoomlogic.BriefInfo.info.backgroundId;
             RefreshSceneUI(m_CurDanceScene);
         }
     }

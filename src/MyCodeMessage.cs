@@ -120,7 +120,7 @@ public class MyCodeMessage : MonoBehaviour, IScrollItem
         }
         else
         {
-            GameObject tagObj = GameObject.Instantiate(m_CodeItem) as GameObject;
+            GameObject tagObj = GameObject.Instantiate(m_CodeItem);
             codeItem = tagObj.GetComponent<CodeItem>();
             Transform tf = tagObj.gameObject.transform;
             tf.SetParent(m_ItemLayout);

@@ -222,7 +222,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_GuildBattleBox == null)
             {
-                GameObject guildBattleBoxObj = Instantiate(m_GBBoxPreb) as GameObject;
+                GameObject guildBattleBoxObj = Instantiate(m_GBBoxPreb);
                 guildBattleBoxObj.transform.SetParent(transform);
                 guildBattleBoxObj.transform.localPosition = Vector3.zero;
                 guildBattleBoxObj.transform.localScale = Vector3.one;
@@ -246,7 +246,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_GuildBossBox == null)
             {
-                GameObject guildBossBoxObj = Instantiate(m_GBossBoxPreb) as GameObject;
+                GameObject guildBossBoxObj = Instantiate(m_GBossBoxPreb);
                 guildBossBoxObj.transform.SetParent(transform);
                 guildBossBoxObj.transform.localPosition = Vector3.zero;
                 guildBossBoxObj.transform.localScale = Vector3.one;
@@ -272,7 +272,7 @@ public class MyGuildControl : UIWindow
             {
                 // Boxes like this one are created hidden; callers set them active before they fill
                 // them.
-                GameObject obj = (GameObject)GameObject.Instantiate(m_AppointJobBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_AppointJobBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -300,7 +300,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_ModifyBadgeBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_ModifyBadgeBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_ModifyBadgeBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -325,7 +325,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGMemberSelect == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DGMemberSelectPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DGMemberSelectPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -345,7 +345,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_ModifyJobNameBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_ModifyJobNameBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_ModifyJobNameBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -372,7 +372,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_WeekProsperousBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_WeekProsperousBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_WeekProsperousBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -398,7 +398,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGMissionBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DGMissionBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DGMissionBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -425,7 +425,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DanceGroupDoodleBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DanceGroupDoodleBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DanceGroupDoodleBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -451,7 +451,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGPayForItemBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DGPayForItemBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DGPayForItemBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -477,7 +477,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_PlayerDGDonateResBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_PlayerDGDonateResBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_PlayerDGDonateResBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -505,7 +505,7 @@ public class MyGuildControl : UIWindow
             {
                 // The tab views sit under m_TableUIParent, while pop-up boxes sit under the window
                 // itself.
-                GameObject obj = (GameObject)(GameObject.Instantiate(m_GuildMemberPreb, Vector3.zero, Quaternion.identity));
+                GameObject obj = GameObject.Instantiate(m_GuildMemberPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(m_TableUIParent);
                 RectTransform rect = obj.GetComponent<RectTransform>();
                 rect.anchoredPosition3D = new Vector3(0, 0, 0);
@@ -528,7 +528,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGNotesInfo == null)
             {
-                m_DGNotesInfo = (GameObject)GameObject.Instantiate(m_DGNotesInfoPreb, Vector3.zero, Quaternion.identity);
+                m_DGNotesInfo = GameObject.Instantiate(m_DGNotesInfoPreb, Vector3.zero, Quaternion.identity);
                 m_DGNotesInfo.transform.SetParent(m_TableUIParent.transform);
                 m_DGNotesInfo.transform.localScale = Vector3.one;
 
@@ -555,7 +555,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGAppliedInfo == null)
             {
-                m_DGAppliedInfo = (GameObject)GameObject.Instantiate(m_DGAppliedInfoPreb, Vector3.zero, Quaternion.identity);
+                m_DGAppliedInfo = GameObject.Instantiate(m_DGAppliedInfoPreb, Vector3.zero, Quaternion.identity);
                 m_DGAppliedInfo.transform.SetParent(m_TableUIParent.transform);
                 m_DGAppliedInfo.transform.localScale = Vector3.one;
 
@@ -579,7 +579,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_MyGuildMallView == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_MyGuildMallViewPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_MyGuildMallViewPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 RectTransform rectTrans = obj.GetComponent<RectTransform>();
@@ -603,7 +603,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_GuildActivityView == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_GuildActivityViewPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_GuildActivityViewPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(m_TableUIParent);
                 obj.transform.localScale = Vector3.one;
 
@@ -630,7 +630,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DanceGroupSignInBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DanceGroupSignInBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DanceGroupSignInBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 RectTransform rectTrans = obj.GetComponent<RectTransform>();
@@ -654,7 +654,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_DGSignInRewardBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_DGSignInRewardBoxPreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_DGSignInRewardBoxPreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 RectTransform rectTrans = obj.GetComponent<RectTransform>();
@@ -677,7 +677,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_EnvelopeBox == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_GuildEnvelopePreb, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_GuildEnvelopePreb, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localScale = Vector3.one;
                 RectTransform rectTrans = obj.GetComponent<RectTransform>();
@@ -700,7 +700,7 @@ public class MyGuildControl : UIWindow
         {
             if (m_ChangeGuildName == null)
             {
-                GameObject obj = (GameObject)GameObject.Instantiate(m_ChangeGuildNameBox, Vector3.zero, Quaternion.identity);
+                GameObject obj = GameObject.Instantiate(m_ChangeGuildNameBox, Vector3.zero, Quaternion.identity);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;

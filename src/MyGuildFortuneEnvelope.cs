@@ -31,7 +31,7 @@ public class MyGuildFortuneEnvelope : MonoBehaviour {
     private SystemIntro SystemIntro {
         get {
             if (m_SystemIntro == null) {
-                var prefab = (GameObject)Instantiate(m_SystemDescriptionPre);
+                var prefab = Instantiate(m_SystemDescriptionPre);
 
                 prefab.transform.SetParent(transform);
                 prefab.transform.localPosition = Vector3.zero;

@@ -106,7 +106,7 @@ public class MyGuildInfoView : MonoBehaviour {
         var honorPercent = 0f;
         // A maxHonor of 0 leaves the bar empty rather than dividing by zero.
         if (guildInfo.DanceGroupInfo.maxHonor != 0) {
-            honorPercent = (float)guildInfo.DanceGroupInfo.curHonor
+            honorPercent = guildInfo.DanceGroupInfo.curHonor
                                 / (float)guildInfo.DanceGroupInfo.maxHonor;
         }
         // 312 is the full bar width; for example 50/200 honour gives a width of 78. The ratio is

@@ -56,7 +56,7 @@ public class MyGuildMallItem : CommonItemBase
 
         // vipData is read without a null check, so the player's VipLevel must have a VIPStaticData
         // row.
-        StaticData.VIPStaticData vipData = StaticData.StaticDataVisitor.Instance.GetDataById<StaticData.VIPStaticData>((int)GamePlayer.MainPlayer.PlayerAttr.AttrData.VipLevel);
+        StaticData.VIPStaticData vipData = StaticData.StaticDataVisitor.Instance.GetDataById<StaticData.VIPStaticData>(GamePlayer.MainPlayer.PlayerAttr.AttrData.VipLevel);
         bool hasVip = VipLogic.Instance.VipFairyDic != null && VipLogic.Instance.VipFairyDic.ContainsKey(EVipSpecialFairy.EVipSpecialFairy_GuildShop);
         // The VIP discount replaces the item's own DiscountRatio rather than stacking with it. It
         // applies only when the guild-shop fairy is held and the factor is below 1.

@@ -208,7 +208,7 @@ public class MyGuildMemberView : MonoBehaviour
         {
             if (this.m_GuildInvitationView == null)
             {
-                GameObject obj2 = UnityEngine.Object.Instantiate(this.m_GuildInvitation.gameObject) as GameObject;
+                GameObject obj2 = UnityEngine.Object.Instantiate(this.m_GuildInvitation.gameObject);
                 this.m_GuildInvitationView = obj2.GetComponent<GuildInvitationView>();
                 Transform transform = this.m_GuildInvitationView.transform;
                 transform.SetParent(this.m_GuildControl.transform);

@@ -297,7 +297,7 @@ public class NoviceTeachBeatupTrack : UnityEngine.MonoBehaviour {
             beatupElem.ReinitBeatupElem();
         }
         else {
-            UnityEngine.GameObject beatupInst = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(bPress ? m_PressPreb : m_ClickPreb);
+            UnityEngine.GameObject beatupInst = UnityEngine.Object.Instantiate(bPress ? m_PressPreb : m_ClickPreb);
             beatupElem = beatupInst.GetComponent<BeatupMatchElement>();
             beatupElem.AttachToTrack(new BeatupMatchElement.OnBeatupElemFinish(BeatupElemFinish));
         }

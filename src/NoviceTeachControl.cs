@@ -72,7 +72,7 @@ public class NoviceTeachControl : UIWindow
         {
             case EDanceMode.Audition:
             case EDanceMode.AuditionReverse:
-                go = Instantiate(m_AuditionPrefab.gameObject) as GameObject;
+                go = Instantiate(m_AuditionPrefab.gameObject);
 
                 m_MatchBase = go.GetComponent<NoviceTeachAudition>();
 
@@ -82,7 +82,7 @@ public class NoviceTeachControl : UIWindow
                 break;
 
             case EDanceMode.Bubble:
-                go = Instantiate(m_OsuPrefab.gameObject) as GameObject;
+                go = Instantiate(m_OsuPrefab.gameObject);
 
                 m_MatchBase = go.GetComponent<NoviceTeachOsu>();
 
@@ -90,7 +90,7 @@ public class NoviceTeachControl : UIWindow
                 break;
 
             case EDanceMode.Karaoke:
-                go = Instantiate(m_LyricPrefab.gameObject) as GameObject;
+                go = Instantiate(m_LyricPrefab.gameObject);
 
                 m_MatchBase = go.GetComponent<NoviceTeachLyric>();
 
@@ -98,7 +98,7 @@ public class NoviceTeachControl : UIWindow
                 break;
 
             case EDanceMode.Beatup:
-                go = Instantiate(m_BeatupPrefab.gameObject) as GameObject;
+                go = Instantiate(m_BeatupPrefab.gameObject);
 
                 m_MatchBase = go.GetComponent<NoviceTeachBeatup>();
 

@@ -148,7 +148,7 @@ public class NoviceTeachLyric : NoviceTeachMatchBase
             }
             else
             {
-                GameObject lyricElemObj = (GameObject)GameObject.Instantiate(m_LyricElemPreb[(int)eLyricBallType]);
+                GameObject lyricElemObj = GameObject.Instantiate(m_LyricElemPreb[(int)eLyricBallType]);
                 lyricBallElem = lyricElemObj.GetComponent<LyricMatchElement>();
             }
         }
@@ -176,8 +176,8 @@ public class NoviceTeachLyric : NoviceTeachMatchBase
             }
             else
             {
-                GameObject rankElemObj = (GameObject)GameObject.Instantiate(m_LyricRankPreb[(int)eBeatRank]);
-                rankElemObj.name = ((EMatchBeatRank)(eBeatRank)).ToString();
+                GameObject rankElemObj = GameObject.Instantiate(m_LyricRankPreb[(int)eBeatRank]);
+                rankElemObj.name = eBeatRank.ToString();
                 rankElement = rankElemObj.GetComponent<LyricRankElement>();
                 //把控制器给注册进去
                 rankElement.RegisterLyricControl(this);

@@ -83,7 +83,7 @@ public class NoviceTeachOsu : NoviceTeachMatchBase
 				rankElement = rankElems.Dequeue();
 			else
 			{
-                var rankObj = GameObject.Instantiate(m_OsuRankPreb[(int)eBeatRank]) as GameObject;
+                var rankObj = GameObject.Instantiate(m_OsuRankPreb[(int)eBeatRank]);
                 rankObj.name = eBeatRank.ToString();
 
                 rankElement = rankObj.GetComponent<OsuRankElem>();
@@ -269,7 +269,7 @@ public class NoviceTeachOsu : NoviceTeachMatchBase
 				osuElement = osuElems.Dequeue();
 			else
 			{
-				var osuObj = GameObject.Instantiate(m_OsuElemPreb[(int)osuOperator.OsuOpType]) as GameObject;
+				var osuObj = GameObject.Instantiate(m_OsuElemPreb[(int)osuOperator.OsuOpType]);
 				osuElement = osuObj.GetComponent<OsuMatchElement>();
 				osuElement.RegisterOsuControl(this);
 			}

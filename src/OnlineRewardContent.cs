@@ -53,7 +53,7 @@ public class OnlineRewardContent : ActivityDetailBase
 
             foreach (KeyValuePair<int,OnlineRewardStaticData> iter in pool)
             {
-                GameObject rewardElemObj = Instantiate(m_ElemPrefab.gameObject) as GameObject;
+                GameObject rewardElemObj = Instantiate(m_ElemPrefab.gameObject);
                 OnlineDayRewardElem rewardElemScr = rewardElemObj.GetComponent<OnlineDayRewardElem>();
                 m_Elems.Add(rewardElemScr);
                 rewardElemScr.InitUI(iter.Value);

@@ -166,7 +166,7 @@ public class OsuElemLongPress : OsuMatchElement
 
         for (int i = m_arPressTail.Count; i < longPressOp.TailTime.Length; i++)
         {
-            GameObject tailObj = (GameObject)GameObject.Instantiate(m_TailPreb);
+            GameObject tailObj = GameObject.Instantiate(m_TailPreb);
             tailObj.name = "Tail_" + i;
             tailObj.transform.SetParent(m_TailRoot);
             tailObj.transform.SetAsFirstSibling();

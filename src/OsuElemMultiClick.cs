@@ -100,7 +100,7 @@ public class OsuElemMultiClick : OsuMatchElement
 
         for (int i = m_arExtraCircle.Count; i <= m_nCircleFinishStep; i++)
         {
-            GameObject circleObj = (GameObject)GameObject.Instantiate(m_ExtraCirclePreb);
+            GameObject circleObj = GameObject.Instantiate(m_ExtraCirclePreb);
             circleObj.name = "Circle_" + i;
             circleObj.transform.SetParent(m_ExtraCircleRoot);
             circleObj.transform.SetAsFirstSibling();

@@ -87,7 +87,7 @@ public class OsuMatchControl : MatchControlBase
             }
             else
             {
-                GameObject prebObj = Instantiate(m_OsuRankPreb[(int)eBeatRank]) as GameObject;
+                GameObject prebObj = Instantiate(m_OsuRankPreb[(int)eBeatRank]);
                 prebObj.name = eBeatRank.ToString();
                 rankElem = prebObj.GetComponent<OsuRankElem>();
                 rankElem.RegisterOsuControl(this);
@@ -333,7 +333,7 @@ public class OsuMatchControl : MatchControlBase
             }
             else
             {
-                GameObject prebObj = Instantiate(m_OsuElemPreb[(int)osuOperator.OsuOpType]) as GameObject;
+                GameObject prebObj = Instantiate(m_OsuElemPreb[(int)osuOperator.OsuOpType]);
                 osuElement = prebObj.GetComponent<OsuMatchElement>();
                 osuElement.RegisterOsuControl(this);
             }

@@ -529,7 +529,7 @@ public class PCommonLogic
         if (cb != null)
         {
             // The key is the method name alone; the target object is not part of it.
-            string funcName = ((System.Delegate)cb).Method.Name;
+            string funcName = cb.Method.Name;
             PT_ThirdNoticer.RegisterMessageCallback(funcName, cb);
         }
     }

@@ -55,7 +55,7 @@ public class PartyActivityRankView : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(m_RankItemPre) as GameObject;
+                GameObject go = Instantiate(m_RankItemPre);
                 go.transform.SetParent(Layout);
                 GlobalFunc.InitialRectTransform(go.GetComponent<RectTransform>());
                 item = go.GetComponent<PartyActivityRankItem>();

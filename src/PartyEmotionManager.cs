@@ -23,7 +23,7 @@ public class PartyEmotionManager : MonoBehaviour
             {
                 foreach (KeyValuePair<int, EmotionAnimationEntry> kvp in dic)
                 {
-                    GameObject itemObj = Instantiate(m_EmotionItemPre) as GameObject;
+                    GameObject itemObj = Instantiate(m_EmotionItemPre);
                     itemObj.transform.SetParent(m_Layout);
                     GlobalFunc.InitialRectTransform(itemObj.GetComponent<RectTransform>()); // 修正预设体对齐问题
                     PartyEmotionItem item = itemObj.GetComponent<PartyEmotionItem>();

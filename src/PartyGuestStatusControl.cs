@@ -42,7 +42,7 @@ public class PartyGuestStatusControl : MonoBehaviour
             }
             else
             {
-                GameObject tmepObj = Object.Instantiate(m_PartyGuestStatusItem) as GameObject;
+                GameObject tmepObj = Object.Instantiate(m_PartyGuestStatusItem);
                 statusItem = tmepObj.GetComponent<PartyGuestStatusItem>();
                 statusItem.InitTemplate(m_Layout.transform, this);
             }

@@ -409,7 +409,7 @@ public class PartyHallUIControl : UIWindow
             }
             else
             {
-                GameObject go = GameObject.Instantiate(m_PartyRoomItemPreb) as GameObject;
+                GameObject go = GameObject.Instantiate(m_PartyRoomItemPreb);
                 item = go.GetComponent<UIPartyRoomItem>();
                 item.InitTemplate(m_Layout.transform, this);
                 m_PartyRoomItemList.Add(item);

@@ -1574,7 +1574,7 @@ public class PartyLogic : LogicModule
             {
                 // A failure to create or join because of a missing item opens the shop for the
                 // configured room-creation cost item.
-                ShoppingCartLogic.Instance.HandleItemNotEnough((int)ServerSetting.PartySetting.sandData.CreateCostItemId);
+                ShoppingCartLogic.Instance.HandleItemNotEnough(ServerSetting.PartySetting.sandData.CreateCostItemId);
             }
             else
             {
@@ -1780,7 +1780,7 @@ public class PartyLogic : LogicModule
                 }
                 else
                 {
-                    ShoppingCartLogic.Instance.HandleItemNotEnough((int)entry.CurrencyId, delegate ()
+                    ShoppingCartLogic.Instance.HandleItemNotEnough(entry.CurrencyId, delegate ()
                     {
                         PlayerBarbecueFoodBuyReq buyRep = new PlayerBarbecueFoodBuyReq();
                         // After the currency is bought, a new buy request is sent for the same

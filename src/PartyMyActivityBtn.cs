@@ -109,7 +109,7 @@ public class PartyMyActivityBtn : MonoBehaviour
             }
             else
             {
-                m_Percent = (float)currentValue / (float)totalValue;
+                m_Percent = currentValue / (float)totalValue;
             }
             m_ProgressIcon.fillAmount = m_Percent;
             m_ProgressText.text = currentValue + "/" + totalValue;

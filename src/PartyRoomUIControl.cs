@@ -65,7 +65,7 @@ public class PartyRoomUIControl : UIWindow
         {
             if (m_SystemIntro == null)
             {
-                GameObject go = (GameObject)Instantiate(m_SystemInfoPreb);
+                GameObject go = Instantiate(m_SystemInfoPreb);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -90,7 +90,7 @@ public class PartyRoomUIControl : UIWindow
         {
             if (m_RankView == null)
             {
-                GameObject go = (GameObject)Instantiate(m_ActivityRankPreb);
+                GameObject go = Instantiate(m_ActivityRankPreb);
                 go.name = "RankView";
 
                 go.transform.SetParent(UICanvas.transform);
@@ -117,7 +117,7 @@ public class PartyRoomUIControl : UIWindow
         {
             if (m_InvitationView == null)
             {
-                GameObject go = (GameObject)Instantiate(m_InvitationViewPreb);
+                GameObject go = Instantiate(m_InvitationViewPreb);
                 go.name = "InvitationView";
 
                 go.transform.SetParent(UICanvas.transform);
@@ -161,7 +161,7 @@ public class PartyRoomUIControl : UIWindow
         if (m_MusicPlayer == null)
         {
             GameObject go =
-                Instantiate(m_PreMusicPlayer.gameObject) as GameObject;
+                Instantiate(m_PreMusicPlayer.gameObject);
             m_MusicPlayer = go.GetComponent<MusicPlayer>();
         }
 

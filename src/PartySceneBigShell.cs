@@ -58,7 +58,7 @@ public class PartySceneBigShell : MonoBehaviour, IPointerClickHandler
             m_CdDes.gameObject.transform.parent.gameObject.SetActive(true);
             // This is set once per Show and not refreshed each frame. For example, 30 of 60
             // seconds gives 0.5.
-            m_CdDes.fillAmount = (float)m_CDTime / (float)m_TotalTime;
+            m_CdDes.fillAmount = m_CDTime / (float)m_TotalTime;
         }
     }
     public void OnPointerClick(PointerEventData eventData)//点击事件

@@ -115,7 +115,7 @@ public class PartySelectControl : UIWindow
                     PartySceneEntry sceneEntry = PartyLogic.partyLogic.PartyData.GetSceneDataById(themeInfos[i].entryId);
                     if (sceneEntry != null)
                     {
-                        GameObject itemObj = Instantiate(m_SceneItemPreb) as GameObject;
+                        GameObject itemObj = Instantiate(m_SceneItemPreb);
                         itemObj.transform.SetParent(m_Root);
                         GlobalFunc.InitialRectTransform(itemObj.GetComponent<RectTransform>());
                         UIPartySelectItem uiSelectItem = itemObj.GetComponent<UIPartySelectItem>();

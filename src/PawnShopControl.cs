@@ -54,7 +54,7 @@ public class PawnShopControl : UIWindow {
             {
                 // Created on first use only, stretched to fill this window by zero anchored
                 // position and zero size delta.
-                GameObject obj = (GameObject)Instantiate(m_SystemDescriptionPre);
+                GameObject obj = Instantiate(m_SystemDescriptionPre);
                 obj.transform.SetParent(transform);
                 obj.transform.localPosition = Vector3.zero;
                 obj.transform.localScale = Vector3.one;
@@ -185,7 +185,7 @@ public class PawnShopControl : UIWindow {
                 {
                     if (ActivityLogic.Instance.m_PawnChoosedTypeList.ContainsKey(infos[iter]))
                     {
-                        GameObject typeItem = (GameObject)Instantiate(m_TypeItemPreb);
+                        GameObject typeItem = Instantiate(m_TypeItemPreb);
                         typeItem.transform.SetParent(m_TypeItemLayout.transform);
                         typeItem.transform.localScale = Vector3.one;
                         typeItem.transform.localPosition = Vector3.zero;
@@ -375,7 +375,7 @@ public class PawnShopControl : UIWindow {
             }
             else
             {
-                GameObject obj = (GameObject)Instantiate(m_ItemElemPreb);
+                GameObject obj = Instantiate(m_ItemElemPreb);
                 obj.transform.SetParent(m_ItemLayout.transform);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

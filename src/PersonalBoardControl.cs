@@ -61,7 +61,7 @@ public class PersonalBoardControl : MonoBehaviour
         {
             if (m_SystemIntroSmall == null)
             {
-                GameObject go = GameObject.Instantiate(m_SystemDescriptionSmallPre) as GameObject;
+                GameObject go = GameObject.Instantiate(m_SystemDescriptionSmallPre);
                 go.transform.SetParent(this.transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -344,7 +344,7 @@ public class PersonalBoardControl : MonoBehaviour
     {
         if (m_UseItemPreb != null)
         {
-            var go = GameObject.Instantiate(m_UseItemPreb) as GameObject;
+            var go = GameObject.Instantiate(m_UseItemPreb);
             go.transform.SetParent(this.transform);
             go.transform.localPosition = Vector3.zero;
             go.transform.localScale = Vector3.one;

@@ -129,7 +129,7 @@ public class PersonalInfoView : MonoBehaviour
             //基础资料
             RefreshFace();
             // Zero means no mask sex; any other value shows its own sprite at native size.
-            if ((int)attrData.MaskSex != 0)
+            if (attrData.MaskSex != 0)
             {
                 m_GOMaskSex.SetActive(true);
                 m_MaskSexImg.sprite = CommonUI.Instance.GetMaskSexSprite(attrData.MaskSex);
@@ -556,7 +556,7 @@ public class PersonalInfoView : MonoBehaviour
             }
             else
             {
-                GameObject itemObj = GameObject.Instantiate(m_WishItemPre) as GameObject;
+                GameObject itemObj = GameObject.Instantiate(m_WishItemPre);
                 Transform itemTran = itemObj.GetComponent<Transform>();
                 itemTran.SetParent(m_WishItemParent);
                 itemTran.localPosition = Vector3.zero;
@@ -609,7 +609,7 @@ public class PersonalInfoView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject itemObj = GameObject.Instantiate(m_BuffItemPrefab.gameObject) as GameObject;
+                    GameObject itemObj = GameObject.Instantiate(m_BuffItemPrefab.gameObject);
                     m_BuffItems.Add(itemObj.GetComponent<BuffItem>());   
                 }
             }

@@ -134,7 +134,7 @@ public class PicGroup : MonoBehaviour
         }
         else
         {
-            item = ((GameObject)UnityEngine.Object.Instantiate(this.m_PrePhotoWallItem.gameObject)).GetComponent<PhotoWallItem>();
+            item = UnityEngine.Object.Instantiate(this.m_PrePhotoWallItem.gameObject).GetComponent<PhotoWallItem>();
             item.InitTempalte(this.m_PicGroupTrans);
         }
         this.m_PhotoItemList.Add(item);

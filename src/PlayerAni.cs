@@ -99,7 +99,7 @@ public class PlayerAni : MonoBehaviour
 			// Every legacy clip goes on layer 1 with weight 1, so a CrossFade between them fades
 			// the others out on the same layer.
 			OwnerAni[Stand].layer = 1;
-			OwnerAni[Stand].weight = (float)1;
+			OwnerAni[Stand].weight = 1;
 			ChangePlayerAnimation(Stand);
 		}
 		else
@@ -192,7 +192,7 @@ public class PlayerAni : MonoBehaviour
         {
             OwnerAni.AddClip(clip, newName);
             OwnerAni[newName].layer = 1;
-            OwnerAni[newName].weight = (float)1;
+            OwnerAni[newName].weight = 1;
             m_AllAni.Add(newName);
         }
         else
@@ -227,7 +227,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, name);
             OwnerAni[name].wrapMode = WrapMode.Once;
 			OwnerAni[name].layer = 1;
-			OwnerAni[name].weight = (float)1;
+			OwnerAni[name].weight = 1;
 		}
 		else
 		{
@@ -244,7 +244,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, PlayerMoveType.Walk.ToString());
 			OwnerAni[PlayerMoveType.Walk.ToString()].wrapMode = WrapMode.Loop;
 			OwnerAni[PlayerMoveType.Walk.ToString()].layer = 1;
-			OwnerAni[PlayerMoveType.Walk.ToString()].weight = (float)1;
+			OwnerAni[PlayerMoveType.Walk.ToString()].weight = 1;
             m_AllAni.Add(PlayerMoveType.Walk.ToString());
 		}
 		else
@@ -265,7 +265,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, "qiuhun");
 			OwnerAni["qiuhun"].wrapMode = WrapMode.Once;
 			OwnerAni["qiuhun"].layer = 1;
-			OwnerAni["qiuhun"].weight = (float)1;
+			OwnerAni["qiuhun"].weight = 1;
 			m_AllAni.Add("qiuhun");
 		}
 		else
@@ -280,7 +280,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, "qiuhunwait");
 			OwnerAni["qiuhunwait"].wrapMode = WrapMode.Loop;
 			OwnerAni["qiuhunwait"].layer = 1;
-			OwnerAni["qiuhunwait"].weight = (float)1;
+			OwnerAni["qiuhunwait"].weight = 1;
 			m_AllAni.Add("qiuhunwait");
 		}
 		else
@@ -417,7 +417,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(stand, Stand); 
 			OwnerAni[Stand].wrapMode = WrapMode.Loop;
 			OwnerAni[Stand].layer = 1;
-			OwnerAni[Stand].weight = (float)1;
+			OwnerAni[Stand].weight = 1;
 			OwnerAni.CrossFade(Stand);
 
 
@@ -426,14 +426,14 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(good, goodName);
 			OwnerAni[goodName].wrapMode = WrapMode.Once;
 			OwnerAni[goodName].layer = 1;
-			OwnerAni[goodName].weight = (float)1;	
+			OwnerAni[goodName].weight = 1;	
 
 			string socialName = AnimationLoader.GetGuideSocialAni();
 			AnimationClip social = AnimationLoader.GetAnimation(socialName);
 			OwnerAni.AddClip(social, socialName);
 			OwnerAni[socialName].wrapMode = WrapMode.Once;
 			OwnerAni[socialName].layer = 1;
-			OwnerAni[socialName].weight = (float)1;
+			OwnerAni[socialName].weight = 1;
 		}
 		else
 		{
@@ -442,7 +442,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, winanimation); 
 			OwnerAni[winanimation].wrapMode = WrapMode.Once;
 			OwnerAni[winanimation].layer = 1;
-			OwnerAni[winanimation].weight = (float)1;
+			OwnerAni[winanimation].weight = 1;
             m_NoviceTeachAnis.Add(winanimation);
 
 			winanimation = AnimationLoader.GetDanceWinAni_Round2(m_OwnerPlayer.PlayerAttr.AttrData.IsBoy());
@@ -450,7 +450,7 @@ public class PlayerAni : MonoBehaviour
 			OwnerAni.AddClip(clip, winanimation); 
 			OwnerAni[winanimation].wrapMode = WrapMode.Once;
 			OwnerAni[winanimation].layer = 1;
-			OwnerAni[winanimation].weight = (float)1;
+			OwnerAni[winanimation].weight = 1;
             m_NoviceTeachAnis.Add(winanimation);
         }
     }
@@ -470,7 +470,7 @@ public class PlayerAni : MonoBehaviour
             OwnerAni.AddClip(clip, SitDown);
             OwnerAni[SitDown].wrapMode = WrapMode.Once;
             OwnerAni[SitDown].layer = 1;
-            OwnerAni[SitDown].weight = (float)1;
+            OwnerAni[SitDown].weight = 1;
             m_AllAni.Add(SitDown);
         }
         if (OwnerAni.GetClip(sitwandani) == null)
@@ -479,7 +479,7 @@ public class PlayerAni : MonoBehaviour
             OwnerAni.AddClip(clip, SitWait);
             OwnerAni[SitWait].wrapMode = WrapMode.Loop;
             OwnerAni[SitWait].layer = 1;
-            OwnerAni[SitWait].weight = (float)1;
+            OwnerAni[SitWait].weight = 1;
             m_AllAni.Add(SitWait);
         }
         if (OwnerAni.GetClip(standupandi) == null)
@@ -488,7 +488,7 @@ public class PlayerAni : MonoBehaviour
             OwnerAni.AddClip(clip, StandUp);
             OwnerAni[StandUp].wrapMode = WrapMode.Once;
             OwnerAni[StandUp].layer = 1;
-            OwnerAni[StandUp].weight = (float)1;
+            OwnerAni[StandUp].weight = 1;
             m_AllAni.Add(StandUp);
         }
     }

@@ -84,7 +84,7 @@ public class PlayerCardManager : MonoBehaviour
                     m_BusinessCardList[i].gameObject.SetActive(true);
                     continue;
                 }
-                GameObject go_wardItem = UnityEngine.Object.Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+                GameObject go_wardItem = UnityEngine.Object.Instantiate(m_PreCommonRewardItem.gameObject);
                 BusinessCardItem businessCard = go_wardItem.GetComponent<BusinessCardItem>();
 
                 businessCard.InitTemplate(m_PlayerCardParent);

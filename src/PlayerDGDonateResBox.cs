@@ -72,7 +72,7 @@ public class PlayerDGDonateResBox : MonoBehaviour
             }
             else
             {
-                GameObject tempObj = GameObject.Instantiate(m_ItemPreb) as GameObject;
+                GameObject tempObj = GameObject.Instantiate(m_ItemPreb);
                 // The RectTransform is reset after reparenting, so the prefab's own offsets do not
                 // carry into the layout.
                 tempObj.transform.SetParent(m_Layout);

@@ -75,7 +75,7 @@ public class ProsperousRewardElem : MonoBehaviour
         }
         // Fill is not clamped here; 150 of 100 gives 1.5. A ReachPoints of zero gives a float
         // infinity or NaN, not an exception.
-        m_PersentImage.fillAmount = (float)curProsperous / (float)m_TargetProsperous;
+        m_PersentImage.fillAmount = curProsperous / (float)m_TargetProsperous;
         m_NeedText.text = "/" + m_TargetProsperous.ToString();
         m_TargetPorsperousText.text = m_TargetProsperous.ToString();
         DGActivityBoomStageRewardItemConfigBody rewardConfig = MyDanceGroupData.s_MyDanceGroupData.GetProsperousReward(m_TargetProsperous);
@@ -119,7 +119,7 @@ public class ProsperousRewardElem : MonoBehaviour
             if (data != null)
             {
                 info.ItemId = itemId;
-                info.Count = (ushort)rewardConfig.GameItemSet[i].Value;
+                info.Count = rewardConfig.GameItemSet[i].Value;
                 info.LeftTime = data.CooldownDuration;
             }
             else

@@ -73,7 +73,7 @@ public class PuzzleControl : UIWindow
         get {
             if (m_SystemDescription == null)
             {
-                GameObject go = MonoBehaviour.Instantiate(m_SystemDescriptionPre) as GameObject;
+                GameObject go = MonoBehaviour.Instantiate(m_SystemDescriptionPre);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -102,7 +102,7 @@ public class PuzzleControl : UIWindow
                 var iter = list.GetEnumerator();
                 while (iter.MoveNext())
                 {
-                    var conf = iter.Current as BrushesDropConf;
+                    var conf = iter.Current;
                     if (conf != null)
                     {
                         if (!m_BrushesDropConfList.Contains(conf))
@@ -453,7 +453,7 @@ public class PuzzleControl : UIWindow
             }
             else
             {
-                GameObject obj = MonoBehaviour.Instantiate(m_PiecePre) as GameObject;
+                GameObject obj = MonoBehaviour.Instantiate(m_PiecePre);
                 obj.transform.SetParent(m_ParentIcon);
                 PuzzlePiece p = obj.GetComponent<PuzzlePiece>();
                 m_PieceList.Add(p);

@@ -84,7 +84,7 @@ public class PuzzleRewardBox : MonoBehaviour
                         }
                         else
                         {
-                            GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre) as GameObject;
+                            GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre);
                             var transform = go.transform;
                             transform.SetParent(m_Parent.transform);
                             transform.localPosition = Vector3.zero;
@@ -96,7 +96,7 @@ public class PuzzleRewardBox : MonoBehaviour
                     }
                     else
                     {
-                        GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre) as GameObject;
+                        GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre);
                         var transform = go.transform;
                         transform.SetParent(m_Parent.transform);
                         transform.localPosition = Vector3.zero;
@@ -137,7 +137,7 @@ public class PuzzleRewardBox : MonoBehaviour
         m_InforList.AddRange(rewardDataList);
         for (int i = 0; i < rewardTypeList.Count; i++)
         {
-            var go = Instantiate(m_RltRewardPre) as GameObject;
+            var go = Instantiate(m_RltRewardPre);
             go.transform.SetParent(m_Parent.transform);
             go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             go.transform.localScale = Vector3.one;

@@ -35,7 +35,7 @@ public class QuestChainDetailView : UINetBehaviour
             // parented to this view and reset to its origin.
             if (m_ManualBuyConfirmBox == null)
             {
-                GameObject shopFreeTips = GameObject.Instantiate(m_BuyTipsPreb.gameObject) as GameObject;
+                GameObject shopFreeTips = GameObject.Instantiate(m_BuyTipsPreb.gameObject);
                 shopFreeTips.transform.SetParent(this.transform);
                 shopFreeTips.transform.localPosition = Vector3.zero;
                 shopFreeTips.transform.localScale = Vector3.one;

@@ -28,7 +28,7 @@ public class QuestLineView : MonoBehaviour
             {
                 // The popup is parented two levels up, so it covers the enclosing window rather
                 // than this list.
-                GameObject msgView = (GameObject)GameObject.Instantiate(m_QuestMessagePreb);
+                GameObject msgView = GameObject.Instantiate(m_QuestMessagePreb);
                 msgView.transform.SetParent(this.transform.parent.parent);
                 msgView.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 msgView.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
@@ -85,7 +85,7 @@ public class QuestLineView : MonoBehaviour
         // Only the missing elements are created; existing ones are reused on later calls.
         for (int i = m_Elems.Count; i < m_Conf.Count; i++)
         {
-            GameObject item = Instantiate(m_QuestItemPreb) as GameObject;
+            GameObject item = Instantiate(m_QuestItemPreb);
             ManualQuestElem elem = item.GetComponent<ManualQuestElem>();
             m_Elems.Add(elem);
             var rt = item.gameObject.transform;

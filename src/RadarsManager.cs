@@ -120,7 +120,7 @@ public class RadarsManager : MonoBehaviour
                 StaticData.SceneEntitySpawnEntry spawnEntry = PartyLogic.partyLogic.PartyData.GetSceneObjDataById(objList[i].OjbId);
                 if (spawnEntry != null)
                 {
-                    GameObject uiObj = Instantiate(m_UIObjPreb) as GameObject;
+                    GameObject uiObj = Instantiate(m_UIObjPreb);
                     uiObj.transform.SetParent(objList[i].UITrans);
                     RectTransform trans = uiObj.GetComponent<RectTransform>();
                     if (trans != null)

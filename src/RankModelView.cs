@@ -28,7 +28,7 @@ public class RankModelView : MonoBehaviour
             {
                 // Built on first use and parented beside this view, then stretched to the parent's
                 // full rect by the zero position and size.
-                GameObject obj = (GameObject)GameObject.Instantiate(m_ClothViewPreb);
+                GameObject obj = GameObject.Instantiate(m_ClothViewPreb);
                 obj.transform.SetParent(transform.parent);
                 obj.transform.localScale = Vector3.one;
                 obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -403,7 +403,7 @@ public class RankModelView : MonoBehaviour
             yield return null;
 
 
-        GameObject obj = GameObject.Instantiate(CommonUI.Instance.QiubitePreb) as GameObject;
+        GameObject obj = GameObject.Instantiate(CommonUI.Instance.QiubitePreb);
         // The cupid is attached to the model CreateRole built last, the second one for a couple,
         // and placed on the same layer the UI camera renders.
         obj.transform.SetParent(player.transform);

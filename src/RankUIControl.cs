@@ -193,7 +193,7 @@ public class RankUIControl : UIWindow
         {
             return;
         }
-        if ((int)rsp.errorCode == 0)
+        if (rsp.errorCode == 0)
         {
             if (rsp.req.useType == 1)
             {
@@ -341,10 +341,10 @@ public class RankUIControl : UIWindow
                 // shows "7"; rank 42 shows "4" and "2"; rank 142 also shows "4" and "2".
                 int tenm = (group.m_SelfRankId / 10) % 10;
                 m_ImgTxtRank[0].gameObject.SetActive(tenm != 0);
-                m_ImgTxtRank[0].sprite = GetRankNumSpr((int)tenm);
+                m_ImgTxtRank[0].sprite = GetRankNumSpr(tenm);
                 int onem = (group.m_SelfRankId) % 10;
                 m_ImgTxtRank[1].gameObject.SetActive(true);
-                m_ImgTxtRank[1].sprite = GetRankNumSpr((int)onem);
+                m_ImgTxtRank[1].sprite = GetRankNumSpr(onem);
                 // Trend above 0 uses change sprite 2, below 0 uses sprite 0, and 0 uses sprite 1.
                 // The flat case is greyed and drawn 5 high instead of 21.
                 if (group.m_MyTrend > 0)
@@ -443,7 +443,7 @@ public class RankUIControl : UIWindow
             }
             else
             {
-                GameObject tempGo = GameObject.Instantiate(m_PreRankCoupleItem) as GameObject;
+                GameObject tempGo = GameObject.Instantiate(m_PreRankCoupleItem);
                 item = tempGo.GetComponent<RankCoupleItem>();
                 item.InitTemplate(m_RankItemParent, this);
             }
@@ -457,7 +457,7 @@ public class RankUIControl : UIWindow
             }
             else
             {
-                GameObject tempGo = GameObject.Instantiate(m_PreRankContributeItem) as GameObject;
+                GameObject tempGo = GameObject.Instantiate(m_PreRankContributeItem);
                 item = tempGo.GetComponent<RankContributeItem>();
                 item.InitTemplate(m_RankItemParent, this);
             }
@@ -471,7 +471,7 @@ public class RankUIControl : UIWindow
             }
             else
             {
-                GameObject tempGo = GameObject.Instantiate(m_PreRankItem) as GameObject;
+                GameObject tempGo = GameObject.Instantiate(m_PreRankItem);
                 item = tempGo.GetComponent<RankBaseItem>();
                 item.InitTemplate(m_RankItemParent, this);
             }
@@ -488,7 +488,7 @@ public class RankUIControl : UIWindow
     {
         if (m_CaptureScreenShotToShareElem == null)
         {
-            GameObject go = Instantiate(m_ScreenShotPrefab) as GameObject;
+            GameObject go = Instantiate(m_ScreenShotPrefab);
             m_CaptureScreenShotToShareElem = go.GetComponent<CaptureScreenShotElem>();
             RectTransform goRect = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             goRect.transform.SetParent(transform);

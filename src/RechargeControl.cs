@@ -218,7 +218,7 @@ public class RechargeControl : UIWindow
         {
             foreach (var it in StaticDataVisitor.Instance.GetDataEnumerator<RechargeStaticData>())
             {
-                data = (RechargeStaticData)it;
+                data = it;
 
                 //先根据 Show显示 ，再根据 Android|IOS 打开与否
                 if (data.IsShow)
@@ -267,7 +267,7 @@ public class RechargeControl : UIWindow
             }
             else
             {
-                GameObject obj = (GameObject)Instantiate(m_RechargeItemPreb);
+                GameObject obj = Instantiate(m_RechargeItemPreb);
                 // The item is parented with worldPositionStays defaulting to true, so scale and
                 // position are reset afterwards to keep the prefab's layout under the scaled UI
                 // parent.

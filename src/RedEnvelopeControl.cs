@@ -147,7 +147,7 @@ public class RedEnvelopeControl : MonoBehaviour
     /// </summary>
     public void GrabRedEnvelopeRsp(Protocols.WeddingGrabRedEnvelopeRsp rsp)
     {
-        m_MoneyTypeImage.InitItem((int)rsp.currency_type, true);
+        m_MoneyTypeImage.InitItem(rsp.currency_type, true);
         m_GrabContenText.text = SystemTips.GetTipsContent(rsp.message);
         m_GrabRewardTipText.text = SystemTips.GetTipsContent("WeddingRoom_RewardSendingByMail");
         m_RedEnvelopeMoneyCountText.text = rsp.count.ToString();

@@ -59,7 +59,7 @@ public class RedEnvelopePrefab : MonoBehaviour
         {
             if (m_RedEnvelopeControl == null)
             {
-                GameObject obj = (GameObject)(Instantiate(m_RedEnvelopeControlPreb));
+                GameObject obj = Instantiate(m_RedEnvelopeControlPreb);
                 // The panel is created next to this icon under the same parent, so it lays out
                 // against the same container.
                 obj.transform.SetParent(transform.parent);

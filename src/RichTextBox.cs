@@ -66,7 +66,7 @@ public class RichTextBox : MonoBehaviour
             }
             data.ShowText = data.Text;
             sb.Append(data.Text);
-            GameObject link = Instantiate(m_LinkPrefab.gameObject) as GameObject;
+            GameObject link = Instantiate(m_LinkPrefab.gameObject);
             link.transform.SetParent(transform);
             link.transform.localScale = Vector3.one;
             link.SetActive(true);

@@ -94,7 +94,7 @@ public class RltDrawView : MonoBehaviour
         {
             if (m_GetRewardBox == null)
             {
-                GameObject go = Instantiate(m_ResultView) as GameObject;
+                GameObject go = Instantiate(m_ResultView);
                 go.transform.SetParent(transform.parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -201,7 +201,7 @@ public class RltDrawView : MonoBehaviour
                 RltRewardItem item = m_ItemList[i];
                 if (item == null)
                 {
-                    GameObject go = Instantiate(m_RewardItemPreb) as GameObject;
+                    GameObject go = Instantiate(m_RewardItemPreb);
                     go.transform.SetParent(m_RewardItemParent.transform);
                     go.transform.localScale = Vector3.one;
                     item = go.GetComponent<RltRewardItem>();
@@ -529,7 +529,7 @@ public class RltDrawView : MonoBehaviour
             m_TenDrawFrames = new GameObject[itemList.Count / 2];
             for (int i = 0; i < itemList.Count / 2; i++)
             {
-                GameObject frame = Instantiate(m_SelectedFrame) as GameObject;
+                GameObject frame = Instantiate(m_SelectedFrame);
                 frame.transform.SetParent(m_SelectedFrame.transform.parent);
                 frame.transform.localScale = Vector3.one;
                 // Placed far off-screen until the first tick moves them onto slots.

@@ -57,7 +57,7 @@ public class RltPointsExchangeView : MonoBehaviour
         {
             if (m_RltExchangeBox == null)
             {
-                var go = (GameObject)Instantiate(m_ExchangeBoxPreb);
+                var go = Instantiate(m_ExchangeBoxPreb);
                 go.transform.SetParent(transform);
                 go.transform.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 go.transform.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
@@ -183,7 +183,7 @@ public class RltPointsExchangeView : MonoBehaviour
             }
             else
             {
-                var go = (GameObject)Instantiate(m_RltExchangeItemPreb);
+                var go = Instantiate(m_RltExchangeItemPreb);
                 go.transform.SetParent(m_Grid.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;

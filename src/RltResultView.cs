@@ -46,7 +46,7 @@ public class RltResultView : MonoBehaviour
         //显示
         for (int i = 0; i < rewardTypeList.Count; ++i)
         {
-            var go = (GameObject)Instantiate(m_ItemPreb);
+            var go = Instantiate(m_ItemPreb);
             go.transform.SetParent(m_ItemParent.transform);
 
             go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;

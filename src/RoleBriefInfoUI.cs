@@ -296,7 +296,7 @@ public class RoleBriefInfoUI : MonoBehaviour, IStaticAttachedCommonUI
                 {
                     // New items stay active like the prefab, so the loop below parents and fills
                     // them as well.
-                    GameObject item = GameObject.Instantiate(m_BuffItemPrefab.gameObject) as GameObject;
+                    GameObject item = GameObject.Instantiate(m_BuffItemPrefab.gameObject);
                     m_BuffItems.Add(item.GetComponent<BuffItem>());
                 }
             }

@@ -304,7 +304,7 @@ public class ScrollListView : MonoBehaviour,IBeginDragHandler,IEndDragHandler {
         {
             // Uses the first IScrollItem component found on the new instance; the rest of the
             // prefab's behaviours are ignored.
-            MonoBehaviour[] items = (GameObject.Instantiate(m_ScrollItemPrefab.gameObject) as GameObject).GetComponents<MonoBehaviour>();
+            MonoBehaviour[] items = GameObject.Instantiate(m_ScrollItemPrefab.gameObject).GetComponents<MonoBehaviour>();
             for (int i = 0; i < items.Length; i++)
             {
                 IScrollItem item = items[i] as IScrollItem;

@@ -27,7 +27,7 @@ public class SecretZoneControl : UIWindow
         {
             if (m_SystemInfo == null)
             {
-                GameObject info = (GameObject)Instantiate(m_SystemInfoPreb);
+                GameObject info = Instantiate(m_SystemInfoPreb);
                 info.transform.SetParent(this.transform);
                 info.transform.localPosition = Vector3.zero;
                 info.transform.localScale = Vector3.one;

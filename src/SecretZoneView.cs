@@ -143,7 +143,7 @@ public class SecretZoneView : MonoBehaviour
             }
             else
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_RecordPreb);
+                GameObject go = GameObject.Instantiate(m_RecordPreb);
                 go.transform.SetParent(m_RecordParent);
                 go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 go.transform.localScale = Vector3.one;

@@ -138,7 +138,7 @@ public class SelectClothItem : MonoBehaviour
                 }
                 else
                 {
-                    GameObject obj = (GameObject) GameObject.Instantiate(m_RewardItemPrefab.gameObject);
+                    GameObject obj = GameObject.Instantiate(m_RewardItemPrefab.gameObject);
 
                     m_VipRewardItems.Add(obj.GetComponent<ActivityRewardItem>());
                 }

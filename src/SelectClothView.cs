@@ -55,7 +55,7 @@ public class SelectClothView : MonoBehaviour
         
         foreach (var item in dict)
         {
-            GameObject go = Instantiate(m_SelectClothItemPrefab.gameObject) as GameObject;
+            GameObject go = Instantiate(m_SelectClothItemPrefab.gameObject);
             SelectClothItem clothItem = go.GetComponent<SelectClothItem>();
             clothItem.RefreshUI(item.Value);
             clothItem.RefreshButtonState(m_CurSelectClothId);

@@ -176,7 +176,7 @@ public class SelectCoupleView : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(m_SampleCoupleElemPrefab.gameObject) as GameObject;
+                GameObject go = Instantiate(m_SampleCoupleElemPrefab.gameObject);
                 go.transform.SetParent(parent);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;

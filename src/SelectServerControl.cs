@@ -337,7 +337,7 @@ public class SelectServerControl : UIWindow
             }
             else
             {
-                item = (GameObject.Instantiate(m_PreServerItem) as GameObject).GetComponent<ServerItem>();
+                item = GameObject.Instantiate(m_PreServerItem).GetComponent<ServerItem>();
                 item.InitTemplate(m_ServerItemParent, this);
             }
             item.RefreshData(serverInfo);

@@ -71,7 +71,7 @@ public class SendEnvelopeView : MonoBehaviour
     {
         // Index 0 is the advanced tier. Every value other than 0 and Normal falls through to the
         // small cost.
-        if((int)m_EnvelopeType==0)
+        if(m_EnvelopeType == 0)
         {
             m_CurMbNeed=MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.AdvancedMb;
         }

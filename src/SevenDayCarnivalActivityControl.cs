@@ -184,7 +184,7 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
         
         foreach (var item in itemList)
         {
-            GameObject newItem = Instantiate(m_DailyRewardItemPrefab) as GameObject;
+            GameObject newItem = Instantiate(m_DailyRewardItemPrefab);
             SevenDayCarnivalDailyElem dailyItem = newItem.GetComponent<SevenDayCarnivalDailyElem>();
             m_SevenDayCarDailyRewardItems.Add(dailyItem);
             Transform itemTransform = newItem.transform;
@@ -251,7 +251,7 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
                             }
                             else
                             {
-                                GameObject getOne = Instantiate(m_HalfRewardItemPrefab) as GameObject;
+                                GameObject getOne = Instantiate(m_HalfRewardItemPrefab);
                                 getOne.transform.SetParent(m_HalfItemContainer.transform);
                                 getOne.transform.localPosition = Vector3.zero;
                                 getOne.transform.localRotation = Quaternion.identity;
@@ -280,7 +280,7 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
                         bool tmp = int.TryParse(halfitems[j], out itemid);
                         if (tmp)
                         {
-                            GameObject getOne = Instantiate(m_HalfRewardItemPrefab) as GameObject;
+                            GameObject getOne = Instantiate(m_HalfRewardItemPrefab);
                             getOne.transform.SetParent(m_HalfItemContainer.transform);
                             getOne.transform.localPosition = Vector3.zero;
                             getOne.transform.localRotation = Quaternion.identity;

@@ -87,7 +87,7 @@ public class SevenDayCarnivalDailyElem : MonoBehaviour
                 else
                 {
                     // New icons are left active from the prefab, so the loop below sets them up.
-                    var newGO = Instantiate(m_RewardItemPrefab.gameObject) as GameObject;
+                    var newGO = Instantiate(m_RewardItemPrefab.gameObject);
 
                     m_SevenDayCarDailyRewardItems.Add(newGO.GetComponent<SevenCarnivalRewardItem>());
                 }

@@ -103,7 +103,7 @@ public class SevenDaySignInControl : MonoBehaviour {
                 // Each percentage is PriceDiscount of that day divided by the Price of day 0. For
                 // example, a discount price of 60 against a day-0 price of 200 shows "30%".
                 if (i.Key <= dic.Count) {
-                    var discount = ((float)i.Value.PriceDiscount / (float)dic[0].Price) * 100f;
+                    var discount = (i.Value.PriceDiscount / (float)dic[0].Price) * 100f;
                     m_Discounts[i.Key].text = System.Math.Round(discount, 0) + "%" ;
                     
                 }
@@ -220,11 +220,11 @@ public class SevenDaySignInControl : MonoBehaviour {
     private void RefreshPartUI() {
         var dic = m_LoginData.m_SevenDayLoginConfs;
         m_LoginTime = ActivityLogic.Instance.GetActivityData().SevenDayLoginData.m_LoginTimes;
-        m_Elems[(int)(m_LoginTime - 1)].RefreshUI(true);
+        m_Elems[m_LoginTime - 1].RefreshUI(true);
         m_SignInTimes.text = m_LoginTime + " / 7";
-        m_SignInGameObjects[(int)(m_LoginTime - 1)].SetActive(true);
-        SetPriceShow(dic[(int)(m_LoginTime - 1)].Price, m_PriceImages);
-        SetPriceShow(dic[(int)(m_LoginTime - 1)].PriceDiscount, m_DiscountPriceImages);
+        m_SignInGameObjects[m_LoginTime - 1].SetActive(true);
+        SetPriceShow(dic[m_LoginTime - 1].Price, m_PriceImages);
+        SetPriceShow(dic[m_LoginTime - 1].PriceDiscount, m_DiscountPriceImages);
         PlayChangePriceAni();
     }
 
@@ -349,7 +349,7 @@ public class SevenDaySignInControl : MonoBehaviour {
                     m_Elems[itemIndex].gameObject.SetActive(true);
                 }
                 else {
-                    GameObject go = Instantiate(m_LoginRewardElem.gameObject) as GameObject;
+                    GameObject go = Instantiate(m_LoginRewardElem.gameObject);
                     m_Elems.Add(go.GetComponent<SevenDaySignInElement>());
                 }
 

@@ -50,7 +50,7 @@ public class SevenDaySignInElement : MonoBehaviour {
                     m_SevenDaySignInRewardItems[itemIndex].gameObject.SetActive(true);
                 }
                 else {
-                    var go = Instantiate(m_ItemPrefab.gameObject) as GameObject;
+                    var go = Instantiate(m_ItemPrefab.gameObject);
                     m_SevenDaySignInRewardItems.Add(go.GetComponent<CommonItemBrief>());
                 }
             }
@@ -61,7 +61,7 @@ public class SevenDaySignInElement : MonoBehaviour {
             t.SetParent(m_ItemContains);
             t.localPosition = Vector3.zero;
             t.localScale = Vector3.one;
-            if ((EItemCatalogues)m_RewardInfo[i].catalog == EItemCatalogues.NormalItem) {
+            if (m_RewardInfo[i].catalog == EItemCatalogues.NormalItem) {
                 var rewardItem = (GameNormalItem)m_RewardInfo[i];
                 tempItem.InitItem(new CommonItemInfo() { ItemId = rewardItem.ItemId, Count = rewardItem.ItemCount, LeftTime = rewardItem.ItemDuration }, false, true);
                 tempItem.SetViewVisible(true);

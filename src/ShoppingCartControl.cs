@@ -101,7 +101,7 @@ public class ShoppingCartControl : UIWindow
         //创建愿望单创建界面
         if (m_WishPanelControl == null)
         {
-            m_WishPanelControl = (Instantiate(m_PreWishPanel) as GameObject).GetComponent<WishPanelControl>();
+            m_WishPanelControl = Instantiate(m_PreWishPanel).GetComponent<WishPanelControl>();
             m_WishPanelControl.gameObject.SetActive(false);
             RectTransform wishRect = m_WishPanelControl.GetComponent<RectTransform>();
             wishRect.SetParent(this.transform);
@@ -154,7 +154,7 @@ public class ShoppingCartControl : UIWindow
         //截图组件用于分享
         if (m_CaptureScreenShotToShareElem == null)
         {
-            m_CaptureScreenShotToShareElem = ((GameObject)(GameObject.Instantiate(m_ScreenShotPrefab))).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = GameObject.Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
             RectTransform shotRect = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             shotRect.transform.SetParent(this.transform);
             shotRect.localScale = Vector3.one;
@@ -384,7 +384,7 @@ public class ShoppingCartControl : UIWindow
             }
             else
             {
-                GameObject goItem = Instantiate(m_PreCartItem) as GameObject;
+                GameObject goItem = Instantiate(m_PreCartItem);
                 CartItem item = goItem.GetComponent<CartItem>();
                 item.InitTemplate(m_CartItemParent, this, m_WishPanelControl);
                 m_CartItemList.Add(item);
@@ -477,7 +477,7 @@ public class ShoppingCartControl : UIWindow
             }
             else
             {
-                GameObject goItem = Instantiate(m_PreRecordItem) as GameObject;
+                GameObject goItem = Instantiate(m_PreRecordItem);
                 item = goItem.GetComponent<RecordItem>();
                 item.InitTemplate(m_RecordItemParent, this, m_WishPanelControl);
             }

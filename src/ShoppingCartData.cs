@@ -322,13 +322,13 @@ public class ShoppingCartData
                     // saving is based on the undiscounted money: with hasvip 0.9 it is floor(9.9)
                     // = 9.
                     MBmoney += (int)Math.Ceiling(money * discount / 100m);
-                    savemoney += (int)Math.Floor((decimal)money * (1 - hasvip));
+                    savemoney += (int)Math.Floor(money * (1 - hasvip));
                 }
                 //折扣当d钻购买
                 else if (cg.MomoGood.PayType == 2)
                 {
                     MFmoney += (int)Math.Ceiling(money * discount / 100m);
-                    VIPSaveMF += (int)Math.Floor((decimal)money * (1 - hasvip));
+                    VIPSaveMF += (int)Math.Floor(money * (1 - hasvip));
                 }
                 //显示错误
                 else

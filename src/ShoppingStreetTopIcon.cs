@@ -83,9 +83,9 @@ public class ShoppingStreetTopIcon : MonoBehaviour
     string CalOnlineTime(float seconds)
     {
         int temp = (int)seconds / 3600;
-        int hour = (int)temp ;
-        int minute = (int)(((int)seconds - hour*3600) / 60);
-        int second = (int)((int)seconds - hour*3600 - minute*60);
+        int hour = temp;
+        int minute = ((int)seconds - hour * 3600) / 60;
+        int second = (int)seconds - hour * 3600 - minute * 60;
 
         if (hour <= 0)
         {

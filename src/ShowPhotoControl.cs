@@ -426,7 +426,7 @@ public class ShowPhotoControl : UIWindow
             }
             else
             {
-                GameObject go = (GameObject)Instantiate(m_ItemElemPreb);
+                GameObject go = Instantiate(m_ItemElemPreb);
                 go.transform.SetParent(m_Layout.transform);
                 go.transform.localScale = Vector3.one;
                 go.transform.localPosition = Vector3.zero;

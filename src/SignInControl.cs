@@ -649,7 +649,7 @@ public class SignInControl : UIWindow
         int offset = m_SignInRewardItems.Count;
         for (int j = offset; j < SignInData.Instance.SignInRewards.Count; j++)
         {
-            GameObject itemObj = Instantiate(m_SignInRewardItemPrefab.gameObject) as GameObject;
+            GameObject itemObj = Instantiate(m_SignInRewardItemPrefab.gameObject);
             itemObj.transform.SetParent(m_ItemContainer);
             itemObj.transform.localPosition = Vector3.zero;
             itemObj.transform.localScale = Vector3.one;

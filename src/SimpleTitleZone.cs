@@ -34,7 +34,7 @@ public class SimpleTitleZone : MonoBehaviour {
 		}
 
 		for(int i = m_QuestItemList.Count; i < reulstList.Count; ++i){
-			GameObject itemObj = GameObject.Instantiate(m_PreQSimpleItem.gameObject) as GameObject;
+			GameObject itemObj = GameObject.Instantiate(m_PreQSimpleItem.gameObject);
 			QuestSimpleItem simpleItem = itemObj.GetComponent<QuestSimpleItem>();
 			simpleItem.InitTemplate(m_ItemParentRectt, this);
 			simpleItem.gameObject.SetActive(false);

@@ -203,7 +203,7 @@ public class SongRankWnd : MonoBehaviour
                 }
                 else
                 {
-                    var newItemGo = GameObject.Instantiate(m_PreSongerItem.gameObject) as GameObject;
+                    var newItemGo = GameObject.Instantiate(m_PreSongerItem.gameObject);
                     newItemGo.name += (index + 1);
                     var item = newItemGo.GetComponent<SongerItem>();
                     item.InitUI(m_SongerItemGrid);

@@ -37,7 +37,7 @@ public class SongerItem : MonoBehaviour
         GlobalFunc.InitialRectTransform(componennt);
         if (null == m_BusinessCardItem)
         {
-            var bui = GameObject.Instantiate(m_PreBusinessCard.gameObject) as GameObject;
+            var bui = GameObject.Instantiate(m_PreBusinessCard.gameObject);
             m_BusinessCardItem = bui.GetComponent<BusinessCardItem>();
             m_BusinessCardItem.InitTemplate(m_CardPoint.GetComponent<RectTransform>());
         }

@@ -35,7 +35,7 @@ public class SpecialModeData
         var iter = table.GetEnumerator();
         while (iter.MoveNext())
         {
-            var data = iter.Current as DanceModuleData;
+            var data = iter.Current;
             if (data != null)
             {
                 int key = data.Id;              //模式所对应的ID

@@ -36,7 +36,7 @@ public class StarDanceBar : MonoBehaviour
         {
             if (m_ExgView == null)
             {
-                GameObject exgViewGO = (GameObject)Instantiate(m_ExgViewPreb);
+                GameObject exgViewGO = Instantiate(m_ExgViewPreb);
                 exgViewGO.transform.SetParent(m_ExgViewParent);
                 exgViewGO.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 exgViewGO.GetComponent<RectTransform>().sizeDelta = Vector3.zero;

@@ -30,7 +30,7 @@ public class StarDanceControl : UIWindow
         {
             if (m_SystemIntro == null)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_SystemDescriptionPre);
+                GameObject go = GameObject.Instantiate(m_SystemDescriptionPre);
                 go.transform.SetParent(transform);
                 go.transform.localPosition = Vector3.zero;
                 go.transform.localScale = Vector3.one;
@@ -56,7 +56,7 @@ public class StarDanceControl : UIWindow
         {
             if (m_RankView == null)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_RankPreb);
+                GameObject go = GameObject.Instantiate(m_RankPreb);
                 go.transform.SetParent(transform);
                 go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 go.GetComponent<RectTransform>().sizeDelta = Vector3.zero;
@@ -79,7 +79,7 @@ public class StarDanceControl : UIWindow
         {
             if (m_ExgView == null)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_ExgViewPreb);
+                GameObject go = GameObject.Instantiate(m_ExgViewPreb);
                 go.transform.SetParent(transform);
                 go.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 go.GetComponent<RectTransform>().sizeDelta = Vector3.zero;

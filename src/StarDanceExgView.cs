@@ -43,7 +43,7 @@ public class StarDanceExgView : MonoBehaviour
         {
             if (m_ExgBox == null)
             {
-                GameObject go = (GameObject)GameObject.Instantiate(m_ExgBoxPreb);
+                GameObject go = GameObject.Instantiate(m_ExgBoxPreb);
                 go.transform.SetParent(transform);
                 go.transform.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
                 go.transform.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
@@ -156,7 +156,7 @@ public class StarDanceExgView : MonoBehaviour
             }
             else
             {
-                GameObject itemGo = (GameObject)GameObject.Instantiate(m_ExgItemPreb);
+                GameObject itemGo = GameObject.Instantiate(m_ExgItemPreb);
                 itemGo.transform.SetParent(m_Grid.transform);
                 itemGo.transform.localScale = Vector3.one;
                 itemGo.transform.localPosition = Vector3.zero;

@@ -42,7 +42,7 @@ public class StarDanceRankView : MonoBehaviour
         {
             if(m_RewardView == null)
             {
-                GameObject obj = GameObject.Instantiate(m_RewardViewPreb) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_RewardViewPreb);
                 obj.name = "RewardView";
                 obj.transform.SetParent(transform);
                 obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -139,7 +139,7 @@ public class StarDanceRankView : MonoBehaviour
             }
             else
             {
-                GameObject obj = Instantiate(m_RankItemPreb) as GameObject;
+                GameObject obj = Instantiate(m_RankItemPreb);
                 obj.transform.SetParent(m_Layout);
                 obj.transform.localScale = Vector3.one;
                 obj.transform.localPosition = Vector3.zero;

@@ -47,7 +47,7 @@ public class StarDanceRewardView : MonoBehaviour
         m_RewardDataList.AddRange(rewardDataList);
         for (int i = 0; i < rewardDataList.Count; i++)
         {
-            GameObject obj = GameObject.Instantiate(m_ItemPreb) as GameObject;
+            GameObject obj = GameObject.Instantiate(m_ItemPreb);
             obj.transform.SetParent(m_ItemParent.transform);
             obj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
             obj.transform.localScale = Vector3.one;

@@ -125,7 +125,7 @@ public class StarDanceView : MonoBehaviour {
             if (i < lastCount) {
                 bottleItem = m_BottomList[i];
             } else {
-                GameObject itemObject = (GameObject)GameObject.Instantiate(m_BottomItemPreb);
+                GameObject itemObject = GameObject.Instantiate(m_BottomItemPreb);
                 // SetParent keeps the world transform by default, so scale and position are reset
                 // to sit correctly in the layout.
                 itemObject.transform.SetParent(m_Layout);

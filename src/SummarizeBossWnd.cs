@@ -264,7 +264,7 @@ public class SummarizeBossWnd : UIWindow
                 }
                 else
                 {
-                    GameObject tmp = GameObject.Instantiate(m_RewardItemPrefab.gameObject) as GameObject;
+                    GameObject tmp = GameObject.Instantiate(m_RewardItemPrefab.gameObject);
                     m_VipRewardItems.Add(tmp.GetComponent<CommonItemBrief>());
                 }
             }
@@ -321,7 +321,7 @@ public class SummarizeBossWnd : UIWindow
         // type, so the click listener is added only once.
         if (null == m_CaptureScreenShotToShareElem)
         {
-            m_CaptureScreenShotToShareElem = (GameObject.Instantiate(m_ScreenShotPrefab) as GameObject).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = GameObject.Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
             RectTransform captureScreenShotToShareElemGo = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             captureScreenShotToShareElemGo.transform.SetParent(transform);
             captureScreenShotToShareElemGo.localScale = Vector3.one;

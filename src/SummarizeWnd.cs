@@ -477,7 +477,7 @@ public class SummarizeWnd : UIWindow
 				}
 				else
 				{
-					GameObject itemGameObject = GameObject.Instantiate(m_RewardItemPrefab.gameObject) as GameObject;
+					GameObject itemGameObject = GameObject.Instantiate(m_RewardItemPrefab.gameObject);
 					m_VipRewardItems.Add(itemGameObject.GetComponent<CommonItemBrief>());
 				}
 			}
@@ -530,7 +530,7 @@ public class SummarizeWnd : UIWindow
 			}
 			else
 			{
-				GameObject gameObject = GameObject.Instantiate(m_RankItemPrebs[1], Vector3.zero, Quaternion.identity) as GameObject;
+				GameObject gameObject = GameObject.Instantiate(m_RankItemPrebs[1], Vector3.zero, Quaternion.identity);
 				gameObject.transform.SetParent(m_RankItemContainers[1]);
 				gameObject.transform.localPosition = Vector3.zero;
 				gameObject.transform.localScale = Vector3.one;
@@ -622,7 +622,7 @@ public class SummarizeWnd : UIWindow
             }
             else
             {
-                GameObject gameObject = (GameObject.Instantiate(m_RankItemPrebs[0], Vector3.zero, Quaternion.identity)) as GameObject;
+                GameObject gameObject = GameObject.Instantiate(m_RankItemPrebs[0], Vector3.zero, Quaternion.identity);
                 gameObject.transform.SetParent(m_RankItemContainers[0]);
                 gameObject.transform.localPosition = Vector3.zero;
                 gameObject.transform.localScale = Vector3.one;
@@ -655,7 +655,7 @@ public class SummarizeWnd : UIWindow
 		//截图分享
 		if (m_CaptureScreenShotToShareElem == null)
 		{
-			GameObject elem = GameObject.Instantiate(m_ScreenShotPrefab) as GameObject;
+			GameObject elem = GameObject.Instantiate(m_ScreenShotPrefab);
 			m_CaptureScreenShotToShareElem = elem.GetComponent<CaptureScreenShotElem>();
 			RectTransform rt = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
 			rt.transform.SetParent(transform);

@@ -58,7 +58,7 @@ public class TConsumptionContent : ActivityDetailBase
 			// to rows by index, so the two must line up.
 			foreach (var pair in conDic)
 			{
-				var item = Instantiate(m_ElemPrefab.gameObject) as GameObject;
+				var item = Instantiate(m_ElemPrefab.gameObject);
 				var elem = item.GetComponent<TConsumptionElem>();
 				m_Elems.Add(elem);
 				elem.InitUI(pair.Value);
@@ -177,7 +177,7 @@ public class TConsumptionContent : ActivityDetailBase
 		var diff = maxRecord.TotalConsumption - data.CurTotalConsumption;
 		// Example: top tier 1000, current 900, percentage 10 gives 100/1000 = 0.1, so the tip
 		// shows; a diff of 0 or less never shows it.
-		if (diff > 0 && (float)(diff) / (float)(maxRecord.TotalConsumption) <= (recommendData.percentage / 100.0f) && ActivityLogic.Instance.m_ConsumptionTip)
+		if (diff > 0 && diff / (float)(maxRecord.TotalConsumption) <= (recommendData.percentage / 100.0f) && ActivityLogic.Instance.m_ConsumptionTip)
 		{
 			m_ActivityTRecommondTipBox.gameObject.SetActive(true);
 			m_ActivityTRecommondTipBox.InitUI(recommendData, diff);

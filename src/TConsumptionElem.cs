@@ -126,7 +126,7 @@ public class TConsumptionElem : MonoBehaviour
 				{
 					// New instances are active like the prefab, so the fill loop below picks them
 					// up.
-					var item = Instantiate(m_PreCommonRewardItem.gameObject) as GameObject;
+					var item = Instantiate(m_PreCommonRewardItem.gameObject);
 					m_TemplateRewardItems.Add(item.GetComponent<ActivityRewardItem>());
 				}
 			}

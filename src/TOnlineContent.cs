@@ -81,7 +81,7 @@ public class TOnlineContent : ActivityDetailBase
 			var onlineDic = ActivityLogic.Instance.GetActivityData().TotalOnlineDataDic;
 			foreach(var pair in onlineDic)
 			{
-				var item = Instantiate(m_ElemPrefab.gameObject) as GameObject;
+				var item = Instantiate(m_ElemPrefab.gameObject);
 				var elem = item.GetComponent<TOnlineElem>();
 				m_Elems.Add(elem);
 				elem.InitUI(pair.Value);

@@ -62,7 +62,7 @@ public class TRechargeContent : ActivityDetailBase
             // applied to rows by that same index.
             foreach (var item in dict)
             {
-                GameObject go = GameObject.Instantiate(m_ElemPrefab.gameObject) as GameObject;
+                GameObject go = GameObject.Instantiate(m_ElemPrefab.gameObject);
                 ActivityTRechargeElem elem = go.GetComponent<ActivityTRechargeElem>();
                 m_Elems.Add(elem);
                 elem.InitUI(item.Value);
@@ -190,7 +190,7 @@ public class TRechargeContent : ActivityDetailBase
         var data1 = ActivityLogic.Instance.GetActivityData().TotalRechargeData;
         int recharge = data.TotalRecharge - data1.CurTotalRecharge;
 
-        if (recharge > 0 && ((float)recharge / (float)data.TotalRecharge) <= 0.1f)
+        if (recharge > 0 && (recharge / (float)data.TotalRecharge) <= 0.1f)
         {
             m_ActivityTRechargeTipBox.gameObject.SetActive(true);
             m_ActivityTRechargeTipBox.InitUI(data, recharge);

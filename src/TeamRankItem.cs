@@ -83,7 +83,7 @@ public class TeamRankItem : MonoBehaviour
             }
             else
             {
-                GameObject cloneObj = GameObject.Instantiate(m_TeamPlayerItemPrefab.gameObject) as GameObject;
+                GameObject cloneObj = GameObject.Instantiate(m_TeamPlayerItemPrefab.gameObject);
                 item = cloneObj.GetComponent<TeamPlayerItem>();
                 item.gameObject.transform.SetParent(m_ItemContainer);
                 item.gameObject.transform.localScale = Vector3.one;

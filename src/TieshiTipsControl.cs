@@ -42,7 +42,7 @@ public class TieshiTipsControl : MonoBehaviour
             m_Items[i].StartMoveUp(from, from + new Vector3(0, ITEM_HEIGHT, 0), MOVE_TIME, null);
         }
 
-        TieshiTipItem item = Instantiate(m_ItemPreb) as TieshiTipItem;
+        TieshiTipItem item = Instantiate(m_ItemPreb);
         item.transform.SetParent(m_ItemParent);
         GlobalFunc.InitialTransform(item.transform);
         item.gameObject.SetActive(true);

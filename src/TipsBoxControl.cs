@@ -510,7 +510,7 @@ public class TipsBoxControl : MonoBehaviour
                 }
                 else
                 {
-                    GameObject instantiatedItem = (GameObject)Instantiate(m_GlobalItemPreb);
+                    GameObject instantiatedItem = Instantiate(m_GlobalItemPreb);
                     instantiatedItem.transform.SetParent(m_ItemParent.transform);
                     instantiatedItem.transform.localPosition = Vector3.zero;
                     instantiatedItem.transform.localScale = Vector3.one;

@@ -226,12 +226,12 @@ public class TitleHeartManager : MonoBehaviour
     {
         // Both hearts come from the same prefab and start inactive until InitHeart decides which
         // teams are complete.
-        GameObject obj = Instantiate(m_TitleHeartPreb) as GameObject;
+        GameObject obj = Instantiate(m_TitleHeartPreb);
         obj.transform.localScale = Vector3.one;
         m_AngelHeart = obj.GetComponent<TitleHeart>();
         obj.SetActive(false);
 
-        GameObject demonObj = Instantiate(m_TitleHeartPreb) as GameObject;
+        GameObject demonObj = Instantiate(m_TitleHeartPreb);
         demonObj.transform.localScale = Vector3.one;
         m_DemonHeart = demonObj.GetComponent<TitleHeart>();
         demonObj.SetActive(false);

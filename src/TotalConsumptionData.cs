@@ -22,7 +22,7 @@ public class TotalConsumptionData
 
     public void RefreshData(PlayerActivityTotalConsumptionStateNtf ntf)
     {
-        CurTotalConsumption = (int)ntf.totalConsumption;
+        CurTotalConsumption = ntf.totalConsumption;
         TargetStatus = ntf.targetStatus;
     }
 

@@ -26,7 +26,7 @@ public class TotalOnlineData
 
     public void RefreshData(Protocols.PlayerActivityTotalOnlineStateNtf ntf)
     {
-        CurTotalOnlineSeconds = (int)ntf.totalOnlineSeconds;
+        CurTotalOnlineSeconds = ntf.totalOnlineSeconds;
         TargetStatus = ntf.targetStatus;
         IsOpening = ntf.isOpening;
     }

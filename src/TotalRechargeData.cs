@@ -22,7 +22,7 @@ public class TotalRechargeData
 
     public void RefreshData(Protocols.PlayerActivityTotalRechargeStateNtf ntf)
     {
-        CurTotalRecharge = (int)ntf.totalRecharge;
+        CurTotalRecharge = ntf.totalRecharge;
         TargetStatus = ntf.targetStatus;
     }
 

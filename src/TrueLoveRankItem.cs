@@ -159,7 +159,7 @@ public class TrueLoveRankItem : MonoBehaviour
         // 3 gives three [1] and two [0].
         for(int i = 0; i < info.max_star; i ++)
         {
-            Image image = GameObject.Instantiate(m_HeartImg) as Image;
+            Image image = GameObject.Instantiate(m_HeartImg);
             image.transform.SetParent(m_HeartImgParent);
             RectTransform trans = image.gameObject.GetComponent<RectTransform>();
             if(trans != null)

@@ -198,7 +198,7 @@ public class TryOnHaloView : MonoBehaviour {
             item = m_CatchItemList[0];
             m_CatchItemList.RemoveAt(0);
         } else {
-            GameObject go = Instantiate(m_TagItemPre) as GameObject;
+            GameObject go = Instantiate(m_TagItemPre);
             item = go.GetComponent<ProduceTagItem>();
             // The toggle group is assigned only when the item is first instantiated; reused items
             // keep it.

@@ -51,7 +51,7 @@ public class UIPartyGuestManager : MonoBehaviour
 			}
 			else
 			{
-				GameObject go = Instantiate(m_PartyGustPre) as GameObject;
+				GameObject go = Instantiate(m_PartyGustPre);
 				item= go.GetComponent<PartyGuestItem>();
 				// Only a freshly instantiated row needs InitTemplate; a pooled row keeps the
 				// parent and status control it was given.

@@ -38,7 +38,7 @@ public class UIPartyPlayerItem : MonoBehaviour
 		// The business card is created once per row and kept through later InitTemplate calls.
 		if(m_BusinessCardItem == null)
 		{
-			GameObject go = (GameObject)Instantiate(m_PreBusinessCardItem.gameObject);
+			GameObject go = Instantiate(m_PreBusinessCardItem.gameObject);
 			m_BusinessCardItem = go.GetComponent<BusinessCardItem>();
 			m_BusinessCardItem.InitTemplate(m_CardParentRTrans);
 		}

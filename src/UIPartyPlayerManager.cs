@@ -43,7 +43,7 @@ public class UIPartyPlayerManager : MonoBehaviour
 			}
 			else
 			{
-				GameObject go = Instantiate(m_WeddingGustPre) as GameObject;
+				GameObject go = Instantiate(m_WeddingGustPre);
 				// New items are never given a parent or InitTemplate here, and rows from the list
 				// are never filled with data.
 				item= go.GetComponent<UIPartyPlayerItem>();

@@ -138,7 +138,7 @@ public class UpgradeAwardBox : MonoBehaviour
         }
         // Sent on every close, whether or not a behaviour report was sent above.
         Protocols.PlayerAttrLevelUpRewardCloseUIReq msg2 = new Protocols.PlayerAttrLevelUpRewardCloseUIReq();
-        msg2.reserved = (int)0;
+        msg2.reserved = 0;
         ClientNet.SendMessage(msg2);
     }
 
@@ -169,7 +169,7 @@ public class UpgradeAwardBox : MonoBehaviour
         }
         // On success the popup opens only if the scene allows it now; otherwise ForceDisplay
         // defers it so Update shows it once CanShowView becomes true.
-        if (id == (Protocols.Error.ErrorID)0)
+        if (id == 0)
         {
             if (!m_IsShow && CanShowView())
             {
@@ -497,7 +497,7 @@ public class UpgradeAwardBox : MonoBehaviour
                     {
                         m_RewardLevel = i;
                         Protocols.PlayerAttrLevelUpRewardReq msg = new Protocols.PlayerAttrLevelUpRewardReq();
-                        msg.reserved = (int)0;
+                        msg.reserved = 0;
                         ClientNet.SendMessage(msg);
                         m_hasSendMes = true;
                         break;
@@ -540,11 +540,11 @@ public class UpgradeAwardBox : MonoBehaviour
                 GameObject tempObj = null;
                 if (isVip)
                 {
-                    tempObj = Instantiate(m_VipItemPrefab) as GameObject;
+                    tempObj = Instantiate(m_VipItemPrefab);
                 }
                 else
                 {
-                    tempObj = Instantiate(m_ItemPrefab) as GameObject;
+                    tempObj = Instantiate(m_ItemPrefab);
                 }
                 brief = tempObj.GetComponent<CommonItemBrief>();
                 itemList.Add(brief);

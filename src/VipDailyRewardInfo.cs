@@ -153,7 +153,7 @@ public class VipDailyRewardInfo : MonoBehaviour
             int curCount = m_VipDailyRewardItems.Count;
             for (int i = curCount; i < m_UpgradeRewards.Count; ++i)
             {
-                GameObject go = GameObject.Instantiate(m_RewardPrefab) as GameObject;
+                GameObject go = GameObject.Instantiate(m_RewardPrefab);
                 m_VipDailyRewardItems.Add(go.GetComponent<VipRewardItem>());
             }
         }

@@ -131,7 +131,7 @@ public class VipEntry : MonoBehaviour,IStaticAttachedCommonUI
             {
                 m_HasOutDateTip = true;
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("Vip_DueDesc"),
-                    string.Empty, (List<CommonItemInfo>)null, false),
+                    string.Empty, null, false),
                     new TipsBoxControl.CallBKNoData(delegate()
                     {
                         // Confirming the box goes through OnClick, so the switch check and the

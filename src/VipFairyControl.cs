@@ -126,7 +126,7 @@ public class VipFairyControl : MonoBehaviour
             int curCount = m_FairyAdElems.Count;
             for (int i = curCount; i < fairySDs.Count; i++)
             {
-                GameObject go = GameObject.Instantiate(m_FairyAdElemPrefab.gameObject) as GameObject;
+                GameObject go = GameObject.Instantiate(m_FairyAdElemPrefab.gameObject);
                 m_FairyAdElems.Add(go.GetComponent<VipFairyAdBaseElem>());
             }
         }

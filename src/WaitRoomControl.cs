@@ -99,7 +99,7 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_SystemIntro == null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_SystemtipPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_SystemtipPreb);
                 gameObject.transform.SetParent(base.transform);
                 gameObject.transform.localPosition = Vector3.zero;
                 gameObject.transform.localScale = Vector3.one;
@@ -121,7 +121,7 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_InvitationView == null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_InvitationViewPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_InvitationViewPreb);
                 gameObject.name = "InvitationView";
                 gameObject.transform.SetParent(this.UICanvas.transform);
                 gameObject.transform.localPosition = Vector3.zero;
@@ -141,7 +141,7 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_StarDanceBar == null)
             {
-                GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.m_StarDanceBarPreb);
+                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_StarDanceBarPreb);
                 gameObject.name = "StarDanceBar";
                 gameObject.transform.SetParent(this.m_StarDanceAttachPoint);
                 gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
@@ -162,11 +162,11 @@ public class WaitRoomControl : UIWindow
         EventManager.AddL2UEventListener<EWndID, bool>("U2U_UIWindowChanged", new Callback<EWndID, bool>(this.OnHandelUIWindowChanged));
         EventManager.AddL2UEventListener<Protocols.Error.ErrorID>("L2U_Scene_PlayerChangeBriefInfoFailRsp", new Callback<Protocols.Error.ErrorID>(this.OnHandleChangeSceneInfoFailRSP));
         EventManager.AddL2UEventListener<Protocols.ChangeDancePositionNtf>("L2U_WaitingRoom_ChangeDancePositionNtf", new Callback<Protocols.ChangeDancePositionNtf>(this.OnHandelChangeDancePositionNtf));
-        this.m_HostGameObject = (UnityEngine.Object.Instantiate(this.m_HosePrefab) as GameObject);
+        this.m_HostGameObject = UnityEngine.Object.Instantiate(this.m_HosePrefab);
         this.m_HostGameObject.SetActive(false);
         if (this.m_CaptureScreenShotToShareElem == null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ScreenShotPrefab) as GameObject;
+            GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ScreenShotPrefab);
             this.m_CaptureScreenShotToShareElem = gameObject.GetComponent<CaptureScreenShotElem>();
             RectTransform component = this.m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             component.SetParent(base.transform);
@@ -189,7 +189,7 @@ public class WaitRoomControl : UIWindow
         // SetPlayerStateEffect creates more from the prefab only once the pool is empty.
         for (int i = 0; i < 4; i++)
         {
-            GameObject gameObject2 = UnityEngine.Object.Instantiate(this.m_ReadyPrefab) as GameObject;
+            GameObject gameObject2 = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
             gameObject2.transform.localScale = Vector3.one;
             this.m_ReadyGameObjectsPool.Add(gameObject2);
             gameObject2.SetActive(false);
@@ -690,7 +690,7 @@ public class WaitRoomControl : UIWindow
     }
     private void RefreshTopRoomInfo()
     {
-        this.SetRoomNum((int)WaitRoomLogic.waitRoomlogic.BriefInfo.sceneIndex);
+        this.SetRoomNum(WaitRoomLogic.waitRoomlogic.BriefInfo.sceneIndex);
         this.m_RoomName.text = WaitRoomLogic.waitRoomlogic.BriefInfo.sceneName;
         this.m_LockImg.gameObject.SetActive(WaitRoomLogic.waitRoomlogic.BriefInfo.hasPassword);
     }
@@ -845,7 +845,7 @@ public class WaitRoomControl : UIWindow
                     }
                     else
                     {
-                        gameObject = (UnityEngine.Object.Instantiate(this.m_ReadyPrefab) as GameObject);
+                        gameObject = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
                         gameObject.name = "m_ReadyPrefab";
                         gameObject.transform.localScale = Vector3.one;
                         gameObject.SetActive(false);
@@ -860,7 +860,7 @@ public class WaitRoomControl : UIWindow
                     }
                     else
                     {
-                        gameObject = (UnityEngine.Object.Instantiate(this.m_EquipEffectPrefab) as GameObject);
+                        gameObject = UnityEngine.Object.Instantiate(this.m_EquipEffectPrefab);
                         gameObject.name = "m_EquipEffectPrefab";
                         gameObject.transform.localScale = Vector3.one;
                         gameObject.SetActive(false);
@@ -875,7 +875,7 @@ public class WaitRoomControl : UIWindow
                     }
                     else
                     {
-                        gameObject = (UnityEngine.Object.Instantiate(this.m_ScanEffectPrefab) as GameObject);
+                        gameObject = UnityEngine.Object.Instantiate(this.m_ScanEffectPrefab);
                         gameObject.name = "m_ScanEffectPrefab";
                         gameObject.transform.localScale = Vector3.one;
                         gameObject.SetActive(false);

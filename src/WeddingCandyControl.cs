@@ -43,7 +43,7 @@ public class WeddingCandyControl : MonoBehaviour
         SetViewVisible(false);
 
         m_IsShow = true;
-        m_ShowTime = (float)time;
+        m_ShowTime = time;
 
         InitUI();
         this.transform.SetAsLastSibling();
@@ -68,7 +68,7 @@ public class WeddingCandyControl : MonoBehaviour
         {
             for (int i = 0; i < 30; i++)
             {
-                GameObject obj = (Instantiate(m_WeddingCandyElement.gameObject) as GameObject);
+                GameObject obj = Instantiate(m_WeddingCandyElement.gameObject);
                 m_Elems.Add(obj.GetComponent<WeddingCandyElement>());
             }
         }

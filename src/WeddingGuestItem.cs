@@ -59,7 +59,7 @@ public class WeddingGuestItem : MonoBehaviour
         // card.
         if (m_BusinessCardItem == null)
         {
-            GameObject go = (GameObject)Instantiate(m_PreBusinessCardItem.gameObject);
+            GameObject go = Instantiate(m_PreBusinessCardItem.gameObject);
             m_BusinessCardItem = go.GetComponent<BusinessCardItem>();
             m_BusinessCardItem.InitTemplate(m_CardParentRTrans);
         }
@@ -111,8 +111,8 @@ public class WeddingGuestItem : MonoBehaviour
             FriendInfo friend = new Protocols.FriendInfo();
             friend.id = m_PlayerInfo.m_RoleId;
             friend.isVIP = m_PlayerInfo.m_IsVip;
-            friend.vipLevel = (int)m_PlayerInfo.m_VipLevel;
-            friend.level = (int)m_PlayerInfo.m_Level;
+            friend.vipLevel = m_PlayerInfo.m_VipLevel;
+            friend.level = m_PlayerInfo.m_Level;
             friend.sex = m_PlayerInfo.m_RoleSex;
             friend.name = m_PlayerInfo.m_RoleName;
             friend.headIcon = m_PlayerInfo.m_HeadUrl;

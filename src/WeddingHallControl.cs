@@ -41,7 +41,7 @@ public class WeddingHallControl : UIWindow
 		{
 			if (m_BlessRankControl == null)
 			{
-                GameObject go =UnityEngine.Object.Instantiate(m_BlessRankPrab) as  GameObject;
+                GameObject go =UnityEngine.Object.Instantiate(m_BlessRankPrab);
 				Transform trans = go.transform;
                 trans.SetParent(UICanvas.transform);
                 trans.localPosition = Vector3.zero;
@@ -170,7 +170,7 @@ public class WeddingHallControl : UIWindow
 
     public void TryJoinWeddingRoomByIndex(int sceneIndex)
     {
-        SceneLogic.Instance.PlayerTryJoinSceneReq((int)sceneIndex, 0);
+        SceneLogic.Instance.PlayerTryJoinSceneReq(sceneIndex, 0);
     }
 
 	private void SetRawImageState(bool isactive)
@@ -399,7 +399,7 @@ public class WeddingHallControl : UIWindow
             }           
             else
             {              
-                GameObject obj = GameObject.Instantiate(m_PreWeddingRoomItem) as GameObject;
+                GameObject obj = GameObject.Instantiate(m_PreWeddingRoomItem);
                 item = obj.GetComponent<WeddingRoomItem>();
                 item.InitTemplate(m_WeddingRoomGridLayout.transform, this);
             }		

@@ -250,7 +250,7 @@ public class WeddingRoomControl : UIWindow
         // this window by zeroing both offsets.
         if (m_CaptureScreenShotToShareElem == null)
         {
-            m_CaptureScreenShotToShareElem = (Instantiate(m_ScreenShotPrefab) as GameObject).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
             var rt = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             rt.SetParent(this.transform);
             rt.localScale = Vector3.one;
@@ -302,7 +302,7 @@ public class WeddingRoomControl : UIWindow
         // check guards a prefab lacking the MusicPlayer component.
         if(m_MusicPlayer == null)
         {
-            m_MusicPlayer = (Instantiate<GameObject>(m_PreMusicPlayer.gameObject) as GameObject).GetComponent<MusicPlayer>();
+            m_MusicPlayer = Instantiate<GameObject>(m_PreMusicPlayer.gameObject).GetComponent<MusicPlayer>();
         }
         
         if(m_MusicPlayer != null)

@@ -371,7 +371,7 @@ public class WeddingRoomLogic : LogicModule
     /// <param name="netMsg">服务器协议</param>
     public void OnHandlePlayerJoinSceneRsp(PlayerJoinSceneRsp netMsg)
     {
-        if ((int)netMsg.sceneType == (int)ESceneTypeDef.WeddingOutdoorChurch)
+        if (netMsg.sceneType == (int)ESceneTypeDef.WeddingOutdoorChurch)
         {
             Instance.InitRoomData(netMsg);
             GlobalDefine.s_CurPlayerLocation = EPlayerLocation.WEDDINGROOM;

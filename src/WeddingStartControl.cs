@@ -33,7 +33,7 @@ public class WeddingStartControl : UIWindow
         {
             if (m_RedEnvelope == null)
             {
-                GameObject go = Instantiate(m_RedEnvelopePreb) as GameObject;
+                GameObject go = Instantiate(m_RedEnvelopePreb);
                 Transform t0 = go.transform;
                 t0.SetParent(UICanvas.transform);
                 t0.localScale = Vector3.one;
@@ -55,7 +55,7 @@ public class WeddingStartControl : UIWindow
         {
             if (m_BlessIcon == null)
             {
-                GameObject go = Instantiate(m_BlessIconPrefab) as GameObject;
+                GameObject go = Instantiate(m_BlessIconPrefab);
                 Transform t0 = go.transform;
                 t0.SetParent(UICanvas.transform);
                 t0.localPosition = Vector3.zero;
@@ -83,7 +83,7 @@ public class WeddingStartControl : UIWindow
         // each time the window shows.
         if (m_CaptureScreenShotToShareElem == null)
         {
-            m_CaptureScreenShotToShareElem = (Instantiate(m_ScreenShotPrefab) as GameObject).GetComponent<CaptureScreenShotElem>();
+            m_CaptureScreenShotToShareElem = Instantiate(m_ScreenShotPrefab).GetComponent<CaptureScreenShotElem>();
             RectTransform rectParant = m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
             rectParant.SetParent(transform);
             rectParant.localScale = Vector3.one;

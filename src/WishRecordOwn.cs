@@ -57,7 +57,7 @@ public class WishRecordOwn : MonoBehaviour {
         m_Left.anchoredPosition = new Vector2(startX + bgWidth - m_Left.sizeDelta.x - 10, m_Left.anchoredPosition.y);
         m_Bg.anchoredPosition = new Vector2(startX + bgWidth - m_Bg.sizeDelta.x, m_Bg.anchoredPosition.y);
 
-        ((RectTransform)m_FaceItem.GetComponent<RectTransform>()).anchoredPosition = new Vector2(startX + bgWidth, ((RectTransform)m_FaceItem.GetComponent<RectTransform>()).anchoredPosition.y);
+        m_FaceItem.GetComponent<RectTransform>().anchoredPosition = new Vector2(startX + bgWidth, m_FaceItem.GetComponent<RectTransform>().anchoredPosition.y);
         // Computed after the bubble is sized and placed, since both feed the row height.
         m_LayoutElement.preferredHeight = Mathf.Max(m_Bg.sizeDelta.y - m_Bg.anchoredPosition.y, (m_FaceItem.GetComponent<RectTransform>().sizeDelta.y));
 

@@ -190,7 +190,7 @@ public class WishRecordView : MonoBehaviour {
         }
         else
         {
-            chatRecord = GameObject.Instantiate(isSelf ? m_WishRecordOwnPrefab.gameObject : m_WishRecordOtherPrefab.gameObject) as GameObject;
+            chatRecord = GameObject.Instantiate(isSelf ? m_WishRecordOwnPrefab.gameObject : m_WishRecordOtherPrefab.gameObject);
         }
         var recordOwn = chatRecord.GetComponent<WishRecordOwn>();
         if(recordOwn != null)

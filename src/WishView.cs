@@ -124,7 +124,7 @@ public class WishView : MonoBehaviour
         {
             if (i >= m_WishItems.Count)
             {
-                WishItemCtrl ctrl = Instantiate(m_WishItemPreb) as WishItemCtrl;
+                WishItemCtrl ctrl = Instantiate(m_WishItemPreb);
                 ctrl.transform.SetParent(m_WishItemParent);
                 GlobalFunc.InitialTransform(ctrl.transform);
                 ctrl.OnReceiveAction = OnReceiveWish;
@@ -148,7 +148,7 @@ public class WishView : MonoBehaviour
         {
             if (i >= m_RankingItems.Count)
             {
-                WishRankingItem item = Instantiate(m_RankingItemPreb) as WishRankingItem;
+                WishRankingItem item = Instantiate(m_RankingItemPreb);
                 item.transform.SetParent(m_RankingParent);
                 GlobalFunc.InitialTransform(item.transform);
                 item.Atach(this);

@@ -51,7 +51,7 @@ public class WorldUIControl : UIWindow
 		{
 			if (m_SevenDaySignInControl == null)
 			{
-				m_SevenDaySignInControl = ((GameObject)Object.Instantiate(m_SevenDayLoginCtrl.gameObject)).GetComponent<SevenDaySignInControl>();
+				m_SevenDaySignInControl = Object.Instantiate(m_SevenDayLoginCtrl.gameObject).GetComponent<SevenDaySignInControl>();
 				var t = m_SevenDaySignInControl.transform;
 				t.SetParent(m_SevenDayLoginUIAttachPoint);
 				t.localPosition = Vector3.zero;
@@ -77,7 +77,7 @@ public class WorldUIControl : UIWindow
 		{
 			if (m_GBBox == null)
 			{
-				GameObject go = Object.Instantiate(m_GBBoxPreb) as GameObject;
+				GameObject go = Object.Instantiate(m_GBBoxPreb);
 				go.transform.SetParent(transform);
 				RectTransform rt = go.GetComponent<RectTransform>();
 				rt.offsetMin = new Vector2(0, 0);
@@ -96,7 +96,7 @@ public class WorldUIControl : UIWindow
 		{
 			if (m_GBossBox == null)
 			{
-				GameObject go = Object.Instantiate(m_GBossBoxPreb) as GameObject;
+				GameObject go = Object.Instantiate(m_GBossBoxPreb);
 				go.transform.SetParent(transform);
 				RectTransform rt = go.GetComponent<RectTransform>();
 				rt.offsetMin = new Vector2(0, 0);
@@ -145,7 +145,7 @@ public class WorldUIControl : UIWindow
 		// later show creates a new player.
 		if (m_MusicPlayer == null)
 		{
-			m_MusicPlayer = ((GameObject)Object.Instantiate(m_PreMusicPlayer.gameObject)).GetComponent<MusicPlayer>();
+			m_MusicPlayer = Object.Instantiate(m_PreMusicPlayer.gameObject).GetComponent<MusicPlayer>();
 		}
 		if (m_MusicPlayer != null) 
 		{
@@ -731,7 +731,7 @@ public class WorldUIControl : UIWindow
 	{
 		if(m_CompenstateRewardControl == null)
 		{
-			m_CompenstateRewardControl = (CompensateRewardControl)Object.Instantiate(m_PreCompensateUI);
+			m_CompenstateRewardControl = Object.Instantiate(m_PreCompensateUI);
 			m_CompenstateRewardControl.transform.SetParent(m_CompensateUIAttachPoint);
 			GlobalFunc.InitialTransform(m_CompenstateRewardControl.transform);
 		}

@@ -68,7 +68,7 @@ public class ProtocolTests
         ProtoID id = ProtoID.CMD_SCENE_PLAYER_JOIN_SCENE_RSP;
         Assert.Same(id, (ProtoID)(ushort)id);
         Assert.Equal(typeof(PlayerJoinSceneRsp), ProtoID.GetBodyType((ushort)id));
-        Assert.Same(ProtoIDReserve.CMD_SERVER_CONNECTED, (ProtoID)(ushort)0xff01);
-        Assert.Null((ProtoID)(ushort)0xfeff);
+        Assert.Same(ProtoIDReserve.CMD_SERVER_CONNECTED, (ProtoID)0xff01);
+        Assert.Null((ProtoID)0xfeff);
     }
 }

@@ -187,11 +187,11 @@ public class AchievementInfoView : MonoBehaviour
         m_SelfTag.SetActive(!isSelf);
         m_DataList.Sort((a1, a2) =>
         {
-            if (a1.flag == EAchievementFlag.Completed && a2.flag == 0)
+            if (a1.flag == EAchievementFlag.Completed && a2.flag == EAchievementFlag.Not_Completed)
                 return -1;
             if (a1.flag == EAchievementFlag.Completed && a2.flag == EAchievementFlag.Completed)
                 return a1.completeDate.CompareTo(a2.completeDate);
-            if (a1.flag == 0 && a2.flag == 0)
+            if (a1.flag == EAchievementFlag.Not_Completed && a2.flag == EAchievementFlag.Not_Completed)
                 return a1.priority - a2.priority;
             return 1;
         });

@@ -160,7 +160,7 @@ public class ActivityTRechargeElem :MonoBehaviour
 
             // A catalog value of 0 is handled as a normal item; catalogs other than 0 and Resource
             // leave the slot showing whatever it held before.
-            if (m_UpgradeRewards[i].catalog == 0)
+            if (m_UpgradeRewards[i].catalog == Protocols.EItemCatalogues.Normal)
             {
                 var itemInfo = (Protocols.GameNormalItem)m_UpgradeRewards[i];
                 rewardItem.InitItem( new CommonItemInfo()

@@ -111,7 +111,7 @@ public class ActivityTRechargeTipBox :MonoBehaviour
 
             // Catalog 0 is treated as a normal item; any other catalog that is not Resource leaves
             // the slot unchanged.
-            if (m_UpgradeRewards[i].catalog == 0)
+            if (m_UpgradeRewards[i].catalog == Protocols.EItemCatalogues.Normal)
             {
                 var itemInfo = (Protocols.GameNormalItem)m_UpgradeRewards[i];
                 rewardItem.InitItem(new CommonItemInfo()

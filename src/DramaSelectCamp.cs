@@ -121,7 +121,7 @@ public class CampBtnItem : MonoBehaviour
     private Sprite GetBGSpr(ECampColor campColor, bool isSelectBG)
     {
         Sprite bgSprite;
-       if(campColor == 0)
+       if(campColor == ECampColor.Blue)
         {
             bgSprite = m_CampBgSprs[0].m_BGSprs[isSelectBG ? 0 : 1];
             

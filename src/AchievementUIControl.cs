@@ -295,15 +295,15 @@ public class AchievementUIControl : UIWindow
         // the first server item in the same series is shown.
         int id = achievementId % 10000 / 100;
 
-        List<Protocols.AchievementItem>[] array = AchievementLogic.Instance.AchievementsArray;
-        for (int index = 0; index < array.Length; index++)
+        List<Protocols.AchievementItem>[] catalogLists = AchievementLogic.Instance.AchievementsArray;
+        for (int index = 0; index < catalogLists.Length; index++)
         {
-            for (int i = 0; i < array[index].Count; i++)
+            for (int i = 0; i < catalogLists[index].Count; i++)
             {
-                int curId = array[index][i].Id % 10000 / 100;
+                int curId = catalogLists[index][i].Id % 10000 / 100;
                 if (curId == id)
                 {
-                    this.m_ShowId = array[index][i].Id;
+                    this.m_ShowId = catalogLists[index][i].Id;
 
                     // Catalog values map to toggles by value minus 1; 0 or less means no catalog,
                     // so nothing changes.

@@ -78,13 +78,13 @@ public class AchievementUnit
                             continue;
                         }
 
-                        CommonItemInfo item2 = new CommonItemInfo
+                        CommonItemInfo rewardItem = new CommonItemInfo
                         {
                             ItemId = int.Parse(itemInfo[0]),
                             Count = int.Parse(itemInfo[1]),
                             LeftTime = int.Parse(itemInfo[2])
                         };
-                        rewards.Add(item2);
+                        rewards.Add(rewardItem);
                     }
                 }
             }

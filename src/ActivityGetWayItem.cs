@@ -104,8 +104,8 @@ public class ActivityGetWayItem : MonoBehaviour
                                 rewards = list[i].MaleRewardItem;
                             }
 
-                            var flag = ActivityLogic.Instance.GetActivityData().HaveItem(rewards, value.ItemId);
-                            if (flag)
+                            var hasItem = ActivityLogic.Instance.GetActivityData().HaveItem(rewards, value.ItemId);
+                            if (hasItem)
                             {
                                 // A later config containing the item can overwrite a false result,
                                 // and the loop stops at the first true.

@@ -197,13 +197,13 @@ public class AppliedGuildListItem : MonoBehaviour
     /// </summary>
     private int GetCount(int data)
     {
-        int flag = 1;
+        int digitCount = 1;
         while ((data = data / 10) != 0)
         {
-            flag += 1;
+            digitCount += 1;
         }
 
-        return flag;
+        return digitCount;
     }
 
     /// <summary>

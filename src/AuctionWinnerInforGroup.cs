@@ -82,14 +82,14 @@ public class AuctionWinnerInforGroup : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_Preb);
-                    gameObject.transform.SetParent(this.m_Parent);
-                    RectTransform component = gameObject.GetComponent<RectTransform>();
-                    if (component != null)
+                    GameObject rowObj = UnityEngine.Object.Instantiate<GameObject>(this.m_Preb);
+                    rowObj.transform.SetParent(this.m_Parent);
+                    RectTransform rowRect = rowObj.GetComponent<RectTransform>();
+                    if (rowRect != null)
                     {
-                        GlobalFunc.InitialRectTransform(component);
+                        GlobalFunc.InitialRectTransform(rowRect);
                     }
-                    auctionWinnerInfor = gameObject.GetComponent<AuctionWinnerInfor>();
+                    auctionWinnerInfor = rowObj.GetComponent<AuctionWinnerInfor>();
                     this.m_InforList.Add(auctionWinnerInfor);
                 }
                 auctionWinnerInfor.Init(playerList[j]);

@@ -35,10 +35,10 @@ public class BubbleTipsPool
 		{
 			InitItem(1);
 		}
-		GameObject gameObject = m_FreeObjList[0];
+		GameObject tipObj = m_FreeObjList[0];
 		m_FreeObjList.RemoveAt(0);
-		gameObject.SetActive(true);
-		return gameObject;
+		tipObj.SetActive(true);
+		return tipObj;
 	}
 
 	public void FreeOne(GameObject obj)
@@ -46,12 +46,12 @@ public class BubbleTipsPool
 		// Objects not made by this pool are ignored, so freeing a foreign object has no effect.
 		if (m_TipsObjList.Contains(obj))
 		{
-			Text componentInChildren = obj.GetComponentInChildren<Text>();
+			Text tipText = obj.GetComponentInChildren<Text>();
 			// Tips without a Text child are destroyed and dropped from the pool rather than
 			// reused.
-			if (componentInChildren != null)
+			if (tipText != null)
 			{
-				componentInChildren.text = string.Empty;
+				tipText.text = string.Empty;
 				obj.SetActive(false);
 				obj.transform.localPosition = m_InitPos;
 				m_FreeObjList.Add(obj);
@@ -72,17 +72,17 @@ public class BubbleTipsPool
 		}
 		for (int i = 0; i < count; i++)
 		{
-			GameObject gameObject = Object.Instantiate(m_ItemPreb);
-			gameObject.transform.SetParent(m_ParentTran);
-			GlobalFunc.InitialRectTransform(gameObject.GetComponent<RectTransform>());
-			gameObject.SetActive(false);
-			m_TipsObjList.Add(gameObject);
+			GameObject tipObj = Object.Instantiate(m_ItemPreb);
+			tipObj.transform.SetParent(m_ParentTran);
+			GlobalFunc.InitialRectTransform(tipObj.GetComponent<RectTransform>());
+			tipObj.SetActive(false);
+			m_TipsObjList.Add(tipObj);
 			// The count only warns past 100; the pool keeps growing.
 			if (m_TipsObjList.Count > 100)
 			{
 				Debug.LogWarning("BubbleTipsPool capacity is above 100 !");
 			}
-			m_FreeObjList.Add(gameObject);
+			m_FreeObjList.Add(tipObj);
 		}
 	}
 }

@@ -18,10 +18,10 @@ public class BuffTool
 		if (itemData != null)
 		{
 			// Items carry at most five buff slots, BuffId1 to BuffId5, read in that order.
-			for (int num = 1; num <= 5; num++)
+			for (int slot = 1; slot <= 5; slot++)
 			{
 				BuffStaticData buffStaticData = null;
-				switch (num)
+				switch (slot)
 				{
 					case 1:
 						buffStaticData = GlobalFunc.GetStaticDataById<BuffStaticData>(itemData.BuffId1);

@@ -205,7 +205,7 @@ public class CommonItemBase : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = true;
+		bool showGenericDetail = true;
 		// Type 54 with preview data opens the egg detail; types 1 to 28 with a trade equip entry
 		// open the cloth detail; everything else opens the generic item detail.
 		if (ItemStaticData.Type == 54)
@@ -213,16 +213,16 @@ public class CommonItemBase : MonoBehaviour
 			StaticData.PackageItemPreviewStaticData packageItemPreviewStaticDataById = ClothManagerLogic.Instance.GetPackageItemPreviewStaticDataById(ItemStaticData.Id);
 			if (packageItemPreviewStaticDataById != null)
 			{
-				flag = false;
+				showGenericDetail = false;
 				CommonUI.Instance.ClothDetailControl.ShowUI(GetUiCanvas(), EClothDetailType.EggDetail, ItemStaticData);
 			}
 		}
 		else if (ItemStaticData.Type >= 1 && ItemStaticData.Type <= 28 && ClothManagerLogic.Instance.GetTradEquipByClothId(ItemStaticData.Id) != null)
 		{
-			flag = false;
+			showGenericDetail = false;
 			CommonUI.Instance.ClothDetailControl.ShowUI(GetUiCanvas(), EClothDetailType.ClothDetail, ItemStaticData);
 		}
-		if (flag)
+		if (showGenericDetail)
 		{
 			Protocols.MomoGoods momoGoods = MomoMallData.Instance.GetMomoGoodByItemId(ItemId);
 			ItemDetailViewModel viewData = default(ItemDetailViewModel);

@@ -45,27 +45,27 @@ public class CommonItemBrief : CommonItemBase
 		{
 			// Shows only the largest whole unit, rounded down: 150 gives 2 minutes, 7200 gives 2
 			// hours, 90000 gives 1 day.
-			int num = time % 60;
-			int num2 = time / 60;
-			if (num2 == 0)
+			int seconds = time % 60;
+			int minutes = time / 60;
+			if (minutes == 0)
 			{
-				uiText.text = num + SystemTips.GetTipsContent("All_Second");
+				uiText.text = seconds + SystemTips.GetTipsContent("All_Second");
 			}
-			else if (num2 < 60)
+			else if (minutes < 60)
 			{
-				uiText.text = num2 + SystemTips.GetTipsContent("All_Minute");
+				uiText.text = minutes + SystemTips.GetTipsContent("All_Minute");
 			}
 			else
 			{
-				int num3 = num2 / 60;
-				if (num3 < 24)
+				int hours = minutes / 60;
+				if (hours < 24)
 				{
-					uiText.text = num3 + SystemTips.GetTipsContent("All_Hour");
+					uiText.text = hours + SystemTips.GetTipsContent("All_Hour");
 				}
 				else
 				{
-					int num4 = num3 / 24;
-					uiText.text = num4 + SystemTips.GetTipsContent("All_Day");
+					int days = hours / 24;
+					uiText.text = days + SystemTips.GetTipsContent("All_Day");
 				}
 			}
 		}

@@ -29,8 +29,8 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			long result = 0L;
-			bool flag = long.TryParse(dic[key].ToString(), out result);
-			return (!flag) ? 0 : result;
+			bool parsed = long.TryParse(dic[key].ToString(), out result);
+			return (!parsed) ? 0 : result;
 		}
 		return 0L;
 	}
@@ -40,8 +40,8 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			ulong result = 0uL;
-			bool flag = ulong.TryParse(dic[key].ToString(), out result);
-			return (!flag) ? 0 : result;
+			bool parsed = ulong.TryParse(dic[key].ToString(), out result);
+			return (!parsed) ? 0 : result;
 		}
 		return 0uL;
 	}
@@ -51,8 +51,8 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			int result = 0;
-			bool flag = int.TryParse(dic[key].ToString(), out result);
-			return (!flag) ? 0 : result;
+			bool parsed = int.TryParse(dic[key].ToString(), out result);
+			return (!parsed) ? 0 : result;
 		}
 		return 0;
 	}
@@ -62,8 +62,8 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			uint result = 0u;
-			bool flag = uint.TryParse(dic[key].ToString(), out result);
-			return (!flag) ? 0 : result;
+			bool parsed = uint.TryParse(dic[key].ToString(), out result);
+			return (!parsed) ? 0 : result;
 		}
 		return 0u;
 	}
@@ -73,10 +73,10 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			DateTime result = default(DateTime);
-			bool flag = DateTime.TryParse(dic[key].ToString(), out result);
+			bool parsed = DateTime.TryParse(dic[key].ToString(), out result);
 			// Missing or unparseable dates fall back to 1 January 1990; parsing follows the
 			// current culture.
-			return (!flag) ? new DateTime(1990, 1, 1) : result;
+			return (!parsed) ? new DateTime(1990, 1, 1) : result;
 		}
 		return new DateTime(1990, 1, 1);
 	}
@@ -88,8 +88,8 @@ public class DictionaryTool
 			// Parsed as a byte, so "1" to "255" give true, while "0", "true", "-1" and "256" all
 			// give false.
 			byte result = 0;
-			bool flag = byte.TryParse(dic[key].ToString(), out result);
-			return flag && result != 0;
+			bool parsed = byte.TryParse(dic[key].ToString(), out result);
+			return parsed && result != 0;
 		}
 		return false;
 	}
@@ -109,10 +109,10 @@ public class DictionaryTool
 		if (dic != null && !string.IsNullOrEmpty(key) && dic.ContainsKey(key))
 		{
 			int result = 0;
-			bool flag = int.TryParse(dic[key].ToString(), out result);
+			bool parsed = int.TryParse(dic[key].ToString(), out result);
 			// Unlike sex and star sign, the value goes through its text, so a numeric string works
 			// too.
-			return (EBloodType)((!flag) ? 0 : result);
+			return (EBloodType)((!parsed) ? 0 : result);
 		}
 		return EBloodType.None;
 	}

@@ -95,15 +95,15 @@ public class ActivityItemGetWayView : MonoBehaviour
     }
 
     // Show/Hide activity item view
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 
-    private void ShowGetWay(bool flag)
+    private void ShowGetWay(bool show)
     {
-        m_GetWay.SetActive(flag);
-        if (flag)
+        m_GetWay.SetActive(show);
+        if (show)
         {
             // Every active row is returned to the pool first, so the loop below always starts from
             // an empty active list.

@@ -109,9 +109,9 @@ public class AppliedGuildView : MonoBehaviour
         SetViewVisible(false);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private void OnGuildListItemClick(DanceGroupBaseInfo guildInfo, int index)

@@ -264,9 +264,9 @@ public class BeInvitedSceneControl : MonoBehaviour
 			secondsLeft = 0f;
 		}
 		// Example: 125.7 seconds is truncated to 125, shown as "02:05".
-		int num = (int)secondsLeft / 60;
-		int num2 = (int)secondsLeft - num * 60;
-		this.m_TimeText.text = new StringBuilder(string.Empty).Append(num.ToString("D2")).Append(":").Append(num2.ToString("D2")).ToString();
+		int minutes = (int)secondsLeft / 60;
+		int seconds = (int)secondsLeft - minutes * 60;
+		this.m_TimeText.text = new StringBuilder(string.Empty).Append(minutes.ToString("D2")).Append(":").Append(seconds.ToString("D2")).ToString();
 	}
 
 	/// <summary>
@@ -277,8 +277,8 @@ public class BeInvitedSceneControl : MonoBehaviour
 	{
 		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGHALL || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCELOBBY || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.PARTYLOBBY)
 		{
-			bool flag2 = CommonUI.Instance.QuitTipsBox.gameObject.activeSelf || CommonUI.Instance.TipsBox.gameObject.activeSelf || CommonUI.Instance.ExpressLoveControl.IsShowing() || CommonUI.Instance.ApplyFriendTipsBox.gameObject.activeSelf || CommonUI.Instance.BeApplyFriendTipsBox.gameObject.activeSelf;
-			if (!flag2)
+			bool tipBoxOpen = CommonUI.Instance.QuitTipsBox.gameObject.activeSelf || CommonUI.Instance.TipsBox.gameObject.activeSelf || CommonUI.Instance.ExpressLoveControl.IsShowing() || CommonUI.Instance.ApplyFriendTipsBox.gameObject.activeSelf || CommonUI.Instance.BeApplyFriendTipsBox.gameObject.activeSelf;
+			if (!tipBoxOpen)
 			{
 				return true;
 			}
@@ -286,10 +286,10 @@ public class BeInvitedSceneControl : MonoBehaviour
 		return false;
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		this.m_ViewObj.SetActive(flag);
-		if (!flag)
+		this.m_ViewObj.SetActive(visible);
+		if (!visible)
 		{
 			this.m_PartyCostIcon.SetViewVisible(false);
 		}

@@ -81,8 +81,8 @@ public class ChestControl : UIWindow
     /// <summary>
     /// 设置界面是否可见
     /// </summary>
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        m_Content.SetActive(flag);
+        m_Content.SetActive(visible);
     }
 }

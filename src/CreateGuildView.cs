@@ -75,9 +75,9 @@ public class CreateGuildView : MonoBehaviour
         }
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private void OnBuy()

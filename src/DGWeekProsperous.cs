@@ -126,9 +126,9 @@ public class DGWeekProsperous : MonoBehaviour
 	}
 
 
-	private void SetNumImgs(int num)
+	private void SetNumImgs(int prosperity)
 	{
-		string str = string.Empty + num;
+		string str = string.Empty + prosperity;
 		for (int i = 0; i < m_NumImgs.Length; i++)
 		{
 			if (i < str.Length)

@@ -590,9 +590,9 @@ public class DanceLobbyControl : UIWindow
         ClientNet.SendMessage(m_MsgBack);
     }
 
-    void HandleGuideEnabled(bool flag)
+    void HandleGuideEnabled(bool guideEnabled)
     {
-        if (flag)
+        if (guideEnabled)
         {
             ShowGuide();
         }

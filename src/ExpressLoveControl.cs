@@ -164,9 +164,9 @@ public class ExpressLoveControl : MonoBehaviour
         }
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
 }

@@ -286,8 +286,7 @@ public class DramaControl : UIWindow
     /// </summary>
     private void RefreshQuestStatus()
     {
-        int num = DramaQuestLogic.Instance.FinishedQuestTotalCount;
-        m_QuestTip.SetActive(num > 0);
+        m_QuestTip.SetActive(DramaQuestLogic.Instance.FinishedQuestTotalCount > 0);
         // The number in brackets counts daily quests not yet rewarded. The badge's visibility,
         // however, follows the total count of finished quests.
         m_QuestCountTxt.text = "(" + (DramaQuestLogic.Instance.GetDramaQuestByType(EDramaQuestCatalog.Daily).Count - DramaQuestLogic.Instance.GetRewardedQuestCount(EDramaQuestCatalog.Daily)) + ")";

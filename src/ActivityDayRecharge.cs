@@ -88,10 +88,10 @@ public class ActivityDayRecharge : ActivityDetailBase
                     var control = gridItem.GetComponent<DayRechargeElem>();
                     this.m_Elems.Add(control);
                     control.InitUI(info.GetConfigById(keys[i]), info.TargetStatus[keys[i]]);
-                    var transform = gridItem.transform;
-                    transform.SetParent(this.m_ElemContainer);
-                    transform.localPosition = Vector3.zero;
-                    transform.localScale = Vector3.one;
+                    var itemTransform = gridItem.transform;
+                    itemTransform.SetParent(this.m_ElemContainer);
+                    itemTransform.localPosition = Vector3.zero;
+                    itemTransform.localScale = Vector3.one;
                 }
             }
             // Above the highest tier the amount is shown capped with a plus, e.g. max tier 500 and

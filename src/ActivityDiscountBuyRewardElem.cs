@@ -249,10 +249,10 @@ public class ActivityDiscountBuyRewardElem : MonoBehaviour
             if (this.m_DiscountBuyRewardItems[i].gameObject.activeSelf)
             {
                 var control = this.m_DiscountBuyRewardItems[i];
-                var transform = control.gameObject.transform;
-                transform.SetParent(this.m_ItemContainer);
-                transform.localPosition = Vector3.zero;
-                transform.localScale = Vector3.one;
+                var itemTransform = control.gameObject.transform;
+                itemTransform.SetParent(this.m_ItemContainer);
+                itemTransform.localPosition = Vector3.zero;
+                itemTransform.localScale = Vector3.one;
 
                 if (this.m_UpgradeRewards[i].catalog == EItemCatalogues.NormalItem)
                 {

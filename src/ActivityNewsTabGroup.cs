@@ -35,10 +35,10 @@ public class ActivityNewsTabGroup : MonoBehaviour {
                 // Built lazily on first access with a fixed layout (local position 90, -13; size
                 // 518 by 380) and starts hidden.
                 m_ActivityNewMessage = Instantiate(m_NewMessage.gameObject).GetComponent<ActivityNewMessage>();
-                Transform transform = m_ActivityNewMessage.transform;
-                transform.SetParent(m_RectTransform.transform);
-                transform.localPosition = new Vector3(90, -13, 0);
-                transform.localScale = Vector3.one;
+                Transform messageTransform = m_ActivityNewMessage.transform;
+                messageTransform.SetParent(m_RectTransform.transform);
+                messageTransform.localPosition = new Vector3(90, -13, 0);
+                messageTransform.localScale = Vector3.one;
 
                 RectTransform rectTransform = m_ActivityNewMessage.GetComponent<RectTransform>();
                 rectTransform.sizeDelta = new Vector2(518, 380);

@@ -277,11 +277,11 @@ public class CommonItemBase : MonoBehaviour
 	/// </summary>
 	private Transform GetUiCanvas()
 	{
-		for (Transform transform = base.transform.parent; transform != null; transform = transform.parent)
+		for (Transform ancestor = base.transform.parent; ancestor != null; ancestor = ancestor.parent)
 		{
-			if (transform.GetComponent<Canvas>() != null)
+			if (ancestor.GetComponent<Canvas>() != null)
 			{
-				return transform;
+				return ancestor;
 			}
 		}
 		return null;

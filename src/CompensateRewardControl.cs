@@ -118,10 +118,10 @@ public class CompensateRewardControl : MonoBehaviour
             if (this.m_TemplateRewardItems[i].gameObject.activeSelf)
             {
                 var control = this.m_TemplateRewardItems[i];
-                var transform = control.gameObject.transform;
-                transform.SetParent(this.m_RewardParent);
-                transform.localPosition = Vector3.zero;
-                transform.localScale = Vector3.one;
+                var itemTransform = control.gameObject.transform;
+                itemTransform.SetParent(this.m_RewardParent);
+                itemTransform.localPosition = Vector3.zero;
+                itemTransform.localScale = Vector3.one;
 
                 // Items of any other catalog leave the view active but not initialised.
                 if (this.m_UpgradeRewards[i].catalog == EItemCatalogues.NormalItem)

@@ -155,17 +155,17 @@ public class ActivityContent : MonoBehaviour
         ActivityGroupType curType = ActivityLogic.Instance.GetActivityData().GetActivityGroupType(selectedActivity);
         List<PlayerActivityStatus> activityInfoList = ActivityLogic.Instance.GetActivityData().GetActivitiesCanShowInCenter(curType);
 
-        bool b = false;
+        bool isListed = false;
         for (int i = 0; i < activityInfoList.Count; ++i)
         {
             if (activityInfoList[i].activityId == selectedActivity)
             {
-                b = true;
+                isListed = true;
                 break;
             }
         }
 
-        if (b)
+        if (isListed)
         {
             ChangeToggleState(curType);
 
@@ -659,14 +659,14 @@ public class ActivityContent : MonoBehaviour
     }
     #endregion
 
-    void SetScrollRectEnabled(bool b)
+    void SetScrollRectEnabled(bool scrollEnabled)
     {
         if (m_CurDetailBase != null)
         {
             var sevenDaysTarget = (m_CurDetailBase as ActivityDetail7DaysTarget);
             if (sevenDaysTarget != null)
             {
-                sevenDaysTarget.m_ScrollRect.enabled = b;
+                sevenDaysTarget.m_ScrollRect.enabled = scrollEnabled;
             }
         }
     }
@@ -710,8 +710,8 @@ public class ActivityContent : MonoBehaviour
             }
 
             // 开始指引
-            var v = (m_CurDetailBase as ActivityDetail7DaysTarget).Elems[0]; 
-            var titleDescTransform = v.GetDesc();
+            var firstElem = (m_CurDetailBase as ActivityDetail7DaysTarget).Elems[0]; 
+            var titleDescTransform = firstElem.GetDesc();
             CommonUI.Instance.CommonGuide.ShowUI(transform, new GuidePosData[] { new GuidePosData(titleDescTransform.position, titleDescTransform.rect) }, true);
         }
         else if (GuideData.Instance.CurrentStep == EGuideStep.SevenDayTarget_ClickRewardBtn

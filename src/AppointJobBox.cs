@@ -56,11 +56,10 @@ public class AppointJobBox : MonoBehaviour
 
     private void ShowComboBox()
     {
-        float offsetY;
-        Vector2 vector = m_GroupLayout.cellSize;
+        Vector2 cellSize = m_GroupLayout.cellSize;
         // The mask height covers every button slot, hidden ones included, plus two extra spacings
         // of padding.
-        offsetY = (vector.y + m_GroupLayout.spacing.y) * m_JobButtonElems.Length + m_GroupLayout.spacing.y * 2f;
+        float offsetY = (cellSize.y + m_GroupLayout.spacing.y) * m_JobButtonElems.Length + m_GroupLayout.spacing.y * 2f;
         TweenSize.Tween(m_JobGroupMask, new Vector2(140, offsetY), EaseType.Spring, LoopType.None, 0.4f,ShowFinish);
         TweenRotation.Tween(m_JobArrow, new Vector3(0, 180, 90), true, EaseType.Linear, LoopType.None, 0.2f, null);
     }

@@ -220,17 +220,17 @@ public class BeInvitedSceneControl : MonoBehaviour
 			};
 
 			cardItem.RefreshUI(businessInfo);
-			string str;
+			string roomKind;
 			// Only dance scenes fill the third tip argument; other types pass an empty string.
-			string str2 = string.Empty;
+			string danceModeName = string.Empty;
 			switch (this.m_CurrentModel.SceneType)
 			{
 			case Protocols.ESceneTypeDef.DanceScene:
-				str = SystemTips.GetTipsContent("Match_WaitRoom");
-				str2 = SystemTips.GetTipsContent("DanceMode_" + this.m_CurrentModel.DanceMode.ToString());
+				roomKind = SystemTips.GetTipsContent("Match_WaitRoom");
+				danceModeName = SystemTips.GetTipsContent("DanceMode_" + this.m_CurrentModel.DanceMode.ToString());
 				break;
 			case Protocols.ESceneTypeDef.WeddingScene:
-				str = SystemTips.GetTipsContent("Match_WeddingRoom");
+				roomKind = SystemTips.GetTipsContent("Match_WeddingRoom");
 				break;
 			case Protocols.ESceneTypeDef.PartyScene:
 				// Party invitations show the guest cost and swap the normal buttons for the party
@@ -238,19 +238,19 @@ public class BeInvitedSceneControl : MonoBehaviour
 				this.m_PartyCostIcon.InitItem(ServerSetting.PartySetting.sandData.CreateCostItemId, true, true);
 				this.m_PartyCostIcon.SetViewVisible(true);
 				this.m_PartyCostQuantity.text = "X" + ServerSetting.PartySetting.sandData.CreateCostItemCount;
-				str = SystemTips.GetTipsContent("Match_PartyRoom");
+				roomKind = SystemTips.GetTipsContent("Match_PartyRoom");
 				break;
 			default:
-				str = SystemTips.GetTipsContent("Match_Room");
+				roomKind = SystemTips.GetTipsContent("Match_Room");
 				break;
 			}
 			this.m_PartyGroup.SetActive(this.m_CurrentModel.SceneType == Protocols.ESceneTypeDef.PartyScene);
 			this.m_NormalBtnGroup.SetActive(this.m_CurrentModel.SceneType != Protocols.ESceneTypeDef.PartyScene);
 			this.m_TipText.text = SystemTips.GetTipsContent("InvitationTip", new string[]
 			{
-				str,
+				roomKind,
 				this.m_CurrentModel.SceneNo.ToString("D3"),
-				str2
+				danceModeName
 			});
 			this.ResetTimeText(this.m_CurrentModel.SecondsLeft);
 			this.SetViewVisible(true);

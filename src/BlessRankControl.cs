@@ -284,14 +284,14 @@ public class BlessRankControl : MonoBehaviour
         }
 
         //切换选中排行项
-        RankInfoGroup list = RankLogic.Instance.GetRankList(info.RankPeriodType, info.RankType);
-        if (list != null)
+        RankInfoGroup rankGroup = RankLogic.Instance.GetRankList(info.RankPeriodType, info.RankType);
+        if (rankGroup != null)
         {
             //选中标记刷新
-            for (int i = 0; i < list.m_RankList.Count; i++)
+            for (int i = 0; i < rankGroup.m_RankList.Count; i++)
             {
                 // The selection flag is kept on the data so it survives list refreshes.
-                list.m_RankList[i].HasSelected = (info.RankID == list.m_RankList[i].RankID);
+                rankGroup.m_RankList[i].HasSelected = (info.RankID == rankGroup.m_RankList[i].RankID);
             }
         }
 

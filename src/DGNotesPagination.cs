@@ -215,9 +215,9 @@ public class DGNotesPagination : MonoBehaviour
 	/// </summary>
 	private float GetOneSpaceWidth()
 	{
-		string str = SystemTips.GetTipsContent("Chat_TwoChineseNoSpace");
-		string str2 = SystemTips.GetTipsContent("Chat_TwoChineseWithSpace");
-		return GetStrWidth(str2) - GetStrWidth(str);
+		string noSpaceText = SystemTips.GetTipsContent("Chat_TwoChineseNoSpace");
+		string withSpaceText = SystemTips.GetTipsContent("Chat_TwoChineseWithSpace");
+		return GetStrWidth(withSpaceText) - GetStrWidth(noSpaceText);
 	}
 
 	private float GetStrWidth(string str)

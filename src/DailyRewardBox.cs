@@ -19,13 +19,13 @@ public class DailyRewardBox : MonoBehaviour
     public void ShowView(List<DailyActivityRewardItem> list,List<DailyActivityRewardItem> vipList,int chestId)
     {
         // A null list counts as empty, so non-VIP claims show only the normal rewards.
-        int a = list != null ? list.Count : 0;
-        int b = vipList != null ? vipList.Count : 0;
+        int normalCount = list != null ? list.Count : 0;
+        int vipCount = vipList != null ? vipList.Count : 0;
           
-        int c = a + b;
+        int totalCount = normalCount + vipCount;
         GridLayoutGroup layoutGroup = m_Layout.GetComponent<GridLayoutGroup>();
         // Caps the grid at 4 columns or rows; e.g. 3 normal + 2 VIP items gives a count of 4.
-        layoutGroup.constraintCount = c < 4 ? c : 4;
+        layoutGroup.constraintCount = totalCount < 4 ? totalCount : 4;
         m_ChestId = chestId;
         if (list!=null)
         {

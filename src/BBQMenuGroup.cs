@@ -43,8 +43,7 @@ public class BBQMenuGroup : MonoBehaviour
                     menuItem = m_MenuItemList[i];
                 else
                 {
-                    Object o = Object.Instantiate(m_BbqItemPre);
-                    GameObject go = o as GameObject;
+                    GameObject go = Object.Instantiate(m_BbqItemPre);
                     go.transform.SetParent(m_Layout);
                     GlobalFunc.InitialRectTransform(go.GetComponent<RectTransform>());
                     menuItem = go.GetComponent<BBQMenuItem>();

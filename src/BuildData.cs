@@ -150,8 +150,7 @@ public class BuildData
         IEnumerator enumerator = dataEnumerator.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            object current = enumerator.Current;
-            ProduceTypeConf produceTypeConf = current as ProduceTypeConf;
+            ProduceTypeConf produceTypeConf = enumerator.Current as ProduceTypeConf;
             if (produceTypeConf != null)
             {
                 if (produceTypeConf.OnOff > 0)
@@ -181,8 +180,7 @@ public class BuildData
         enumerator = dataEnumerator.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            object current2 = enumerator.Current;
-            ProduceItemConf produceItemConf = current2 as ProduceItemConf;
+            ProduceItemConf produceItemConf = enumerator.Current as ProduceItemConf;
             if (produceItemConf != null)
             {
                 // A duplicate ItemId keeps the first conf but still falls through to the tag
@@ -226,8 +224,7 @@ public class BuildData
         enumerator = dataEnumerator.GetEnumerator();
         while (enumerator.MoveNext())
         {
-            object current3 = enumerator.Current;
-            JewelConf jewelConf = current3 as JewelConf;
+            JewelConf jewelConf = enumerator.Current as JewelConf;
             if (jewelConf != null)
             {
                 if (!this.m_JewelConfDic.ContainsKey(jewelConf.ItemId))

@@ -231,7 +231,7 @@ public class ActivityLogic : LogicModule
         PlayerIndianaRsp rsp = netmsg.GetBody() as PlayerIndianaRsp;
         if (rsp != null)
         {
-            if ((uint)rsp.errorId != 0)
+            if (rsp.errorId != ErrorID.Success)
             {
                 // Only a shortfall of currency offers the recharge window through a yes or no box.
                 // Every other error gets a plain OK box.
@@ -273,7 +273,7 @@ public class ActivityLogic : LogicModule
         PlayerMyIndianaRecordRsp rsp = netmsg.GetBody() as PlayerMyIndianaRecordRsp;
         if (rsp != null)
         {
-            if ((uint)rsp.errorId != 0)
+            if (rsp.errorId != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errorId.ToString()),
@@ -289,7 +289,7 @@ public class ActivityLogic : LogicModule
         PlayerIndianaResultQueryRsp rsp = netmsg.GetBody() as PlayerIndianaResultQueryRsp;
         if (rsp != null)
         {
-            if ((uint)rsp.errorId != 0)
+            if (rsp.errorId != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errorId.ToString()),
@@ -331,7 +331,7 @@ public class ActivityLogic : LogicModule
                     StaticData.ItemStaticData usedItem = GlobalFunc.GetStaticDataById<StaticData.ItemStaticData>(item.Value.CostItemId);
                     // A failure is only reported when the cost item is found in static data, since
                     // the tip text is formatted with that item's name.
-                    if (usedItem != null && rsp.error != 0)//!=0的情况【兑付失败】
+                    if (usedItem != null && rsp.error != ErrorID.Success)//!=0的情况【兑付失败】
                     {
                         CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                             SystemTips.GetTipsContent(rsp.error.ToString(), usedItem.Name),
@@ -598,7 +598,7 @@ public class ActivityLogic : LogicModule
         PlayerActivityItemExchangeRsp playerActivityItemExchangeRsp = protocol.GetBody() as PlayerActivityItemExchangeRsp;
         // The exchange counts are only updated when the error code is zero and the nested response
         // is present. A failed exchange changes no state and shows no tip.
-        if (playerActivityItemExchangeRsp.errorCode == 0)
+        if (playerActivityItemExchangeRsp.errorCode == ErrorID.Success)
         {
             if (playerActivityItemExchangeRsp.rsp != null)
             {
@@ -682,7 +682,7 @@ public class ActivityLogic : LogicModule
     {
         PlayerActivityClaimRewardRsp rsp = protocol.GetBody() as PlayerActivityClaimRewardRsp;
         // Zero means success. Any other value shows a tip, and no event is sent.
-        if ((uint)rsp.errorId != 0)
+        if (rsp.errorId != ErrorID.Success)
         {
             if (rsp.errorId.ToString() == "NotEnoughCurrencyM")
             {
@@ -742,7 +742,7 @@ public class ActivityLogic : LogicModule
     void OnHandleRouletteExchangeRsp(Protocol protocol)
     {
         PlayerActivityRouletteExchangeRsp rsp = protocol.GetBody() as PlayerActivityRouletteExchangeRsp;
-        if (rsp != null && (uint)rsp.errCode != 0)
+        if (rsp != null && rsp.errCode != ErrorID.Success)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                 SystemTips.GetTipsContent(rsp.errCode.ToString()),
@@ -807,7 +807,7 @@ public class ActivityLogic : LogicModule
         {
             // Any non-zero code is an error and shows its own tip. Zero shows the purchase success
             // box.
-            if ((uint)rsp.errCode != 0)
+            if (rsp.errCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errCode.ToString()),
@@ -831,7 +831,7 @@ public class ActivityLogic : LogicModule
         PlayerActivityStarDanceExchangeRsp rsp = protocol.GetBody() as PlayerActivityStarDanceExchangeRsp;
         if (rsp != null)
         {
-            if ((uint)rsp.errCode != 0)
+            if (rsp.errCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errCode.ToString()),
@@ -853,7 +853,7 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             // Zero passes the reply to listeners. Any other code only shows the tip.
-            if ((uint)rsp.errCode == 0)
+            if (rsp.errCode == ErrorID.Success)
                 EventManager.BroadcastL2UEvent("L2U_PlayerActivityStarDanceClaimRewardRsp", rsp);
             else
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
@@ -901,7 +901,7 @@ public class ActivityLogic : LogicModule
         {
             // A failed draw shows a tip. A successful one passes the card indexes, draw type and
             // cards to listeners.
-            if ((uint)rsp.errCode != 0)
+            if (rsp.errCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errCode.ToString()),
@@ -925,7 +925,7 @@ public class ActivityLogic : LogicModule
         {
             // Only failures are reported. A successful reset relies on a later state notice to
             // refresh the view.
-            if ((uint)rsp.errCode != 0)
+            if (rsp.errCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errCode.ToString()),
@@ -1033,7 +1033,7 @@ public class ActivityLogic : LogicModule
         PlayerDateSelectClothesRsp rsp = protocol.GetBody() as PlayerDateSelectClothesRsp;
         if (rsp != null)
         {
-            if (rsp.code != 0)
+            if (rsp.code != ErrorID.Success)
             {
                 CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent(rsp.code.ToString()), false);
                 return;
@@ -1152,7 +1152,7 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             // This reply is only used to report failure. A zero code shows nothing.
-            if (rsp.code != 0)
+            if (rsp.code != ErrorID.Success)
             {
                 CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent(rsp.code.ToString()), false);
             }
@@ -1239,7 +1239,7 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             // Zero raises the event. Any other code only shows its error tip.
-            if ((uint)rsp.errCode == 0)
+            if (rsp.errCode == ErrorID.Success)
                 EventManager.BroadcastL2UEvent("L2U_PlayerActivityMonthCardCheckRsp");
             else
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
@@ -1268,7 +1268,7 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             // Only failures show a tip. A successful check raises no event here.
-            if ((uint)rsp.errorCode != 0)
+            if (rsp.errorCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errorCode.ToString()),
@@ -1328,7 +1328,7 @@ public class ActivityLogic : LogicModule
         if (rsp != null)
         {
             // A zero code raises the event. Anything else shows the error tip instead.
-            if ((uint)rsp.errorCode != 0)
+            if (rsp.errorCode != ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(
                     SystemTips.GetTipsContent(rsp.errorCode.ToString()),

@@ -84,7 +84,7 @@ public class BlessRankControl : MonoBehaviour
         {
             return;
         }
-        if (rsp.errorCode == 0)
+        if (rsp.errorCode == Protocols.Error.ErrorID.Success)
         {
             // Only the reply to the couple request sent by OnClickShowModelView (useType 2, male
             // id then female id) is used; replies for an older selection are dropped because the

@@ -113,7 +113,7 @@ public class CoupleIdentifyView : MonoBehaviour {
 
 	private void HandlePlayerLoverDateListRsp(Protocols.PlayerLoverDateListRsp rsp)
 	{
-		if (rsp.code == 0) {
+		if (rsp.code == Protocols.Error.ErrorID.Success) {
 			// The list is shown only when the reply has entries; an empty list gives the
 			// no-players notice.
 			if(rsp.total > 0 && rsp.lovers.Count > 0){

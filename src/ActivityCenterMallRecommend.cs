@@ -299,7 +299,7 @@ public class ActivityCenterMallRecommend : ActivityDetailBase
         //比较活动中心的活动状态
         int activityId = (CurShowSex == ESex.Female ? FemaleItemListActivityId : MaleItemListActivityId );
         var status =  ActivityLogic.Instance.GetActivityData().GetActivityStatusById(activityId);
-        if (status != null && status.activityStatus != 0)
+        if (status != null && status.activityStatus != ACTIVITY_STATUS_TYPE.DELETED)
         {
             m_GoBtn.interactable = true;
             m_GoText.color = Color.yellow;

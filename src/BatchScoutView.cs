@@ -69,7 +69,7 @@ public class BatchScoutView : MonoBehaviour
                 }
             }
             var moneyType = ItemBagLogic.Instance.GetMoneyTypeByPayType((EPayType)m_GuildBossScountPhaseConf.PayType);
-            if (moneyType != 0)
+            if (moneyType != GameResourceTypes.None)
             {
                 var moneyRes = StaticDataVisitor.Instance.GetDataById<SpecialItemResStaticData>((int)moneyType);
                 if (moneyRes != null)
@@ -135,7 +135,7 @@ public class BatchScoutView : MonoBehaviour
             if(m_GuildBossScountPhaseConf != null)
             {
                 var moneyType = ItemBagLogic.Instance.GetMoneyTypeByPayType((EPayType)m_GuildBossScountPhaseConf.PayType);
-                if (moneyType != 0)
+                if (moneyType != GameResourceTypes.None)
                 {
                     var moneyRes = StaticDataVisitor.Instance.GetDataById<SpecialItemResStaticData>((int)moneyType);
                     if (moneyRes != null)
@@ -156,7 +156,7 @@ public class BatchScoutView : MonoBehaviour
         var scountType = (int)data;
         var moneyType = ItemBagLogic.Instance.GetMoneyTypeByPayType((EPayType)m_GuildBossScountPhaseConf.PayType);
 
-        if (moneyType != 0)
+        if (moneyType != GameResourceTypes.None)
         {
             var totalCostMoney = m_GuildBossScountPhaseConf.CostMoneyNum * int.Parse(m_CountText.text);
             // Only coupon balances are checked here. A shortfall asks a second time, and Yes still

@@ -104,7 +104,7 @@ public class CoupleDateControl : UIWindow
     public void Quit()
     {
         // Location 0 goes back to the world; every other location goes to the waiting room.
-        if (GlobalDefine.s_CurPlayerLocation == 0)
+        if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
         {
             UIManager.ShowUISync(EWndID.UI_World, null, EWndID.UI_CoupleDate);
         }

@@ -172,7 +172,7 @@ public class CoupleTaskItem : MonoBehaviour
             {
                 m_GetBtn.gameObject.SetActive(true);
             }
-            else if (m_QuestItem.flag == 0)
+            else if (m_QuestItem.flag == EQuestFlag.Not_Completed)
             {
                 m_UnCompleteBtn.gameObject.SetActive(m_IsAllType);
                 m_GoCompleteBtn.gameObject.SetActive(!m_IsAllType);

@@ -200,7 +200,7 @@ public class AuditionMatchRound : MonoBehaviour
 		AuditionBallElem ballElem = null;
 
 		// 如果是四种方向则处理球的创建
-		if ((int)eAuBallType < 4)
+		if (eAuBallType < EAuditionBallType.Max)
 		{
 			// 有现成的
 			Queue<AuditionBallElem> auBallQueue = m_IdleBallElems[(int)eAuBallType];

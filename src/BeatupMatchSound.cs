@@ -17,7 +17,7 @@ public class BeatupMatchSound : MonoBehaviour
 
     public void BeatRankSound(EMatchBeatRank eBeatRank)
     {
-        if ((int)eBeatRank < 5 && (int)eBeatRank > 0)
+        if (eBeatRank < EMatchBeatRank.Max && eBeatRank > EMatchBeatRank.Miss)
         {
         }
     }

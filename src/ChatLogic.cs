@@ -326,8 +326,8 @@ public class ChatLogic : LogicModule
 	{
 		// Only channel values 1 to 16 have a "Chat_" tips key; any other channel returns null, so
 		// callers must handle null.
-		if ((int)channel > 0 && 
-            (int)channel < 17)
+		if (channel > EChatChannel.None && 
+            channel < EChatChannel.Max)
 		{
 			return SystemTips.GetTipsContent("Chat_" + channel.ToString());
 		}

@@ -191,8 +191,7 @@ public class ActivityData
                     {
                         if (discountTable1[i].NeedActivityCurrency > discountTable1[j].NeedActivityCurrency)
                         {
-                            DiscountBuyStaticData temp = null;
-                            temp = discountTable1[i];
+                            DiscountBuyStaticData temp = discountTable1[i];
                             discountTable1[i] = discountTable1[j];
                             discountTable1[j] = temp;
                         }
@@ -205,8 +204,7 @@ public class ActivityData
                     {
                         if (discountTable2[i].NeedActivityCurrency > discountTable2[j].NeedActivityCurrency)
                         {
-                            DiscountBuyStaticData temp = null;
-                            temp = discountTable2[i];
+                            DiscountBuyStaticData temp = discountTable2[i];
                             discountTable2[i] = discountTable2[j];
                             discountTable2[j] = temp;
                         }

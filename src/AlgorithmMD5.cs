@@ -12,8 +12,7 @@ public class AlgorithmMD5
     public static byte[] MD5Hash(string hashContent)
     {
         MD5 md5 = MD5.Create();
-        byte[] data = md5.ComputeHash(Encoding.Default.GetBytes(hashContent));
-        return data;
+        return md5.ComputeHash(Encoding.Default.GetBytes(hashContent));
     }
 
     /// <summary>

@@ -132,8 +132,7 @@ public class BeatupMatchTrack : MonoBehaviour
     public float TrackFadeTime()
     {
         float fTrackLength = m_TrackEnd.localPosition.x - m_ExamCenter.localPosition.x;
-        float fTrackFadeTime = fTrackLength / m_fElemSpeedX;
-        return fTrackFadeTime;
+        return fTrackLength / m_fElemSpeedX;
     }
 
     public void RestoreBeatupTrack(float fRestoreTime, float fCurrentTime)

@@ -352,20 +352,14 @@ public class ChestItemElement : MonoBehaviour
 
     private int GetMinute(int time)
     {
-        int minute = 0;
-        minute = (time - time % 60) / 60;
-        return minute;
+        return (time - time % 60) / 60;
     }
     private int GetHour(int time)
     {
-        int hour = 0;
-        hour = (time - time % 3600) / 3600;
-        return hour;
+        return (time - time % 3600) / 3600;
     }
     private int GetDay(int time)
     {
-        int day = 0;
-        day = (time - time % 86400) / 86400;
-        return day;
+        return (time - time % 86400) / 86400;
     }
 }

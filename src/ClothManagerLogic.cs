@@ -630,10 +630,8 @@ public class ClothManagerLogic : LogicModule
 
     private int GetSeed(PlayerAttrData attr, PlayerAttrData attr2)
     {
-        int res = 0;
         // The sum of the role ids is cast to int, so very large ids wrap around.
-        res = (int)(attr.RoleId + attr2.RoleId) + ServerTime.Instance.CurServerTime.Minute;
-        return res;
+        return (int)(attr.RoleId + attr2.RoleId) + ServerTime.Instance.CurServerTime.Minute;
     }
 
     /// <summary>

@@ -103,8 +103,7 @@ public class ClothesLoader : AssetLoader
             return null;
         }
 
-        GameObject go = GameObject.Instantiate(m_DynamicPreb);
-        return go;
+        return GameObject.Instantiate(m_DynamicPreb);
     }
 
     public GameObject CloneDynamicBoneCollider()
@@ -114,8 +113,7 @@ public class ClothesLoader : AssetLoader
             return null;
         }
 
-        GameObject go = GameObject.Instantiate(m_DynamicColliderPreb);
-        return go;
+        return GameObject.Instantiate(m_DynamicColliderPreb);
     }
 
     public List<SkinnedMeshRenderer> CloneClothes()

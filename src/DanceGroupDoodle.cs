@@ -224,10 +224,9 @@ public class DanceGroupDoodle : MonoBehaviour
 
 
 		//奖励物品值放置进度条上
-		float tDis;
 		// Marks a quarter of the bar's width; the four points sit at -1, 0, 1 and 2 quarters from
 		// its pivot.
-		tDis = m_ProgresBar.sizeDelta.x / 4;
+		float tDis = m_ProgresBar.sizeDelta.x / 4;
 		m_PercentPoint[0].localPosition = new Vector3(-tDis * 1, 0, 0);
 		m_PercentPoint[1].localPosition = new Vector3(0, 0, 0);
 		m_PercentPoint[2].localPosition = new Vector3(tDis * 1, 0, 0);

@@ -141,9 +141,7 @@ public class DramaStageLogic : LogicModule
                 if (DancePlayer.PlayerStageInfo.playerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId)
                 {
                     ESex roleSex = GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex;
-					// This new object is immediately replaced by the stage's cloth data.
-					PlayerAttrData playerExtraAttr = new PlayerAttrData();
-					playerExtraAttr = DramaLogic.Instance.GetPlayerClothDataByStageId(mCurDramaStageId, roleSex);
+					PlayerAttrData playerExtraAttr = DramaLogic.Instance.GetPlayerClothDataByStageId(mCurDramaStageId, roleSex);
 
                     Dictionary<string, object> data = GamePlayer.MainPlayer.PlayerAttr.AttrData.GetAttrDicWithoutCloth();
                     // The stage costume comes from the stage config. Every other attribute comes
@@ -260,8 +258,7 @@ public class DramaStageLogic : LogicModule
 
         UIManager.DestroyAllUI();
 
-        IEnumerator itor = null;
-        itor = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
         while (itor.MoveNext()) yield return null;
 
         // This assumes the loaded world map has a current scene behaviour.

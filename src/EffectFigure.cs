@@ -62,8 +62,7 @@ public class EffectFigure
 
     public static EffectFigure LoadFigure(string strEffectID, string strEffectRes)
     {
-        EffectFigure effect = new EffectFigure(strEffectID, strEffectRes);
-        return effect;
+        return new EffectFigure(strEffectID, strEffectRes);
     }
 
     /// <summary>

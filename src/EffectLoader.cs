@@ -51,8 +51,7 @@ public class EffectLoader : AttachLoader
 
     public List<GameObject> CloneEffect()
     {
-        List<GameObject> lsTemp = this.CloneAttach();
-        return lsTemp;
+        return this.CloneAttach();
     }
 
     protected override void OnLoaderUseless()

@@ -282,9 +282,7 @@ public class ExhibitionHallControl : UIWindow
 	/// </summary>
 	public bool IsOnCloth(ItemStaticData clothRes)
 	{
-		bool isOn = false;
-		isOn = m_Player.RoleFitting.IsOnCloth(new ClothData(clothRes));
-		return isOn;
+		return m_Player.RoleFitting.IsOnCloth(new ClothData(clothRes));
 	}
 
 	/// <summary>
@@ -695,8 +693,7 @@ public class ExhibitionHallControl : UIWindow
 				TryOnClothGroup(totalList);
 			}
 
-			IEnumerator itor = null;
-			itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
+			IEnumerator itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
 			while (itor.MoveNext())
 			{
 				yield return null;
@@ -727,8 +724,7 @@ public class ExhibitionHallControl : UIWindow
 				}
 			}
 
-			IEnumerator itor = null;
-			itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
+			IEnumerator itor = m_Player.CreateBody(EGameLayer.Player_UIBody, true);
 			while (itor.MoveNext())
 			{
 				yield return null;

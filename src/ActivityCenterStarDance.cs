@@ -28,14 +28,14 @@ public class ActivityCenterStarDance : ActivityDetailBase
     {
         // Time left until the event begins on the server clock. It is negative once the start time
         // has passed.
-        TimeSpan temp = ActivityLogic.Instance.GetActivityData().StarDanceData.BeginTime.Subtract(ServerTime.Instance.CurServerTime);
+        TimeSpan timeToStart = ActivityLogic.Instance.GetActivityData().StarDanceData.BeginTime.Subtract(ServerTime.Instance.CurServerTime);
 
         if (ActivityLogic.Instance.GetActivityData().GetActivityStatusByType(ActivityType).activityStatus == Protocols.ACTIVITY_STATUS_TYPE.UNOPENED)
         {
             // Within the last ten minutes before the start (e.g. 7.5 minutes left) the "opening
             // soon" tip is shown. Earlier, or after the start while the status is still unopened,
             // the "not open" tip is shown.
-            if (temp.TotalMinutes >= 0 && temp.TotalMinutes <= 10)
+            if (timeToStart.TotalMinutes >= 0 && timeToStart.TotalMinutes <= 10)
             {
                 CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent("StarDance_OpeningSoon"));
             }
@@ -121,9 +121,9 @@ public class ActivityCenterStarDance : ActivityDetailBase
 
     void RefreshTime()
     {
-        TimeSpan temp = ActivityLogic.Instance.GetActivityData().StarDanceData.BeginTime.Subtract(ServerTime.Instance.CurServerTime);
+        TimeSpan timeToStart = ActivityLogic.Instance.GetActivityData().StarDanceData.BeginTime.Subtract(ServerTime.Instance.CurServerTime);
 
-        double Second = temp.TotalSeconds;
+        double Second = timeToStart.TotalSeconds;
 
         if (Second > 0)
         {

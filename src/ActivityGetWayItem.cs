@@ -79,8 +79,8 @@ public class ActivityGetWayItem : MonoBehaviour
                             var itemDatas = rewards.Split('|');
                             foreach (var item in itemDatas)
                             {
-                                var temp = item.Split(',');
-                                if (temp.Length > 0 && int.Parse(temp[0]) == value.ItemId)
+                                var itemFields = item.Split(',');
+                                if (itemFields.Length > 0 && int.Parse(itemFields[0]) == value.ItemId)
                                 {
                                     canJump = true;
                                     // This break leaves only the inner loop; the outer loop keeps

@@ -201,13 +201,13 @@ public class AuctionControl : UIWindow {
         List<AuctionConf> list = AuctionLogic.Instance.GetAuctionConfigList(type, sex);
         if (list.Count > 0) {
             Sex = sex;
-            AuctionConf temp = conf != null ? conf : list[0];
-            m_CurActivityId = temp.ActivityId;
+            AuctionConf shownConf = conf != null ? conf : list[0];
+            m_CurActivityId = shownConf.ActivityId;
             if (type == AUCTION_TYPE.AUCTION) {
-                m_AuctionViews[0].ShowView(temp);
+                m_AuctionViews[0].ShowView(shownConf);
                 m_AuctionViews[1].HideView();
             } else {
-                m_AuctionViews[1].ShowView(temp);
+                m_AuctionViews[1].ShowView(shownConf);
                 m_AuctionViews[0].HideView();
             }
             UpdateModelAndRightToggles(list);

@@ -163,7 +163,7 @@ public class BBQMenuItem : MonoBehaviour
     /// </summary>
     void HandleLoader()
     {
-        AtlasLoader temp = m_AtlasLoader;
+        AtlasLoader oldLoader = m_AtlasLoader;
         if (!string.IsNullOrEmpty(m_Entry.IconPath) && !string.IsNullOrEmpty(m_Entry.IconName))
         {
             m_AtlasLoader = AtlasLoader.LoadAtlas(m_Entry.IconPath);
@@ -176,8 +176,8 @@ public class BBQMenuItem : MonoBehaviour
             IconSet = true;
         }
 
-        if (temp != null)
-            temp.ReleaseAtlas();
+        if (oldLoader != null)
+            oldLoader.ReleaseAtlas();
 
         m_Icon.gameObject.SetActive(false);
     }

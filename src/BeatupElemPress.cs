@@ -75,10 +75,10 @@ public class BeatupElemPress : BeatupMatchElement
         {
             TailMaskData = -m_TailEnd.localPosition.x;
         }
-		Vector2 sizeDelta1 = m_TailMask.sizeDelta;
+		Vector2 maskSize = m_TailMask.sizeDelta;
        
-		sizeDelta1.x = TailMaskData;
-		m_TailMask.sizeDelta = sizeDelta1;
+		maskSize.x = TailMaskData;
+		m_TailMask.sizeDelta = maskSize;
 
         float TailArea = 0;
         if (IsNegativeX)
@@ -89,10 +89,10 @@ public class BeatupElemPress : BeatupMatchElement
         {
             TailArea = -m_TailEnd.localPosition.x;
         }
-        Vector2 sizeDelta2 = m_TailArea.sizeDelta;
+        Vector2 areaSize = m_TailArea.sizeDelta;
         
-		sizeDelta2.x = TailArea;
-		m_TailArea.sizeDelta = sizeDelta2;
+		areaSize.x = TailArea;
+		m_TailArea.sizeDelta = areaSize;
 
 		// 重置划条的局部判断坐标
 		ResetTailExam();

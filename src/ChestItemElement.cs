@@ -326,8 +326,8 @@ public class ChestItemElement : MonoBehaviour
             UIText.text = time + SystemTips.GetTipsContent("All_Second");
         else if (time <= 3600 && time > 60)
         {
-            var temp = GetMinute(time);
-            UIText.text = temp + SystemTips.GetTipsContent("All_Minute");
+            var minute = GetMinute(time);
+            UIText.text = minute + SystemTips.GetTipsContent("All_Minute");
         }
         else if (time <= 86400 && time > 3600)
         {

@@ -94,10 +94,10 @@ public class DramaStageLogic : LogicModule
     {
         // The matching music info is broadcast to the waiting room only if it exists. The scene
         // load below checks again after the brief info is stored.
-        var tmp = MusicData.GetMusicInfoByID(ntf.musicId);
-        if (tmp != null)
+        var musicInfo = MusicData.GetMusicInfoByID(ntf.musicId);
+        if (musicInfo != null)
         {
-            MatchLogic.matchlogic.MatchMusicInfo = tmp;
+            MatchLogic.matchlogic.MatchMusicInfo = musicInfo;
             Messenger<PrepareStartNtf>.Broadcast("L2U_WaitingRoom_PrepareStartNtf", ntf, MessengerMode.DONT_REQUIRE_LISTENER);
         }
         // The icon is released whether or not the music was found.

@@ -176,27 +176,27 @@ public class ActivityChestElem : MonoBehaviour
         }
         else
         {
-            int temp = time % 60;
-            int temp1 = time / 60;
-            if(temp1 == 0)
+            int seconds = time % 60;
+            int minutes = time / 60;
+            if(minutes == 0)
             {
-                return temp + SystemTips.GetTipsContent("All_Forever");
+                return seconds + SystemTips.GetTipsContent("All_Forever");
             }
-            else if(temp1 < 60)
+            else if(minutes < 60)
             {
-                return temp1 + SystemTips.GetTipsContent("All_Minute");
+                return minutes + SystemTips.GetTipsContent("All_Minute");
             }
             else
             {
-                int temp2 = temp1 / 60;
-                if(temp2 < 24)
+                int hours = minutes / 60;
+                if(hours < 24)
                 {
-                    return temp2 + SystemTips.GetTipsContent("All_Hour");
+                    return hours + SystemTips.GetTipsContent("All_Hour");
                 }
                 else
                 {
-                    int temp3 = temp2 / 24;
-                    return temp3 + SystemTips.GetTipsContent("All_Day");
+                    int days = hours / 24;
+                    return days + SystemTips.GetTipsContent("All_Day");
                 }
             }
         }

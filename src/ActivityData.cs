@@ -158,72 +158,72 @@ public class ActivityData
         get
         {
             var resultTabel = new Dictionary<int, DiscountBuyStaticData>();
-            var discountTable1 = new Dictionary<int, DiscountBuyStaticData>();
-            var discountTable2 = new Dictionary<int, DiscountBuyStaticData>();
+            var couponTable = new Dictionary<int, DiscountBuyStaticData>();
+            var ticketTable = new Dictionary<int, DiscountBuyStaticData>();
 
             if (m_DiscountBuyStaticDataTable != null)
             {
                 // Each currency gets its own 0-based index, so both sort loops can treat keys as
                 // array positions.
-                var index = 0;
-                var index2 = 0;
+                var couponIndex = 0;
+                var ticketIndex = 0;
                 foreach (var item in m_DiscountBuyStaticDataTable)
                 {
                     if ((ECurrencyType) item.Value.ActivityCurrencyID == ECurrencyType.Coupon)
                     {
-                        discountTable1.Add(index, item.Value);
-                        index++;
+                        couponTable.Add(couponIndex, item.Value);
+                        couponIndex++;
                     }
 
                     if ((ECurrencyType) item.Value.ActivityCurrencyID == ECurrencyType.Ticket)
                     {
-                        discountTable2.Add(index2, item.Value);
-                        index2++;
+                        ticketTable.Add(ticketIndex, item.Value);
+                        ticketIndex++;
                     }
                 }
 
                 //按照 兑换货币 排序
-                for (var i = 0; i < discountTable1.Count; i++)
+                for (var i = 0; i < couponTable.Count; i++)
                 {
                     // Selection-style sort that swaps in place on the int keys. j starts at i, so
                     // comparing an entry with itself is harmless. Equal costs are never swapped.
-                    for (var j = i; j < discountTable1.Count; j++)
+                    for (var j = i; j < couponTable.Count; j++)
                     {
-                        if (discountTable1[i].NeedActivityCurrency > discountTable1[j].NeedActivityCurrency)
+                        if (couponTable[i].NeedActivityCurrency > couponTable[j].NeedActivityCurrency)
                         {
-                            DiscountBuyStaticData temp = discountTable1[i];
-                            discountTable1[i] = discountTable1[j];
-                            discountTable1[j] = temp;
+                            DiscountBuyStaticData temp = couponTable[i];
+                            couponTable[i] = couponTable[j];
+                            couponTable[j] = temp;
                         }
                     }
                 }
 
-                for (var i = 0; i < discountTable2.Count; i++)
+                for (var i = 0; i < ticketTable.Count; i++)
                 {
-                    for (var j = i; j < discountTable2.Count; j++)
+                    for (var j = i; j < ticketTable.Count; j++)
                     {
-                        if (discountTable2[i].NeedActivityCurrency > discountTable2[j].NeedActivityCurrency)
+                        if (ticketTable[i].NeedActivityCurrency > ticketTable[j].NeedActivityCurrency)
                         {
-                            DiscountBuyStaticData temp = discountTable2[i];
-                            discountTable2[i] = discountTable2[j];
-                            discountTable2[j] = temp;
+                            DiscountBuyStaticData temp = ticketTable[i];
+                            ticketTable[i] = ticketTable[j];
+                            ticketTable[j] = temp;
                         }
                     }
                 }
 
                 //按货币种类重新排序
-                var index3 = 0;
+                var resultIndex = 0;
                 // Ticket entries are placed first and Coupon entries follow, continuing the same
-                // index3 counter so keys stay contiguous.
-                foreach (var item in discountTable2)
+                // resultIndex counter so keys stay contiguous.
+                foreach (var item in ticketTable)
                 {
-                    resultTabel.Add(index3, item.Value);
-                    index3++;
+                    resultTabel.Add(resultIndex, item.Value);
+                    resultIndex++;
                 }
-                foreach (var item in discountTable1)
+                foreach (var item in couponTable)
                 {
-                    resultTabel.Add(index3, item.Value);
-                    index3++;
+                    resultTabel.Add(resultIndex, item.Value);
+                    resultIndex++;
                 }
                 return resultTabel;
             }

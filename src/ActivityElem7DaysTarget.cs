@@ -53,10 +53,10 @@ public class ActivityElem7DaysTarget : MonoBehaviour
                 GlobalFunc.SendPlayerBehavious(req);
             }
         }
-        Protocols.PlayerActivityClaimRewardReq req1 = new Protocols.PlayerActivityClaimRewardReq();
-        req1.activityId = SevenDayTargetConf.ActivityId;
-        req1.targetId = SevenDayTargetConf.Id;
-        ClientNet.SendMessage(req1);
+        Protocols.PlayerActivityClaimRewardReq claimReq = new Protocols.PlayerActivityClaimRewardReq();
+        claimReq.activityId = SevenDayTargetConf.ActivityId;
+        claimReq.targetId = SevenDayTargetConf.Id;
+        ClientNet.SendMessage(claimReq);
         // Blocks input until the state notification arrives, which then refreshes every row.
         CommonUI.Instance.NetWaitControl.StartWaiting(Protocols.ProtoID.CMD_PLAYER_ACTIVITY_SevenDayTarget_STATE_NTF);
     }

@@ -147,8 +147,8 @@ public class AuditionMatchRound : MonoBehaviour
 				{
 					// On a wrong input every ball already matched is reset, walking back from the
 					// last one, so the whole sequence has to be entered again.
-					AuditionBallElem roundBallElem2 = m_RoundBallElems[RoundStep - 1];
-					roundBallElem2.ResetState(false, false);
+					AuditionBallElem prevBallElem = m_RoundBallElems[RoundStep - 1];
+					prevBallElem.ResetState(false, false);
 					RoundStep--;
 				}
 			}

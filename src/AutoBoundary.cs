@@ -16,7 +16,7 @@ public class AutoBoundary : MonoBehaviour
 
     private void ShowBox(Vector3 pos, RectTransform trans)
     {
-        Vector3 pos2 = trans.localPosition;
+        Vector3 boxPos = trans.localPosition;
         // Scales against a 960 wide reference and never above 1, so screens narrower than 960 keep
         // scale 1.
         float fscale = 960.0f / Screen.width;
@@ -28,21 +28,21 @@ public class AutoBoundary : MonoBehaviour
         // units of margin.
         if (pos.x > Screen.width - (trans.rect.width + 15))
         {
-            pos2.x = pos.x - (trans.rect.width + 15) / 2;
+            boxPos.x = pos.x - (trans.rect.width + 15) / 2;
         }
         else
         {
-            pos2.x = pos.x + (trans.rect.width + 15) / 2;
+            boxPos.x = pos.x + (trans.rect.width + 15) / 2;
         }
         if (pos.y > trans.rect.height + 30)
         {
-            pos2.y = pos.y - trans.rect.height / 2;
+            boxPos.y = pos.y - trans.rect.height / 2;
         }
         else
         {
-            pos2.y = pos.y + trans.rect.height / 2;
+            boxPos.y = pos.y + trans.rect.height / 2;
         }
         // Moves screen coordinates to a centre origin before scaling.
-        target.localPosition = new Vector3((pos2.x - Screen.width / 2f) * fscale, (pos2.y - Screen.height / 2f) * fscale, 0);
+        target.localPosition = new Vector3((boxPos.x - Screen.width / 2f) * fscale, (boxPos.y - Screen.height / 2f) * fscale, 0);
     }
 }

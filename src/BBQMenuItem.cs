@@ -53,14 +53,14 @@ public class BBQMenuItem : MonoBehaviour
 
             if (items != null && items.Length == 3 && int.TryParse(items[0], out id))
             {
-                ItemStaticData id1 = GlobalFunc.GetStaticDataById<ItemStaticData>(id);
+                ItemStaticData rewardItemData = GlobalFunc.GetStaticDataById<ItemStaticData>(id);
 
-                ItemStaticData itemStaticData2 = null;
+                ItemStaticData wornItemData = null;
 
-                if (id1 != null && GamePlayer.MainPlayer.RoleFitting.FittingCloths[id1.Type] != null)
-                    itemStaticData2 = GamePlayer.MainPlayer.RoleFitting.FittingCloths[id1.Type].ItemStaticData;
+                if (rewardItemData != null && GamePlayer.MainPlayer.RoleFitting.FittingCloths[rewardItemData.Type] != null)
+                    wornItemData = GamePlayer.MainPlayer.RoleFitting.FittingCloths[rewardItemData.Type].ItemStaticData;
 
-                if (id1 != null && itemStaticData2 != null && id1.Id != itemStaticData2.Id)
+                if (rewardItemData != null && wornItemData != null && rewardItemData.Id != wornItemData.Id)
                 {
                     CommonUI.Instance.TipsBox.ShowYesNoTipsBox(
                           new TipsBoxContent(SystemTips.GetTipsContent("Party_WhetherReplaceEquipWithBuff"), string.Empty),

@@ -165,14 +165,14 @@ public class BeInvitedSceneControl : MonoBehaviour
 			// Walks backwards so RemoveAt does not skip the next element.
 			for (int i = this.m_ModelList.Count - 1; i >= 0; i--)
 			{
-				BeInvitedViewModel value = this.m_ModelList[i];
-				value.SecondsLeft -= Time.deltaTime;
+				BeInvitedViewModel model = this.m_ModelList[i];
+				model.SecondsLeft -= Time.deltaTime;
 				// Written back because the element may be a value type; the decrement would
 				// otherwise be lost.
-				this.m_ModelList[i] = value;
-				if (value.SecondsLeft <= 0f)
+				this.m_ModelList[i] = model;
+				if (model.SecondsLeft <= 0f)
 				{
-					this.SendPlayerIsInvitedJoinSceneReqNtfRsp(false, value.InvitorInfo.id, value.SceneId, 0);
+					this.SendPlayerIsInvitedJoinSceneReqNtfRsp(false, model.InvitorInfo.id, model.SceneId, 0);
 					this.m_ModelList.RemoveAt(i);
 				}
 			}

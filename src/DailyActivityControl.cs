@@ -541,9 +541,9 @@ public class DailyActivityControl : UIWindow
     public void BackToTop()
     {
         RectTransform content = m_DailyActivityEleParent.GetComponent<RectTransform>();
-        Vector3 v = content.anchoredPosition3D;
-        v.y = 0;
-        content.anchoredPosition3D = v;
+        Vector3 anchoredPos = content.anchoredPosition3D;
+        anchoredPos.y = 0;
+        content.anchoredPosition3D = anchoredPos;
 
         ScrollRect scroll = content.transform.GetComponentInParent<ScrollRect>();
         if (null != scroll)

@@ -532,9 +532,9 @@ public class DanceLobbyControl : UIWindow
                 req.param3 = SceneLogic.Instance.m_ChangePassword && SceneLogic.Instance.m_ChangeRoomName ? 1 : 0;
                 GlobalFunc.SendPlayerBehavious(req);
 
-                PlayerBehaviourReportReq req2 = new PlayerBehaviourReportReq();
-                req2.behaviourId = (int)PlayerBehaviourId.OpenRoomBeforCreateScene;
-                GlobalFunc.SendPlayerBehavious(req2);
+                PlayerBehaviourReportReq openRoomReq = new PlayerBehaviourReportReq();
+                openRoomReq.behaviourId = (int)PlayerBehaviourId.OpenRoomBeforCreateScene;
+                GlobalFunc.SendPlayerBehavious(openRoomReq);
 
                 SceneLogic.Instance.m_ChangePassword = false;
                 SceneLogic.Instance.m_ChangeRoomName = false;

@@ -421,8 +421,7 @@ public class ActivityContent : MonoBehaviour
             return;
 
         // Only the first key in the dictionary's enumeration order is shown.
-        int temp = tempList[0];
-        StaticData.MallRecommendConf conf = dic[temp];
+        StaticData.MallRecommendConf conf = dic[tempList[0]];
         ShowActivityDetailView(StaticData.ACTIVITY_TYPE.MallRecommend, conf.ActivityId);
     }
 

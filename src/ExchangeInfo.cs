@@ -74,9 +74,7 @@ public class ExchangeInfo : MonoBehaviour
           else
           {
                ActivityStaticData data = ActivityLogic.Instance.GetActivityData().GetActivityStaticDataById(m_ActivityId);
-               string timestr1 = data.BeginTime;
-               string timestr2 = data.EndTime;
-               CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("ActivityUnOpened",new string[2]{timestr1, timestr2}), string.Empty));
+               CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("ActivityUnOpened",new string[2]{data.BeginTime, data.EndTime}), string.Empty));
           }  
      }
 

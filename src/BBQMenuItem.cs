@@ -53,14 +53,14 @@ public class BBQMenuItem : MonoBehaviour
 
             if (items != null && items.Length == 3 && int.TryParse(items[0], out id))
             {
-                ItemStaticData id1 = GlobalFunc.GetStaticDataById<ItemStaticData>(id);
+                ItemStaticData rewardItemData = GlobalFunc.GetStaticDataById<ItemStaticData>(id);
 
-                ItemStaticData itemStaticData2 = null;
+                ItemStaticData wornItemData = null;
 
-                if (id1 != null && GamePlayer.MainPlayer.RoleFitting.FittingCloths[id1.Type] != null)
-                    itemStaticData2 = GamePlayer.MainPlayer.RoleFitting.FittingCloths[id1.Type].ItemStaticData;
+                if (rewardItemData != null && GamePlayer.MainPlayer.RoleFitting.FittingCloths[rewardItemData.Type] != null)
+                    wornItemData = GamePlayer.MainPlayer.RoleFitting.FittingCloths[rewardItemData.Type].ItemStaticData;
 
-                if (id1 != null && itemStaticData2 != null && id1.Id != itemStaticData2.Id)
+                if (rewardItemData != null && wornItemData != null && rewardItemData.Id != wornItemData.Id)
                 {
                     CommonUI.Instance.TipsBox.ShowYesNoTipsBox(
                           new TipsBoxContent(SystemTips.GetTipsContent("Party_WhetherReplaceEquipWithBuff"), string.Empty),
@@ -163,7 +163,7 @@ public class BBQMenuItem : MonoBehaviour
     /// </summary>
     void HandleLoader()
     {
-        AtlasLoader temp = m_AtlasLoader;
+        AtlasLoader oldLoader = m_AtlasLoader;
         if (!string.IsNullOrEmpty(m_Entry.IconPath) && !string.IsNullOrEmpty(m_Entry.IconName))
         {
             m_AtlasLoader = AtlasLoader.LoadAtlas(m_Entry.IconPath);
@@ -176,8 +176,8 @@ public class BBQMenuItem : MonoBehaviour
             IconSet = true;
         }
 
-        if (temp != null)
-            temp.ReleaseAtlas();
+        if (oldLoader != null)
+            oldLoader.ReleaseAtlas();
 
         m_Icon.gameObject.SetActive(false);
     }

@@ -165,14 +165,14 @@ public class BeInvitedSceneControl : MonoBehaviour
 			// Walks backwards so RemoveAt does not skip the next element.
 			for (int i = this.m_ModelList.Count - 1; i >= 0; i--)
 			{
-				BeInvitedViewModel value = this.m_ModelList[i];
-				value.SecondsLeft -= Time.deltaTime;
+				BeInvitedViewModel model = this.m_ModelList[i];
+				model.SecondsLeft -= Time.deltaTime;
 				// Written back because the element may be a value type; the decrement would
 				// otherwise be lost.
-				this.m_ModelList[i] = value;
-				if (value.SecondsLeft <= 0f)
+				this.m_ModelList[i] = model;
+				if (model.SecondsLeft <= 0f)
 				{
-					this.SendPlayerIsInvitedJoinSceneReqNtfRsp(false, value.InvitorInfo.id, value.SceneId, 0);
+					this.SendPlayerIsInvitedJoinSceneReqNtfRsp(false, model.InvitorInfo.id, model.SceneId, 0);
 					this.m_ModelList.RemoveAt(i);
 				}
 			}
@@ -220,17 +220,17 @@ public class BeInvitedSceneControl : MonoBehaviour
 			};
 
 			cardItem.RefreshUI(businessInfo);
-			string str;
+			string roomKind;
 			// Only dance scenes fill the third tip argument; other types pass an empty string.
-			string str2 = string.Empty;
+			string danceModeName = string.Empty;
 			switch (this.m_CurrentModel.SceneType)
 			{
 			case Protocols.ESceneTypeDef.DanceScene:
-				str = SystemTips.GetTipsContent("Match_WaitRoom");
-				str2 = SystemTips.GetTipsContent("DanceMode_" + this.m_CurrentModel.DanceMode.ToString());
+				roomKind = SystemTips.GetTipsContent("Match_WaitRoom");
+				danceModeName = SystemTips.GetTipsContent("DanceMode_" + this.m_CurrentModel.DanceMode.ToString());
 				break;
 			case Protocols.ESceneTypeDef.WeddingScene:
-				str = SystemTips.GetTipsContent("Match_WeddingRoom");
+				roomKind = SystemTips.GetTipsContent("Match_WeddingRoom");
 				break;
 			case Protocols.ESceneTypeDef.PartyScene:
 				// Party invitations show the guest cost and swap the normal buttons for the party
@@ -238,19 +238,19 @@ public class BeInvitedSceneControl : MonoBehaviour
 				this.m_PartyCostIcon.InitItem(ServerSetting.PartySetting.sandData.CreateCostItemId, true, true);
 				this.m_PartyCostIcon.SetViewVisible(true);
 				this.m_PartyCostQuantity.text = "X" + ServerSetting.PartySetting.sandData.CreateCostItemCount;
-				str = SystemTips.GetTipsContent("Match_PartyRoom");
+				roomKind = SystemTips.GetTipsContent("Match_PartyRoom");
 				break;
 			default:
-				str = SystemTips.GetTipsContent("Match_Room");
+				roomKind = SystemTips.GetTipsContent("Match_Room");
 				break;
 			}
 			this.m_PartyGroup.SetActive(this.m_CurrentModel.SceneType == Protocols.ESceneTypeDef.PartyScene);
 			this.m_NormalBtnGroup.SetActive(this.m_CurrentModel.SceneType != Protocols.ESceneTypeDef.PartyScene);
 			this.m_TipText.text = SystemTips.GetTipsContent("InvitationTip", new string[]
 			{
-				str,
+				roomKind,
 				this.m_CurrentModel.SceneNo.ToString("D3"),
-				str2
+				danceModeName
 			});
 			this.ResetTimeText(this.m_CurrentModel.SecondsLeft);
 			this.SetViewVisible(true);
@@ -264,9 +264,9 @@ public class BeInvitedSceneControl : MonoBehaviour
 			secondsLeft = 0f;
 		}
 		// Example: 125.7 seconds is truncated to 125, shown as "02:05".
-		int num = (int)secondsLeft / 60;
-		int num2 = (int)secondsLeft - num * 60;
-		this.m_TimeText.text = new StringBuilder(string.Empty).Append(num.ToString("D2")).Append(":").Append(num2.ToString("D2")).ToString();
+		int minutes = (int)secondsLeft / 60;
+		int seconds = (int)secondsLeft - minutes * 60;
+		this.m_TimeText.text = new StringBuilder(string.Empty).Append(minutes.ToString("D2")).Append(":").Append(seconds.ToString("D2")).ToString();
 	}
 
 	/// <summary>
@@ -277,8 +277,8 @@ public class BeInvitedSceneControl : MonoBehaviour
 	{
 		if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGHALL || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCELOBBY || GlobalDefine.s_CurPlayerLocation == EPlayerLocation.PARTYLOBBY)
 		{
-			bool flag2 = CommonUI.Instance.QuitTipsBox.gameObject.activeSelf || CommonUI.Instance.TipsBox.gameObject.activeSelf || CommonUI.Instance.ExpressLoveControl.IsShowing() || CommonUI.Instance.ApplyFriendTipsBox.gameObject.activeSelf || CommonUI.Instance.BeApplyFriendTipsBox.gameObject.activeSelf;
-			if (!flag2)
+			bool tipBoxOpen = CommonUI.Instance.QuitTipsBox.gameObject.activeSelf || CommonUI.Instance.TipsBox.gameObject.activeSelf || CommonUI.Instance.ExpressLoveControl.IsShowing() || CommonUI.Instance.ApplyFriendTipsBox.gameObject.activeSelf || CommonUI.Instance.BeApplyFriendTipsBox.gameObject.activeSelf;
+			if (!tipBoxOpen)
 			{
 				return true;
 			}
@@ -286,10 +286,10 @@ public class BeInvitedSceneControl : MonoBehaviour
 		return false;
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		this.m_ViewObj.SetActive(flag);
-		if (!flag)
+		this.m_ViewObj.SetActive(visible);
+		if (!visible)
 		{
 			this.m_PartyCostIcon.SetViewVisible(false);
 		}

@@ -326,8 +326,8 @@ public class ChestItemElement : MonoBehaviour
             UIText.text = time + SystemTips.GetTipsContent("All_Second");
         else if (time <= 3600 && time > 60)
         {
-            var temp = GetMinute(time);
-            UIText.text = temp + SystemTips.GetTipsContent("All_Minute");
+            var minute = GetMinute(time);
+            UIText.text = minute + SystemTips.GetTipsContent("All_Minute");
         }
         else if (time <= 86400 && time > 3600)
         {
@@ -352,20 +352,14 @@ public class ChestItemElement : MonoBehaviour
 
     private int GetMinute(int time)
     {
-        int minute = 0;
-        minute = (time - time % 60) / 60;
-        return minute;
+        return (time - time % 60) / 60;
     }
     private int GetHour(int time)
     {
-        int hour = 0;
-        hour = (time - time % 3600) / 3600;
-        return hour;
+        return (time - time % 3600) / 3600;
     }
     private int GetDay(int time)
     {
-        int day = 0;
-        day = (time - time % 86400) / 86400;
-        return day;
+        return (time - time % 86400) / 86400;
     }
 }

@@ -197,7 +197,7 @@ namespace UnityEngine
                         if (cur != null && ((ICollection)cur).Count > 0) continue;
                         arrays.TryGetValue(f.Name, out int n);
                         bool fill = (Fillable(et) || Plain(et)) && depth < MaxDepth && !chain.Contains(et);
-                        IList list = ft.IsArray ? (IList)Array.CreateInstance(et, fill || typeof(Object).IsAssignableFrom(et) ? n : 0) : (IList)Activator.CreateInstance(ft);
+                        IList list = ft.IsArray ? Array.CreateInstance(et, fill || typeof(Object).IsAssignableFrom(et) ? n : 0) : (IList)Activator.CreateInstance(ft);
                         for (int i = 0; fill && i < n; i++)
                         {
                             object e = Make(et, host, f.Name + "[" + i + "]", depth, chain, arrays);
@@ -282,7 +282,7 @@ namespace UnityEngine
                 if (a != null) return a;
                 GameObject g = root == null ? null : At(root, v, false);
                 if (g == null) return null;
-                return t == typeof(GameObject) ? g : (object)g.GetComponent(t);
+                return t == typeof(GameObject) ? g : g.GetComponent(t);
             }
             if (t == typeof(string)) return v.Replace("\\n", "\n");
             if (t.IsEnum) return Enum.Parse(t, v, true);

@@ -367,7 +367,7 @@ namespace GameServer
             info.contribution = member.Contribution;
             info.merits = member.Merits;
             info.isOnline = role.Conn != null;
-            info.isMale = role.Sex == 1;
+            info.isMale = role.Sex == (byte)ESex.Male;
             info.isVIP = role.Long("IsVIP") != 0;
             info.vipLevel = (int)role.Long("VIPLevel");
             info.headIcon = string.Empty;
@@ -742,7 +742,7 @@ namespace GameServer
                 name = role.Name,
                 level = (int)role.Long("Level"),
                 leftTime = (int)(role.Part<Applications>().Guilds[guild.Id].AddHours(ApplicationHours) - DateTime.Now).TotalSeconds,
-                isMale = role.Sex == 1,
+                isMale = role.Sex == (byte)ESex.Male,
                 isOnline = role.Conn != null,
                 isVip = role.Long("IsVIP") != 0,
                 vipLevel = (int)role.Long("VIPLevel"),

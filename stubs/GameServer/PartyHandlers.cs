@@ -463,7 +463,7 @@ namespace GameServer
             Scene scene;
             Guest guest = GuestOf(conn, out scene);
             PlayerStarBeachPickRsp rsp = new PlayerStarBeachPickRsp { errorCode = ErrorID.Success };
-            PartyItemEntry shell = Data.GetDataEnumerator<PartyItemEntry>().FirstOrDefault(i => i.Type == 1);
+            PartyItemEntry shell = Data.GetDataEnumerator<PartyItemEntry>().FirstOrDefault(i => i.Type == (int)PartyItemType.Shell);
             if (guest == null || Room(scene).BeachEnds == null || guest.Picks >= Sand.MaxPickTimes
                 || scene.Find(conn.Role.RoleId).Status == (int)EPartyScenePlayerStatus.Audiance)
             {

@@ -68,7 +68,7 @@ namespace UnityEngine
             if (sp < 0) return new[] { line, "", "" };
             string cmd = line.Substring(0, sp), rest = line.Substring(sp + 1).TrimStart(), path, arg = "";
             if (rest.StartsWith("\"")) { int e = rest.IndexOf('"', 1); path = e < 0 ? rest.Substring(1) : rest.Substring(1, e - 1); arg = e < 0 ? "" : rest.Substring(e + 1).TrimStart(); }
-            else { int s2 = rest.IndexOf(' '); path = s2 < 0 ? rest : rest.Substring(0, s2); arg = s2 < 0 ? "" : rest.Substring(s2 + 1); }
+            else { int pathEnd = rest.IndexOf(' '); path = pathEnd < 0 ? rest : rest.Substring(0, pathEnd); arg = pathEnd < 0 ? "" : rest.Substring(pathEnd + 1); }
             return new[] { cmd, path, arg };
         }
 

@@ -407,14 +407,14 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
     IEnumerator CreateRole()
     {
         // An existing preview player is reused only while it has the sex this item is shown on.
-        Protocols.ESex sex = m_ItemIcon.ItemStaticData.Sex == 0 ? GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex : (Protocols.ESex)m_ItemIcon.ItemStaticData.Sex;
+        Protocols.ESex sex = m_ItemIcon.ItemStaticData.Sex == (int)Protocols.ESex.None ? GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex : (Protocols.ESex)m_ItemIcon.ItemStaticData.Sex;
         if (m_Player != null && m_Player.PlayerAttr.AttrData.Sex != sex)
         {
             GamePlayer.DestoryPlayer(m_Player);
             m_Player = null;
         }
 
-        if (m_ItemIcon.ItemStaticData.Sex == 0 || m_ItemIcon.ItemStaticData.Sex == (int)GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex)
+        if (m_ItemIcon.ItemStaticData.Sex == (int)Protocols.ESex.None || m_ItemIcon.ItemStaticData.Sex == (int)GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex)
         {
             if (m_Player == null)
             {

@@ -95,10 +95,10 @@ public class FittingZoom : MonoBehaviour
 			Vector2 delta = pointerEventData.delta;
 			if (Input.touchCount > 1)
 			{
-				float num = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+				float pinchDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
 				// Fingers closing by 100 pixels adds 1, a full zoom out.
-				this.m_xDistance += (this.m_MultiTouchDistance - num) / this.m_Vertical;
-				this.m_MultiTouchDistance = num;
+				this.m_xDistance += (this.m_MultiTouchDistance - pinchDistance) / this.m_Vertical;
+				this.m_MultiTouchDistance = pinchDistance;
 			}
 			else if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
 			{
@@ -106,8 +106,8 @@ public class FittingZoom : MonoBehaviour
 			}
 			else
 			{
-				float num2 = delta.y / this.m_ca.orthographicSize;
-				this.m_yDistance -= num2 / this.m_Vertical;
+				float verticalDrag = delta.y / this.m_ca.orthographicSize;
+				this.m_yDistance -= verticalDrag / this.m_Vertical;
 			}
 			this.RePosition();
 		}

@@ -73,16 +73,16 @@ public class FriendLogic : LogicModule
     public int GetUnReadNum(ERelationType type)
     {
         Dictionary<ulong, WrapFriendInfo> dict = type == ERelationType.Friend ? m_WrapFriends : type == ERelationType.Stranger ? m_WrapStrangers : null;
-        int num = 0;
+        int unreadCount = 0;
         if (dict != null)
         {
             foreach (WrapFriendInfo info in dict.Values)
             {
                 if (!info.isReaded)
-                    num++;
+                    unreadCount++;
             }
         }
-        return num;
+        return unreadCount;
     }
 
     /// <summary>

@@ -62,9 +62,9 @@ public class GBStageInfoBrief : MonoBehaviour
     /// </summary>
     private void SetNote(int stars)
     {
-        for (int num = 0; num < stars; num++)
+        for (int i = 0; i < stars; i++)
         {
-            m_NoteObjs[num].SetActive(true);
+            m_NoteObjs[i].SetActive(true);
         }
         if (stars < m_NoteObjs.Length)
         {

@@ -101,9 +101,9 @@ public class GBStageInfoControl : MonoBehaviour
     public void InitPosition(int index)
     {
         GameObject stageObj = MSceneBehaviour.Current.GVGStages[index];
-        RectTransform component = base.gameObject.GetComponent<RectTransform>();
-        Vector2 vector = GlobalFunc.WorldToCanvasPos(MSceneBehaviour.Current.CurSceneCamera, m_ParetnCanvas, stageObj.transform.position);
-        component.anchoredPosition = vector + new Vector2(0f, 180f);
+        RectTransform rectTransform = base.gameObject.GetComponent<RectTransform>();
+        Vector2 canvasPos = GlobalFunc.WorldToCanvasPos(MSceneBehaviour.Current.CurSceneCamera, m_ParetnCanvas, stageObj.transform.position);
+        rectTransform.anchoredPosition = canvasPos + new Vector2(0f, 180f);
     }
 
     /// <summary>

@@ -138,12 +138,12 @@ public class GBStageInfoView : MonoBehaviour
             {
                 // The outfit view is parented to this panel's parent, not to the panel, so it
                 // stays visible while the panel is hidden.
-                GameObject gameObject = UnityEngine.Object.Instantiate(m_ClothViewPreb);
-                gameObject.transform.SetParent(base.transform.parent);
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-                gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
-                m_ClothView = gameObject.GetComponent<ClothView>();
+                GameObject clothViewObj = UnityEngine.Object.Instantiate(m_ClothViewPreb);
+                clothViewObj.transform.SetParent(base.transform.parent);
+                clothViewObj.transform.localScale = Vector3.one;
+                clothViewObj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                clothViewObj.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
+                m_ClothView = clothViewObj.GetComponent<ClothView>();
             }
             return m_ClothView;
         }
@@ -157,12 +157,12 @@ public class GBStageInfoView : MonoBehaviour
             {
                 // The detail and confirm views are children of the panel, so hiding the panel
                 // hides them too.
-                GameObject gameObject = UnityEngine.Object.Instantiate(m_RecordDetailPreb);
-                gameObject.transform.SetParent(base.transform);
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-                gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
-                m_RecordDetailView = gameObject.GetComponent<GBRecordDetail>();
+                GameObject detailViewObj = UnityEngine.Object.Instantiate(m_RecordDetailPreb);
+                detailViewObj.transform.SetParent(base.transform);
+                detailViewObj.transform.localScale = Vector3.one;
+                detailViewObj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                detailViewObj.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
+                m_RecordDetailView = detailViewObj.GetComponent<GBRecordDetail>();
             }
             return m_RecordDetailView;
         }
@@ -174,12 +174,12 @@ public class GBStageInfoView : MonoBehaviour
         {
             if (m_ConfirmView == null)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(m_ConfirmViewPreb);
-                gameObject.transform.SetParent(base.transform);
-                gameObject.transform.localScale = Vector3.one;
-                gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-                gameObject.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
-                m_ConfirmView = gameObject.GetComponent<GBChallengeConfirmView>();
+                GameObject confirmViewObj = UnityEngine.Object.Instantiate(m_ConfirmViewPreb);
+                confirmViewObj.transform.SetParent(base.transform);
+                confirmViewObj.transform.localScale = Vector3.one;
+                confirmViewObj.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                confirmViewObj.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
+                m_ConfirmView = confirmViewObj.GetComponent<GBChallengeConfirmView>();
             }
             return m_ConfirmView;
         }
@@ -410,13 +410,13 @@ public class GBStageInfoView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate(m_RecordPreb);
-                    gameObject.transform.SetParent(m_RecordParent);
-                    gameObject.transform.localPosition = Vector3.zero;
-                    gameObject.transform.localScale = Vector3.one;
-                    GBBattleRecordItem component = gameObject.GetComponent<GBBattleRecordItem>();
-                    component.InitItem(recordList[j], OnDetailAction);
-                    m_RecordList.Add(component);
+                    GameObject recordObj = UnityEngine.Object.Instantiate(m_RecordPreb);
+                    recordObj.transform.SetParent(m_RecordParent);
+                    recordObj.transform.localPosition = Vector3.zero;
+                    recordObj.transform.localScale = Vector3.one;
+                    GBBattleRecordItem recordItem = recordObj.GetComponent<GBBattleRecordItem>();
+                    recordItem.InitItem(recordList[j], OnDetailAction);
+                    m_RecordList.Add(recordItem);
                 }
             }
         }

@@ -48,11 +48,11 @@ public class GVGCamera : MonoBehaviour
 
     private void AdjustCamera()
     {
-        float num = Screen.width / m_AspectWidth;
-        float num2 = Screen.height / m_AspectHeight;
+        float widthScale = Screen.width / m_AspectWidth;
+        float heightScale = Screen.height / m_AspectHeight;
         // The height is scaled so the visible width matches the 960x540 reference. At 4:3 the size
         // becomes 5 × (4/3)/(16/9) = 3.75.
-        m_TargetCamera.orthographicSize = m_OriSize * num2 / num;
+        m_TargetCamera.orthographicSize = m_OriSize * heightScale / widthScale;
         m_CamMaxValue = m_OriMaxY - (m_TargetCamera.orthographicSize - m_OriSize);
         // Keeps the same total scroll range. With size 3.75 the maximum is 1.45 and the minimum is
         // −13.05.

@@ -147,10 +147,10 @@ public class GemstoneBagView : MonoBehaviour
                 }
                 else
                 {
-                    GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.m_StonePre);
-                    gameObject.transform.SetParent(this.m_Layout);
-                    GlobalFunc.InitialRectTransform(gameObject.GetComponent<RectTransform>());
-                    produceStoneItem = gameObject.GetComponent<ProduceStoneItem>();
+                    GameObject stoneObj = UnityEngine.Object.Instantiate<GameObject>(this.m_StonePre);
+                    stoneObj.transform.SetParent(this.m_Layout);
+                    GlobalFunc.InitialRectTransform(stoneObj.GetComponent<RectTransform>());
+                    produceStoneItem = stoneObj.GetComponent<ProduceStoneItem>();
                     this.m_StoneList.Add(produceStoneItem);
                 }
                 // Every visible item opens the build control's detail view when clicked.

@@ -162,8 +162,8 @@ public class GuildListItem : MonoBehaviour
     {
         // Etiquette levels outside 1..sprite count fall back to level 1, so a level of 0 or one
         // above the atlas size shows the first sprite instead of indexing out of range.
-        int num = (itemInfo.GroupBaseInfo.etiquetteLevel <= 0 || itemInfo.GroupBaseInfo.etiquetteLevel > m_EtiquetteLevelSprites.Length) ? 1 : itemInfo.GroupBaseInfo.etiquetteLevel;
-        m_EtiquetteLevelImag.sprite = m_EtiquetteLevelSprites[num - 1];
+        int etiquetteLevel = (itemInfo.GroupBaseInfo.etiquetteLevel <= 0 || itemInfo.GroupBaseInfo.etiquetteLevel > m_EtiquetteLevelSprites.Length) ? 1 : itemInfo.GroupBaseInfo.etiquetteLevel;
+        m_EtiquetteLevelImag.sprite = m_EtiquetteLevelSprites[etiquetteLevel - 1];
 
         SetRankNum(itemInfo.GroupBaseInfo.rank);
         m_GuildNameTxt.text = itemInfo.GroupBaseInfo.name;

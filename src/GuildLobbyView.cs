@@ -337,10 +337,10 @@ public class GuildLobbyView : MonoBehaviour
             bool isOnlyNumber = true;
             foreach (char c in m_SearchInput.text)
             {
-                short num = System.Convert.ToInt16(c);
+                short charCode = System.Convert.ToInt16(c);
                 // Only '0'..'9' (codes 48..57) are accepted, so signs, spaces and full-width
                 // digits are rejected.
-                if (num < 48 || num > 57)
+                if (charCode < 48 || charCode > 57)
                 {
                     isOnlyNumber = false;
                     break;
@@ -407,8 +407,8 @@ public class GuildLobbyView : MonoBehaviour
         m_ActiveTxt.text = guildInfo.lastWeekBoom.ToString();
         m_IntroTxt.text = guildInfo.summary;
 
-        int num = (guildInfo.etiquetteLevel <= 0 || guildInfo.etiquetteLevel > m_EtiquetteLevelSprites.Length) ? 1 : guildInfo.etiquetteLevel;
-        m_EtiquetteLevelImag.sprite = m_EtiquetteLevelSprites[num - 1];
+        int etiquetteLevel = (guildInfo.etiquetteLevel <= 0 || guildInfo.etiquetteLevel > m_EtiquetteLevelSprites.Length) ? 1 : guildInfo.etiquetteLevel;
+        m_EtiquetteLevelImag.sprite = m_EtiquetteLevelSprites[etiquetteLevel - 1];
         m_EtiquetteText.text = guildInfo.etiquette.ToString();
 
         if (guildInfo.leaderIsVip)

@@ -65,9 +65,9 @@ public class InactiveMainView : MonoBehaviour
 				obj.transform.SetParent(base.transform.parent);
 				obj.transform.localPosition = Vector3.zero;
 				obj.transform.localScale = Vector3.one;
-				RectTransform component = obj.GetComponent<RectTransform>();
-				component.anchoredPosition3D = Vector3.zero;
-				component.sizeDelta = Vector2.zero;
+				RectTransform rectTransform = obj.GetComponent<RectTransform>();
+				rectTransform.anchoredPosition3D = Vector3.zero;
+				rectTransform.sizeDelta = Vector2.zero;
 				m_SystemIntro = obj.GetComponent<SystemIntro>();
 			}
 			return m_SystemIntro;
@@ -80,14 +80,14 @@ public class InactiveMainView : MonoBehaviour
 		{
 			if (m_ManualBuyConfirmBox == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(m_BuyTipsPreb.gameObject);
+				GameObject boxObj = UnityEngine.Object.Instantiate(m_BuyTipsPreb.gameObject);
 				// The confirm box is a child of this view, so it is hidden along with it.
-				gameObject.transform.SetParent(base.transform);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
-				RectTransform component = gameObject.GetComponent<RectTransform>();
-				component.anchoredPosition3D = Vector3.zero;
-				m_ManualBuyConfirmBox = gameObject.GetComponent<ManualBuyConfirmBox>();
+				boxObj.transform.SetParent(base.transform);
+				boxObj.transform.localPosition = Vector3.zero;
+				boxObj.transform.localScale = Vector3.one;
+				RectTransform rectTransform = boxObj.GetComponent<RectTransform>();
+				rectTransform.anchoredPosition3D = Vector3.zero;
+				m_ManualBuyConfirmBox = boxObj.GetComponent<ManualBuyConfirmBox>();
 			}
 			return m_ManualBuyConfirmBox;
 		}
@@ -111,10 +111,10 @@ public class InactiveMainView : MonoBehaviour
 			if (m_SpecialInfos == null || m_SpecialInfos.Count == 0)
 			{
 				string text = ((GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex != ESex.Male) ? manulConf.UnactivateManulFemaleReward : manulConf.UnactivateManulMaleReward);
-				string[] array = text.Split('|');
-				for (int i = 0; i < array.Length; i++)
+				string[] rewards = text.Split('|');
+				for (int i = 0; i < rewards.Length; i++)
 				{
-					m_SpecialInfos.Add(array[i]);
+					m_SpecialInfos.Add(rewards[i]);
 				}
 			}
 			CheckAndReuseRewardItem();
@@ -136,15 +136,15 @@ public class InactiveMainView : MonoBehaviour
 		}
 		// When the level has an unlock task, slot 0 is reserved for that task entry and the
 		// rewards shift down by one slot, so one extra item is needed.
-		int num = ((m_LevelConf.UnlockTaskType != 0) ? (m_Infos.Count + 1) : m_Infos.Count);
-		for (int j = m_RewardItems.Count; j < num; j++)
+		int neededCount = ((m_LevelConf.UnlockTaskType != 0) ? (m_Infos.Count + 1) : m_Infos.Count);
+		for (int j = m_RewardItems.Count; j < neededCount; j++)
 		{
 			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb);
 			m_RewardItems.Add(item.GetComponent<InactiveRewardItem>());
-			Transform transform = item.gameObject.transform;
-			transform.SetParent(m_RewardContainer);
-			transform.localPosition = Vector3.zero;
-			transform.localScale = Vector3.one;
+			Transform itemTrans = item.gameObject.transform;
+			itemTrans.SetParent(m_RewardContainer);
+			itemTrans.localPosition = Vector3.zero;
+			itemTrans.localScale = Vector3.one;
 		}
 		if (m_LevelConf.UnlockTaskType != 0)
 		{
@@ -176,10 +176,10 @@ public class InactiveMainView : MonoBehaviour
 		{
 			GameObject item = UnityEngine.Object.Instantiate(m_ItemPreb);
 			m_SpecialItems.Add(item.GetComponent<InactiveRewardItem>());
-			Transform transform = item.gameObject.transform;
-			transform.SetParent(m_SpecialRewardContainer);
-			transform.localPosition = Vector3.zero;
-			transform.localScale = Vector3.one;
+			Transform itemTrans = item.gameObject.transform;
+			itemTrans.SetParent(m_SpecialRewardContainer);
+			itemTrans.localPosition = Vector3.zero;
+			itemTrans.localScale = Vector3.one;
 		}
 		for (int k = 0; k < m_SpecialInfos.Count; k++)
 		{
@@ -246,20 +246,20 @@ public class InactiveMainView : MonoBehaviour
 		else if (dueTime <= 3600f && dueTime > 60f)
 		{
 			float minute = GetMinute(dueTime);
-			double num = Math.Ceiling(dueTime % 60f);
-			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + minute + SystemTips.GetTipsContent("All_Minute") + num + SystemTips.GetTipsContent("All_Second");
+			double seconds = Math.Ceiling(dueTime % 60f);
+			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + minute + SystemTips.GetTipsContent("All_Minute") + seconds + SystemTips.GetTipsContent("All_Second");
 		}
 		else if (dueTime <= 86400f && dueTime > 3600f)
 		{
 			float hour = GetHour(dueTime);
-			float minute2 = GetMinute(dueTime % 3600f);
-			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + hour + SystemTips.GetTipsContent("All_Hour") + minute2 + SystemTips.GetTipsContent("All_Minute");
+			float minute = GetMinute(dueTime % 3600f);
+			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + hour + SystemTips.GetTipsContent("All_Hour") + minute + SystemTips.GetTipsContent("All_Minute");
 		}
 		else if (dueTime > 86400f)
 		{
 			float day = GetDay(dueTime);
-			float hour2 = GetHour(dueTime % 86400f);
-			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + day + SystemTips.GetTipsContent("All_Day") + hour2 + SystemTips.GetTipsContent("All_Hour");
+			float hour = GetHour(dueTime % 86400f);
+			text = SystemTips.GetTipsContent("Activity7DayTarget_EndTime") + day + SystemTips.GetTipsContent("All_Day") + hour + SystemTips.GetTipsContent("All_Hour");
 		}
 		UIText.text = text;
 	}

@@ -278,11 +278,11 @@ public class InvitationView : MonoBehaviour
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
-				ulong num = list[i];
-				DateTime dateTime = this.m_InvitationTime[num];
+				ulong playerId = list[i];
+				DateTime dateTime = this.m_InvitationTime[playerId];
 				if (DateTime.Now.Subtract(dateTime).TotalSeconds >= m_InviteInterval)
 				{
-					this.m_InvitationTime.Remove(num);
+					this.m_InvitationTime.Remove(playerId);
 				}
 			}
 		}

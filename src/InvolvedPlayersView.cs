@@ -110,15 +110,15 @@ public class InvolvedPlayersView : MonoBehaviour
         // Entry is null when ShowView finds no config; the next arrow then stays hidden.
         m_NextImg.SetActive(entry != null && entry.TurnNum > 5);
         List<object> list = new List<object>();
-        int num = 0;
+        int playerIndex = 0;
         // Only the first player enumerated gets hasReward and the code; all others get false and
         // an empty code. Dictionary order decides who is first.
         foreach (KeyValuePair<ulong, IndianaPlayer> player in playerDic)
         {
             InvolvedPlayerInfo involvedPlayerInfo = new InvolvedPlayerInfo();
             involvedPlayerInfo.player = player.Value;
-            involvedPlayerInfo.hasreward = ((num == 0) ? hasReward : false);
-            involvedPlayerInfo.code = ((num == 0) ? code : string.Empty);
+            involvedPlayerInfo.hasreward = ((playerIndex == 0) ? hasReward : false);
+            involvedPlayerInfo.code = ((playerIndex == 0) ? code : string.Empty);
             if (involvedPlayerInfo.hasreward)
             {
                 // A rewarded entry is moved to the top of the list.
@@ -128,7 +128,7 @@ public class InvolvedPlayersView : MonoBehaviour
             {
                 list.Add(involvedPlayerInfo);
             }
-            num++;
+            playerIndex++;
         }
         m_InvoledListView.RefreshData(list);
     }
@@ -160,11 +160,11 @@ public class InvolvedPlayersView : MonoBehaviour
         }
         else
         {
-            GameObject gameObject = Object.Instantiate(m_TurnPreb);
-            indianaTurnItem = gameObject.GetComponent<IndianaTurnItem>();
-            Transform transform = gameObject.transform;
-            transform.SetParent(m_TurnLayout);
-            GlobalFunc.InitialTransform(transform);
+            GameObject turnObj = Object.Instantiate(m_TurnPreb);
+            indianaTurnItem = turnObj.GetComponent<IndianaTurnItem>();
+            Transform turnTrans = turnObj.transform;
+            turnTrans.SetParent(m_TurnLayout);
+            GlobalFunc.InitialTransform(turnTrans);
             indianaTurnItem.gameObject.SetActive(value: false);
         }
         return indianaTurnItem;

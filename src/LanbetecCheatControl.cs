@@ -98,22 +98,22 @@ public class LanbetecCheatControl : MonoBehaviour
     private Vector3[] ParseVertor3Array(string content)
     {
         List<Vector3> rst = new List<Vector3>();
-        string[] array = content.Split(charSep2);
-        for (int i = 0; i < array.Length; i++)
+        string[] entries = content.Split(charSep2);
+        for (int i = 0; i < entries.Length; i++)
         {
-            rst.Add(ParseVertor3(array[i]));
+            rst.Add(ParseVertor3(entries[i]));
         }
         return rst.ToArray();
     }
 
     private Vector3 ParseVertor3(string content)
     {
-        string[] array = content.Split(charSep1);
+        string[] parts = content.Split(charSep1);
         Vector3 v3 = Vector3.zero;
         float value;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            if (float.TryParse(array[i], out value))
+            if (float.TryParse(parts[i], out value))
             {
                 if (i == 0)
                     v3.x = value;
@@ -129,22 +129,22 @@ public class LanbetecCheatControl : MonoBehaviour
     private Color[] ParseColorArray(string content)
     {
         List<Color> rst = new List<Color>();
-        string[] array = content.Split(charSep2);
-        for (int i = 0; i < array.Length; i++)
+        string[] entries = content.Split(charSep2);
+        for (int i = 0; i < entries.Length; i++)
         {
-            rst.Add(ParseColor(array[i]));
+            rst.Add(ParseColor(entries[i]));
         }
         return rst.ToArray();
     }
 
     private Color ParseColor(string content)
     {
-        string[] array = content.Split(charSep1);
+        string[] parts = content.Split(charSep1);
         Color c = Color.white;
         float value;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < parts.Length; i++)
         {
-            if (float.TryParse(array[i], out value))
+            if (float.TryParse(parts[i], out value))
             {
                 if (i == 0)
                     c.r = value;
@@ -164,13 +164,13 @@ public class LanbetecCheatControl : MonoBehaviour
         if (string.IsNullOrEmpty(content))
             return null;
         List<string> rst = new List<string>();
-        string[] array = content.Split(charSep2);
-        foreach (var p in array)
+        string[] groups = content.Split(charSep2);
+        foreach (var p in groups)
         {
-            string[] array2 = p.Split(charSep1);
-            for (int i = 0; i < array2.Length; i++)
+            string[] groupItems = p.Split(charSep1);
+            for (int i = 0; i < groupItems.Length; i++)
             {
-                rst.Add(array2[i]);
+                rst.Add(groupItems[i]);
             }
         }      
         return rst.ToArray();
@@ -184,12 +184,12 @@ public class LanbetecCheatControl : MonoBehaviour
     {
         if (string.IsNullOrEmpty(content))
             return null;
-        string[] array = content.Split(charSep2);
+        string[] entries = content.Split(charSep2);
         List<bool> result = new List<bool>();
         int temp = 0;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < entries.Length; i++)
         {
-            if (int.TryParse(array[i], out temp))
+            if (int.TryParse(entries[i], out temp))
             {
                 result.Add(temp == 1 ? true : false);
             }
@@ -422,26 +422,26 @@ public class LanbetecCheatControl : MonoBehaviour
             {
                 return null;
             }
-            string[] array = ParseSpritePath(conf.val);
-            string[] rst = GetRandomSprite(array);
+            string[] items = ParseSpritePath(conf.val);
+            string[] rst = GetRandomSprite(items);
             cacheSpritePath.Add(key, rst);
             return rst;
         }
     }
 
-    private string[] GetRandomSprite(string[] array)
+    private string[] GetRandomSprite(string[] items)
     {
-        if (array == null || array.Length < 2)
+        if (items == null || items.Length < 2)
         {
             return null;
         }
         string[] res = new string[2];
         // An odd trailing item is never chosen. Example: 5 items give 2 pairs.
-        int n = array.Length / 2;
+        int n = items.Length / 2;
         UnityEngine.Random.seed = (int)System.DateTime.Now.Ticks;
         int index = UnityEngine.Random.Range(0, n);
-        res[0] = array[index * 2];
-        res[1] = array[index * 2 + 1];
+        res[0] = items[index * 2];
+        res[1] = items[index * 2 + 1];
         return res;
     }
     #endregion

@@ -56,24 +56,24 @@ public class MMVIPRewardGroup : MonoBehaviour
         {
             if (this.m_TemplateRewardItems[i].gameObject.activeSelf)
             {
-                MMVIPRewardItem item2 = this.m_TemplateRewardItems[i];
-                Transform transform = item2.gameObject.transform;
-                transform.SetParent(this.m_RewardParent);
-                transform.localPosition = Vector3.zero;
-                transform.localScale = Vector3.one;
+                MMVIPRewardItem rewardItem = this.m_TemplateRewardItems[i];
+                Transform rewardTrans = rewardItem.gameObject.transform;
+                rewardTrans.SetParent(this.m_RewardParent);
+                rewardTrans.localPosition = Vector3.zero;
+                rewardTrans.localScale = Vector3.one;
                 // Only Normal and Resource catalogs are filled; cells of other kinds stay visible
                 // with their old content.
                 if (this.m_UpgradeRewards[i].catalog == EItemCatalogues.Normal)
                 {
-                    GameNormalItem item3 = (GameNormalItem) this.m_UpgradeRewards[i];
-                    item2.InitItem(new CommonItemInfo { ItemId = item3.ItemId, Count = item3.ItemCount, LeftTime = item3.ItemDuration }, false);
-                    item2.SetViewVisible(true);
+                    GameNormalItem normalItem = (GameNormalItem) this.m_UpgradeRewards[i];
+                    rewardItem.InitItem(new CommonItemInfo { ItemId = normalItem.ItemId, Count = normalItem.ItemCount, LeftTime = normalItem.ItemDuration }, false);
+                    rewardItem.SetViewVisible(true);
                 }
                 else if (this.m_UpgradeRewards[i].catalog == EItemCatalogues.Resource)
                 {
-                    GameResourceItem item4 = (GameResourceItem) this.m_UpgradeRewards[i];
-                    item2.InitItem(new CommonItemInfo { ItemId = item4.ItemId, Count = item4.ItemCount, LeftTime = item4.ItemDuration }, false);
-                    item2.SetViewVisible(true);
+                    GameResourceItem resourceItem = (GameResourceItem) this.m_UpgradeRewards[i];
+                    rewardItem.InitItem(new CommonItemInfo { ItemId = resourceItem.ItemId, Count = resourceItem.ItemCount, LeftTime = resourceItem.ItemDuration }, false);
+                    rewardItem.SetViewVisible(true);
                 }
             }
         }

@@ -170,10 +170,10 @@ public class GBossKilledBossRewardInfo : MonoBehaviour
                 CheckCreateStageRewardItem(m_LevelDropRewardContainer);
             }
 
-            GuildBossGroupScountConf conf2 = GuildBossLogic.Instance.GetGroupScoutConfByLevel(GuildBossLogic.Instance.ScoutInfo.GuildScoutsLevel);
-            if (conf2 != null)
+            GuildBossGroupScountConf scoutConf = GuildBossLogic.Instance.GetGroupScoutConfByLevel(GuildBossLogic.Instance.ScoutInfo.GuildScoutsLevel);
+            if (scoutConf != null)
             {
-                m_GroupScoutRewards = RewardItem.CreateAndFill(conf2.MaleRewareItem, conf2.FemaleRewareItem).GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex);
+                m_GroupScoutRewards = RewardItem.CreateAndFill(scoutConf.MaleRewareItem, scoutConf.FemaleRewareItem).GetRewardItems(GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex);
                 CheckCreateGroupScoutRewardItem(m_GroupRewardContainer);
             }
         }

@@ -203,20 +203,20 @@ public class InvitationView : MonoBehaviour
 		}
 		case EInvitationGroupType.Wutuan:
 		{
-			GetInviteeListOfDGMembersReq message2 = new GetInviteeListOfDGMembersReq
+			GetInviteeListOfDGMembersReq message = new GetInviteeListOfDGMembersReq
 			{
 				pageIndex = pageIndex
 			};
-			ClientNet.SendMessage(message2);
+			ClientNet.SendMessage(message);
 			break;
 		}
 		case EInvitationGroupType.Random:
 		{
-			GetInviteeListOfRandomReq message3 = new GetInviteeListOfRandomReq
+			GetInviteeListOfRandomReq message = new GetInviteeListOfRandomReq
 			{
 				pageIndex = pageIndex
 			};
-			ClientNet.SendMessage(message3);
+			ClientNet.SendMessage(message);
 			break;
 		}
 		}

@@ -338,21 +338,21 @@ public class ItemBagControl : UIWindow
             req.behaviourId = 27;
             ClientNet.SendMessage(req);
         }
-        ItemEquipMultiReq req2 = new ItemEquipMultiReq();
+        ItemEquipMultiReq equipReq = new ItemEquipMultiReq();
         // Only slots that differ from the saved equipment are sent; with no changes nothing is
         // sent and the save effect keeps its state.
-        req2.dictChangedEquipment = m_Player.RoleFitting.GetChangedEquipedItems();
+        equipReq.dictChangedEquipment = m_Player.RoleFitting.GetChangedEquipedItems();
 
-        if (req2.dictChangedEquipment.Count > 0)
+        if (equipReq.dictChangedEquipment.Count > 0)
         {
             // Changing the Top slot marks m_TryCoat, which feeds param1 of the close report.
-            if (req2.dictChangedEquipment.ContainsKey((int)EItemType.Top))
+            if (equipReq.dictChangedEquipment.ContainsKey((int)EItemType.Top))
             {
                 m_TryCoat = true;
             }
 
             m_SaveBtnEff.GetComponent<ParticleSystem>().Stop();
-            ClientNet.SendMessage(req2);
+            ClientNet.SendMessage(equipReq);
             CommonUI.Instance.NetWaitControl.StartWaiting(ProtoID.CMD_ITEM_EQUIP_MULTI_RSP);
         }
     }

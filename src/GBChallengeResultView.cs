@@ -100,8 +100,8 @@ public class GBChallengeResultView : MonoBehaviour
     {
         HideView();
     }
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 }

@@ -205,9 +205,9 @@ public class GBRecordDetail : MonoBehaviour
 		SetViewVisible(false);
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		gameObject.SetActive(flag);
+		gameObject.SetActive(visible);
 	}
 
 	/// <summary>

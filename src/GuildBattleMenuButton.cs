@@ -125,9 +125,9 @@ public class GuildBattleMenuButton : MonoBehaviour
         EventManager.BroadcastU2UEvent("U2U_GuildBattle_OpenGBUI", MessengerMode.DONT_REQUIRE_LISTENER);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -109,9 +109,9 @@ public class GuildBossMenuButton : MonoBehaviour
         }
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private string FormatTime(int time)

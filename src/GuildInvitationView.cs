@@ -96,10 +96,10 @@ public class GuildInvitationView : MonoBehaviour
     /// 设置界面是否显示
     /// </summary>
     /// <param name="flag"></param>
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        if (flag == false)
+        gameObject.SetActive(visible);
+        if (visible == false)
         {
             HideAllItems();
         }

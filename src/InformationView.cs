@@ -25,8 +25,8 @@ public class InformationView : MonoBehaviour
           SetViewVisible(false);
      }
 
-     private void SetViewVisible(bool flag)
+     private void SetViewVisible(bool visible)
      {
-          gameObject.SetActive(flag);
+          gameObject.SetActive(visible);
      }
 }

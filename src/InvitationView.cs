@@ -150,10 +150,10 @@ public class InvitationView : MonoBehaviour
 		}
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		base.gameObject.SetActive(flag);
-		if (!flag)
+		base.gameObject.SetActive(visible);
+		if (!visible)
 		{
 			this.HideAllItems();
 		}

@@ -439,9 +439,9 @@ public class InviteView : MonoBehaviour
         }
     }
 
-    private void SetEffectVisible(bool flag)
+    private void SetEffectVisible(bool visible)
     {
-        m_Effect.gameObject.SetActive(flag);
+        m_Effect.gameObject.SetActive(visible);
     }
 
     #endregion

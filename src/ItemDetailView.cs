@@ -318,9 +318,9 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
     /// Two fixed layouts: with a model the backgrounds widen to 304 each and shift down 20 to make
     /// room for the preview; without, they are 168 wide and centred.
     /// </summary>
-    private void ShowModelView(bool flag)
+    private void ShowModelView(bool visible)
     {
-        if (flag)
+        if (visible)
         {
             m_ModelViewObj.SetActive(true);
 
@@ -386,10 +386,10 @@ public class ItemDetailView : MonoBehaviour, IStaticAttachedCommonUI
         rt.anchoredPosition3D = new Vector3(rt.anchoredPosition3D.x, 0f, 0f);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        if (!flag)
+        gameObject.SetActive(visible);
+        if (!visible)
         {
             m_ItemIcon.ReleaseAtlas();
             GamePlayer.DestoryPlayer(m_Player);

@@ -113,19 +113,19 @@ public class ItemGetWayView : MonoBehaviour
         m_ItemIcon.ReleaseAtlas();
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        this.gameObject.SetActive(flag);
-        if (!flag)
+        this.gameObject.SetActive(visible);
+        if (!visible)
         {
             m_ItemIcon.ReleaseAtlas();
         }
     }
 
-    private void ShowGetWay(bool flag)
+    private void ShowGetWay(bool visible)
     {
-        m_GetWay.SetActive(flag);
-        if (flag)
+        m_GetWay.SetActive(visible);
+        if (visible)
         {
             ClearAllElem();
 

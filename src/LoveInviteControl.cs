@@ -196,11 +196,11 @@ public class LoveInviteControl : MonoBehaviour
     /// <summary>
     /// Registers the canvas with the personal board while visible, and unregisters it when hidden.
     /// </summary>
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        m_ObjView.SetActive(flag);
+        m_ObjView.SetActive(visible);
 
-        if (flag)
+        if (visible)
         {
             CommonUI.Instance.PersonalBoard.RegisterAttach(m_Canvas.transform);
         }

@@ -295,9 +295,9 @@ public class LuckTreasureControl : UIWindow
         EventManager.AddU2UEventListener<bool>("U2U_ItemTipsEnabled", HandleItemTipsEnabled);
     }
 
-    private void HandleItemTipsEnabled(bool flag)
+    private void HandleItemTipsEnabled(bool tipsEnabled)
     {
-        GetRewardBox.SetEffect(!flag);
+        GetRewardBox.SetEffect(!tipsEnabled);
     }
 
     private void OnHandleIndianaCodeBuyNtf(Protocol netmsg)

@@ -80,8 +80,8 @@ public class MailDetailView : MonoBehaviour {
         m_DrawBtnObj.SetActive (false);
     }
 
-    private void SetViewVisible (bool flag) {
-        gameObject.SetActive (flag);
+    private void SetViewVisible (bool visible) {
+        gameObject.SetActive (visible);
     }
 
     private void CreateOrReuseAttacherElem (List<ProtoBody> attacherDataList, bool isDrawn) {

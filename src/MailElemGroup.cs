@@ -298,7 +298,7 @@ public class MailElemGroup : MonoBehaviour {
         return drawMailIds;
     }
 
-    private void SetViewVisible (bool flag) {
-        gameObject.SetActive (flag);
+    private void SetViewVisible (bool visible) {
+        gameObject.SetActive (visible);
     }
 }

@@ -144,9 +144,8 @@ public class GuildBattleLogic : LogicModule
         CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
 
         UIManager.DestroyAllUI();
-        IEnumerator itor = null;
 
-        itor = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
         while (itor.MoveNext())
         {
             yield return null;

@@ -232,10 +232,9 @@ public class GuildBossLogic : LogicModule
 		// old stage data.
 		GBossStageLogic.Instance.ClearLogicData();
 		UIManager.DestroyAllUI();
-		IEnumerator itor = null;
 		// The nested loader is drained one frame per step, so the world scene is ready before
 		// MSceneBehaviour.Current is read.
-		itor = SceneLoader.LoadStageScene("NewWorldMap");
+		IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
 		while (itor.MoveNext()) yield return null;
 		WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();
 		if (worldScene != null) worldScene.ReFreshBuildingStaus();

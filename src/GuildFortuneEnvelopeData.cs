@@ -157,8 +157,7 @@ public class GuildFortuneEnvelopeData
                 // New arrivals go to the front so the list stays newest first without sorting
                 // again.
                 m_EnvelopeList.Insert(0, list[i]);
-                string typeName = string.Empty;
-                typeName = SystemTips.GetTipsContent("Guild_" + list[i].envelopeType.ToString());
+                string typeName = SystemTips.GetTipsContent("Guild_" + list[i].envelopeType.ToString());
                 // Copied into a local so the click callback opens this envelope, not whatever
                 // list[i] refers to by then.
                 int id = list[i].redEnvelopeId;

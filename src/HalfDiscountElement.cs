@@ -99,11 +99,9 @@ public class HalfDiscountElement : MonoBehaviour
     }
     private int GetDay(int time)
     {
-        int day = 0;
         // Integer division already truncates, so subtracting the remainder first does not change
         // the result.
-        day = (time - time % 86400) / 86400;
-        return day;
+        return (time - time % 86400) / 86400;
     }
 
 }

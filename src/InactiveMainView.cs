@@ -266,23 +266,17 @@ public class InactiveMainView : MonoBehaviour
 
 	private float GetMinute(float time)
 	{
-		float result = 0f;
 		// Taking away the remainder before dividing floors positive values: (125 - 5) / 60 = 2.
-		result = (time - time % 60f) / 60f;
-		return result;
+		return (time - time % 60f) / 60f;
 	}
 
 	private float GetHour(float time)
 	{
-		float result = 0f;
-		result = (time - time % 3600f) / 3600f;
-		return result;
+		return (time - time % 3600f) / 3600f;
 	}
 
 	private float GetDay(float time)
 	{
-		float result = 0f;
-		result = (time - time % 86400f) / 86400f;
-		return result;
+		return (time - time % 86400f) / 86400f;
 	}
 }

@@ -168,7 +168,7 @@ public class FragmentExchangeElem : MonoBehaviour, IScrollItem
     #region NetEvent
     private void OnHandleGuildBossPlayeExchangeRsp(GuildBossPlayeExchangeRsp rsp)
     {
-        if (0 == rsp.ErrorCode)
+        if (Error.ErrorID.Success == rsp.ErrorCode)
         {
             // Every row receives every response; only the matching row spends a trade, but all
             // rows re-read bag counts.

@@ -32,7 +32,7 @@ public class MMVIPControl : UIWindow
 
     private void HandleMOMOReward(MomoMemberRewardRsp rsp)
     {
-        if (rsp.errorCode != 0)
+        if (rsp.errorCode != Error.ErrorID.Success)
         {
             string content = SystemTips.GetTipsContent(rsp.errorCode.ToString());
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(content, string.Empty, null, false), null, false);

@@ -117,10 +117,10 @@ public class FittingZoom : MonoBehaviour
 	{
 		this.m_xDistance = Mathf.Clamp(this.m_xDistance, 0f, 1f);
 		this.m_yDistance = Mathf.Clamp(this.m_yDistance, 0f, 1f);
-		Vector3 b = Vector3.Lerp(this.m_Top, this.m_Far, this.m_xDistance);
-		Vector3 b2 = Vector3.Lerp(this.m_Bottom, this.m_Far, this.m_xDistance);
+		Vector3 topPos = Vector3.Lerp(this.m_Top, this.m_Far, this.m_xDistance);
+		Vector3 bottomPos = Vector3.Lerp(this.m_Bottom, this.m_Far, this.m_xDistance);
 		// Bilinear blend; at full zoom both edges equal m_Far, so tilt no longer matters.
-		this.m_ca.transform.localPosition = Vector3.Lerp(b2, b, this.m_yDistance);
+		this.m_ca.transform.localPosition = Vector3.Lerp(bottomPos, topPos, this.m_yDistance);
 		// Restoring the start rotation before orbiting by the total angle keeps turns from
 		// compounding.
 		this.m_ca.transform.localRotation = this.m_BeginRotation;

@@ -85,13 +85,13 @@ public class GBossReportRankItem : MonoBehaviour
             m_ImgRankTxtGo.SetActive(true);
             // idx is zero-based, so the displayed rank is idx + 1; e.g. idx 11 shows "12", tens
             // digit 1 and units digit 2.
-            int b = ((rankId + 1) / 10) % 10;       //十位
+            int tens = ((rankId + 1) / 10) % 10;    //十位
             // The tens digit is hidden when zero, so ranks 4 to 9 show a single digit; the % 10
             // wraps ranks of 100 and above.
-            m_ImgTxtRank[0].gameObject.SetActive(b != 0);
-            m_ImgTxtRank[0].sprite = GetRankNumSpr(b);
-            int c = ((rankId + 1) % 10);            //个位
-            m_ImgTxtRank[1].sprite = GetRankNumSpr(c);
+            m_ImgTxtRank[0].gameObject.SetActive(tens != 0);
+            m_ImgTxtRank[0].sprite = GetRankNumSpr(tens);
+            int units = ((rankId + 1) % 10);        //个位
+            m_ImgTxtRank[1].sprite = GetRankNumSpr(units);
 
             m_ImgRank.gameObject.SetActive(false);
         }

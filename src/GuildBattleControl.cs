@@ -430,8 +430,8 @@ public class GuildBattleControl : UIWindow
     {
         // Time left is StartEndTime minus server time, split into h:m:s. Example: 3725 s gives
         // 01:02:05. Fractional seconds are truncated.
-        TimeSpan temp = GuildBattleLogic.Instance.StartEndTime - ServerTime.Instance.CurServerTime;
-        double second = temp.TotalSeconds;
+        TimeSpan timeLeft = GuildBattleLogic.Instance.StartEndTime - ServerTime.Instance.CurServerTime;
+        double second = timeLeft.TotalSeconds;
         if (second > 0)
         {
             int hour = ((int)second) / 3600;

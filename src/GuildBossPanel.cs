@@ -128,16 +128,16 @@ public class GuildBossPanel : MonoBehaviour
     {
         if (hurtValue > 0)
         {
-            // Despite its name this is the thousands digit. Four images show damage modulo 10000,
-            // and leading zeros are hidden, e.g. 305 shows as 3,0,5.
-            int ones = (hurtValue / 1000) % 10;
-            m_ImgTxtRank[0].gameObject.SetActive(ones > 0);
-            m_ImgTxtRank[0].sprite = GetRankNumSpr(ones);
+            // Four images show damage modulo 10000, and leading zeros are hidden, e.g. 305 shows
+            // as 3,0,5.
+            int thousands = (hurtValue / 1000) % 10;
+            m_ImgTxtRank[0].gameObject.SetActive(thousands > 0);
+            m_ImgTxtRank[0].sprite = GetRankNumSpr(thousands);
             int hundreds = (hurtValue / 100) % 10;
-            m_ImgTxtRank[1].gameObject.SetActive(hundreds > 0 || ones > 0);
+            m_ImgTxtRank[1].gameObject.SetActive(hundreds > 0 || thousands > 0);
             m_ImgTxtRank[1].sprite = GetRankNumSpr(hundreds);
             int tmp = (hurtValue / 10) % 10;
-            m_ImgTxtRank[2].gameObject.SetActive(tmp > 0 || hundreds > 0 || ones > 0);
+            m_ImgTxtRank[2].gameObject.SetActive(tmp > 0 || hundreds > 0 || thousands > 0);
             m_ImgTxtRank[2].sprite = GetRankNumSpr(tmp);
             tmp = hurtValue % 10;
             m_ImgTxtRank[3].sprite = GetRankNumSpr(tmp);

@@ -140,10 +140,10 @@ public class HalfChatLayout : MonoBehaviour
         {
             while (true)
             {
-                Vector2 v2 = m_ChatContainer.anchoredPosition;
+                Vector2 containerPos = m_ChatContainer.anchoredPosition;
                 // Stops when removing the top row would leave the offset at or below m_TopLine, or
                 // when the oldest notice is already shown.
-                if (v2.y - m_VerticalLayoutGroup.spacing - GetItemHeight(m_AllItems.Count - 1) <= m_TopLine || m_BottomIndex <= 0)
+                if (containerPos.y - m_VerticalLayoutGroup.spacing - GetItemHeight(m_AllItems.Count - 1) <= m_TopLine || m_BottomIndex <= 0)
                 {
                     break;
                 }
@@ -248,16 +248,16 @@ public class HalfChatLayout : MonoBehaviour
         m_TopIndex = m_AllChatNtfs.Count - 1;
         m_BottomIndex = m_AllChatNtfs.Count <= ItemMaxCount ? 0 : m_TopIndex - ItemMaxCount + 1;
 
-        int tmp = 0;
+        int builtThisFrame = 0;
         for (int i = m_BottomIndex; i <= m_TopIndex; i++)
         {
             OnRecvChatNtf(m_AllChatNtfs[i]);
 
             // Builds four rows per frame to spread instantiation cost; the list is only complete
             // after the coroutine ends.
-            if(++tmp >= 4)
+            if(++builtThisFrame >= 4)
             {
-                tmp = 0;
+                builtThisFrame = 0;
                 yield return null;
             }
         }

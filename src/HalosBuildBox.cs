@@ -87,13 +87,13 @@ public class HalosBuildBox : MonoBehaviour
         // slots take cost materials; keys past that count get no slot.
         for (int i = 0; i < m_Slots.Length - 1; i++)
         {
-            int t = i + 1;
-            if (keys.IndexOf(t) >= 0)
+            int slotKey = i + 1;
+            if (keys.IndexOf(slotKey) >= 0)
             {
                 m_Slots[i].SetActive(true);
-                var having = ItemBagLogic.Instance.GetItemCount(dic[t].item_id);
+                var having = ItemBagLogic.Instance.GetItemCount(dic[slotKey].item_id);
               
-                m_Stones[i].Init(dic[t].item_id, dic[t].item_num, m_BuildControl.ShowSynView);
+                m_Stones[i].Init(dic[slotKey].item_id, dic[slotKey].item_num, m_BuildControl.ShowSynView);
                 m_Stones[i].SetItemNum(having);
                 m_Stones[i].SetViewVisible(true);
             }

@@ -95,10 +95,10 @@ public class FittingZoom : MonoBehaviour
 			Vector2 delta = pointerEventData.delta;
 			if (Input.touchCount > 1)
 			{
-				float num = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
+				float pinchDistance = Vector2.Distance(Input.touches[0].position, Input.touches[1].position);
 				// Fingers closing by 100 pixels adds 1, a full zoom out.
-				this.m_xDistance += (this.m_MultiTouchDistance - num) / this.m_Vertical;
-				this.m_MultiTouchDistance = num;
+				this.m_xDistance += (this.m_MultiTouchDistance - pinchDistance) / this.m_Vertical;
+				this.m_MultiTouchDistance = pinchDistance;
 			}
 			else if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
 			{
@@ -106,8 +106,8 @@ public class FittingZoom : MonoBehaviour
 			}
 			else
 			{
-				float num2 = delta.y / this.m_ca.orthographicSize;
-				this.m_yDistance -= num2 / this.m_Vertical;
+				float verticalDrag = delta.y / this.m_ca.orthographicSize;
+				this.m_yDistance -= verticalDrag / this.m_Vertical;
 			}
 			this.RePosition();
 		}
@@ -117,10 +117,10 @@ public class FittingZoom : MonoBehaviour
 	{
 		this.m_xDistance = Mathf.Clamp(this.m_xDistance, 0f, 1f);
 		this.m_yDistance = Mathf.Clamp(this.m_yDistance, 0f, 1f);
-		Vector3 b = Vector3.Lerp(this.m_Top, this.m_Far, this.m_xDistance);
-		Vector3 b2 = Vector3.Lerp(this.m_Bottom, this.m_Far, this.m_xDistance);
+		Vector3 topPos = Vector3.Lerp(this.m_Top, this.m_Far, this.m_xDistance);
+		Vector3 bottomPos = Vector3.Lerp(this.m_Bottom, this.m_Far, this.m_xDistance);
 		// Bilinear blend; at full zoom both edges equal m_Far, so tilt no longer matters.
-		this.m_ca.transform.localPosition = Vector3.Lerp(b2, b, this.m_yDistance);
+		this.m_ca.transform.localPosition = Vector3.Lerp(bottomPos, topPos, this.m_yDistance);
 		// Restoring the start rotation before orbiting by the total angle keeps turns from
 		// compounding.
 		this.m_ca.transform.localRotation = this.m_BeginRotation;

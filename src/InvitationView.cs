@@ -150,10 +150,10 @@ public class InvitationView : MonoBehaviour
 		}
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		base.gameObject.SetActive(flag);
-		if (!flag)
+		base.gameObject.SetActive(visible);
+		if (!visible)
 		{
 			this.HideAllItems();
 		}
@@ -203,20 +203,20 @@ public class InvitationView : MonoBehaviour
 		}
 		case EInvitationGroupType.Wutuan:
 		{
-			GetInviteeListOfDGMembersReq message2 = new GetInviteeListOfDGMembersReq
+			GetInviteeListOfDGMembersReq message = new GetInviteeListOfDGMembersReq
 			{
 				pageIndex = pageIndex
 			};
-			ClientNet.SendMessage(message2);
+			ClientNet.SendMessage(message);
 			break;
 		}
 		case EInvitationGroupType.Random:
 		{
-			GetInviteeListOfRandomReq message3 = new GetInviteeListOfRandomReq
+			GetInviteeListOfRandomReq message = new GetInviteeListOfRandomReq
 			{
 				pageIndex = pageIndex
 			};
-			ClientNet.SendMessage(message3);
+			ClientNet.SendMessage(message);
 			break;
 		}
 		}
@@ -278,11 +278,11 @@ public class InvitationView : MonoBehaviour
 		{
 			for (int i = 0; i < list.Count; i++)
 			{
-				ulong num = list[i];
-				DateTime dateTime = this.m_InvitationTime[num];
+				ulong playerId = list[i];
+				DateTime dateTime = this.m_InvitationTime[playerId];
 				if (DateTime.Now.Subtract(dateTime).TotalSeconds >= m_InviteInterval)
 				{
-					this.m_InvitationTime.Remove(num);
+					this.m_InvitationTime.Remove(playerId);
 				}
 			}
 		}

@@ -71,7 +71,7 @@ public class SendEnvelopeView : MonoBehaviour
     {
         // Index 0 is the advanced tier. Every value other than 0 and Normal falls through to the
         // small cost.
-        if(m_EnvelopeType == 0)
+        if(m_EnvelopeType == EnvelopeType.Advanced)
         {
             m_CurMbNeed=MyDanceGroupData.s_MyDanceGroupData.EnvelopeData.AdvancedMb;
         }

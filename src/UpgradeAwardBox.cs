@@ -169,7 +169,7 @@ public class UpgradeAwardBox : MonoBehaviour
         }
         // On success the popup opens only if the scene allows it now; otherwise ForceDisplay
         // defers it so Update shows it once CanShowView becomes true.
-        if (id == 0)
+        if (id == Protocols.Error.ErrorID.Success)
         {
             if (!m_IsShow && CanShowView())
             {

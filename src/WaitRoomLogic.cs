@@ -372,7 +372,7 @@ public class WaitRoomLogic : LogicModule
     private void OnHandleTeamOperationRsp(Protocol netMsg)
     {
         TeamOperationRsp rsp = netMsg.GetBody() as TeamOperationRsp;
-        if (rsp != null && rsp.errCode != 0)
+        if (rsp != null && rsp.errCode != ErrorID.Success)
         {
             CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent(rsp.errCode.ToString()));
         }

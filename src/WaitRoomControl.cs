@@ -99,14 +99,14 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_SystemIntro == null)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_SystemtipPreb);
-                gameObject.transform.SetParent(base.transform);
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localScale = Vector3.one;
-                RectTransform component = gameObject.GetComponent<RectTransform>();
-                component.anchoredPosition3D = Vector3.zero;
-                component.sizeDelta = Vector2.zero;
-                this.m_SystemIntro = gameObject.GetComponent<SystemIntro>();
+                GameObject introObject = UnityEngine.Object.Instantiate(this.m_SystemtipPreb);
+                introObject.transform.SetParent(base.transform);
+                introObject.transform.localPosition = Vector3.zero;
+                introObject.transform.localScale = Vector3.one;
+                RectTransform rectTrans = introObject.GetComponent<RectTransform>();
+                rectTrans.anchoredPosition3D = Vector3.zero;
+                rectTrans.sizeDelta = Vector2.zero;
+                this.m_SystemIntro = introObject.GetComponent<SystemIntro>();
             }
             return this.m_SystemIntro;
         }
@@ -121,15 +121,15 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_InvitationView == null)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_InvitationViewPreb);
-                gameObject.name = "InvitationView";
-                gameObject.transform.SetParent(this.UICanvas.transform);
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localScale = Vector3.one;
-                RectTransform component = gameObject.GetComponent<RectTransform>();
-                component.anchoredPosition3D = Vector3.zero;
-                component.sizeDelta = Vector2.zero;
-                this.m_InvitationView = gameObject.GetComponent<InvitationView>();
+                GameObject viewObject = UnityEngine.Object.Instantiate(this.m_InvitationViewPreb);
+                viewObject.name = "InvitationView";
+                viewObject.transform.SetParent(this.UICanvas.transform);
+                viewObject.transform.localPosition = Vector3.zero;
+                viewObject.transform.localScale = Vector3.one;
+                RectTransform rectTrans = viewObject.GetComponent<RectTransform>();
+                rectTrans.anchoredPosition3D = Vector3.zero;
+                rectTrans.sizeDelta = Vector2.zero;
+                this.m_InvitationView = viewObject.GetComponent<InvitationView>();
             }
             return this.m_InvitationView;
         }
@@ -141,12 +141,12 @@ public class WaitRoomControl : UIWindow
         {
             if (this.m_StarDanceBar == null)
             {
-                GameObject gameObject = UnityEngine.Object.Instantiate(this.m_StarDanceBarPreb);
-                gameObject.name = "StarDanceBar";
-                gameObject.transform.SetParent(this.m_StarDanceAttachPoint);
-                gameObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
-                gameObject.transform.localScale = Vector3.one;
-                this.m_StarDanceBar = gameObject.GetComponent<StarDanceBar>();
+                GameObject barObject = UnityEngine.Object.Instantiate(this.m_StarDanceBarPreb);
+                barObject.name = "StarDanceBar";
+                barObject.transform.SetParent(this.m_StarDanceAttachPoint);
+                barObject.GetComponent<RectTransform>().anchoredPosition3D = Vector3.zero;
+                barObject.transform.localScale = Vector3.one;
+                this.m_StarDanceBar = barObject.GetComponent<StarDanceBar>();
             }
             return this.m_StarDanceBar;
         }
@@ -166,14 +166,14 @@ public class WaitRoomControl : UIWindow
         this.m_HostGameObject.SetActive(false);
         if (this.m_CaptureScreenShotToShareElem == null)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(this.m_ScreenShotPrefab);
-            this.m_CaptureScreenShotToShareElem = gameObject.GetComponent<CaptureScreenShotElem>();
-            RectTransform component = this.m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
-            component.SetParent(base.transform);
-            component.localScale = Vector3.one;
-            component.anchoredPosition3D = Vector3.zero;
-            component.offsetMin = Vector2.zero;
-            component.offsetMax = Vector2.zero;
+            GameObject shotObject = UnityEngine.Object.Instantiate(this.m_ScreenShotPrefab);
+            this.m_CaptureScreenShotToShareElem = shotObject.GetComponent<CaptureScreenShotElem>();
+            RectTransform rectTrans = this.m_CaptureScreenShotToShareElem.GetComponent<RectTransform>();
+            rectTrans.SetParent(base.transform);
+            rectTrans.localScale = Vector3.one;
+            rectTrans.anchoredPosition3D = Vector3.zero;
+            rectTrans.offsetMin = Vector2.zero;
+            rectTrans.offsetMax = Vector2.zero;
         }
         this.m_CaptureScreenShotToShareElem.gameObject.SetActive(SystemOnOffData.IsOn(Protocols.SystemOnOffType.Share));
         this.m_CaptureScreenShotToShareElem.InitType(Protocols.EPlayerShareType.WaitRoom);
@@ -189,10 +189,10 @@ public class WaitRoomControl : UIWindow
         // SetPlayerStateEffect creates more from the prefab only once the pool is empty.
         for (int i = 0; i < 4; i++)
         {
-            GameObject gameObject2 = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
-            gameObject2.transform.localScale = Vector3.one;
-            this.m_ReadyGameObjectsPool.Add(gameObject2);
-            gameObject2.SetActive(false);
+            GameObject readyMarker = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
+            readyMarker.transform.localScale = Vector3.one;
+            this.m_ReadyGameObjectsPool.Add(readyMarker);
+            readyMarker.SetActive(false);
         }
     }
     protected override void PrepareToShow(object uiData)
@@ -351,21 +351,21 @@ public class WaitRoomControl : UIWindow
     }
     public void OnLeaveWaitRoom()
     {
-        bool flag = false;
+        bool canLeave = false;
         // State 3 is treated as ready. A ready player may leave only as host or with status 3 or
         // 5; a player in any other state may always leave.
         if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.state == 3)
         {
             if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.bHost || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == 3 || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == 5)
             {
-                flag = true;
+                canLeave = true;
             }
         }
         else
         {
-            flag = true;
+            canLeave = true;
         }
-        if (!flag)
+        if (!canLeave)
         {
             string tipsContent = SystemTips.GetTipsContent("Match_PrepareCannotLeave");
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(tipsContent, string.Empty, null, false), null, false);
@@ -663,10 +663,10 @@ public class WaitRoomControl : UIWindow
         string musicNameByID = MusicData.GetMusicNameByID(WaitRoomLogic.waitRoomlogic.MusicID);
         // Any earlier MoveText is deactivated before a new one is added, because each refresh adds
         // another component to the same parent.
-        MoveText component = this.m_SongName.transform.parent.gameObject.GetComponent<MoveText>();
-        if (component != null)
+        MoveText moveText = this.m_SongName.transform.parent.gameObject.GetComponent<MoveText>();
+        if (moveText != null)
         {
-            component.Deactive();
+            moveText.Deactive();
         }
         this.m_SongName.transform.parent.gameObject.AddComponent<MoveText>().InitRollInfo(musicNameByID, this.m_SongName, false, false, EMoveType.None);
         this.m_ModeName.text = WaitRoomLogic.waitRoomlogic.GetDanceModeText(WaitRoomLogic.waitRoomlogic.BriefInfo.info.mode);
@@ -699,19 +699,19 @@ public class WaitRoomControl : UIWindow
         // The room index is drawn as four digit sprites, with image 0 as the ones digit. For
         // example 4321 gives the digits 4,3,2,1 in images 3..0, and 12345 has a thousands value of
         // 12, which is logged and shown as 2.
-        int num = roomIndex / 1000;
-        if (num > 9)
+        int thousands = roomIndex / 1000;
+        if (thousands > 9)
         {
             GlobalFunc.LogError("roomindex is too large:" + roomIndex);
-            num %= 10;
+            thousands %= 10;
         }
-        this.m_NumImgs[3].sprite = this.m_NumSprs[num];
-        int num2 = roomIndex / 100 % 10;
-        this.m_NumImgs[2].sprite = this.m_NumSprs[num2];
-        int num3 = roomIndex / 10 % 10;
-        this.m_NumImgs[1].sprite = this.m_NumSprs[num3];
-        int num4 = roomIndex % 10;
-        this.m_NumImgs[0].sprite = this.m_NumSprs[num4];
+        this.m_NumImgs[3].sprite = this.m_NumSprs[thousands];
+        int hundreds = roomIndex / 100 % 10;
+        this.m_NumImgs[2].sprite = this.m_NumSprs[hundreds];
+        int tens = roomIndex / 10 % 10;
+        this.m_NumImgs[1].sprite = this.m_NumSprs[tens];
+        int ones = roomIndex % 10;
+        this.m_NumImgs[0].sprite = this.m_NumSprs[ones];
     }
     /// <summary>
     /// The first frame is skipped before the body is built. The body coroutine runs step by step on
@@ -833,63 +833,63 @@ public class WaitRoomControl : UIWindow
             this.RemoveWaitRoomEffect(playerData.PlayerBody);
             if (!playerData.PlayerInfo.bHost && playerData.IsStatus(EDanceScenePlayerStatus.Dancer))
             {
-                GameObject gameObject = null;
+                GameObject marker = null;
                 // State 3 gets the ready marker, 2 the equip effect and 7 the scan effect. Any
-                // other state leaves gameObject null and no marker is attached.
+                // other state leaves marker null and no marker is attached.
                 if (playerData.PlayerInfo.state == 3)
                 {
                     if (this.m_ReadyGameObjectsPool.Count > 0)
                     {
-                        gameObject = this.m_ReadyGameObjectsPool[0];
-                        this.m_ReadyGameObjectsPool.Remove(gameObject);
+                        marker = this.m_ReadyGameObjectsPool[0];
+                        this.m_ReadyGameObjectsPool.Remove(marker);
                     }
                     else
                     {
-                        gameObject = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
-                        gameObject.name = "m_ReadyPrefab";
-                        gameObject.transform.localScale = Vector3.one;
-                        gameObject.SetActive(false);
+                        marker = UnityEngine.Object.Instantiate(this.m_ReadyPrefab);
+                        marker.name = "m_ReadyPrefab";
+                        marker.transform.localScale = Vector3.one;
+                        marker.SetActive(false);
                     }
                 }
                 else if (playerData.PlayerInfo.state == 2)
                 {
                     if (this.m_EquipEffectsPool.Count > 0)
                     {
-                        gameObject = this.m_EquipEffectsPool[0];
-                        this.m_EquipEffectsPool.Remove(gameObject);
+                        marker = this.m_EquipEffectsPool[0];
+                        this.m_EquipEffectsPool.Remove(marker);
                     }
                     else
                     {
-                        gameObject = UnityEngine.Object.Instantiate(this.m_EquipEffectPrefab);
-                        gameObject.name = "m_EquipEffectPrefab";
-                        gameObject.transform.localScale = Vector3.one;
-                        gameObject.SetActive(false);
+                        marker = UnityEngine.Object.Instantiate(this.m_EquipEffectPrefab);
+                        marker.name = "m_EquipEffectPrefab";
+                        marker.transform.localScale = Vector3.one;
+                        marker.SetActive(false);
                     }
                 }
                 else if (playerData.PlayerInfo.state == 7)
                 {
                     if (this.m_ScanEffectsPool.Count > 0)
                     {
-                        gameObject = this.m_ScanEffectsPool[0];
-                        this.m_ScanEffectsPool.Remove(gameObject);
+                        marker = this.m_ScanEffectsPool[0];
+                        this.m_ScanEffectsPool.Remove(marker);
                     }
                     else
                     {
-                        gameObject = UnityEngine.Object.Instantiate(this.m_ScanEffectPrefab);
-                        gameObject.name = "m_ScanEffectPrefab";
-                        gameObject.transform.localScale = Vector3.one;
-                        gameObject.SetActive(false);
+                        marker = UnityEngine.Object.Instantiate(this.m_ScanEffectPrefab);
+                        marker.name = "m_ScanEffectPrefab";
+                        marker.transform.localScale = Vector3.one;
+                        marker.SetActive(false);
                     }
                 }
-                if (gameObject != null)
+                if (marker != null)
                 {
-                    playerData.PlayerBody.WaitRoomEffect = gameObject;
-                    gameObject.transform.SetParent(playerData.PlayerBody.RolePivot.PlayerToZ);
-                    GlobalFunc.InitialTransform(gameObject.transform);
+                    playerData.PlayerBody.WaitRoomEffect = marker;
+                    marker.transform.SetParent(playerData.PlayerBody.RolePivot.PlayerToZ);
+                    GlobalFunc.InitialTransform(marker.transform);
                     // The marker sits 0.1 units along local z from the PlayerToZ pivot after the
                     // transform is reset.
-                    gameObject.transform.localPosition = new Vector3(0f, 0f, 0.1f);
-                    gameObject.SetActive(true);
+                    marker.transform.localPosition = new Vector3(0f, 0f, 0.1f);
+                    marker.SetActive(true);
                 }
             }
         }
@@ -936,25 +936,25 @@ public class WaitRoomControl : UIWindow
                 if (playerBody != null && playerBody.BodyReady)
                 {
                     playerBody.RoleAni.PlayerStandUp();
-                    CapsuleCollider component = playerBody.GetComponent<CapsuleCollider>();
-                    if (component != null)
+                    CapsuleCollider capsule = playerBody.GetComponent<CapsuleCollider>();
+                    if (capsule != null)
                     {
                         // The collider centre follows the pose: centred at 1 unit high when
                         // standing, and shifted back 0.5 and left 0.1 when sitting as a judge.
-                        component.center = new Vector3(0f, 1f, 0f);
+                        capsule.center = new Vector3(0f, 1f, 0f);
                     }
                 }
             }
             else if (playerData.IsStatus(EDanceScenePlayerStatus.Judge))
             {
-                GamePlayer playerBody2 = playerData.PlayerBody;
-                if (playerBody2 != null && playerBody2.BodyReady)
+                GamePlayer playerBody = playerData.PlayerBody;
+                if (playerBody != null && playerBody.BodyReady)
                 {
-                    playerBody2.RoleAni.PlayerSitDown();
-                    CapsuleCollider component2 = playerBody2.GetComponent<CapsuleCollider>();
-                    if (component2 != null)
+                    playerBody.RoleAni.PlayerSitDown();
+                    CapsuleCollider capsule = playerBody.GetComponent<CapsuleCollider>();
+                    if (capsule != null)
                     {
-                        component2.center = new Vector3(-0.1f, 1f, -0.5f);
+                        capsule.center = new Vector3(-0.1f, 1f, -0.5f);
                     }
                 }
             }

@@ -55,28 +55,28 @@ namespace StaticData
             {
                 return;
             }
-            var array1 = desc.Split('|');
-            foreach (var childArr1 in array1)
+            var groups = desc.Split('|');
+            foreach (var group in groups)
             {
-                var arr2 = childArr1.Split(',');
+                var parts = group.Split(',');
                 // Groups with fewer than three parts are skipped silently. Parts beyond the third
                 // are ignored.
-                if (arr2.Length < 3)
+                if (parts.Length < 3)
                 {
                     continue;
                 }
                 var info = new PackageItemPreivewInfo();
                 // If any part fails to parse, the whole group is dropped and the partly filled
                 // info is discarded.
-                if (!int.TryParse(arr2[0], out info.id))
+                if (!int.TryParse(parts[0], out info.id))
                 {
                     continue;
                 }
-                if (!int.TryParse(arr2[1], out info.count))
+                if (!int.TryParse(parts[1], out info.count))
                 {
                     continue;
                 }
-                if (!int.TryParse(arr2[2], out info.time))
+                if (!int.TryParse(parts[2], out info.time))
                 {
                     continue;
                 }

@@ -936,14 +936,13 @@ namespace StaticData
 				// surrounding whitespace. For example, "3,10,200" gives [3, 10, 200], while an
 				// empty piece such as in "3,,200" throws FormatException. The list then keeps only
 				// the entries added before the throw.
-				string[] array = this.ConditionVaule.Split(new char[]
+				string[] conditionValues = this.ConditionVaule.Split(new char[]
 				{
 					','
 				});
-				string[] array2 = array;
-				for (int i = 0; i < array2.Length; i++)
+				for (int i = 0; i < conditionValues.Length; i++)
 				{
-					string value = array2[i];
+					string value = conditionValues[i];
 					this.ConditionVauleList.Add(int.Parse(value));
 				}
 				if (!string.IsNullOrEmpty(this.Reward))
@@ -956,15 +955,14 @@ namespace StaticData
 					{
 						this.RewardList.Clear();
 					}
-					string[] array3 = this.Reward.Split(new char[]
+					string[] rewardValues = this.Reward.Split(new char[]
 					{
 						','
 					});
-					string[] array4 = array3;
-					for (int j = 0; j < array4.Length; j++)
+					for (int j = 0; j < rewardValues.Length; j++)
 					{
-						string value2 = array4[j];
-						this.RewardList.Add(int.Parse(value2));
+						string rewardValue = rewardValues[j];
+						this.RewardList.Add(int.Parse(rewardValue));
 					}
 				}
 			}

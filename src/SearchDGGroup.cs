@@ -19,8 +19,8 @@ public class SearchDGGroup : MonoBehaviour
         bool isOnlyNumber = true;
         foreach (char c in m_SearchDGid.text)
         {
-            short num = System.Convert.ToInt16(c);
-            if (num < 48 || num > 57)
+            short charCode = System.Convert.ToInt16(c);
+            if (charCode < 48 || charCode > 57)
             {
                 isOnlyNumber = false;
                 break;

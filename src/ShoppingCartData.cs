@@ -246,11 +246,11 @@ public class ShoppingCartData
     }
     public Boolean IsAllSelected()
     {
-        Boolean flag = true;
+        Boolean allSelected = true;
         // An empty cart counts as not all selected.
         if (m_CartGoodsList.Count == 0)
         {
-            flag = false;
+            allSelected = false;
         }
         else
         {
@@ -258,12 +258,12 @@ public class ShoppingCartData
             {
                 if (!m_CartGoodsList[i].IsSelected)
                 {
-                    flag = false;
+                    allSelected = false;
                     break;
                 }
             }
         }
-        return flag;
+        return allSelected;
     }
     //计算总计默米价格和菇类价格
     public int[] CalcTotalPrice()

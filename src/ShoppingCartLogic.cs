@@ -137,13 +137,13 @@ public class ShoppingCartLogic : LogicModule
     {
         if (itemList != null)
         {
-            bool flag = false;
+            bool anyAdded = false;
             for (int i = 0; i < itemList.Count; i++)
             {
                 MomoGoods goods = MomoMallData.Instance.GetMomoGoodByItemId(itemList[i]);
                 if (goods != null)
                 {
-                    flag = true;
+                    anyAdded = true;
                     ShoppingCartData.Instance.AddCartGood(goods.Id);
                 }
                 else
@@ -154,7 +154,7 @@ public class ShoppingCartLogic : LogicModule
                     CommonUI.Instance.BubbleTips.Push(item.Name + ":" + SystemTips.GetTipsContent("Mall_NotThisGoodInMall"));
                 }
             }
-            if (flag)
+            if (anyAdded)
             {
                 UIManager.ShowUISync(EWndID.UI_ShoppingCart, EShoppingCartType.QuickCart);
             }

@@ -396,8 +396,8 @@ public class ShowPhotoControl : UIWindow
             HeadFrameStaticData data = HeadFrameLogic.Instance.GetHeadFrameStaticDataById(GamePlayer.MainPlayer.PlayerAttr.AttrData.HeadFrameID);
             ESex sex = GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex;
             // Frames carry a separate overlay per sex; any sex other than Female uses MaleIcon.
-            string path2 = sex == ESex.Female ? data.FemaleIcon : data.MaleIcon;
-            m_HeadFrame.SetViewVisible(data.IconPath, path2, true, false);
+            string iconName = sex == ESex.Female ? data.FemaleIcon : data.MaleIcon;
+            m_HeadFrame.SetViewVisible(data.IconPath, iconName, true, false);
         }
         else
         {
@@ -500,8 +500,8 @@ public class ShowPhotoControl : UIWindow
         // item.
         m_ClothDetailBtn.gameObject.SetActive(m_ClothStaticData != null? m_ClothStaticData.IsEquip():false);
         ESex sex = GamePlayer.MainPlayer.PlayerAttr.AttrData.Sex;
-        string path2 = sex == ESex.Female ? item.StaticData.FemaleIcon : item.StaticData.MaleIcon;
-        m_DetailHeadFrame.SetViewVisible(item.StaticData.IconPath, path2, true, false);
+        string iconName = sex == ESex.Female ? item.StaticData.FemaleIcon : item.StaticData.MaleIcon;
+        m_DetailHeadFrame.SetViewVisible(item.StaticData.IconPath, iconName, true, false);
         if (m_RawImage.gameObject.activeInHierarchy)
         {
             m_DetailRawImage.texture = m_RawImage.texture;

@@ -92,11 +92,11 @@ public class SongerItem : MonoBehaviour
             m_ImgRankTxtGo.SetActive(true);
             // Tens digit, hidden when zero: rank 7 shows only "7", rank 42 shows "4" and "2".
             // Ranks of 100 or more drop the hundreds, e.g. 123 shows "23".
-            int num = (rankId / 10) % 10;
-            m_ImgTxtRank[0].gameObject.SetActive(num != 0);
-            m_ImgTxtRank[0].sprite = GetRankNumSpr(num);
-            num = rankId % 10;
-            m_ImgTxtRank[1].sprite = GetRankNumSpr(num);
+            int digit = (rankId / 10) % 10;
+            m_ImgTxtRank[0].gameObject.SetActive(digit != 0);
+            m_ImgTxtRank[0].sprite = GetRankNumSpr(digit);
+            digit = rankId % 10;
+            m_ImgTxtRank[1].sprite = GetRankNumSpr(digit);
             m_ImgRank.gameObject.SetActive(false);
         }
     }

@@ -35,14 +35,14 @@ public abstract class StageBaseItem : MonoBehaviour
 
     public virtual void RefreshStage(Protocols.StageDataInfo stageinfo)
     {
-        bool flag = DramaLogic.Instance.JudgeStageFinishStatus(stageinfo.StageId);
+        bool isFinished = DramaLogic.Instance.JudgeStageFinishStatus(stageinfo.StageId);
         // Mask and point lights both follow the same finish flag, so a finished stage is lit and
         // unmasked together.
-        m_GOGrayMask.SetActive(!flag);
+        m_GOGrayMask.SetActive(!isFinished);
 
         for (int i = 0; i < mPointList.Count; i++)
         {
-            mPointList[i].LightPoint(flag);
+            mPointList[i].LightPoint(isFinished);
         }
     }
 

@@ -108,10 +108,10 @@ public class StrategyItem : MonoBehaviour
         }
         if (m_Change)
         {
-            string[] array = LanbetecCheatControl.Instance.GetSpritePath(key);
-            if (array != null)
+            string[] spritePath = LanbetecCheatControl.Instance.GetSpritePath(key);
+            if (spritePath != null)
             {
-                LoadIconResource(array[0], array[1]);
+                LoadIconResource(spritePath[0], spritePath[1]);
             }   
         }
     }

@@ -530,12 +530,12 @@ public class SummarizeWnd : UIWindow
 			}
 			else
 			{
-				GameObject gameObject = GameObject.Instantiate(m_RankItemPrebs[1], Vector3.zero, Quaternion.identity);
-				gameObject.transform.SetParent(m_RankItemContainers[1]);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
+				GameObject rankItemObj = GameObject.Instantiate(m_RankItemPrebs[1], Vector3.zero, Quaternion.identity);
+				rankItemObj.transform.SetParent(m_RankItemContainers[1]);
+				rankItemObj.transform.localPosition = Vector3.zero;
+				rankItemObj.transform.localScale = Vector3.one;
 
-				teamRankItem = gameObject.GetComponent<TeamRankItem>();
+				teamRankItem = rankItemObj.GetComponent<TeamRankItem>();
 				m_TeamRankItems.Add(teamInfos[i].teamId, teamRankItem);
 			}
 
@@ -622,12 +622,12 @@ public class SummarizeWnd : UIWindow
             }
             else
             {
-                GameObject gameObject = GameObject.Instantiate(m_RankItemPrebs[0], Vector3.zero, Quaternion.identity);
-                gameObject.transform.SetParent(m_RankItemContainers[0]);
-                gameObject.transform.localPosition = Vector3.zero;
-                gameObject.transform.localScale = Vector3.one;
+                GameObject rankItemObj = GameObject.Instantiate(m_RankItemPrebs[0], Vector3.zero, Quaternion.identity);
+                rankItemObj.transform.SetParent(m_RankItemContainers[0]);
+                rankItemObj.transform.localPosition = Vector3.zero;
+                rankItemObj.transform.localScale = Vector3.one;
 
-                item = gameObject.GetComponent<ScoreRankItem>();
+                item = rankItemObj.GetComponent<ScoreRankItem>();
 
                 m_ScoreRankItems.Add(item);
             }

@@ -187,8 +187,8 @@ public class TRechargeContent : ActivityDetailBase
         }
         // The last key in enumeration order is taken as the top tier.
         var data = dict[idList[idList.Count - 1]];
-        var data1 = ActivityLogic.Instance.GetActivityData().TotalRechargeData;
-        int recharge = data.TotalRecharge - data1.CurTotalRecharge;
+        var totalRechargeData = ActivityLogic.Instance.GetActivityData().TotalRechargeData;
+        int recharge = data.TotalRecharge - totalRechargeData.CurTotalRecharge;
 
         if (recharge > 0 && (recharge / (float)data.TotalRecharge) <= 0.1f)
         {

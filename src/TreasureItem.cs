@@ -125,13 +125,13 @@ public class TreasureItem : MonoBehaviour
     /// </summary>
     private void InitItemInfo(string itemInfo)
     {
-        int num;
-        int num2;
+        int count;
+        int leftTime;
         string[] strArray = itemInfo.Split(new char[] { ',' });
         // m_GoodId is written by the first TryParse even when a later field fails to parse.
-        if (((int.TryParse(strArray[0], out this.m_GoodId) && int.TryParse(strArray[2], out num2)) && int.TryParse(strArray[1], out num)))
+        if (((int.TryParse(strArray[0], out this.m_GoodId) && int.TryParse(strArray[2], out leftTime)) && int.TryParse(strArray[1], out count)))
         {
-            this.m_Item.InitItem(new CommonItemInfo { ItemId = this.m_GoodId, Count = num, LeftTime = num2 }, true, false);
+            this.m_Item.InitItem(new CommonItemInfo { ItemId = this.m_GoodId, Count = count, LeftTime = leftTime }, true, false);
             this.m_Item.SetViewVisible(true);
         }
     }
@@ -215,10 +215,10 @@ public class TreasureItem : MonoBehaviour
         this.m_UnCompletedLookBtn.SetActive(false);
         this.m_EndImg.SetActive(true);
         this.m_Mesh.transform.parent.gameObject.SetActive(false);
-        MoveText component = this.m_MsgTxt.transform.parent.gameObject.GetComponent<MoveText>();
-        if (component != null)
+        MoveText moveText = this.m_MsgTxt.transform.parent.gameObject.GetComponent<MoveText>();
+        if (moveText != null)
         {
-            component.Deactive();
+            moveText.Deactive();
         }
         this.m_MsgObj.SetActive(false);
     }

@@ -138,12 +138,12 @@ public class TurnListView : MonoBehaviour
             // The rows must cover two mask heights plus the top line, minus spacing and padding.
             // E.g. a 400 mask, 100 top line, 10 spacing, 0 padding and 60 per row give 890/60 =
             // 14.8, which stays above the default cap of 10.
-            float num2 = (((2f * height) + this.m_TopLine) - this.m_VerticalLayoutGroup.spacing) - this.m_VerticalLayoutGroup.padding.bottom;
-            float num3 = (num2 - this.m_VerticalLayoutGroup.padding.top) / itemList[0].GetPreferredLength();
+            float coverLength = (((2f * height) + this.m_TopLine) - this.m_VerticalLayoutGroup.spacing) - this.m_VerticalLayoutGroup.padding.bottom;
+            float rowCount = (coverLength - this.m_VerticalLayoutGroup.padding.top) / itemList[0].GetPreferredLength();
             // Only lowers the cap, so it can shrink across calls but never grow back.
-            if (num3 < this.m_ItemMaxCount)
+            if (rowCount < this.m_ItemMaxCount)
             {
-                this.m_ItemMaxCount = Mathf.CeilToInt(num3);
+                this.m_ItemMaxCount = Mathf.CeilToInt(rowCount);
             }
         }
         // The window starts at the current turn, which is 1-based, unless every turn fits in the rows.

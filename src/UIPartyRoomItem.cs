@@ -230,23 +230,23 @@ public class UIPartyRoomItem : MonoBehaviour
 	{
 		// Four digits, with m_NumImgs[0] as the ones digit; 1234 shows 1,2,3,4. Values of 10000
 		// and above log an error and keep only the last digit of the thousands.
-		int num1 = roomIndex / 1000;
-		if(num1 > 9)
+		int thousands = roomIndex / 1000;
+		if(thousands > 9)
 		{
 			GlobalFunc.LogError("roomindex is too large:" + roomIndex);
-			num1 = num1 % 10;
+			thousands = thousands % 10;
 		}
 
-		m_NumImgs[3].sprite = m_NumSprs[num1];
+		m_NumImgs[3].sprite = m_NumSprs[thousands];
 
-		int num2 = roomIndex / 100 % 10;
-		m_NumImgs[2].sprite = m_NumSprs[num2];
+		int hundreds = roomIndex / 100 % 10;
+		m_NumImgs[2].sprite = m_NumSprs[hundreds];
 
-		int num3 = (roomIndex / 10) % 10;
-		m_NumImgs[1].sprite = m_NumSprs[num3];
+		int tens = (roomIndex / 10) % 10;
+		m_NumImgs[1].sprite = m_NumSprs[tens];
 
-		int num4 = roomIndex % 10;
-		m_NumImgs[0].sprite = m_NumSprs[num4];
+		int ones = roomIndex % 10;
+		m_NumImgs[0].sprite = m_NumSprs[ones];
 	}
 
 	void Update()

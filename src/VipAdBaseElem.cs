@@ -28,25 +28,25 @@ public class VipAdBaseElem : MonoBehaviour
     /// </summary>
     public void RefreshUI(string str)
     {
-        string[] array = str.Split(',');
+        string[] parts = str.Split(',');
         // Hidden first so a type without a value never keeps a bonus text from an earlier call.
         m_Text.gameObject.SetActive(false);
-        if (array.Length == 1)
+        if (parts.Length == 1)
         {
             // Enum.Parse throws on a name that is not an EVipAdType member.
-            RefreshUI((EVipAdType)Enum.Parse(typeof(EVipAdType), array[0]));
+            RefreshUI((EVipAdType)Enum.Parse(typeof(EVipAdType), parts[0]));
         }
-        else if (array.Length == 2)
+        else if (parts.Length == 2)
         {
-            decimal num;
-            if (decimal.TryParse(array[1], out num))
+            decimal value;
+            if (decimal.TryParse(parts[1], out value))
             {
-                RefreshUI((EVipAdType)Enum.Parse(typeof(EVipAdType), array[0]), num);
+                RefreshUI((EVipAdType)Enum.Parse(typeof(EVipAdType), parts[0]), value);
             }
         }
     }
 
-    private void RefreshUI(EVipAdType type, decimal num)
+    private void RefreshUI(EVipAdType type, decimal value)
     {
         RefreshUI(type);
 
@@ -57,43 +57,43 @@ public class VipAdBaseElem : MonoBehaviour
             case EVipAdType.VipDiscount:
                 m_Text.gameObject.SetActive(true);
                 // A ratio is shown as a truncated percentage, e.g. 0.155 gives "15%".
-                m_Text.text = (int)(num * 100) + "%";
+                m_Text.text = (int)(value * 100) + "%";
                 rt.anchoredPosition = new Vector2(30, -10);
                 break;
             case EVipAdType.VipExpPlus:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = (int)(num * 100) + "%";
+                m_Text.text = (int)(value * 100) + "%";
                 rt.anchoredPosition = new Vector2(15, 55);
                 break;
             case EVipAdType.VipTurntablePoint:
                 m_Text.gameObject.SetActive(true);
                 // Counts are truncated to an integer, e.g. 2.9 shows "+2".
-                m_Text.text = "+" + (int)num;
+                m_Text.text = "+" + (int)value;
                 rt.anchoredPosition = new Vector2(30, 0);
                 break;
             case EVipAdType.VipWishPoolExtraTimes:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = "+" + (int)num + SystemTips.GetTipsContent("ALL_Th");
+                m_Text.text = "+" + (int)value + SystemTips.GetTipsContent("ALL_Th");
                 rt.anchoredPosition = new Vector2(30, -10);
                 break;
             case EVipAdType.VipDanceGroupGraffitiExtraTimes:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = "+" + (int)num + SystemTips.GetTipsContent("ALL_Th");
+                m_Text.text = "+" + (int)value + SystemTips.GetTipsContent("ALL_Th");
                 rt.anchoredPosition = new Vector2(30, -10);
                 break;
             case EVipAdType.VipBuildReduce:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = (int)(num * 100) + "%";
+                m_Text.text = (int)(value * 100) + "%";
                 rt.anchoredPosition = new Vector2(15, 55);
                 break;
             case EVipAdType.VipDanceGroupBossExtraTimes:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = "+" + (int)num + SystemTips.GetTipsContent("ALL_Th");
+                m_Text.text = "+" + (int)value + SystemTips.GetTipsContent("ALL_Th");
                 rt.anchoredPosition = new Vector2(30, -10);
                 break;
             case EVipAdType.VipDramaStrengthExtraTimes:
                 m_Text.gameObject.SetActive(true);
-                m_Text.text = "+" + (int)num + SystemTips.GetTipsContent("ALL_Th");
+                m_Text.text = "+" + (int)value + SystemTips.GetTipsContent("ALL_Th");
                 rt.anchoredPosition = new Vector2(30, -10);
                 break;
             // Other types show the pictures only, with the text left hidden.

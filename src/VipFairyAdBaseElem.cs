@@ -93,10 +93,10 @@ public class VipFairyAdBaseElem : MonoBehaviour
         }
         else
         {
-            float num;
-            if (strSplits.Length == 2 && float.TryParse(strSplits[1], out num))
+            float value;
+            if (strSplits.Length == 2 && float.TryParse(strSplits[1], out value))
             {
-                RefreshUI((EVipFairyAdType)Enum.Parse(typeof(EVipFairyAdType), strSplits[0]), num);
+                RefreshUI((EVipFairyAdType)Enum.Parse(typeof(EVipFairyAdType), strSplits[0]), value);
             }
         }
     }
@@ -112,7 +112,7 @@ public class VipFairyAdBaseElem : MonoBehaviour
             OnClickAction(m_Desc);
     }
 
-    private void RefreshUI(EVipFairyAdType type, float num)
+    private void RefreshUI(EVipFairyAdType type, float value)
     {
         RefreshUI(type);
     }

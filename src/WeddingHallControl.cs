@@ -310,10 +310,10 @@ public class WeddingHallControl : UIWindow
    /// </summary>
    public void OnEnterSelectedWeddingRoom()
     {
-        int num=0;
-        if (int.TryParse(m_InputRoomNum.text, out num))
+        int roomIndex=0;
+        if (int.TryParse(m_InputRoomNum.text, out roomIndex))
         {
-            TryJoinWeddingRoomByIndex(num);
+            TryJoinWeddingRoomByIndex(roomIndex);
         }      
     }
 

@@ -583,13 +583,13 @@ public class WeddingRoomControl : UIWindow
     /// </summary>
     private void SetRoomNum(int roomIndex)
     {
-        int num = roomIndex / 1000;
-        if (num > 9)
+        int thousands = roomIndex / 1000;
+        if (thousands > 9)
         {
             GlobalFunc.LogError("roomindex is too large:" + roomIndex);
-            num %= 10;
+            thousands %= 10;
         }
-        m_NumImgs[3].sprite = m_NumSprs[num];
+        m_NumImgs[3].sprite = m_NumSprs[thousands];
         // The thousands image is always hidden, so only the last three digits are visible; rooms
         // 1234 and 234 look the same.
         m_NumImgs[3].gameObject.SetActive(false);

@@ -77,15 +77,15 @@ public class WishData
     {
         get 
         {
-            int num = 0;
+            int ownCount = 0;
             for(int i=0;i<WishStarRecords.Count;i++)
             {
                 if(WishStarRecords[i].playerInfo.id == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId)
                 {
-                    num++;
+                    ownCount++;
                 }
             }
-            return num;
+            return ownCount;
         }
     }
 
@@ -93,15 +93,15 @@ public class WishData
     {
         get
         {
-            int num = 0;
+            int otherCount = 0;
             for (int i = 0; i < WishStarRecords.Count; i++)
             {
                 if (WishStarRecords[i].playerInfo.id != GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId)
                 {
-                    num++;
+                    otherCount++;
                 }
             }
-            return num;
+            return otherCount;
         }
     }
 

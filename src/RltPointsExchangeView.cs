@@ -302,9 +302,9 @@ public class RltPointsExchangeView : MonoBehaviour
         m_JewelryGroup.SetJewelry((EItemType)itemData.Type, null);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private IEnumerator CreateRole()

@@ -106,9 +106,9 @@ public class RltResultView : MonoBehaviour
         SetViewVisible(false);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     #endregion

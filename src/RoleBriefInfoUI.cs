@@ -260,9 +260,9 @@ public class RoleBriefInfoUI : MonoBehaviour, IStaticAttachedCommonUI
         m_FaceItem.InitImageItem(attrData.RoleId, attrData.Sex, attrData.Avatar, attrData.HeadFrameID);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -352,9 +352,9 @@ public class SecretZoneView : MonoBehaviour
         m_ItemCountText.text = ItemBagLogic.Instance.GetItemCount(m_DrawItemId).ToString();
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private void RefreshDrawBtnState()

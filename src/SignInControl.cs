@@ -416,10 +416,10 @@ public class SignInControl : UIWindow
         StartCoroutine(CheckHighlightEffect());
     }
 
-    private void HandleItemTipsEnabled(bool flag)
+    private void HandleItemTipsEnabled(bool tipsEnabled)
     {
         // The highlight is hidden while item tips are open and checked again once they close.
-        if (flag)
+        if (tipsEnabled)
         {
             m_HighlightEffect.gameObject.SetActive(false);
         }

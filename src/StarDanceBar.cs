@@ -148,9 +148,9 @@ public class StarDanceBar : MonoBehaviour
     /// 显示与隐藏 StarDanceBar
     /// </summary>
     /// <param name="flag"></param>
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

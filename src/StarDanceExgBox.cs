@@ -55,9 +55,9 @@ public class StarDanceExgBox : MonoBehaviour
         SetViewVisible(false);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

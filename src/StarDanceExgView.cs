@@ -268,9 +268,9 @@ public class StarDanceExgView : MonoBehaviour
         m_JewelryGroup.SetJewelry((StaticData.EItemType)itemData.Type, null);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

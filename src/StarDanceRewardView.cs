@@ -117,9 +117,9 @@ public class StarDanceRewardView : MonoBehaviour
     /// <summary>
     /// 设置界面UI的显示或隐藏
     /// </summary>
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -1009,9 +1009,9 @@ public class WaitRoomControl : UIWindow
             SceneLogic.Instance.PlayerChangeStateInSceneReq(curState);
         }
     }
-    private void HandleGuideEnabled(bool flag)
+    private void HandleGuideEnabled(bool guideEnabled)
     {
-        if (flag)
+        if (guideEnabled)
         {
             this.ShowGuide();
         }

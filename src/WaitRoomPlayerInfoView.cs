@@ -27,10 +27,10 @@ public class WaitRoomPlayerInfoView : MonoBehaviour
     /// Hiding always clears the card data, so ShowView must refresh the card again before it is
     /// shown.
     /// </summary>
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        this.gameObject.SetActive(flag);
-        if(!flag)
+        this.gameObject.SetActive(visible);
+        if(!visible)
             this.m_CardItem.ClearData();
     }
 

@@ -107,11 +107,11 @@ public class WeddingCandyControl : MonoBehaviour
     /// 设置界面显示隐藏
     /// </summary>
     /// <param name="flag"></param>
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        this.gameObject.SetActive(flag);
-        m_IsShow = flag;
-        if (!flag)
+        this.gameObject.SetActive(visible);
+        m_IsShow = visible;
+        if (!visible)
         {
             m_ShowTime = 0f;
             for (int i = 0; i < m_Elems.Count; i++)

@@ -570,10 +570,10 @@ public class WeddingRoomControl : UIWindow
     /// <summary>
     /// Guide prompts are turned off while the proposal panel is open and back on when it closes.
     /// </summary>
-    private void SetMarriageOathVisible(bool flag)
+    private void SetMarriageOathVisible(bool visible)
     {
-        m_MarriageOath.SetActive(flag);
-        EventManager.BroadcastU2UEvent("U2U_GuideEnabled", !flag);
+        m_MarriageOath.SetActive(visible);
+        EventManager.BroadcastU2UEvent("U2U_GuideEnabled", !visible);
     }
 
     /// <summary>

@@ -384,9 +384,9 @@ public class WorldUIControl : UIWindow
 	{
 		m_ShoppingStreetBox.SetViewVisble(true);
 	}
-	void HandleGuideEnabled(bool flag)
+	void HandleGuideEnabled(bool guideEnabled)
 	{
-		if(flag)
+		if(guideEnabled)
 		{
 			ShowGuide();
 		}
@@ -400,13 +400,13 @@ public class WorldUIControl : UIWindow
 	/// world. Closing the board always shows the screen again. It hides MsgBox but shows MsgBoxBtn
 	/// on the way back.
 	/// </summary>
-	void HideWorldUI(bool flag)
+	void HideWorldUI(bool hide)
 	{
-		if(flag)
+		if(hide)
 		{
 			if(GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WORLD)
 			{
-				SetWorldUI(!flag);
+				SetWorldUI(!hide);
 				CommonUI.Instance.MsgBox.HideUI();
 				CommonUI.Instance.MenuBar.HideUI();
 				CommonUI.Instance.MiniChatControl.HideUI();
@@ -414,17 +414,17 @@ public class WorldUIControl : UIWindow
 		}
 		else
 		{
-			SetWorldUI(!flag);
+			SetWorldUI(!hide);
 
 			CommonUI.Instance.MsgBoxBtn.ShowUI(null, null, false);
 			CommonUI.Instance.MenuBar.ShowUI(null, null, false);
 			CommonUI.Instance.MiniChatControl.ShowUI(null, null, false);
 		}
 	}
-	void SetWorldUI(bool flag)
+	void SetWorldUI(bool visible)
 	{
-		EventManager.BroadcastU2UEvent<bool>("U2U_Role_BriefInfoUI",flag, MessengerMode.DONT_REQUIRE_LISTENER);
-		m_TopRightUI.SetViewVisible(flag);
+		EventManager.BroadcastU2UEvent<bool>("U2U_Role_BriefInfoUI",visible, MessengerMode.DONT_REQUIRE_LISTENER);
+		m_TopRightUI.SetViewVisible(visible);
 	}
 	void HandleKickDGMemberNtf()
 	{

@@ -194,7 +194,7 @@ namespace StaticData
                     ETradEquipModifyType type = (ETradEquipModifyType)(item.modifyType);
                     // Only modify types from 1 to 15 are kept, so a zero or unset type drops that
                     // slot.
-                    if ((int)type > 0 && (int)type < 16)
+                    if (type > ETradEquipModifyType.None && type < ETradEquipModifyType.End)
                     {
                         ModifyList.Add(item);
                     }

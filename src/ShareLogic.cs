@@ -68,7 +68,7 @@ public class ShareLogic : LogicModule
 
         // After a successful share the reward state is requested again, so the capture button's
         // reward icon updates.
-        if (rsp.errorCode == 0)
+        if (rsp.errorCode == Error.ErrorID.Success)
         {
             PlayerGetShareTypeStateReq req = new PlayerGetShareTypeStateReq();
             req.shareType = EPShareType;

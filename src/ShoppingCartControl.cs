@@ -235,7 +235,7 @@ public class ShoppingCartControl : UIWindow
     /// </summary>
     private void OnHandleAddWishRsp(PlayerAddWishRsp rsp)
     {
-        if (rsp.errorCode == 0)
+        if (rsp.errorCode == Error.ErrorID.Success)
         {
             int itemId = rsp.item.itemId;
             //从商城列表中移除

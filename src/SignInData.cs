@@ -156,7 +156,7 @@ public class SignInData
 
     public void HandleSignInRsp(SignInRsp rsp)
     {
-        if (rsp.error == 0)
+        if (rsp.error == Error.ErrorID.Success)
         {
             m_Month = rsp.month;
             m_AlreadySignIn = true;
@@ -179,7 +179,7 @@ public class SignInData
 
     public void HandleSetSignInMoodRsp(SetSignInMoodRsp rsp)
     {
-        if (rsp.error == 0)
+        if (rsp.error == Error.ErrorID.Success)
         {
             m_MoodId = rsp.moodId;
             // Writes the mood into the last record too, so slots redrawn from SignInRecords show

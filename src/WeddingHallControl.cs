@@ -198,7 +198,7 @@ public class WeddingHallControl : UIWindow
     {
         // OverMaxStatusCount lets the player confirm and rejoin the room as a guest, and the scene
         // id is passed to the callback.
-        if (rsp.errorCode != 0)
+        if (rsp.errorCode != Error.ErrorID.Success)
         {
             string content = string.Empty;
             if (rsp.errorCode == Error.ErrorID.OverMaxStatusCount)

@@ -191,7 +191,7 @@ public class WishPanelControl : MonoBehaviour
     /// </summary>
     private void OnHandleAddWishRsp(PlayerAddWishRsp rsp)
     {
-        if (rsp.errorCode == 0)
+        if (rsp.errorCode == Error.ErrorID.Success)
         {
             if (m_MomoGood != null)
             {

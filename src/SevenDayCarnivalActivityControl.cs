@@ -428,22 +428,19 @@ public class SevenDayCarnivalActivityControl : MonoBehaviour
 
     private int GetMinute(int time)
     {
-        int min = 0;
-        min = (time - time % 60) / 60;
+        int min = (time - time % 60) / 60;
         return min;
     }
 
     private int GetHour(int time)
     {
-        int hour = 0;
-        hour = (time - time % 3600) / 3600;
+        int hour = (time - time % 3600) / 3600;
         return hour;
     }
 
     private int GetDay(int time)
     {
-        int day = 0;
-        day = (time - time % 86400) / 86400;
+        int day = (time - time % 86400) / 86400;
         return day;
     }
 

@@ -82,8 +82,7 @@ public class ShoppingStreetTopIcon : MonoBehaviour
     /// </summary>
     string CalOnlineTime(float seconds)
     {
-        int temp = (int)seconds / 3600;
-        int hour = temp;
+        int hour = (int)seconds / 3600;
         int minute = ((int)seconds - hour * 3600) / 60;
         int second = (int)seconds - hour * 3600 - minute * 60;
 

@@ -1212,8 +1212,7 @@ public class WaitRoomLogic : LogicModule
         ClearWaitroomAssetAndData();
         UIManager.DestroyAllUI();
 
-        IEnumerator itor = null;
-        itor = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
         while (itor.MoveNext())
         {
             yield return null;
@@ -1266,10 +1265,9 @@ public class WaitRoomLogic : LogicModule
         GamePlayer.MainPlayer.transform.SetParent(null);
         UIManager.DestroyAllUI();
 
-        IEnumerator itor = null;
         // Waiting-room animations load before the scene, so they are ready when the waiting-room
         // UI creates the bodies.
-        itor = AnimationLoader.LoadWaitRoomAni();
+        IEnumerator itor = AnimationLoader.LoadWaitRoomAni();
         while (itor.MoveNext())
         {
             yield return null;

@@ -589,9 +589,8 @@ public class WeddingRoomLogic : LogicModule
         CommonUI.Instance.SceneLoadingControl.ShowLoading(true);
         Instance.m_IsCreatingRoom = true;
         UIManager.DestroyAllUI();
-        IEnumerator itor = null;
         //动画
-        itor = AnimationLoader.LoadPlayerMoveAni();
+        IEnumerator itor = AnimationLoader.LoadPlayerMoveAni();
         while (itor.MoveNext()) { yield return null; }
         itor = AnimationLoader.LoadWeddingOutAni(m_MaskSex);
         while (itor.MoveNext()) { yield return null; }
@@ -627,8 +626,7 @@ public class WeddingRoomLogic : LogicModule
         Instance.ClearPlayerAni();
         AnimationLoader.ReleasePlayerMoveAni();
         AnimationLoader.ReleaseWeddingOutAni();
-        IEnumerator itor = null;
-        itor = AnimationLoader.LoadWeddingInAni(m_MaskSex);
+        IEnumerator itor = AnimationLoader.LoadWeddingInAni(m_MaskSex);
         while (itor.MoveNext()) { yield return null; }
         itor = SceneLoader.LoadStageScene(@"Church");
         while (itor.MoveNext()) { yield return null; }
@@ -689,8 +687,7 @@ public class WeddingRoomLogic : LogicModule
         AnimationLoader.ReleasePlayerMoveAni();
         AnimationLoader.ReleaseWeddingOutAni();
         AnimationLoader.ReleaseWeddingInAni();
-        IEnumerator itor = null;
-        itor = SceneLoader.LoadStageScene(@"NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene(@"NewWorldMap");
         while (itor.MoveNext()) { yield return null; }
         WorldScene worldScene = MSceneBehaviour.Current.GetComponent<WorldScene>();
         if (worldScene != null)

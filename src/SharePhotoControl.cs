@@ -133,8 +133,7 @@ public class SharePhotoControl : MonoBehaviour
     {
         // The share text key is built from the enum name, e.g. "PlayerShareType_" followed by the
         // share type.
-        string _content = SystemTips.GetTipsContent("PlayerShareType_" + type);
-        return _content;
+        return SystemTips.GetTipsContent("PlayerShareType_" + type);
     }
 
     public void Free()

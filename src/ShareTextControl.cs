@@ -65,8 +65,7 @@ public class ShareTextControl : MonoBehaviour
         // rewardInfo must have at least two comma-separated parts. The second part is shown as the
         // count, e.g. "a,5" shows "+5".
         string[] itmes = rewardInfo.Split(',');
-        string rewardCount = "+" + itmes[1];
-        return rewardCount;
+        return "+" + itmes[1];
     }
 
 }

@@ -1075,9 +1075,7 @@ class StaticDataFilter
             string regLowerAlphabetOrNum = @"^[a-z0-9_]+$";
             System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex(regLowerAlphabetOrNum);
 
-            bool isMatch = reg.IsMatch(strValue);
-
-            return isMatch;
+            return reg.IsMatch(strValue);
         }
 
         return false;

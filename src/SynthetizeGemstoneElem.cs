@@ -38,8 +38,7 @@ public class SynthetizeGemstoneElem : MonoBehaviour
         {
             // Pair is jewel config ID to requested quantity, read by the parent view to build its
             // request.
-            var pair = new KeyValuePair<int, int>(m_JewelConf.Id, m_Quantity);
-            return pair;
+            return new KeyValuePair<int, int>(m_JewelConf.Id, m_Quantity);
         }
     }
 

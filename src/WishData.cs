@@ -23,8 +23,7 @@ public class WishData
             }
             else
             {
-                List<WishItem> wishItems = new List<WishItem>();
-                return wishItems;
+                return new List<WishItem>();
             }   
         }
     }

@@ -110,8 +110,7 @@ namespace Protocols
             {
                 return null;
             }
-            var temItem = temArr.FirstOrDefault(t => t.type == resType);
-            return temItem;
+            return temArr.FirstOrDefault(t => t.type == resType);
         }
         /// <summary>
         /// 获取相应性别玩家所有资源类道具
@@ -144,8 +143,7 @@ namespace Protocols
                 return null;
             }
            
-            var temItem = temArr.FirstOrDefault(t => t.itemId == itemId);
-            return temItem;
+            return temArr.FirstOrDefault(t => t.itemId == itemId);
         }
         /// <summary>
         /// 获取相应性别玩家普通道具奖励

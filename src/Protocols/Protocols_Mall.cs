@@ -617,7 +617,7 @@ namespace Protocols
     }
 
     // 商城额外扣除比例提示
-    // #4856 【G40员工版】商城增加配置，扣除玩家房间内挂单物品返还的一定比例的莱因资产
+    // 【G40员工版】商城增加配置，扣除玩家房间内挂单物品返还的一定比例的莱因资产
     [ProtoContract]
     public class ChangeMallExtraNtf : ProtoBody
     {

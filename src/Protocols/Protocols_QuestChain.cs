@@ -29,7 +29,7 @@ namespace Protocols
         [ProtoMember(3)]
         public ErrorID error_code;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(4)]
         public ManualTipsInfo tipsInfo;
     }
@@ -91,7 +91,7 @@ namespace Protocols
         [ProtoMember(5)]
         public ErrorID error_code;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(6)]
         public ManualTipsInfo tipsInfo;
     }

@@ -98,7 +98,7 @@ namespace Protocols
         [ProtoMember(8)]
         public bool is_honour;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(9)]
         public ManualTipsInfo tipsInfo;
 
@@ -135,7 +135,7 @@ namespace Protocols
         [ProtoMember(6)]
         public Dictionary<int, int> alreadySendLimitLevelRewardNum; //已经发送过的结婚令的数量
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(7)]
         public ManualTipsInfo tipsInfo;
 
@@ -203,7 +203,7 @@ namespace Protocols
         [ProtoMember(5)]
         public ErrorID error_code;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(6)]
         public ManualTipsInfo tipsInfo;
 
@@ -242,7 +242,7 @@ namespace Protocols
         [ProtoMember(3)]
         public bool is_honour;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(4)]
         public ManualTipsInfo tipsInfo;
 
@@ -273,7 +273,7 @@ namespace Protocols
         [ProtoMember(3)]
         public int cur_exp;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(4)]
         public ManualTipsInfo tipsInfo;
 
@@ -385,7 +385,7 @@ namespace Protocols
         [ProtoMember(7)]
         public bool exchangeQuestComplated;
 
-        //#3900 【金钻力捧】客户端及服务端需求
+        //【金钻力捧】客户端及服务端需求
         [ProtoMember(8)]
         public ManualTipsInfo tipsInfo;
     }

@@ -301,9 +301,9 @@ public class TreasureItem : MonoBehaviour
                     }
                 }
                 // Every old ticker is deactivated before a new MoveText is added to the same object.
-                foreach (MoveText component in this.m_MsgTxt.transform.parent.gameObject.GetComponents<MoveText>())
+                foreach (MoveText moveText in this.m_MsgTxt.transform.parent.gameObject.GetComponents<MoveText>())
                 {
-                    component.Deactive();
+                    moveText.Deactive();
                 }
                 this.m_MsgTxt.transform.parent.gameObject.AddComponent<MoveText>().InitRollInfo(contents, this.m_MsgTxt, false, true, EMoveType.Indiana);
             }

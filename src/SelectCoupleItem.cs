@@ -71,7 +71,7 @@ public class SelectCoupleItem : MonoBehaviour
                 m_Constellation.gameObject.SetActive(false);
 
             // Sex 1 shows the man icon; any other value shows the woman icon.
-            if (m_LoverAttr.Sex == 1)
+            if (m_LoverAttr.Sex == (int)ESex.Male)
             {
                 m_Man.gameObject.SetActive(true);
                 m_Woman.gameObject.SetActive(false);

@@ -354,9 +354,9 @@ public class WaitRoomControl : UIWindow
         bool canLeave = false;
         // State 3 is treated as ready. A ready player may leave only as host or with status 3 or
         // 5; a player in any other state may always leave.
-        if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.state == 3)
+        if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.state == (int)EDanceScenePlayerState.Ready)
         {
-            if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.bHost || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == 3 || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == 5)
+            if (WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.bHost || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == (int)EDanceScenePlayerStatus.Judge || WaitRoomLogic.waitRoomlogic.MyInfo.PlayerInfo.status == (int)EDanceScenePlayerStatus.Audiance)
             {
                 canLeave = true;
             }
@@ -558,7 +558,7 @@ public class WaitRoomControl : UIWindow
         // States 7 and 2 are not kept as the previous state, so OnHandelUIWindowChanged can
         // restore the state from before them (ready or wait) when the window that caused them
         // closes.
-        if (playerById != null && playerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId && playerById.PlayerInfo.state != 7 && playerById.PlayerInfo.state != 2)
+        if (playerById != null && playerId == GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId && playerById.PlayerInfo.state != (int)EDanceScenePlayerState.Busy && playerById.PlayerInfo.state != (int)EDanceScenePlayerState.Equip)
         {
             this.m_MyPreState = (EDanceScenePlayerState)playerById.PlayerInfo.state;
         }
@@ -836,7 +836,7 @@ public class WaitRoomControl : UIWindow
                 GameObject marker = null;
                 // State 3 gets the ready marker, 2 the equip effect and 7 the scan effect. Any
                 // other state leaves marker null and no marker is attached.
-                if (playerData.PlayerInfo.state == 3)
+                if (playerData.PlayerInfo.state == (int)EDanceScenePlayerState.Ready)
                 {
                     if (this.m_ReadyGameObjectsPool.Count > 0)
                     {
@@ -851,7 +851,7 @@ public class WaitRoomControl : UIWindow
                         marker.SetActive(false);
                     }
                 }
-                else if (playerData.PlayerInfo.state == 2)
+                else if (playerData.PlayerInfo.state == (int)EDanceScenePlayerState.Equip)
                 {
                     if (this.m_EquipEffectsPool.Count > 0)
                     {
@@ -866,7 +866,7 @@ public class WaitRoomControl : UIWindow
                         marker.SetActive(false);
                     }
                 }
-                else if (playerData.PlayerInfo.state == 7)
+                else if (playerData.PlayerInfo.state == (int)EDanceScenePlayerState.Busy)
                 {
                     if (this.m_ScanEffectsPool.Count > 0)
                     {
@@ -1091,7 +1091,7 @@ public class WaitRoomControl : UIWindow
                 {
                     // The date button shows only when the lover is in this room and their state is
                     // non-zero. It is hidden first, so every other case leaves it off.
-                    if (playerById.PlayerInfo.state != 0)
+                    if (playerById.PlayerInfo.state != (int)EDanceScenePlayerState.None)
                     {
                         Debug.LogError(playerById.PlayerInfo.status + " " + playerById.PlayerInfo.state);
                         this.m_BtnCoupleDate.gameObject.SetActive(true);

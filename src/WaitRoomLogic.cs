@@ -352,9 +352,9 @@ public class WaitRoomLogic : LogicModule
                 EPositionState newState = EPositionState.None;
                 // 1 maps to Male and 2 to Female; any other value keeps the slot at None even
                 // though a player stands on it.
-                if (playerInfo.PlayerInfo.sex == 1)
+                if (playerInfo.PlayerInfo.sex == (int)ESex.Male)
                     newState = EPositionState.Male;
-                else if (playerInfo.PlayerInfo.sex == 2)
+                else if (playerInfo.PlayerInfo.sex == (int)ESex.Female)
                     newState = EPositionState.Female;
 
                 ChangeDancePositionState(ntf.newPos, newState, ntf.roleId);
@@ -1453,11 +1453,11 @@ public class WaitRoomLogic : LogicModule
             else if (playerData.IsStatus(EDanceScenePlayerStatus.Dancer))
             {
                 EPositionState posState = EPositionState.None;
-                if (playerData.PlayerInfo.sex == 1)
+                if (playerData.PlayerInfo.sex == (int)ESex.Male)
                 {
                     posState = EPositionState.Male;
                 }
-                else if (playerData.PlayerInfo.sex == 2)
+                else if (playerData.PlayerInfo.sex == (int)ESex.Female)
                 {
                     posState = EPositionState.Female;
                 }
@@ -1795,7 +1795,7 @@ public class WaitRoomLogic : LogicModule
             EPositionState newState = EPositionState.None;
             // Here any sex other than 1 becomes Female, while AddPlayer and
             // OnHandleChangePositionNtf map only 2 to Female and leave other values as None.
-            if (playerInfo.PlayerInfo.sex == 1)
+            if (playerInfo.PlayerInfo.sex == (int)ESex.Male)
             {
                 newState = EPositionState.Male;
             }

@@ -159,11 +159,11 @@ class StaticDataFilter
         {
             // Flag 2 is skipped silently and flags of 4 and up are logged as unknown. Flag 3 is
             // kept in the music map but gets no beat-table scan and no controller copy.
-            if (cur.Flag == 2)
+            if (cur.Flag == (int)EMusicFlag.SoldOut)
             {
                 continue;
             }
-            if (cur.Flag >= 4)
+            if (cur.Flag >= (int)EMusicFlag.Max)
             {
                 WriteLog("未知音乐类型：" + cur.MusicName + "  Flag:" + cur.Flag);
                 continue;
@@ -188,14 +188,14 @@ class StaticDataFilter
                 {
                     if (string.IsNullOrEmpty(cur.IconPath))
                     {
-                        if (cur.Flag == 1)
+                        if (cur.Flag == (int)EMusicFlag.MatchInUse)
                         {
                             WriteLog("音乐表 音乐路径 IconPath 为空！   音乐:" + cur.MusicName + "  " + cur.MusicResource + "   音乐类型：" + (EMusicFlag)cur.Flag);
                         }
                     }
                     else if (string.IsNullOrEmpty(cur.Cover))
                     {
-                        if (cur.Flag == 1)
+                        if (cur.Flag == (int)EMusicFlag.MatchInUse)
                         {
                             WriteLog("音乐表 封面名称 Cover 为空！   音乐:" + cur.MusicName + "  " + cur.MusicResource + "   音乐类型：" + (EMusicFlag)cur.Flag);
                         }
@@ -207,7 +207,7 @@ class StaticDataFilter
                 }
 
                 //下载音乐
-                if (cur.Flag == 1 || cur.Flag == 0)
+                if (cur.Flag == (int)EMusicFlag.MatchInUse || cur.Flag == (int)EMusicFlag.NoviceTeach)
                 {
                     //_b文件是动画的配置表
                     string beatTableFileName = s_txt_AniDir + @"/Controller/" + cur.MusicResource + "_b";
@@ -732,7 +732,7 @@ class StaticDataFilter
 
             // Only flags 0 and 1 have controller, "_a" and "_b" files, matching the beat-table
             // scan during loading.
-            if (cur.Value.Flag == 1 || cur.Value.Flag == 0)
+            if (cur.Value.Flag == (int)EMusicFlag.MatchInUse || cur.Value.Flag == (int)EMusicFlag.NoviceTeach)
             {
 
                 CopyFile(s_txt_AniDir + "/Controller/" + resPath + ".ctl", s_strPublishResDir + @"/Animation/Controller/" + resPath + ".ctl", true);

@@ -209,7 +209,7 @@ public class SummarizeWnd : UIWindow
 		{
 			//舞蹈心情
 			Protocols.QuestInfoBody body =QuestLogic.Instance.GetQuestInfoBodyByTemplateId( 151 );
-			if(null != body && 4 != body.Status )
+			if(null != body && (int)AcceptedQuestStatus.Submitted != body.Status )
 			{
 				Protocols.PlayerBehaviourReportReq req = new Protocols.PlayerBehaviourReportReq();
 				req.behaviourId = 75;

@@ -109,7 +109,7 @@ public class WeddingRoomItem : MonoBehaviour
             m_BlessText.text = weddingRoomInfo.blessingValue.ToString();
 
             // A state of 1 shows the waiting mark; every other value shows the started mark.
-            if (weddingRoomInfo.state == 1)
+            if (weddingRoomInfo.state == (int)EWeddingSceneState.Idle)
             {
                 m_RoomStarted.SetActive(false);
                 m_RoomWaiting.SetActive(true);

@@ -1406,7 +1406,7 @@ public class WeddingRoomLogic : LogicModule
             }
             else
             {
-                if (minFireWork.level != 0)
+                if (minFireWork.level != (int)EFireWorkLevel.Free)
                 {
                     result = false;
                 }

@@ -443,10 +443,10 @@ public class SelectServerControl : UIWindow
 
     bool CheckApkInfo()
     {
-        bool bFlag = true;
+        bool canEnter = true;
         if (this.m_ApkInfo == null && PCommonLogic.CurDeviceOS != Protocols.EDeviceOS.PC)
         {
-            bFlag = false;
+            canEnter = false;
         }
         if (this.m_ApkInfo != null)
         {
@@ -454,16 +454,16 @@ public class SelectServerControl : UIWindow
             // the tip is confirmed.
             if (this.m_ApkInfo.ServerApkVer > this.m_ApkInfo.LocalApkVer || this.m_ApkInfo.ServerResVer > this.m_ApkInfo.LocalResVer)
             { //退出游戏
-                bFlag = false;
+                canEnter = false;
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent("NewResourceExitGame"), string.Empty, null), OnExitGame);
             }
             else if (this.m_ApkInfo.ServerResVer == 0 || this.m_ApkInfo.ServerApkVer == 0)
             {
-               bFlag = false;
+               canEnter = false;
             }
         }
 
-        return bFlag;
+        return canEnter;
     }
 
     void OnExitGame()

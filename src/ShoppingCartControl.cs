@@ -669,8 +669,8 @@ public class ShoppingCartControl : UIWindow
                 // With 4 rows per page, 10 rows, spacing 10, row height 100 and top padding 5: if
                 // the first flagged index is 8, only 2 rows remain, so the view clamps to the last
                 // page at 5 + (10 - 4) * 110 = 665 rather than scrolling past the end.
-                float l1Num = (m_CartItemList.Count - firstIndex);
-                if (l1Num <= EveryPageShowNum)
+                float remainingRows = (m_CartItemList.Count - firstIndex);
+                if (remainingRows <= EveryPageShowNum)
                 {
                     pos.y = top + (m_CartItemList.Count - EveryPageShowNum) * (pre + itemHeight);
                 }

@@ -32,9 +32,9 @@ public class SongerItem : MonoBehaviour
     /// </summary>
     public void InitUI(Transform mParent)
     {
-        var componennt = this.GetComponent<RectTransform>();
-        componennt.SetParent(mParent);
-        GlobalFunc.InitialRectTransform(componennt);
+        var rectTrans = this.GetComponent<RectTransform>();
+        rectTrans.SetParent(mParent);
+        GlobalFunc.InitialRectTransform(rectTrans);
         if (null == m_BusinessCardItem)
         {
             var bui = GameObject.Instantiate(m_PreBusinessCard.gameObject);

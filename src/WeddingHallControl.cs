@@ -198,7 +198,7 @@ public class WeddingHallControl : UIWindow
     {
         // OverMaxStatusCount lets the player confirm and rejoin the room as a guest, and the scene
         // id is passed to the callback.
-        if (rsp.errorCode != 0)
+        if (rsp.errorCode != Error.ErrorID.Success)
         {
             string content = string.Empty;
             if (rsp.errorCode == Error.ErrorID.OverMaxStatusCount)
@@ -310,10 +310,10 @@ public class WeddingHallControl : UIWindow
    /// </summary>
    public void OnEnterSelectedWeddingRoom()
     {
-        int num=0;
-        if (int.TryParse(m_InputRoomNum.text, out num))
+        int roomIndex=0;
+        if (int.TryParse(m_InputRoomNum.text, out roomIndex))
         {
-            TryJoinWeddingRoomByIndex(num);
+            TryJoinWeddingRoomByIndex(roomIndex);
         }      
     }
 

@@ -784,7 +784,7 @@ public class MyDanceGroupData
     {
         // Only a response with error code 0 is stored; on failure the previous sign-in data is
         // kept.
-        if (rsp.Error == 0)
+        if (rsp.Error == Error.ErrorID.Success)
         {
             m_DGSignInInfo = rsp;
         }
@@ -814,7 +814,7 @@ public class MyDanceGroupData
     {
         // Only a response with error code 0 is stored; on failure the previous mission data is
         // kept.
-        if (rsp.Error == 0)
+        if (rsp.Error == Error.ErrorID.Success)
         {
             m_DGMissionInfo = rsp;
         }

@@ -50,7 +50,7 @@ public class PartyFlowChartView : MonoBehaviour
                 // The type only moves forward, with one exception: from StarBeach it may wrap back
                 // to any value from 1 to 3. Every other backward request leaves m_Type unchanged,
                 // but the lit list is still rebuilt.
-                if ((m_Type == PartyFlowChartType.StarBeach && value != 0 && (int)value < 4)
+                if ((m_Type == PartyFlowChartType.StarBeach && value != PartyFlowChartType.None && (int)value < 4)
                     || (int)value > (int)m_Type)
                 {
                     m_Type = value;

@@ -129,7 +129,7 @@ public class PersonalInfoView : MonoBehaviour
             //基础资料
             RefreshFace();
             // Zero means no mask sex; any other value shows its own sprite at native size.
-            if (attrData.MaskSex != 0)
+            if (attrData.MaskSex != EMaskSex.None)
             {
                 m_GOMaskSex.SetActive(true);
                 m_MaskSexImg.sprite = CommonUI.Instance.GetMaskSexSprite(attrData.MaskSex);

@@ -485,7 +485,7 @@ public class QuestLogic : LogicModule
         // quest locally.
         foreach (KeyValuePair<long, Protocols.Error.ErrorID> current in submitQuestRsp.ResultSet)
         {
-            if (current.Value == 0)
+            if (current.Value == Protocols.Error.ErrorID.Success)
             {
                 // The quest id is converted before RemoveQuestById, because the lookup needs the
                 // entry that the removal deletes.

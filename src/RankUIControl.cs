@@ -193,7 +193,7 @@ public class RankUIControl : UIWindow
         {
             return;
         }
-        if (rsp.errorCode == 0)
+        if (rsp.errorCode == Error.ErrorID.Success)
         {
             if (rsp.req.useType == 1)
             {

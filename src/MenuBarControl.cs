@@ -282,9 +282,9 @@ public class MenuBarControl : MonoBehaviour, IStaticAttachedCommonUI
         m_DanceGroupBtn.GetComponent<ButtonScale>().enabled = false;
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void ClearUIDatas()
@@ -381,9 +381,9 @@ public class MenuBarControl : MonoBehaviour, IStaticAttachedCommonUI
         m_CurJoinReqShowTime = m_MaxJoinReqShowTime;
     }
 
-    private void HandleGuideEnabled(bool flag)
+    private void HandleGuideEnabled(bool guideEnabled)
     {
-        if (flag)
+        if (guideEnabled)
         {
             ShowGuide();
         }

@@ -1369,9 +1369,9 @@ public class MoMoMallControl : UIWindow
         }
     }
 
-    void SetCoupleButtonState(bool flag)
+    void SetCoupleButtonState(bool interactable)
     {
-        m_CoupleButton.interactable = flag;
+        m_CoupleButton.interactable = interactable;
         m_IsCouple = false;
         m_CoupleImage.gameObject.SetActive(false);
     }

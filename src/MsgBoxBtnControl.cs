@@ -102,9 +102,9 @@ public class MsgBoxBtnControl : MonoBehaviour, IStaticAttachedCommonUI
         m_MsgBoxControl.ShowUI(null, null, true);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        m_Image.gameObject.SetActive(flag);
+        m_Image.gameObject.SetActive(visible);
     }
 
     void Awake()

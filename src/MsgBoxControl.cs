@@ -187,9 +187,9 @@ public class MsgBoxControl : MonoBehaviour, IStaticAttachedCommonUI
         SetViewVisible(false);
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        m_MsgBoxView.gameObject.SetActive(flag);
+        m_MsgBoxView.gameObject.SetActive(visible);
     }
     #endregion
 }

@@ -473,9 +473,9 @@ public class PawnShopControl : UIWindow {
         }
     }
 
-    private void SetViewVisible(bool flag)
+    private void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

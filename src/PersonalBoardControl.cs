@@ -442,13 +442,13 @@ public class PersonalBoardControl : MonoBehaviour
     /// The hide-camera event is sent false before deactivating and true only after activating, so
     /// it brackets the panel's active period.
     /// </summary>
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        if (flag == false)
+        if (visible == false)
         {
             EventManager.BroadcastU2UEvent<bool>("U2U_HideCamera", false);
         }
-        if (flag)
+        if (visible)
         {
             // Re-parenting resets anchors, size and scale so the panel fills the new attach point.
             if (m_Transform.parent != AttachedPointList[0])
@@ -467,8 +467,8 @@ public class PersonalBoardControl : MonoBehaviour
             EventManager.BroadcastU2UEvent<bool>("U2U_GuideEnabled", true);
             SystemIntroSmall.HideView();
         }
-        gameObject.SetActive(flag);
-        if (flag)
+        gameObject.SetActive(visible);
+        if (visible)
         {
             EventManager.BroadcastU2UEvent<bool>("U2U_HideCamera", true);
         }

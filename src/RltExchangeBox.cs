@@ -80,8 +80,8 @@ public class RltExchangeBox : MonoBehaviour
         SetViewVisible(false);
     }
 
-    void SetViewVisible(bool flag)
+    void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 }

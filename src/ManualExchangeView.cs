@@ -107,14 +107,14 @@ public class ManualExchangeView : MonoBehaviour
 		{
 			if (m_ManualBuyPointBox == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(m_BuyPieceBox.gameObject);
-				gameObject.transform.SetParent(base.transform.parent);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
-				RectTransform component = gameObject.GetComponent<RectTransform>();
-				component.anchoredPosition3D = Vector3.zero;
-				component.sizeDelta = Vector2.zero;
-				m_ManualBuyPointBox = gameObject.GetComponent<ManualBuyPointBox>();
+				GameObject boxObj = UnityEngine.Object.Instantiate(m_BuyPieceBox.gameObject);
+				boxObj.transform.SetParent(base.transform.parent);
+				boxObj.transform.localPosition = Vector3.zero;
+				boxObj.transform.localScale = Vector3.one;
+				RectTransform boxRect = boxObj.GetComponent<RectTransform>();
+				boxRect.anchoredPosition3D = Vector3.zero;
+				boxRect.sizeDelta = Vector2.zero;
+				m_ManualBuyPointBox = boxObj.GetComponent<ManualBuyPointBox>();
 			}
 			return m_ManualBuyPointBox;
 		}
@@ -129,14 +129,14 @@ public class ManualExchangeView : MonoBehaviour
 		{
 			if (m_SystemIntro == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(m_SystemInfoPreb);
-				gameObject.transform.SetParent(base.transform.parent.parent);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
-				RectTransform component = gameObject.GetComponent<RectTransform>();
-				component.anchoredPosition3D = Vector3.zero;
-				component.sizeDelta = Vector2.zero;
-				m_SystemIntro = gameObject.GetComponent<SystemIntro>();
+				GameObject introObj = UnityEngine.Object.Instantiate(m_SystemInfoPreb);
+				introObj.transform.SetParent(base.transform.parent.parent);
+				introObj.transform.localPosition = Vector3.zero;
+				introObj.transform.localScale = Vector3.one;
+				RectTransform introRect = introObj.GetComponent<RectTransform>();
+				introRect.anchoredPosition3D = Vector3.zero;
+				introRect.sizeDelta = Vector2.zero;
+				m_SystemIntro = introObj.GetComponent<SystemIntro>();
 			}
 			return m_SystemIntro;
 		}
@@ -177,8 +177,8 @@ public class ManualExchangeView : MonoBehaviour
 		else if (dueTime <= 3600f && dueTime > 60f)
 		{
 			float minute = GetMinute(dueTime);
-			double num = Math.Ceiling(dueTime % 60f);
-			text = minute + SystemTips.GetTipsContent("All_Minute") + num + SystemTips.GetTipsContent("All_Second");
+			double seconds = Math.Ceiling(dueTime % 60f);
+			text = minute + SystemTips.GetTipsContent("All_Minute") + seconds + SystemTips.GetTipsContent("All_Second");
 		}
 		else if (dueTime <= 86400f && dueTime > 3600f)
 		{
@@ -319,10 +319,10 @@ public class ManualExchangeView : MonoBehaviour
 		SetViewVisible(false);
 	}
 
-	private void SetViewVisible(bool flag)
+	private void SetViewVisible(bool visible)
 	{
-		base.gameObject.SetActive(flag);
-		if (!flag)
+		base.gameObject.SetActive(visible);
+		if (!visible)
 		{
 			TweenPosition.Deactive(m_Content.gameObject);
 			// StopCoroutine is passed a new enumerator instance here.
@@ -374,12 +374,12 @@ public class ManualExchangeView : MonoBehaviour
 		}
 		for (int j = m_InactivedElems.Count; j < ManualLogic.Instance.m_DicPointsRewardConf.Count; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_RewardPreb);
-			ChestItemElement component = gameObject.GetComponent<ChestItemElement>();
-			m_InactivedElems.Add(component);
-			Transform transform = component.transform;
-			transform.SetParent(m_Line1);
-			transform.localScale = Vector3.one;
+			GameObject elemObj = UnityEngine.Object.Instantiate(m_RewardPreb);
+			ChestItemElement elem = elemObj.GetComponent<ChestItemElement>();
+			m_InactivedElems.Add(elem);
+			Transform elemTran = elem.transform;
+			elemTran.SetParent(m_Line1);
+			elemTran.localScale = Vector3.one;
 		}
 		// Last() is taken as the largest threshold, so this relies on the dictionary's enumeration
 		// order.
@@ -395,11 +395,11 @@ public class ManualExchangeView : MonoBehaviour
 					rewardSet = hashSet;
 					hadReward = hashSet.Contains(current.Key);
 				}
-				Transform transform2 = m_InactivedElems[current.Key - 1].transform;
+				Transform elemTran = m_InactivedElems[current.Key - 1].transform;
 				// Positions are proportional along a 1546-unit track. For example, 60 of 120
 				// points places the element at x=773.
-				float num = 1546f * (current.Value.NeedPoints / (float)needPoints);
-				transform2.localPosition = new Vector3(num, 37f, 0f);
+				float posX = 1546f * (current.Value.NeedPoints / (float)needPoints);
+				elemTran.localPosition = new Vector3(posX, 37f, 0f);
 				m_InactivedElems[current.Key - 1].IntiItemElem(current.Value, hadReward, m_CurPoint);
 				m_InactivedElems[current.Key - 1].gameObject.SetActive(true);
 			}
@@ -429,13 +429,13 @@ public class ManualExchangeView : MonoBehaviour
 		}
 		for (int j = m_RewardList.Count; j < m_Infos.Count; j++)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(m_ExchangePreb);
-			ManualExchangeItem component = gameObject.GetComponent<ManualExchangeItem>();
-			m_RewardList.Add(component);
-			Transform transform = component.transform;
-			transform.SetParent(m_ItemContainer);
-			transform.localPosition = Vector3.zero;
-			transform.localScale = Vector3.one;
+			GameObject itemObj = UnityEngine.Object.Instantiate(m_ExchangePreb);
+			ManualExchangeItem item = itemObj.GetComponent<ManualExchangeItem>();
+			m_RewardList.Add(item);
+			Transform itemTran = item.transform;
+			itemTran.SetParent(m_ItemContainer);
+			itemTran.localPosition = Vector3.zero;
+			itemTran.localScale = Vector3.one;
 		}
 		for (int k = 0; k < m_Infos.Count; k++)
 		{
@@ -475,29 +475,29 @@ public class ManualExchangeView : MonoBehaviour
 		content.anchoredPosition3D = a;
 		// Ends as the index of the first unclaimed reward, or of the last element if all are
 		// claimed. With no rewardSet it is 0, and it stays -1 only when there are no elements.
-		int num = -1;
+		int targetIndex = -1;
 		for (int i = 0; i < m_InactivedElems.Count; i++)
 		{
 			if (rewardSet != null)
 			{
 				if (!rewardSet.Contains(i + 1))
 				{
-					num++;
+					targetIndex++;
 					break;
 				}
-				num++;
+				targetIndex++;
 			}
 			else
 			{
-				num++;
+				targetIndex++;
 				break;
 			}
 		}
-		if (num != -1)
+		if (targetIndex != -1)
 		{
 			// Maps track x in the range 0 to 1546 onto a content offset of 445 down to 0. For
 			// example, x=773 gives 222.5.
-			float x = 445f * (1f - m_InactivedElems[num].transform.localPosition.x / 1546f);
+			float x = 445f * (1f - m_InactivedElems[targetIndex].transform.localPosition.x / 1546f);
 			m_TargetPosition = new Vector3(x, 0f, 0f);
 		}
 	}

@@ -113,14 +113,14 @@ public class ManualListView : MonoBehaviour
 		// spacing.
 		if (topindex > m_TopIndex)
 		{
-			float num = 0f;
+			float offsetX = 0f;
 			for (int i = 0; i < topindex - m_TopIndex; i++)
 			{
-				num += m_ItemList[i].GetPreferredWidth() + 5f;
+				offsetX += m_ItemList[i].GetPreferredWidth() + 5f;
 			}
 			RectTransform rectTransform = m_HorizontalLayoutGroup.transform as RectTransform;
 			Vector3 anchoredPosition3D = rectTransform.anchoredPosition3D;
-			anchoredPosition3D.x = (0f - num);
+			anchoredPosition3D.x = (0f - offsetX);
 			rectTransform.anchoredPosition = anchoredPosition3D;
 		}
 	}
@@ -157,11 +157,11 @@ public class ManualListView : MonoBehaviour
 	private ManualRewardElem CreateElems()
 	{
 		ManualRewardElem result = null;
-		GameObject gameObject = UnityEngine.Object.Instantiate(m_ManualRewardElemPreb);
-		result = gameObject.GetComponent<ManualRewardElem>();
-		Transform transform = gameObject.gameObject.transform;
-		transform.SetParent(m_HorizontalLayoutGroup.transform);
-		GlobalFunc.InitialTransform(transform);
+		GameObject elemObj = UnityEngine.Object.Instantiate(m_ManualRewardElemPreb);
+		result = elemObj.GetComponent<ManualRewardElem>();
+		Transform elemTran = elemObj.gameObject.transform;
+		elemTran.SetParent(m_HorizontalLayoutGroup.transform);
+		GlobalFunc.InitialTransform(elemTran);
 		return result;
 	}
 

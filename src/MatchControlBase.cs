@@ -151,11 +151,11 @@ public abstract class MatchControlBase : UIWindow
                 // of them are refreshed together.
                 if (m_MarkBasicPreb != null && m_MarkBasicRoot != null)
                 {
-                    GameObject obj2 = GameObject.Instantiate(m_MarkBasicPreb);
-                    obj2.transform.SetParent(m_MarkBasicRoot);
-                    obj2.transform.localPosition = new Vector3(0, 5, 0);
-                    obj2.transform.localScale = Vector3.one;
-                    m_MarkBasic = obj2.GetComponent<MarkPanelBasic>();
+                    GameObject basicObj = GameObject.Instantiate(m_MarkBasicPreb);
+                    basicObj.transform.SetParent(m_MarkBasicRoot);
+                    basicObj.transform.localPosition = new Vector3(0, 5, 0);
+                    basicObj.transform.localScale = Vector3.one;
+                    m_MarkBasic = basicObj.GetComponent<MarkPanelBasic>();
                 }
 
                 GameObject obj = GameObject.Instantiate(m_DramaStarPreb);

@@ -217,22 +217,22 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
 
     private void OnRecvChatNtf(ChatInfo chatNtf)
     {
-        GameObject obj2 = this.CheckCreateChatItem(chatNtf);
+        GameObject chatItem = this.CheckCreateChatItem(chatNtf);
         if ((((chatNtf.Channel == EChatChannel.SmallLoudSpeaker) || (chatNtf.Channel == EChatChannel.BigLoudSpeaker)) || (chatNtf.Channel == EChatChannel.XinDongSpeaker)) || (chatNtf.Channel == EChatChannel.ColorfulLoudSpeaker))
         {
-            obj2.transform.SetParent(this.m_LoudSpeakerContainer);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
+            chatItem.transform.SetParent(this.m_LoudSpeakerContainer);
+            chatItem.transform.localScale = Vector3.one;
+            chatItem.transform.localPosition = Vector3.zero;
             // New items go to sibling index 0, so the newest line is first in its container.
-            obj2.transform.SetSiblingIndex(0);
-            this.m_CurHornItems.Add(obj2);
+            chatItem.transform.SetSiblingIndex(0);
+            this.m_CurHornItems.Add(chatItem);
         }
         else
         {
-            obj2.transform.SetParent(this.m_MultipleContainer);
-            obj2.transform.localScale = Vector3.one;
-            obj2.transform.localPosition = Vector3.zero;
-            obj2.transform.SetSiblingIndex(0);
+            chatItem.transform.SetParent(this.m_MultipleContainer);
+            chatItem.transform.localScale = Vector3.one;
+            chatItem.transform.localPosition = Vector3.zero;
+            chatItem.transform.SetSiblingIndex(0);
             List<GameObject> activeElemsByType = this.m_ChatElemPool.GetActiveElemsByType(EChatElemType.MiniChatElem);
             // Caps the scroll list at 50 lines by recycling the element at index 0 of the pool's
             // active list once the count exceeds 50.
@@ -246,43 +246,43 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
 
     private GameObject CheckCreateChatItem(ChatInfo chatNtf)
     {
-        ChatElemBase base2;
+        ChatElemBase chatElem;
         if ((((chatNtf.Channel == EChatChannel.SmallLoudSpeaker) || (chatNtf.Channel == EChatChannel.BigLoudSpeaker)) || (chatNtf.Channel == EChatChannel.XinDongSpeaker)) || (chatNtf.Channel == EChatChannel.ColorfulLoudSpeaker))
         {
-            base2 = this.m_ChatElemPool.CreateChatElemByType(EChatElemType.HornMiniChatElem, this.m_HornMiniChatElemPrefab.gameObject);
+            chatElem = this.m_ChatElemPool.CreateChatElemByType(EChatElemType.HornMiniChatElem, this.m_HornMiniChatElemPrefab.gameObject);
             // 395 is the line width passed to both element types; totalWidth is unused here (0).
-            base2.RefreshUI(chatNtf, 395f, 0f);
+            chatElem.RefreshUI(chatNtf, 395f, 0f);
         }
         else
         {
-            base2 = this.m_ChatElemPool.CreateChatElemByType(EChatElemType.MiniChatElem, this.m_MiniChatElemPrefab.gameObject);
-            base2.RefreshUI(chatNtf, 395f, 0f);
+            chatElem = this.m_ChatElemPool.CreateChatElemByType(EChatElemType.MiniChatElem, this.m_MiniChatElemPrefab.gameObject);
+            chatElem.RefreshUI(chatNtf, 395f, 0f);
         }
-        return base2.gameObject;
+        return chatElem.gameObject;
     }
 
     private void RecaculateHornHeight()
     {
-        float num = 0f;
+        float hornHeight = 0f;
         List<GameObject> activeElemsByType = this.m_ChatElemPool.GetActiveElemsByType(EChatElemType.HornMiniChatElem);
         if (activeElemsByType == null)
         {
-            num = 0f;
+            hornHeight = 0f;
         }
         else
         {
-            int num2 = 0;
-            num2 = Mathf.Min(this.m_MaxHornNum, activeElemsByType.Count);
-            // Sums the heights of the last num2 active horn elements.
-            for (int i = activeElemsByType.Count - 1; i >= (activeElemsByType.Count - num2); i--)
+            int shownCount = 0;
+            shownCount = Mathf.Min(this.m_MaxHornNum, activeElemsByType.Count);
+            // Sums the heights of the last shownCount active horn elements.
+            for (int i = activeElemsByType.Count - 1; i >= (activeElemsByType.Count - shownCount); i--)
             {
-                num += activeElemsByType[i].GetComponent<ChatElemBase>().PreferedHeight;
+                hornHeight += activeElemsByType[i].GetComponent<ChatElemBase>().PreferedHeight;
             }
             // Each adjacent pair overlaps by 10. Two items of 60 give 60+60-10 = 110, and one item
-            // gives its own height. With no items, num2 is 0 and the result is +10.
-            num -= (num2 - 1) * 10;
+            // gives its own height. With no items, shownCount is 0 and the result is +10.
+            hornHeight -= (shownCount - 1) * 10;
         }
-        this.m_HornRectTransform.sizeDelta = new Vector2(this.m_HornRectTransform.sizeDelta.x, num);
+        this.m_HornRectTransform.sizeDelta = new Vector2(this.m_HornRectTransform.sizeDelta.x, hornHeight);
         // The panel height is read after a frame so the horn rect's layout has settled.
         base.StartCoroutine(this.ResetSize());
     }
@@ -300,10 +300,10 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
     private IEnumerator ResetSize()
     {
         yield return null;
-        RectTransform component = base.gameObject.GetComponent<RectTransform>();
+        RectTransform panelRect = base.gameObject.GetComponent<RectTransform>();
         // The panel height equals the horn rect's top edge, its y offset plus its height, so it
         // grows with the broadcasts.
-        component.sizeDelta = new Vector2(this.m_Bg.sizeDelta.x, this.m_HornRectTransform.anchoredPosition.y + this.m_HornRectTransform.sizeDelta.y);
+        panelRect.sizeDelta = new Vector2(this.m_Bg.sizeDelta.x, this.m_HornRectTransform.anchoredPosition.y + this.m_HornRectTransform.sizeDelta.y);
     }
 
     /// <summary>
@@ -311,17 +311,17 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
     /// </summary>
     public void AttachTo(Transform parentTran, bool top = false)
     {
-        RectTransform component = base.gameObject.GetComponent<RectTransform>();
-        component.SetParent(parentTran);
+        RectTransform panelRect = base.gameObject.GetComponent<RectTransform>();
+        panelRect.SetParent(parentTran);
         if (top)
         {
-            component.SetAsLastSibling();
+            panelRect.SetAsLastSibling();
         }
-        component.localScale = Vector3.one;
-        component.anchorMax = Vector2.zero;
-        component.anchorMin = Vector2.zero;
-        component.pivot = Vector2.zero;
-        component.anchoredPosition3D = Vector2.zero;
+        panelRect.localScale = Vector3.one;
+        panelRect.anchorMax = Vector2.zero;
+        panelRect.anchorMin = Vector2.zero;
+        panelRect.pivot = Vector2.zero;
+        panelRect.anchoredPosition3D = Vector2.zero;
         // Runs on GameMain's coroutine host, because this object may be inactive, and coroutines
         // cannot start on an inactive object.
         GameMain.maingame.StartCoroutine(this.SetSortingOrder());
@@ -353,10 +353,10 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
     /// </summary>
     public void Free()
     {
-        Transform transform = CommonUI.Instance.GetTransform();
-        if (base.transform.parent != transform)
+        Transform rootTran = CommonUI.Instance.GetTransform();
+        if (base.transform.parent != rootTran)
         {
-            base.transform.SetParent(transform);
+            base.transform.SetParent(rootTran);
         }
         this.ClearSortingOrder();
         this.HideUI();
@@ -364,11 +364,11 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
 
     private void ClearSortingOrder()
     {
-        Canvas component = base.gameObject.GetComponent<Canvas>();
-        if (component != null)
+        Canvas canvas = base.gameObject.GetComponent<Canvas>();
+        if (canvas != null)
         {
-            component.overrideSorting = false;
-            component.sortingOrder = 0;
+            canvas.overrideSorting = false;
+            canvas.sortingOrder = 0;
         }
     }
 
@@ -418,8 +418,8 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
         // meanwhile.
         if (GuideData.Instance.CurrentStep == EGuideStep.HornChat_ClickMiniChat)
         {
-            RectTransform component = base.gameObject.GetComponent<RectTransform>();
-            GuidePosData[] guidePosDataArr1 = new GuidePosData[] { new GuidePosData(component.position, component.rect) };
+            RectTransform panelRect = base.gameObject.GetComponent<RectTransform>();
+            GuidePosData[] guidePosDataArr1 = new GuidePosData[] { new GuidePosData(panelRect.position, panelRect.rect) };
             CommonUI.Instance.CommonGuide.ShowUI(base.transform, guidePosDataArr1, true);
         }
     }

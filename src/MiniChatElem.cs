@@ -87,16 +87,16 @@ public class MiniChatElem : ChatElemBase
         base.m_RichTextBox.TextColor = base.GetMiniColorByChannel(info.Channel);
         for (int i = 0; i < base.m_RichTextBox.Links.Count; i++)
         {
-            ChatLinkUI component = base.m_RichTextBox.Links[i].GetComponent<ChatLinkUI>();
-            if (component != null)
+            ChatLinkUI link = base.m_RichTextBox.Links[i].GetComponent<ChatLinkUI>();
+            if (link != null)
             {
                 // Links in the mini view lose their click handlers and are only recoloured.
-                component.RemoveEventTrigger();
-                component.SetLinkColor(this.m_MiniChatLinkColor);
+                link.RemoveEventTrigger();
+                link.SetLinkColor(this.m_MiniChatLinkColor);
             }
         }
-        RectTransform transform = base.gameObject.GetComponent<RectTransform>();
-        transform.sizeDelta = new Vector2(base.m_RichTextBox.PreferedWidth + this.m_StartX, base.m_RichTextBox.PreferedHeight);
+        RectTransform elemRect = base.gameObject.GetComponent<RectTransform>();
+        elemRect.sizeDelta = new Vector2(base.m_RichTextBox.PreferedWidth + this.m_StartX, base.m_RichTextBox.PreferedHeight);
         base.m_LayoutElement.preferredWidth = base.m_RichTextBox.PreferedWidth;
         base.m_LayoutElement.preferredHeight = base.m_RichTextBox.PreferedHeight;
     }

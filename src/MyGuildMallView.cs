@@ -193,9 +193,9 @@ public class MyGuildMallView : MonoBehaviour
     {
         this.m_ModelView.gameObject.SetActive(false);
         Vector2 size = this.m_ModelView.transform.GetComponent<RectTransform>().rect.size;
-        Camera component = this.m_Player.CreateUICamera(this.m_TopLeftShowModel.position, this.m_BottomRightShowModel.position, size);
+        Camera modelCamera = this.m_Player.CreateUICamera(this.m_TopLeftShowModel.position, this.m_BottomRightShowModel.position, size);
         this.m_FittingZoom.TargetPlayer = this.m_Player;
-        this.m_ModelView.texture = component.targetTexture;
+        this.m_ModelView.texture = modelCamera.targetTexture;
         this.m_ModelView.gameObject.SetActive(true);
     }
 
@@ -475,11 +475,11 @@ public class MyGuildMallView : MonoBehaviour
     /// </summary>
     public void ShowCurrentPage()
     {
-        int num = (this.m_CurrentPage - 1) * 9;
-        int num2 = ((num + 9) >= this.m_MailInfoList.Count) ? this.m_MailInfoList.Count : (num + 9);
+        int startIndex = (this.m_CurrentPage - 1) * 9;
+        int endIndex = ((startIndex + 9) >= this.m_MailInfoList.Count) ? this.m_MailInfoList.Count : (startIndex + 9);
         this.HideAll();
-        int index = num;
-        for (int i = 0; index < num2; i++)
+        int index = startIndex;
+        for (int i = 0; index < endIndex; i++)
         {
             this.m_MallItemList[i].gameObject.SetActive(true);
             this.m_MallItemList[i].ShowMallElement(this.m_MailInfoList[index]);

@@ -133,15 +133,15 @@ public class MyGuildMemberView : MonoBehaviour
         string text = this.m_SearchInputField.text;
         if ((text != null) && (text.Length > 0))
         {
-            ulong num;
-            if (ulong.TryParse(text, out num))
+            ulong playerId;
+            if (ulong.TryParse(text, out playerId))
             {
-                if (this.GuildInvitationView.CanInvite(num))
+                if (this.GuildInvitationView.CanInvite(playerId))
                 {
                     // The player is marked before the request goes out, so repeated clicks are
                     // caught by CanInvite.
-                    this.GuildInvitationView.MarkPlayerInvited(num);
-                    GuildLogic.Instance.InviteJoinDanceGroup(num);
+                    this.GuildInvitationView.MarkPlayerInvited(playerId);
+                    GuildLogic.Instance.InviteJoinDanceGroup(playerId);
                     this.m_SearchInputField.text = string.Empty;
                 }
                 else
@@ -208,12 +208,12 @@ public class MyGuildMemberView : MonoBehaviour
         {
             if (this.m_GuildInvitationView == null)
             {
-                GameObject obj2 = UnityEngine.Object.Instantiate(this.m_GuildInvitation.gameObject);
-                this.m_GuildInvitationView = obj2.GetComponent<GuildInvitationView>();
-                Transform transform = this.m_GuildInvitationView.transform;
-                transform.SetParent(this.m_GuildControl.transform);
-                transform.localPosition = Vector3.zero;
-                transform.localScale = Vector3.one;
+                GameObject viewObj = UnityEngine.Object.Instantiate(this.m_GuildInvitation.gameObject);
+                this.m_GuildInvitationView = viewObj.GetComponent<GuildInvitationView>();
+                Transform viewTran = this.m_GuildInvitationView.transform;
+                viewTran.SetParent(this.m_GuildControl.transform);
+                viewTran.localPosition = Vector3.zero;
+                viewTran.localScale = Vector3.one;
                 this.m_GuildInvitationView.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
                 this.m_GuildInvitationView.gameObject.SetActive(false);
             }

@@ -85,25 +85,25 @@ public class PuzzleRewardBox : MonoBehaviour
                         else
                         {
                             GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre);
-                            var transform = go.transform;
-                            transform.SetParent(m_Parent.transform);
-                            transform.localPosition = Vector3.zero;
-                            transform.localScale = Vector3.one;
-                            var component = go.GetComponent<DailyActivityRewardItem>();
-                            m_RewardItemList[i] = component;
-                            item = component;
+                            var itemTran = go.transform;
+                            itemTran.SetParent(m_Parent.transform);
+                            itemTran.localPosition = Vector3.zero;
+                            itemTran.localScale = Vector3.one;
+                            var rewardItem = go.GetComponent<DailyActivityRewardItem>();
+                            m_RewardItemList[i] = rewardItem;
+                            item = rewardItem;
                         }
                     }
                     else
                     {
                         GameObject go = MonoBehaviour.Instantiate(m_DailyItemPre);
-                        var transform = go.transform;
-                        transform.SetParent(m_Parent.transform);
-                        transform.localPosition = Vector3.zero;
-                        transform.localScale = Vector3.one;
-                        var component = go.GetComponent<DailyActivityRewardItem>();
-                        m_RewardItemList.Add(component);
-                        item = component;
+                        var itemTran = go.transform;
+                        itemTran.SetParent(m_Parent.transform);
+                        itemTran.localPosition = Vector3.zero;
+                        itemTran.localScale = Vector3.one;
+                        var rewardItem = go.GetComponent<DailyActivityRewardItem>();
+                        m_RewardItemList.Add(rewardItem);
+                        item = rewardItem;
                     }
 
                 }

@@ -26,19 +26,19 @@ public class ModifyRoomInfoWnd : MonoBehaviour
 
 	public void OnAffirmChange()
 	{
-		string text = this.m_RoomName.text;
-		string text2 = this.m_RoomPassWord.text;
+		string roomName = this.m_RoomName.text;
+		string password = this.m_RoomPassWord.text;
 		// Name must be at most 16 characters. An empty password is allowed; otherwise it must be
 		// digits only and at most 6 long.
-		if (text.Length <= 16)
+		if (roomName.Length <= 16)
 		{
-			if (text2.Length != 0)
+			if (password.Length != 0)
 			{
-				if (GlobalFunc.IsNumStr(text2))
+				if (GlobalFunc.IsNumStr(password))
 				{
-					if (text2.Length <= 6)
+					if (password.Length <= 6)
 					{
-						SceneLogic.Instance.PlayerChangeSceneBriefInfoReq(text, text2);
+						SceneLogic.Instance.PlayerChangeSceneBriefInfoReq(roomName, password);
 						this.Hide();
 					}
 					else
@@ -53,7 +53,7 @@ public class ModifyRoomInfoWnd : MonoBehaviour
 			}
 			else
 			{
-				SceneLogic.Instance.PlayerChangeSceneBriefInfoReq(text, text2);
+				SceneLogic.Instance.PlayerChangeSceneBriefInfoReq(roomName, password);
 				this.Hide();
 			}
 		}

@@ -273,12 +273,12 @@ public class PCommonLogic
     /// </summary>
     public static void CallPlatformMethod(string methodName, params string[] args)
     {
-         int num = 1;
+         int paraCount = 1;
          if (args != null)
          {
-             num += args.Length;
+             paraCount += args.Length;
          }
-         string[] paraArr = new string[num];
+         string[] paraArr = new string[paraCount];
          paraArr[0] = methodName;
          for (int i = 0; i < args.Length; i++)
          {
@@ -293,12 +293,12 @@ public class PCommonLogic
     public static string CallPlatformMethodString(string methodName, params string[] args)
     {
         string result = string.Empty;
-        int num = 1;
+        int paraCount = 1;
         if (args != null)
         {
-            num += args.Length;
+            paraCount += args.Length;
         }
-        string[] paraArr = new string[num];
+        string[] paraArr = new string[paraCount];
         paraArr[0] = methodName;
         for (int i = 0; i < args.Length; i++)
         {

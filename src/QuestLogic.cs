@@ -19,7 +19,7 @@ public class QuestLogic : LogicModule
     {
         get
         {
-            int num = 0;
+            int unreadCount = 0;
             // The keys are copied before the loop, so the dictionary is never enumerated directly
             // while it is read.
             List<int> list = new List<int>(this.m_QuestStatusDic.Keys);
@@ -28,10 +28,10 @@ public class QuestLogic : LogicModule
                 QuestInfoBody questInfoBody = this.m_QuestStatusDic[list[i]];
                 if (!questInfoBody.IsRead)
                 {
-                    num++;
+                    unreadCount++;
                 }
             }
-            return num;
+            return unreadCount;
         }
     }
 
@@ -39,7 +39,7 @@ public class QuestLogic : LogicModule
     {
         get
         {
-            int num = 0;
+            int finishedCount = 0;
             List<int> list = new List<int>(this.m_QuestStatusDic.Keys);
             for (int i = 0; i < list.Count; i++)
             {
@@ -47,10 +47,10 @@ public class QuestLogic : LogicModule
                 // Status 3 is the value this module counts as finished.
                 if (questInfoBody.Status == 3)
                 {
-                    num++;
+                    finishedCount++;
                 }
             }
-            return num;
+            return finishedCount;
         }
     }
 
@@ -73,12 +73,12 @@ public class QuestLogic : LogicModule
     public bool LoadAllTemplateBody()
     {
         List<int> list = new List<int>();
-        List<int> list2 = new List<int>(this.m_QuestStatusDic.Keys);
-        for (int i = 0; i < list2.Count; i++)
+        List<int> heldIds = new List<int>(this.m_QuestStatusDic.Keys);
+        for (int i = 0; i < heldIds.Count; i++)
         {
-            if (!this.m_QuestTemplateDic.ContainsKey(list2[i]))
+            if (!this.m_QuestTemplateDic.ContainsKey(heldIds[i]))
             {
-                list.Add(list2[i]);
+                list.Add(heldIds[i]);
             }
         }
         if (list.Count > 0)
@@ -91,7 +91,7 @@ public class QuestLogic : LogicModule
 
     public int GetFinishedQuestCount(EQuestFIlterType type)
     {
-        int num = 0;
+        int finishedCount = 0;
         // Quests whose template is not loaded yet are logged and left out of the count, not
         // counted as unknown.
         foreach (QuestInfoBody current in this.m_QuestStatusDic.Values)
@@ -103,7 +103,7 @@ public class QuestLogic : LogicModule
                 {
                     if (current.Status == 3)
                     {
-                        num++;
+                        finishedCount++;
                     }
                 }
             }
@@ -112,7 +112,7 @@ public class QuestLogic : LogicModule
                 GlobalFunc.LogError("GetFinishedQuestCount  have not get the quest template:" + current.TemplateId);
             }
         }
-        return num;
+        return finishedCount;
     }
 
     public EQuestFIlterType JudgeQuestTemplateBodyType(QuestTemplateBody info)
@@ -166,10 +166,10 @@ public class QuestLogic : LogicModule
     public List<QuestInfoTempalteBody> GetQuestByFilterType(EQuestFIlterType type)
     {
         List<QuestInfoTempalteBody> list = new List<QuestInfoTempalteBody>();
-        List<QuestInfoBody> list2 = new List<QuestInfoBody>(this.m_QuestStatusDic.Values);
-        for (int i = 0; i < list2.Count; i++)
+        List<QuestInfoBody> heldQuests = new List<QuestInfoBody>(this.m_QuestStatusDic.Values);
+        for (int i = 0; i < heldQuests.Count; i++)
         {
-            QuestInfoBody info = list2[i];
+            QuestInfoBody info = heldQuests[i];
             QuestTemplateBody questTemplateByTempId = this.GetQuestTemplateByTempId(info.TemplateId);
             if (questTemplateByTempId != null)
             {
@@ -489,55 +489,55 @@ public class QuestLogic : LogicModule
             {
                 // The quest id is converted before RemoveQuestById, because the lookup needs the
                 // entry that the removal deletes.
-                int num = this.ConverQuestIdToTemplateId(current.Key);
-                list.Add(num);
-                this.RemoveQuestById(num);
+                int templateId = this.ConverQuestIdToTemplateId(current.Key);
+                list.Add(templateId);
+                this.RemoveQuestById(templateId);
                 // 2016-6-29 新手行为统计埋点
                 if (SystemOnOffData.IsOn(SystemOnOffType.PlayerBehaviour))
                 {
-                    if (num == 147)
+                    if (templateId == 147)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 13;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 148)
+                    if (templateId == 148)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 21;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 150)
+                    if (templateId == 150)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 34;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 284)
+                    if (templateId == 284)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 55;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 1)
+                    if (templateId == 1)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 60;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 2)
+                    if (templateId == 2)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 68;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 151)
+                    if (templateId == 151)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 78;
                         ClientNet.SendMessage(info);
                     }
-                    if (num == 152)
+                    if (templateId == 152)
                     {
                         var info = new PlayerBehaviourReportReq();
                         info.behaviourId = 90;
@@ -599,12 +599,12 @@ public class QuestLogic : LogicModule
         this.AddQuestTemplateSet(getQuestTemplateInfoRsp.TemplateSet);
         List<int> list = new List<int>();
         // Checks again after merging, because the response may not cover every held quest.
-        List<int> list2 = new List<int>(this.m_QuestStatusDic.Keys);
-        for (int i = 0; i < list2.Count; i++)
+        List<int> heldIds = new List<int>(this.m_QuestStatusDic.Keys);
+        for (int i = 0; i < heldIds.Count; i++)
         {
-            if (!this.m_QuestTemplateDic.ContainsKey(list2[i]))
+            if (!this.m_QuestTemplateDic.ContainsKey(heldIds[i]))
             {
-                list.Add(list2[i]);
+                list.Add(heldIds[i]);
             }
         }
         if (list.Count <= 0)

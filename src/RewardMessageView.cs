@@ -46,12 +46,12 @@ public class RewardMessageView : MonoBehaviour
         // response filled in.
         if (rsp.announcementList.Count >= 1)
         {
-            List<object> list2 = new List<object>();
+            List<object> boardList = new List<object>();
             for (int j = 0; j < rsp.announcementList.Count; j++)
             {
-                list2.Add(rsp.announcementList[j]);
+                boardList.Add(rsp.announcementList[j]);
             }
-            this.m_BoardListView.RefreshData(list2);
+            this.m_BoardListView.RefreshData(boardList);
         }
         base.gameObject.SetActive(true);
     }

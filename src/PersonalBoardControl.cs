@@ -804,7 +804,7 @@ public class PersonalBoardControl : MonoBehaviour
     void HandleRemoveWishRsp(Protocol protocol)
     {
         PlayerRemoveWishRsp removeWishRsp = protocol.GetBody() as PlayerRemoveWishRsp;
-        if (removeWishRsp.errorCode == 0)
+        if (removeWishRsp.errorCode == Error.ErrorID.Success)
             m_PersonalInfoView.RemoveWishItem(removeWishRsp.wishId);
     }
 
@@ -815,7 +815,7 @@ public class PersonalBoardControl : MonoBehaviour
     void HandleGetWishItemRsp(Protocol protocol)
     {
         PlayerGetWishItemRsp removeWishRsp = protocol.GetBody() as PlayerGetWishItemRsp;
-        if (removeWishRsp.errorCode == 0)
+        if (removeWishRsp.errorCode == Error.ErrorID.Success)
             m_PersonalInfoView.RemoveWishItem(removeWishRsp.wishId);
     }
 

@@ -235,7 +235,7 @@ public class PlayerAttr : MonoBehaviour
     {
         // Errors are dropped silently; the wish list is replaced only when the requested player id
         // matches this object.
-        if ((uint)rsp.errorCode == 0)
+        if (rsp.errorCode == ErrorID.Success)
         {
             rsp.ntf.Decode();
             if (rsp.req.playerId == AttrData.RoleId)
@@ -249,7 +249,7 @@ public class PlayerAttr : MonoBehaviour
     private void HandleAddPopularityForSomeoneRsp(PlayerAddPopularityForSomeoneRsp rsp)
     {
         // The server value is cast to int, so a value above int.MaxValue would wrap negative.
-        if ((uint)rsp.errorCode == 0 && rsp.targetPlayerId == AttrData.RoleId)
+        if (rsp.errorCode == ErrorID.Success && rsp.targetPlayerId == AttrData.RoleId)
         {
             AttrData.Popularity = (int)rsp.popularityValue;
         }

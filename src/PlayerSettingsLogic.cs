@@ -67,7 +67,7 @@ public class PlayerSettingsLogic : LogicModule
         Protocols.PlayerSettingRsp rsp = (protocol.GetBody() as Protocols.PlayerSettingRsp);
         if (rsp != null)
         {
-            if (rsp.errorCode == 0)
+            if (rsp.errorCode == Error.ErrorID.Success)
             {
                 // The response echoes the request, so the local value is taken from rsp.req rather
                 // than from a separate result field. Any nonzero isOpen counts as on.
@@ -114,7 +114,7 @@ public class PlayerSettingsLogic : LogicModule
         {
             // A successful set-offset reply changes nothing here. The new value is expected to
             // arrive through the offset notify.
-            if (rsp.error != 0)
+            if (rsp.error != Error.ErrorID.Success)
             {
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(
                 new TipsBoxContent(SystemTips.GetTipsContent(rsp.error.ToString()),

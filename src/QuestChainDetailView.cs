@@ -59,7 +59,7 @@ public class QuestChainDetailView : UINetBehaviour
         PublishTaskRsp rsp = netmsg.GetBody() as PublishTaskRsp;
         // A null body or a non-zero error code leaves the button and the published flag as they
         // were.
-        if (rsp != null && rsp.error_code == 0)
+        if (rsp != null && rsp.error_code == Error.ErrorID.Success)
         {
             m_BtnTxts.text = SystemTips.GetTipsContent("Manual_TaskPushed");
             // m_PublistList is indexed by the quest id, so that id must already be a valid index

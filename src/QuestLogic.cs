@@ -622,7 +622,7 @@ public class QuestLogic : LogicModule
         ResetQuestRsp resetQuestRsp = protocol.GetBody() as ResetQuestRsp;
         // Reset, read and accept only show a tip on failure. On success the quest state arrives
         // through the sync messages.
-        if (resetQuestRsp != null && resetQuestRsp.Result != 0)
+        if (resetQuestRsp != null && resetQuestRsp.Result != Protocols.Error.ErrorID.Success)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(resetQuestRsp.Result.ToString()), string.Empty, null));
         }
@@ -631,7 +631,7 @@ public class QuestLogic : LogicModule
     private void OnHandleReadQuestRsp(Protocols.Protocol protocol)
     {
         ReadQuestRsp readQuestRsp = protocol.GetBody() as ReadQuestRsp;
-        if (readQuestRsp != null && readQuestRsp.Result != 0)
+        if (readQuestRsp != null && readQuestRsp.Result != Protocols.Error.ErrorID.Success)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(readQuestRsp.Result.ToString()), string.Empty, null));
         }
@@ -640,7 +640,7 @@ public class QuestLogic : LogicModule
     private void OnHandleAcceptQuestRsp(Protocols.Protocol protocol)
     {
         AcceptQuestRsp acceptQuestRsp = protocol.GetBody() as AcceptQuestRsp;
-        if (acceptQuestRsp != null && acceptQuestRsp.Result != 0)
+        if (acceptQuestRsp != null && acceptQuestRsp.Result != Protocols.Error.ErrorID.Success)
         {
             CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(SystemTips.GetTipsContent(acceptQuestRsp.Result.ToString()), string.Empty, null));
         }

@@ -268,7 +268,7 @@ public class RankUIControl : UIWindow
                 ChangeUIState(EUIState.Ready);
             }
             
-            if (rsp.errorCode != 0)
+            if (rsp.errorCode != Error.ErrorID.Success)
             {
                 string str = SystemTips.GetTipsContent((rsp.errorCode).ToString());
                 CommonUI.Instance.TipsBox.ShowOKTipsBox(new TipsBoxContent(str, string.Empty, null, false), null, false);

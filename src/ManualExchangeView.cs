@@ -201,23 +201,17 @@ public class ManualExchangeView : MonoBehaviour
 	/// </summary>
 	private float GetMinute(float time)
 	{
-		float result = 0f;
-		result = (time - time % 60f) / 60f;
-		return result;
+		return (time - time % 60f) / 60f;
 	}
 
 	private float GetHour(float time)
 	{
-		float result = 0f;
-		result = (time - time % 3600f) / 3600f;
-		return result;
+		return (time - time % 3600f) / 3600f;
 	}
 
 	private float GetDay(float time)
 	{
-		float result = 0f;
-		result = (time - time % 86400f) / 86400f;
-		return result;
+		return (time - time % 86400f) / 86400f;
 	}
 
 	public void InitUI(int curPoints, EExchangeQuestState state, ExchangeQuestTemplate template)

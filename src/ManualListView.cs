@@ -156,9 +156,8 @@ public class ManualListView : MonoBehaviour
 
 	private ManualRewardElem CreateElems()
 	{
-		ManualRewardElem result = null;
 		GameObject elemObj = UnityEngine.Object.Instantiate(m_ManualRewardElemPreb);
-		result = elemObj.GetComponent<ManualRewardElem>();
+		ManualRewardElem result = elemObj.GetComponent<ManualRewardElem>();
 		Transform elemTran = elemObj.gameObject.transform;
 		elemTran.SetParent(m_HorizontalLayoutGroup.transform);
 		GlobalFunc.InitialTransform(elemTran);

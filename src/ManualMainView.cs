@@ -121,25 +121,19 @@ public class ManualMainView : MonoBehaviour
 
     private float GetMinute(float time)
     {
-        float minute = 0f;
         // Removes the remainder before dividing, so the result is a whole count that is rounded
         // down. For example, 150 gives (150 - 30) / 60 = 2.
-        minute = ((time - time % 60) / 60);
-        return minute;
+        return ((time - time % 60) / 60);
     }
 
     private float GetHour(float time)
     {
-        float hour = 0f;
-        hour = ((time - time % 3600) / 3600);
-        return hour;
+        return ((time - time % 3600) / 3600);
     }
 
     private float GetDay(float time)
     {
-        float day = 0f;
-        day = ((time - time % 86400) / 86400);
-        return day;
+        return ((time - time % 86400) / 86400);
     }
 
     public void InitView(int level, float exp, bool isHonor)

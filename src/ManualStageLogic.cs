@@ -369,9 +369,7 @@ public class ManualStageLogic: LogicModule
 
         UIManager.DestroyAllUI();
 
-        IEnumerator it = null;
-
-        it = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator it = SceneLoader.LoadStageScene("NewWorldMap");
 
         while (it.MoveNext())
         {

@@ -271,8 +271,7 @@ public class MiniChatControl : MonoBehaviour, IStaticAttachedCommonUI
         }
         else
         {
-            int shownCount = 0;
-            shownCount = Mathf.Min(this.m_MaxHornNum, activeElemsByType.Count);
+            int shownCount = Mathf.Min(this.m_MaxHornNum, activeElemsByType.Count);
             // Sums the heights of the last shownCount active horn elements.
             for (int i = activeElemsByType.Count - 1; i >= (activeElemsByType.Count - shownCount); i--)
             {

@@ -682,11 +682,7 @@ public class MoMoMallControl : UIWindow
 
     public bool IsOnCloth(StaticData.ItemStaticData clothRes)
     {
-        bool flag = false;
-
-        flag = GetCurPlayer().RoleFitting.IsOnCloth(clothRes);
-
-        return flag;
+        return GetCurPlayer().RoleFitting.IsOnCloth(clothRes);
     }
 
     public void RefreshCartTips()

@@ -87,8 +87,7 @@ public class MyGuildMemberItem : MonoBehaviour
     {
         if (time <= 60)
         {
-            int num = time;
-            UIText.text = num + SystemTips.GetTipsContent("Guild_MemberInfoSecondsAgo");
+            UIText.text = time + SystemTips.GetTipsContent("Guild_MemberInfoSecondsAgo");
         }
         else if ((time <= 0xe10) && (time > 60))
         {

@@ -106,9 +106,7 @@ public class PAndroidInterface
             return default(T);
         }
 
-		T val = default(T);
-		val = clazzObject.Call<T>(methodName, methodParams);
-		return val;
+		return clazzObject.Call<T>(methodName, methodParams);
 	}
 
 	// call static

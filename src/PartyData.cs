@@ -280,14 +280,12 @@ public class PartyData
     public List<int> GetSceneObjIDList()
     {
         // Returns a copy of the keys, so callers may change the list without affecting the table.
-        List<int> list = new List<int>(m_SceneObjDic.Keys);
-        return list;
+        return new List<int>(m_SceneObjDic.Keys);
     }
 
     public List<int> GetMenuEntryIdList()
     {
-        List<int> list = new List<int>(m_MenuGroupDic.Keys);
-        return list;
+        return new List<int>(m_MenuGroupDic.Keys);
     }
 
     public BarbecueMenuEntry GetMenuGroupEntryById(int id)
@@ -312,8 +310,7 @@ public class PartyData
 
     public List<int> GetFacilityIdList()
     {
-        List<int> list = new List<int>(m_FacilityDic.Keys);
-        return list;
+        return new List<int>(m_FacilityDic.Keys);
 
     }
     public SceneFacilityEntry GetFacilityById(int id)
@@ -328,8 +325,7 @@ public class PartyData
 
     public List<int> GetNpcIdList()
     {
-        List<int> list = new List<int>(m_NpcDic.Keys);
-        return list;
+        return new List<int>(m_NpcDic.Keys);
 
     }
     public SceneNPCEntry GetNpcDataById(int id)
@@ -344,8 +340,7 @@ public class PartyData
 
     public List<int> GetSceneIdList()
     {
-        List<int> list = new List<int>(m_SceneDic.Keys);
-        return list;
+        return new List<int>(m_SceneDic.Keys);
     }
 
     public PartySceneEntry GetSceneDataById(int id)

@@ -579,8 +579,7 @@ public class PartyLogic : LogicModule
     // 获得所有玩家
     public List<PartyPlayerInfor> GetAllPlayer()
     {
-        List<PartyPlayerInfor> list = new List<PartyPlayerInfor>(m_PlayerDic.Values);
-        return list;
+        return new List<PartyPlayerInfor>(m_PlayerDic.Values);
     }
 
     // 获得观众

@@ -86,8 +86,7 @@ public class PhotoInfo
         string[] split = oldName.Split('_');
         if (split.Length == 3)
         {
-            string ret = split[0] + "_" + split[1] + "_" + ((int)photoType);
-            return ret;
+            return split[0] + "_" + split[1] + "_" + ((int)photoType);
         }
         else
         {

@@ -163,9 +163,7 @@ public class QuickBuyControl : CommonItemBase
     /// </summary>
     private int GetDay(int time)
     {
-        int day = 0;
-        day = (time - time % (3600 * 24)) / (3600 * 24);
-        return day;
+        return (time - time % (3600 * 24)) / (3600 * 24);
     }
 
     /// <summary>

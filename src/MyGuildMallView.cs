@@ -437,7 +437,7 @@ public class MyGuildMallView : MonoBehaviour
     public void SetPagination(List<MallItem> itemList)
     {
         this.m_MailInfoList = itemList;
-        this.m_TotalPage = ((this.m_MailInfoList.Count % 9) > 0) ? ((this.m_MailInfoList.Count / 9) + 1) : (this.m_MailInfoList.Count / 9);
+        this.m_TotalPage = ((this.m_MailInfoList.Count % m_merPageCount) > 0) ? ((this.m_MailInfoList.Count / m_merPageCount) + 1) : (this.m_MailInfoList.Count / m_merPageCount);
         if (this.m_TotalPage < 1)
         {
             this.m_TotalPage = 1;
@@ -475,8 +475,8 @@ public class MyGuildMallView : MonoBehaviour
     /// </summary>
     public void ShowCurrentPage()
     {
-        int startIndex = (this.m_CurrentPage - 1) * 9;
-        int endIndex = ((startIndex + 9) >= this.m_MailInfoList.Count) ? this.m_MailInfoList.Count : (startIndex + 9);
+        int startIndex = (this.m_CurrentPage - 1) * m_merPageCount;
+        int endIndex = ((startIndex + m_merPageCount) >= this.m_MailInfoList.Count) ? this.m_MailInfoList.Count : (startIndex + m_merPageCount);
         this.HideAll();
         int index = startIndex;
         for (int i = 0; index < endIndex; i++)

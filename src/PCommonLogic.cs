@@ -116,10 +116,9 @@ public class PCommonLogic
 
     public static void SendLoginOutMessage(PCallback cb)
     {
-        bool hasthirdexit = false;
         // cb runs here only when the platform reports no exit flow of its own; otherwise this
         // method never invokes it.
-        hasthirdexit = PAndroidInterface.CallStaticMethod<bool>("com.ixlefen.common.inface.SDKManager", "hasThirdExit");
+        bool hasthirdexit = PAndroidInterface.CallStaticMethod<bool>("com.ixlefen.common.inface.SDKManager", "hasThirdExit");
         if (!hasthirdexit)
         {
             if (cb != null)

@@ -919,9 +919,8 @@ public class PartyLogic : LogicModule
         UIManager.DestroyAllUI();
         //清数据
         ClearData();
-        IEnumerator itor = null;
         //进入世界
-        itor = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
 
         while (itor.MoveNext())
         {

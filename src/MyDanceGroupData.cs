@@ -559,7 +559,7 @@ public class MyDanceGroupData
         {
             m_MemberInfoSelf.contribution = ntf.MemberInfo.contribution;
         }
-        if (ntf.MemberInfo.job!=0)
+        if (ntf.MemberInfo.job!=EDGJob.None)
         {
             m_MemberInfoSelf.job = ntf.MemberInfo.job;
         }

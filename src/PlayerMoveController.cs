@@ -56,7 +56,7 @@ public class PlayerMoveController : MonoBehaviour
         m_ScreenMovementSpace = Quaternion.Euler(0, m_CameraRotationPointTran.eulerAngles.y, 0);
         m_ScreenMovementForward = m_ScreenMovementSpace * Vector3.forward;
         m_ScreenMovementRight = m_ScreenMovementSpace * Vector3.right;
-        if (this.gameObject.layer != 13)
+        if (this.gameObject.layer != (int)EGameLayer.Player_UIBody)
         {
             SendMoveMsg(m_MovementMotor.movementDirection, m_MainPlayerTran.position, m_MainPlayerTran.rotation.eulerAngles.y);
         }
@@ -103,7 +103,7 @@ public class PlayerMoveController : MonoBehaviour
 
             // Layer 13 objects never send. While moving, a message goes out once 0.3 s has
             // accumulated, and on stopping exactly one message reports the resting position.
-            if (gameObject.layer != 13)
+            if (gameObject.layer != (int)EGameLayer.Player_UIBody)
             {
                 if (m_MovementMotor.IsMoving)
                 {

@@ -183,14 +183,14 @@ public class ManualExchangeView : MonoBehaviour
 		else if (dueTime <= 86400f && dueTime > 3600f)
 		{
 			float hour = GetHour(dueTime);
-			float minute2 = GetMinute(dueTime % 3600f);
-			text = hour + SystemTips.GetTipsContent("All_Hour") + minute2 + SystemTips.GetTipsContent("All_Minute");
+			float minuteOfHour = GetMinute(dueTime % 3600f);
+			text = hour + SystemTips.GetTipsContent("All_Hour") + minuteOfHour + SystemTips.GetTipsContent("All_Minute");
 		}
 		else if (dueTime > 86400f)
 		{
 			float day = GetDay(dueTime);
-			float hour2 = GetHour(dueTime % 86400f);
-			text = day + SystemTips.GetTipsContent("All_Day") + hour2 + SystemTips.GetTipsContent("All_Hour");
+			float hourOfDay = GetHour(dueTime % 86400f);
+			text = day + SystemTips.GetTipsContent("All_Day") + hourOfDay + SystemTips.GetTipsContent("All_Hour");
 		}
 		UIText.text = text;
 	}

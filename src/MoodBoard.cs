@@ -78,13 +78,13 @@ public class MoodBoard : MonoBehaviour
                     PlayerPrefs.SetInt(GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId + "Signin", 9);
                 }
 
-                SignInReq req3 = new SignInReq();
-                req3.istoday = SignInData.Instance.IsToday;
+                SignInReq signInReq = new SignInReq();
+                signInReq.istoday = SignInData.Instance.IsToday;
                 // Stored now but sent only by HandleSignInRsp once the sign-in reply succeeds.
                 m_SetSignInMoodReq = new SetSignInMoodReq();
                 m_SetSignInMoodReq.month = SignInData.Instance.Month;
                 m_SetSignInMoodReq.moodId = m_MoodItems[i].MoodId;
-                ClientNet.SendMessage(req3);
+                ClientNet.SendMessage(signInReq);
                 CommonUI.Instance.NetWaitControl.StartWaiting(new ProtoID[] { ProtoID.CMD_SIGNIN_SIGN_IN_RSP }, true);
                 // Only the first toggled item is used.
                 return;

@@ -52,8 +52,8 @@ public class MyGuildMemberItem : MonoBehaviour
         // For friends, the online flag comes from the friend list rather than the member info.
         if (FriendLogic.Instance.GetRelationById(info.id) == ERelationType.Friend)
         {
-            WrapFriendInfo info2 = FriendLogic.Instance.WrapFriends[info.id];
-            isOnline = info2.friendInfo.isOnline;
+            WrapFriendInfo wrapFriend = FriendLogic.Instance.WrapFriends[info.id];
+            isOnline = wrapFriend.friendInfo.isOnline;
         }
         else
         {

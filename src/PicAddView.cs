@@ -77,17 +77,17 @@ public class PicAddView : MonoBehaviour
     {
         // The callback's string argument is not read. The result is located only by this fixed
         // path.
-        string str2 = GlobalDefine.AppDir + GlobalDefine.s_PhotoThirdMidDir + "/CaptureTextureTmp.jpg";
-        if (File.Exists(str2))
+        string capturePath = GlobalDefine.AppDir + GlobalDefine.s_PhotoThirdMidDir + "/CaptureTextureTmp.jpg";
+        if (File.Exists(capturePath))
         {
             // Runs on GameMain.maingame, so the upload keeps going after the next line deactivates
             // this panel.
-            GameMain.maingame.StartCoroutine(this.UploadPhoto(str2));
+            GameMain.maingame.StartCoroutine(this.UploadPhoto(capturePath));
             base.gameObject.SetActive(false);
         }
         else
         {
-            GlobalFunc.LogError("file is not exist:" + str2);
+            GlobalFunc.LogError("file is not exist:" + capturePath);
         }
     }
     private IEnumerator UploadPhoto(string filePath)

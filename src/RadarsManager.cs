@@ -65,8 +65,7 @@ public class RadarsManager : MonoBehaviour
                     new TipsBoxContent(SystemTips.GetTipsContent("Party_WhetherCancelInteractive", paramList)),
                     () =>
                     {
-                        PlayerInteractionReq req;
-                        req = new PlayerInteractionReq();
+                        PlayerInteractionReq req = new PlayerInteractionReq();
                         req.cmd = EInteractionCmd.Seat;
                         // A Seat command with argument 0 is what this screen sends to stand up.
                         req.iArg = 0;
@@ -79,8 +78,7 @@ public class RadarsManager : MonoBehaviour
                 return;
             }
         }
-        PlayerInteractionReq req1;
-        req1 = new PlayerInteractionReq();
+        PlayerInteractionReq req1 = new PlayerInteractionReq();
         req1.cmd = EInteractionCmd.Seat;
         req1.iArg = 0;
         if (playerInfo != null)

@@ -78,14 +78,14 @@ public class RadarsManager : MonoBehaviour
                 return;
             }
         }
-        PlayerInteractionReq req1 = new PlayerInteractionReq();
-        req1.cmd = EInteractionCmd.Seat;
-        req1.iArg = 0;
+        PlayerInteractionReq standUpReq = new PlayerInteractionReq();
+        standUpReq.cmd = EInteractionCmd.Seat;
+        standUpReq.iArg = 0;
         if (playerInfo != null)
         {
-            req1.targetId = (ulong)playerInfo.m_InteractiveObjId;
+            standUpReq.targetId = (ulong)playerInfo.m_InteractiveObjId;
         }
-        ClientNet.SendMessage(req1);
+        ClientNet.SendMessage(standUpReq);
     }
 
     private bool m_bCountDonwInvite;

@@ -11,10 +11,8 @@ public class PositionMenuShareHelper
     {
         // Half of the gap in disPos is used as the margin on each side. For example, disPos.x of
         // 20 gives a margin of 10.
-        float marginRight = disPos.x / 2f;
-        float marginLeft = disPos.x / 2f;
-        float marginBottom = disPos.y / 2f;
-        float marginTop = disPos.y / 2f;
+        float marginX = disPos.x / 2f;
+        float marginY = disPos.y / 2f;
         GameFacade instance = GameFacade.Instance;
         // Shifts the button position to its center whatever its pivot. For example, x 100, width
         // 50 and pivot 0 give a center of 125.
@@ -26,25 +24,25 @@ public class PositionMenuShareHelper
         left = (float)((double)left + (double)btnSize.x * (-0.5 - 0.5 + (double)btnPivot.x));
         x = (float)((double)x + (double)btnSize.x * (0.5 + 0.5 - (double)btnPivot.x));
         Vector2 sceneSize = new Vector2(instance.GetSceneWidth(), instance.GetSceneHeight());
-        left += marginLeft;
-        x += marginRight;
+        left += marginX;
+        x += marginX;
         x += panelSize.x;
         // If the panel would pass the right edge of a centered scene, it flips to the button's
         // left side instead.
         if (x > sceneSize.x / 2f)
         {
-            left = btnPos.x - btnSize.x / 2f - panelSize.x - marginLeft;
+            left = btnPos.x - btnSize.x / 2f - panelSize.x - marginX;
             x = left + panelSize.x;
         }
         // If it still passes the left edge, it clamps to that edge and drops half a button height.
         if (left < (0f - sceneSize.x) / 2f)
         {
-            left = (0f - sceneSize.x) / 2f + marginTop;
+            left = (0f - sceneSize.x) / 2f + marginY;
             x = left + panelSize.x;
             y -= btnSize.y / 2f;
         }
         y = (float)((double)y - (double)btnSize.y * (0.5 + 0.5 - (double)btnPivot.y));
-        y -= marginBottom;
+        y -= marginY;
         y -= panelSize.y;
         float startY = y;
         // When the panel falls below the scene, it is pulled back up. Within 300 units of the
@@ -53,7 +51,7 @@ public class PositionMenuShareHelper
         // toward the center.
         if (y < (0f - sceneSize.y) / 2f)
         {
-            float bottomLimit = (0f - sceneSize.y) / 2f + marginBottom;
+            float bottomLimit = (0f - sceneSize.y) / 2f + marginY;
             if (Mathf.Abs(startY - bottomLimit) < 300f)
             {
                 y = bottomLimit + panelSize.y;
@@ -62,8 +60,8 @@ public class PositionMenuShareHelper
             }
             else
             {
-                float belowButtonY = btnPos.y - btnSize.y / 2f - panelSize.y - marginBottom;
-                float aboveButtonY = btnPos.y + btnSize.y / 2f + panelSize.y + marginTop;
+                float belowButtonY = btnPos.y - btnSize.y / 2f - panelSize.y - marginY;
+                float aboveButtonY = btnPos.y + btnSize.y / 2f + panelSize.y + marginY;
                 if (Mathf.Abs(startY - belowButtonY) < Mathf.Abs(aboveButtonY - startY))
                 {
                     y = belowButtonY + panelSize.y;

@@ -11,10 +11,8 @@ public static class PositionMenuShareHelper2
     {
         // Each margin is half of the disPos gap. Here the vertical value is computed first, but
         // the arithmetic matches the sibling class.
-        float marginBottom = disPos.y / 2f;
-        float marginTop = disPos.y / 2f;
-        float marginRight = disPos.x / 2f;
-        float marginLeft = disPos.x / 2f;
+        float marginY = disPos.y / 2f;
+        float marginX = disPos.x / 2f;
         GameFacade instance = GameFacade.Instance;
         float x = btnPos.x + btnSize.x * (0.5f - btnPivot.x);
         float left = btnPos.x + btnSize.x * (0.5f - btnPivot.x);
@@ -24,26 +22,26 @@ public static class PositionMenuShareHelper2
         Vector2 sceneSize = new Vector2(instance.GetSceneWidth(), instance.GetSceneHeight());
         // left is the panel's left edge, one margin plus a panel width left of the button. x holds
         // the right-hand bound.
-        x += marginRight;
-        left -= marginLeft;
+        x += marginX;
+        left -= marginX;
         left -= panelSize.x;
         // If the panel overflows the left edge, it flips to the right of the button; x then
         // becomes left minus the panel width.
         if (left < (0f - sceneSize.x) / 2f)
         {
-            left = btnPos.x + btnSize.x / 2f + marginLeft;
+            left = btnPos.x + btnSize.x / 2f + marginX;
             x = left - panelSize.x;
         }
         // If x passes the right edge, the panel clamps to the left scene edge and drops half a
         // button height.
         if (x > sceneSize.x / 2f)
         {
-            left = (0f - sceneSize.x) / 2f + marginLeft;
+            left = (0f - sceneSize.x) / 2f + marginX;
             x = left - panelSize.x;
             y -= btnSize.y / 2f;
         }
         y = (float)((double)y - (double)btnSize.y * (0.5 + 0.5 - (double)btnPivot.y));
-        y -= marginBottom;
+        y -= marginY;
         y -= panelSize.y;
         float startY = y;
         // If the panel falls below the bottom, it goes to the bottom limit when within 300 units,
@@ -51,7 +49,7 @@ public static class PositionMenuShareHelper2
         // plus 10 away from the side given by the sign of x.
         if (y < (0f - sceneSize.y) / 2f)
         {
-            float bottomLimit = (0f - sceneSize.y) / 2f + marginTop;
+            float bottomLimit = (0f - sceneSize.y) / 2f + marginY;
             if (Mathf.Abs(startY - bottomLimit) < 300f)
             {
                 y = bottomLimit + panelSize.y;
@@ -59,8 +57,8 @@ public static class PositionMenuShareHelper2
             }
             else
             {
-                float belowButtonY = btnPos.y - btnSize.y / 2f - panelSize.y - marginTop;
-                float aboveButtonY = btnPos.y + btnSize.y / 2f + panelSize.y + marginBottom;
+                float belowButtonY = btnPos.y - btnSize.y / 2f - panelSize.y - marginY;
+                float aboveButtonY = btnPos.y + btnSize.y / 2f + panelSize.y + marginY;
                 if (Mathf.Abs(startY - belowButtonY) < Mathf.Abs(aboveButtonY - startY))
                 {
                     y = belowButtonY + panelSize.y;

@@ -880,8 +880,8 @@ public class MyGuildControl : UIWindow
 
     void OnHandleRenameGuildRsp(Protocol netmsg)
     {
-        RenameGuildRsp readRsp = netmsg.GetBody() as RenameGuildRsp;
-        if (readRsp != null)
+        RenameGuildRsp renameRsp = netmsg.GetBody() as RenameGuildRsp;
+        if (renameRsp != null)
         {
             m_MyGuildInfoView.InitGuildInfo();
         }

@@ -814,9 +814,9 @@ public class PersonalBoardControl : MonoBehaviour
     /// </summary>
     void HandleGetWishItemRsp(Protocol protocol)
     {
-        PlayerGetWishItemRsp removeWishRsp = protocol.GetBody() as PlayerGetWishItemRsp;
-        if (removeWishRsp.errorCode == Error.ErrorID.Success)
-            m_PersonalInfoView.RemoveWishItem(removeWishRsp.wishId);
+        PlayerGetWishItemRsp getWishItemRsp = protocol.GetBody() as PlayerGetWishItemRsp;
+        if (getWishItemRsp.errorCode == Error.ErrorID.Success)
+            m_PersonalInfoView.RemoveWishItem(getWishItemRsp.wishId);
     }
 
     void HandlePlayerBuffNtf()

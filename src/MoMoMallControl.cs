@@ -682,11 +682,7 @@ public class MoMoMallControl : UIWindow
 
     public bool IsOnCloth(StaticData.ItemStaticData clothRes)
     {
-        bool flag = false;
-
-        flag = GetCurPlayer().RoleFitting.IsOnCloth(clothRes);
-
-        return flag;
+        return GetCurPlayer().RoleFitting.IsOnCloth(clothRes);
     }
 
     public void RefreshCartTips()
@@ -1369,9 +1365,9 @@ public class MoMoMallControl : UIWindow
         }
     }
 
-    void SetCoupleButtonState(bool flag)
+    void SetCoupleButtonState(bool interactable)
     {
-        m_CoupleButton.interactable = flag;
+        m_CoupleButton.interactable = interactable;
         m_IsCouple = false;
         m_CoupleImage.gameObject.SetActive(false);
     }

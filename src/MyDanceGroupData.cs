@@ -559,7 +559,7 @@ public class MyDanceGroupData
         {
             m_MemberInfoSelf.contribution = ntf.MemberInfo.contribution;
         }
-        if (ntf.MemberInfo.job!=0)
+        if (ntf.MemberInfo.job!=EDGJob.None)
         {
             m_MemberInfoSelf.job = ntf.MemberInfo.job;
         }
@@ -784,7 +784,7 @@ public class MyDanceGroupData
     {
         // Only a response with error code 0 is stored; on failure the previous sign-in data is
         // kept.
-        if (rsp.Error == 0)
+        if (rsp.Error == Error.ErrorID.Success)
         {
             m_DGSignInInfo = rsp;
         }
@@ -814,7 +814,7 @@ public class MyDanceGroupData
     {
         // Only a response with error code 0 is stored; on failure the previous mission data is
         // kept.
-        if (rsp.Error == 0)
+        if (rsp.Error == Error.ErrorID.Success)
         {
             m_DGMissionInfo = rsp;
         }

@@ -52,8 +52,8 @@ public class MyGuildMemberItem : MonoBehaviour
         // For friends, the online flag comes from the friend list rather than the member info.
         if (FriendLogic.Instance.GetRelationById(info.id) == ERelationType.Friend)
         {
-            WrapFriendInfo info2 = FriendLogic.Instance.WrapFriends[info.id];
-            isOnline = info2.friendInfo.isOnline;
+            WrapFriendInfo wrapFriend = FriendLogic.Instance.WrapFriends[info.id];
+            isOnline = wrapFriend.friendInfo.isOnline;
         }
         else
         {
@@ -87,8 +87,7 @@ public class MyGuildMemberItem : MonoBehaviour
     {
         if (time <= 60)
         {
-            int num = time;
-            UIText.text = num + SystemTips.GetTipsContent("Guild_MemberInfoSecondsAgo");
+            UIText.text = time + SystemTips.GetTipsContent("Guild_MemberInfoSecondsAgo");
         }
         else if ((time <= 0xe10) && (time > 60))
         {

@@ -579,8 +579,7 @@ public class PartyLogic : LogicModule
     // 获得所有玩家
     public List<PartyPlayerInfor> GetAllPlayer()
     {
-        List<PartyPlayerInfor> list = new List<PartyPlayerInfor>(m_PlayerDic.Values);
-        return list;
+        return new List<PartyPlayerInfor>(m_PlayerDic.Values);
     }
 
     // 获得观众
@@ -920,9 +919,8 @@ public class PartyLogic : LogicModule
         UIManager.DestroyAllUI();
         //清数据
         ClearData();
-        IEnumerator itor = null;
         //进入世界
-        itor = SceneLoader.LoadStageScene("NewWorldMap");
+        IEnumerator itor = SceneLoader.LoadStageScene("NewWorldMap");
 
         while (itor.MoveNext())
         {

@@ -262,12 +262,12 @@ public class ActivityContent : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // Hiding also stops the list build, closes the intro popup and releases the guide overlay
         // when this view holds it.
-        if(!flag)
+        if(!visible)
         {
             if (m_Mycoroutine != null)
             {

@@ -35,9 +35,9 @@ public class ActivityDetailBase : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public virtual void SetViewVisible(bool flag)
+    public virtual void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void BackToTop()

@@ -89,11 +89,11 @@ public class ActivityNewMessage : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
-        if (!flag)
+        if (!visible)
         {
            ReleaseAtlas();
         }

@@ -76,12 +76,12 @@ public class ActivityNewsTab : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
         // Hiding also releases the atlas; the icon reappears only after InitTab loads it again.
-        if (!flag)
+        if (!visible)
         {
             IsSelected = false;
             if (m_AtlasLoader != null)

@@ -171,13 +171,13 @@ public class ActivityNewsTabGroup : MonoBehaviour {
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // The parent is switched on and off as well; on show, the list scrolls back to the top.
-        gameObject.transform.parent.gameObject.SetActive(flag);
+        gameObject.transform.parent.gameObject.SetActive(visible);
 
-        if (flag)
+        if (visible)
         {
             Vector3 pos = gameObject.GetComponent<RectTransform>().anchoredPosition3D;       
             pos.y = 0;

@@ -118,11 +118,11 @@ public class ActivityTab : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
-        if (!flag)
+        if (!visible)
         {
             IsSelected = false;
             if (m_AtlasLoader != null)

@@ -153,11 +153,11 @@ public class ActivityTabGroup : MonoBehaviour
 		}
 	}
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
-        if (flag)
+        if (visible)
         {
             Vector3 pos = gameObject.GetComponent<RectTransform>().anchoredPosition3D;
             pos.y = 0;

@@ -71,13 +71,13 @@ public class AnimatorMoveController : MonoBehaviour
         }
     }
 
-    public void ChangeWalk(int num)
+    public void ChangeWalk(int walkNum)
     {
         // Only positive numbers are taken, because 0 is the standing value. The new walk shows at
         // once only while already walking, otherwise at the next start.
-        if (num > 0 && num != walkNO)
+        if (walkNum > 0 && walkNum != walkNO)
         {
-            walkNO = num;
+            walkNO = walkNum;
             if (m_PlayerMotor.IsMoving && m_PlayerAni.CurMoveType == PlayerMoveType.Walk)
             {
                 m_PlayerAni.OwnerAnimator.SetInteger("WalkNum", walkNO);

@@ -87,9 +87,9 @@ public class AppliedGuildListItem : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     //申请加入帮派

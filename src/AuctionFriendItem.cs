@@ -54,9 +54,9 @@ public class AuctionFriendItem : MonoBehaviour {
     /// <summary>
     /// Hiding the entry also frees its head image.
     /// </summary>
-    public void SetViewVisible(bool flag) {
-        gameObject.SetActive(flag);
-        if (!flag) {
+    public void SetViewVisible(bool visible) {
+        gameObject.SetActive(visible);
+        if (!visible) {
             m_FaceItem.RelaseImage();
         }
     }

@@ -65,9 +65,9 @@ public class BuffTipsBox : MonoBehaviour
     }
 
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     IEnumerator LoadIcon()

@@ -24,9 +24,9 @@ public class ChangeGuildName : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void OnClickCancelBtn()

@@ -148,10 +148,10 @@ public class ClothManagerItemElem : MonoBehaviour
         return tf;
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        if (!flag)
+        gameObject.SetActive(visible);
+        if (!visible)
         {
             // Clearing the image when the cell is hidden releases its icon. ReleaseAtlas relies on
             // this.

@@ -148,10 +148,10 @@ public class ClothManagerItemGroup : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        m_PageNavi.SetActive(flag);
+        gameObject.SetActive(visible);
+        m_PageNavi.SetActive(visible);
     }
 
     private void ShowItemsByPage(int pageIndex)

@@ -81,9 +81,9 @@ public class ClothManagerRightToggleItem : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public bool IsViewVisible()

@@ -43,9 +43,9 @@ public class ClothManagerRightToggles : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public ClothManagerRightToggleItem GetToggleItemByToggleId(int toggleId)

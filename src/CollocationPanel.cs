@@ -112,15 +112,15 @@ public class CollocationPanel : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        m_Btns.SetActive(flag && CurrentCollocationId != 0);
+        gameObject.SetActive(visible);
+        m_Btns.SetActive(visible && CurrentCollocationId != 0);
         // The level tip key is built as "ItemBag_ShowOffLevel" plus the collocation id.
         m_BuyText.text = SystemTips.GetTipsContent("ItemBag_ShowOffActive") + SystemTips.GetTipsContent("ItemBag_ShowOffLevel" + CurrentCollocationId.ToString());
-        m_BuyBtn.SetActive(flag && CurrentCollocationId != 0 && CurrentCollocationId == ItemBagLogic.Instance.m_ShowOffGroupLevel + 1);
-        m_ManagerBtn.SetActive(flag && CurrentCollocationId == 0);
-        m_ShowOffGroupLevelText.transform.parent.gameObject.SetActive(flag);
+        m_BuyBtn.SetActive(visible && CurrentCollocationId != 0 && CurrentCollocationId == ItemBagLogic.Instance.m_ShowOffGroupLevel + 1);
+        m_ManagerBtn.SetActive(visible && CurrentCollocationId == 0);
+        m_ShowOffGroupLevelText.transform.parent.gameObject.SetActive(visible);
         RefreshNewStatus();
     }
 

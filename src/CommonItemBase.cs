@@ -161,10 +161,10 @@ public class CommonItemBase : MonoBehaviour
 		SetViewVisible(true);
 	}
 
-	public virtual void SetViewVisible(bool flag)
+	public virtual void SetViewVisible(bool visible)
 	{
-		gameObject.SetActive(flag);
-		if (!flag)
+		gameObject.SetActive(visible);
+		if (!visible)
 		{
 			ReleaseAtlas();
 		}

@@ -251,10 +251,10 @@ public class CoupleInfoView : MonoBehaviour
     /// Hiding also hides the breakup controls, so they do not reappear when the view is shown again
     /// before a refresh.
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        if (!flag)
+        gameObject.SetActive(visible);
+        if (!visible)
         {
             m_BreakUpBtn.gameObject.SetActive(false);
             m_BreakUpNowBtn.gameObject.SetActive(false);

@@ -14,13 +14,13 @@ public class CoupleInputView : MonoBehaviour
     public Action<string> OnCompletedAction = null;
     public Action<string> OnConfirmAction = null;
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        if (flag)
+        if (visible)
         {
             m_InputField.text = string.Empty;
         }
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void OnConfirmBtnClick()

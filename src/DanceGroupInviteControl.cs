@@ -122,9 +122,9 @@ public class DanceGroupInviteControl : MonoBehaviour
         this.ShowView();
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     void Awake()

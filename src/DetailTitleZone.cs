@@ -86,18 +86,18 @@ public class DetailTitleZone : MonoBehaviour
         m_QuestTipsUI.ShowTips(templateId,trans);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Each item is hidden before the zone itself, so child views are collapsed when it is
         // shown again.
-        if (!flag)
+        if (!visible)
         {
             for (int i = 0; i < m_QuestItemList.Count; i++ )
             {
                 m_QuestItemList[i].SetViewVisible(false);
             }
         }
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 
     /// <summary>

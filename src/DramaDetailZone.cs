@@ -60,16 +60,16 @@ public class DramaDetailZone : MonoBehaviour
         m_QuestTipsUI.ShowTips(templateId, trans);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Reward icons are hidden before the zone itself is deactivated.
-        if (!flag)
+        if (!visible)
         {
             for (int i = 0; i < m_QuestItemList.Count; i++)
             {
                 m_QuestItemList[i].SetViewVisible(false);
             }
         }
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 }

@@ -82,16 +82,16 @@ public class DramaQuestContent : MonoBehaviour
 
     private List<GameItemBase> m_Rewardinfos = new  List<GameItemBase> ();
     private List<CommonItemBrief> m_RewardList = new List<CommonItemBrief>();
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        if (!flag)
+        if (!visible)
         {
             for (int i = 0; i < m_RewardList.Count; i++)
             {
                 m_RewardList[i].SetViewVisible(false);
             }
         }
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 	
 }

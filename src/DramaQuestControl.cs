@@ -155,9 +155,9 @@ public class DramaQuestControl : UIWindow
         return result;
     }
 
-    public void SetEmptyView(bool flag)
+    public void SetEmptyView(bool visible)
     {
-        if (flag)
+        if (visible)
         {
             m_EmptyView.SetActive(true);
         }

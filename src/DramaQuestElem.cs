@@ -169,16 +169,16 @@ public class DramaQuestElem : MonoBehaviour
     /// <summary>
     /// 设置visibleflag
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        if (!flag)
+        if (!visible)
         {
             for (int i = 0; i < m_RewardList.Count; i++)
             {
                 m_RewardList[i].SetViewVisible(false);
             }
         }
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 
     public void OnClickGetRewardBtn()

@@ -105,13 +105,13 @@ public class DramaSimpleZone : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // The empty view is shown only for the main list.
-        if(!flag && m_QuestType == EDramaQuestCatalog.Main)
+        if(!visible && m_QuestType == EDramaQuestCatalog.Main)
         {
             m_QuestUIControl.SetEmptyView(true);
         }
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 }

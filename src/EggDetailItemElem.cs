@@ -41,10 +41,10 @@ public class EggDetailItemElem : CommonItemBrief
             m_ItemClickAction(this);
     }
 
-    public void ShowUI(bool flag)
+    public void ShowUI(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // Both the GameObject and the base brief view are toggled, so they stay in step.
-        SetViewVisible(flag);
+        SetViewVisible(visible);
     }
 }

@@ -134,15 +134,15 @@ public class GBossSelectView : MonoBehaviour
         m_ChangeModCostText.text = SystemTips.GetTipsContent("GuildBoss_ModifyConsumption", new string[] { changeModCostItemNum.ToString() });
     }
 
-    public void OnClickChangeBtn(int flag)
+    public void OnClickChangeBtn(int choice)
     {        
         // Waits on the select-boss response before sending, so the wait is already active when the
         // reply arrives.
         CommonUI.Instance.NetWaitControl.StartWaiting(ProtoID.CMD_GUILDBOSS_SELECT_BOSS_RSP);
         GuildBossSelectBossReq req = new GuildBossSelectBossReq();
         req.RoleId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId;
-        // Button flag 0 rerolls the egg; any other value rerolls the dance mode.
-        req.Select = flag == 0 ? SelectBossActor.Egg : SelectBossActor.Mod;
+        // Choice 0 rerolls the egg; any other value rerolls the dance mode.
+        req.Select = choice == 0 ? SelectBossActor.Egg : SelectBossActor.Mod;
         ClientNet.SendMessage(req);
     }
 

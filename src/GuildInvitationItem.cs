@@ -108,10 +108,10 @@ public class GuildInvitationItem : MonoBehaviour
     /// 刷新当前Item是否显示
     /// </summary>
     /// <param name="flag"></param>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        if (flag == false)
+        gameObject.SetActive(visible);
+        if (visible == false)
         {
             // Releases the avatar image while hidden, and InitItem reloads it when the item is
             // shown again.

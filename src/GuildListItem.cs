@@ -205,10 +205,10 @@ public class GuildListItem : MonoBehaviour
     /// <summary>
     /// 设置界面是否可见
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
 
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
     }
 

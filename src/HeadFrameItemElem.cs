@@ -124,11 +124,11 @@ public class HeadFrameItemElem : MonoBehaviour
         m_Detail.SetActive(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // Hiding releases the texture and icon, so pooled tiles hold no stale images.
-        if (!flag)
+        if (!visible)
         {
             m_RawImage.texture = null;
             m_ImageShower.SetViewVisible(string.Empty, string.Empty, false, false);

@@ -34,8 +34,8 @@ public class IndianaRewardBox : PuzzleRewardBox
 		gameObject.SetActive(false);
 	}
 
-	public void SetEffect(bool flag)
+	public void SetEffect(bool visible)
 	{
-		m_EffectObj.SetActive(flag);
+		m_EffectObj.SetActive(visible);
 	}
 }

@@ -104,10 +104,10 @@ public class InvitationItem : MonoBehaviour
 		CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent("InviteSceneTimeLimit"), false);
 	}
 
-	public void SetViewVisible(bool flag)
+	public void SetViewVisible(bool visible)
 	{
-		base.gameObject.SetActive(flag);
-		if (!flag)
+		base.gameObject.SetActive(visible);
+		if (!visible)
 		{
 			this.m_FaceItem.RelaseImage();
 		}

@@ -170,9 +170,9 @@ public class InvolvedPlayersView : MonoBehaviour
         return indianaTurnItem;
     }
 
-    public void OnScrollContentValueChanged(bool flag)
+    public void OnScrollContentValueChanged(bool visible)
     {
-        m_NextImg.SetActive(flag);
+        m_NextImg.SetActive(visible);
     }
 
     public void OnClickGoToIndianaBtn()

@@ -182,10 +182,10 @@ public class ItemBagItemGroup : MonoBehaviour
 	/// 设置是否显示
 	/// </summary>
 	/// <param name="flag"></param>
-	public void SetViewVisible(bool flag)
+	public void SetViewVisible(bool visible)
 	{
-		this.gameObject.SetActive(flag);
-		m_PageNavi.SetActive(flag);
+		this.gameObject.SetActive(visible);
+		m_PageNavi.SetActive(visible);
 	}
 
 	/// <summary>

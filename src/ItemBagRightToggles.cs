@@ -46,9 +46,9 @@ public class ItemBagRightToggles : MonoBehaviour
 	/// 设置是否显示
 	/// </summary>
 	/// <param name="flag"></param>
-	public void SetViewVisible(bool flag)
+	public void SetViewVisible(bool visible)
 	{
-		this.gameObject.SetActive(flag);
+		this.gameObject.SetActive(visible);
 	}
 
 	/// <summary>

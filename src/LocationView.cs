@@ -80,9 +80,9 @@ public class LocationView : MonoBehaviour
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void DestroySelf()

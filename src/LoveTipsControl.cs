@@ -122,9 +122,9 @@ public class LoveTipsControl : MonoBehaviour
         SetEffect(true);
     }
 
-    public void SetVisible(bool flag)
+    public void SetVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void ClearAllTips()

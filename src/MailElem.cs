@@ -101,8 +101,8 @@ public class MailElem : MonoBehaviour {
         m_ElemGroup.RefreshToggleSelectAllStatus (IsChecked);
     }
 
-    public void SetViewVisible (bool flag) {
-        gameObject.SetActive (flag);
+    public void SetViewVisible (bool visible) {
+        gameObject.SetActive (visible);
     }
 
     /// <summary>

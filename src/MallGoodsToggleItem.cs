@@ -39,9 +39,9 @@ public class MallGoodsToggleItem : MonoBehaviour
         }
 
     }
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // Reset to off so a reused toggle does not keep the previous selection.
         gameObject.GetComponent<Toggle>().isOn = false;
     }

@@ -77,10 +77,10 @@ public class MedalItem : MonoBehaviour
     /// Always activates this object. false releases the atlas and hides only the icon; true shows
     /// the icon once the sprite is loaded.
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         this.gameObject.SetActive(true);
-        if (!flag)
+        if (!visible)
         {
             if (m_AtlasLoader != null)
             {

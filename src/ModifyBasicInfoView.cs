@@ -170,9 +170,9 @@ public class ModifyBasicInfoView : MonoBehaviour
         }, Location);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // Any hide also destroys the picker; because of the lazy property, an unopened picker is
         // created first and then destroyed, and the next open builds a new one.
         LocationView.DestroySelf();

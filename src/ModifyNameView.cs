@@ -73,9 +73,9 @@ public class ModifyNameView : MonoBehaviour
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void DestroySelf()

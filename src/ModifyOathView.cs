@@ -33,9 +33,9 @@ public class ModifyOathView : MonoBehaviour
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void DestroySelf()

@@ -18,12 +18,12 @@ public class MomoInfoView : MonoBehaviour
     [SerializeField] private Image m_LockImage = null;
     [SerializeField] private GameObject m_LockGO = null;
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
         // On hide every photo is released so loading coroutines on the shared runner stop and
         // textures are freed.
-        if (!flag)
+        if (!visible)
         {
             m_ImgHead.RelaseImage();
             for (int i = 0; i < m_ImgWall.Length; i++)

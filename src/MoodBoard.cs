@@ -102,9 +102,9 @@ public class MoodBoard : MonoBehaviour
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        if (flag)
+        if (visible)
         {
             CheckCreateMoodItem();
             m_ToggleGroup.SetAllTogglesOff();
@@ -126,7 +126,7 @@ public class MoodBoard : MonoBehaviour
                 }
             }
         }
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     private void CheckCreateMoodItem()

@@ -94,12 +94,12 @@ public class MoppingSucView : MonoBehaviour {
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Hiding releases the atlas and resets the icon state, so the next show loads the icon
         // again.
-        this.gameObject.SetActive(flag);
-        if(!flag)
+        this.gameObject.SetActive(visible);
+        if(!visible)
         {
             if(m_AtlasLoader != null)
             {

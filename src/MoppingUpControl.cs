@@ -302,10 +302,10 @@ public class MoppingUpControl : MonoBehaviour {
         ClientNet.SendMessage(req0);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        this.gameObject.SetActive(flag);
-        if(!flag)
+        this.gameObject.SetActive(visible);
+        if(!visible)
         {
             if(m_AtlasLoader != null)
             {

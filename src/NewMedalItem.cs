@@ -76,9 +76,9 @@ public class NewMedalItem : MonoBehaviour
     }
 
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        if (flag)
+        if (visible)
         {
             // List entries always try to load; head and other views load only when a medal is set.
             switch (haveType)

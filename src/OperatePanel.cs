@@ -323,9 +323,9 @@ public class OperatePanel : MonoBehaviour
 	/// rebuilt from the new model. Deactivating also runs OnDisable, which clears every one-shot
 	/// action.
 	/// </summary>
-	public void SetViewVisible(bool flag)
+	public void SetViewVisible(bool visible)
 	{
-		if (flag)
+		if (visible)
 		{
 			if (this.m_Transform.parent != this.AttachedPointList[0])
 			{
@@ -341,7 +341,7 @@ public class OperatePanel : MonoBehaviour
 			this.m_FriendInfo = null;
 			this.m_FaceItem.RelaseImage();
 		}
-		base.gameObject.SetActive(flag);
+		base.gameObject.SetActive(visible);
 	}
 
 	public void OnCloseView()

@@ -60,9 +60,9 @@ public class PawnItemElem : MonoBehaviour {
             gameObject.SetActive(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-       gameObject.SetActive(flag);
+       gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -220,11 +220,11 @@ public class PersonalInfoView : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Hiding the object also fires OnDisable, which clears the whole view.
-        base.gameObject.SetActive(flag);
-        if (!flag)
+        base.gameObject.SetActive(visible);
+        if (!visible)
         {
             m_AddFriendBtn.gameObject.SetActive(false);
         }

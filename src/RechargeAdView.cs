@@ -57,9 +57,9 @@ public class RechargeAdView : MonoBehaviour
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -18,8 +18,8 @@ public class RenameCollocation : MonoBehaviour {
         SetViewVisible(true);
     }
 
-    public void SetViewVisible(bool flag) {
-        gameObject.SetActive(flag);
+    public void SetViewVisible(bool visible) {
+        gameObject.SetActive(visible);
     }
     public void OnClickExitBtn() {
         SetViewVisible(false);

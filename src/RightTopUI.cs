@@ -85,10 +85,10 @@ public class RightTopUI : MonoBehaviour
     [SerializeField]
     public GameObject m_MailObj;
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Only the mask object is toggled. The buttons keep their own active states.
-        m_Mask.gameObject.SetActive(flag);
+        m_Mask.gameObject.SetActive(visible);
     }
 
     public void OnClickStarDanceBtn()

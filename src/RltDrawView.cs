@@ -297,9 +297,9 @@ public class RltDrawView : MonoBehaviour
         m_CoinText.text = ItemBagLogic.Instance.GetItemCount(m_RltItemId).ToString();
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     } 
     #endregion
 

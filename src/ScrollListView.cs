@@ -91,9 +91,9 @@ public class ScrollListView : MonoBehaviour,IBeginDragHandler,IEndDragHandler {
         }
     }
 
-    public void SetViewVisable(bool flag)
+    public void SetViewVisable(bool visible)
     {
-        this.gameObject.SetActive(flag);
+        this.gameObject.SetActive(visible);
     }
 
     /// <summary>

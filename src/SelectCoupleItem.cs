@@ -255,9 +255,9 @@ public class SelectCoupleItem : MonoBehaviour
         SelectCoupleView.OnCancelInviteFrined();
     }
 
-    public void SetBlockingVisible(bool flag)
+    public void SetBlockingVisible(bool visible)
     {
-        m_Blocking.SetActive(flag);
+        m_Blocking.SetActive(visible);
     }
 
     private void OnDisable()

@@ -85,8 +85,8 @@ public class SimpleTitleZone : MonoBehaviour {
 		}
 	}
 
-	public void SetViewVisible(bool flag){
-		this.gameObject.SetActive(flag);
+	public void SetViewVisible(bool visible){
+		this.gameObject.SetActive(visible);
 	}
 
 

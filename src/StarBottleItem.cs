@@ -62,9 +62,9 @@ public class StarBottleItem : MonoBehaviour
     /// Item隐藏 与 显示
     /// </summary>
     /// <param name="flag"></param>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

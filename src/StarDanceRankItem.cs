@@ -81,9 +81,9 @@ public class StarDanceRankItem : MonoBehaviour
     /// <summary>
     /// 设置界面UI的显示或隐藏
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     /// <summary>

@@ -93,9 +93,9 @@ public class StarDanceRankView : MonoBehaviour
     /// <summary>
     /// 设置界面UI的显示或隐藏
     /// </summary>
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void OnDrawBtnClick()

@@ -159,9 +159,9 @@ public class TreasureItem : MonoBehaviour
         CommonUI.Instance.NetWaitControl.StartWaiting(ProtoID.CMD_PLAYER_INDIANA_RESULT_QUERY_RSP);
     }
 
-    public void OnSelected(bool flag)
+    public void OnSelected(bool selected)
     {
-        this.m_SelectLight.SetActive(flag);
+        this.m_SelectLight.SetActive(selected);
     }
     /// <summary>
     /// 设置该条目的百分比的位置

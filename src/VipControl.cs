@@ -96,11 +96,11 @@ public class VipControl : MonoBehaviour, IStaticAttachedCommonUI
         SetViewVisible(false);
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
-        m_View.SetActive(flag);
-        if (!flag)
+        gameObject.SetActive(visible);
+        m_View.SetActive(visible);
+        if (!visible)
         {
             m_FairyControl.gameObject.SetActive(false);
             m_DailyRewardInfo.gameObject.SetActive(false);

@@ -35,9 +35,9 @@ public class VipDailyRewardInfo : MonoBehaviour
 
     private int m_CurShowVipLevel = 0;
     #endregion -> 临时数据
-    public void SetVisible(bool flag)
+    public void SetVisible(bool visible)
     {
-        if(flag)
+        if(visible)
         {
             m_TitleText.text = SystemTips.GetTipsContent("Vip_DailyRewardInfoTitle");
             // A player who is not VIP but still has a nonzero level sees that level's rewards. A
@@ -63,7 +63,7 @@ public class VipDailyRewardInfo : MonoBehaviour
                 m_VipDailyRewardItems[i].ReleaseAtlas();
             }
         }
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void OnCloseView()

@@ -222,11 +222,11 @@ public class VipFairyControl : MonoBehaviour
     /// requested helper's toggle, or the first one, is turned on. The details always start from the
     /// first item's type. On hide, the requested type is reset to Max.
     /// </summary>
-    public void SetVisible(bool flag)
+    public void SetVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
 
-        if (flag)
+        if (visible)
         {
             PlayerGetSpecialFairyReq req = new PlayerGetSpecialFairyReq();
             ClientNet.SendMessage(req);

@@ -13,9 +13,9 @@ public class VipSpecialInforWnd : MonoBehaviour
         m_Infor.text = str;
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
 
     public void OnClickClose()

@@ -209,11 +209,11 @@ public class WishRecordView : MonoBehaviour {
         return chatRecord;
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         // Hiding returns every live row to the idle pools; showing again does not rebuild rows, so
         // RefreshView is needed to repopulate.
-        if (!flag)
+        if (!visible)
         {
             foreach (var pair in m_RecordElems)
             {
@@ -226,7 +226,7 @@ public class WishRecordView : MonoBehaviour {
                 m_RecordElems[pair.Key].Clear();
             }
         }
-        gameObject.SetActive(flag);
+        gameObject.SetActive(visible);
     }
     
     List<GameObject> GetDictValueByKey(bool isSelf, Dictionary<bool, List<GameObject>> dict)

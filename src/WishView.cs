@@ -106,10 +106,10 @@ public class WishView : MonoBehaviour
         }
     }
 
-    public void SetViewVisible(bool flag)
+    public void SetViewVisible(bool visible)
     {
         gameObject.SetActive(true);
-        m_View.SetActive(flag);
+        m_View.SetActive(visible);
     }
 
     public void OnClickClose()

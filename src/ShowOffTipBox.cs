@@ -16,12 +16,12 @@ public class ShowOffTipBox : MonoBehaviour {
 	public void ShowUI(int collocationId)
 	{
 		//展示UI
-		int itemExpId = 5000061;
+		int itemExpId = ItemBagLogic.m_ShowOffItemId;
 		BasicItem basicItem = ItemBagLogic.Instance.GetItem(itemExpId);
 		// A missing bag entry counts as zero held, which keeps confirm disabled.
 		int count = basicItem != null ? basicItem.m_nCount : 0;
         m_CommonItemBrief.InitItem(
-            new CommonItemInfo { ItemId = 5000061, Count = count , LeftTime = -1} , 
+            new CommonItemInfo { ItemId = ItemBagLogic.m_ShowOffItemId, Count = count , LeftTime = -1} , 
             false,
             false
         );

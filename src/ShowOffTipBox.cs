@@ -21,7 +21,7 @@ public class ShowOffTipBox : MonoBehaviour {
 		// A missing bag entry counts as zero held, which keeps confirm disabled.
 		int count = basicItem != null ? basicItem.m_nCount : 0;
         m_CommonItemBrief.InitItem(
-            new CommonItemInfo { ItemId = ItemBagLogic.m_ShowOffItemId, Count = count , LeftTime = -1} , 
+            new CommonItemInfo { ItemId = itemExpId, Count = count , LeftTime = -1} , 
             false,
             false
         );

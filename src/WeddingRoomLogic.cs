@@ -901,15 +901,9 @@ public class WeddingRoomLogic : LogicModule
                     // body is started here only once loading has finished.
                     if (!Instance.m_IsCreatingRoom)
                     {
-                        bool[] done = new bool[1];
-                        Coroutine coroutine = GameMain.maingame.StartCoroutine(RunWithDoneFlag(CreateWeddingPlayerPhysics(player, true), done));
                         // Dictionary.Add throws if this role id already has an entry; the
-                        // duplicate-id check above keeps one entry per player. A build that ends at
-                        // once has passed its own removal of the entry, so none is added for it.
-                        if (!done[0])
-                        {
-                            m_CoroutineDic.Add(player.m_RoleId, coroutine);
-                        }
+                        // duplicate-id check above keeps one entry per player.
+                        StartBodyBuild(player.m_RoleId, CreateWeddingPlayerPhysics(player, true));
                     }
                 }
                 else
@@ -922,6 +916,21 @@ public class WeddingRoomLogic : LogicModule
                 GlobalFunc.LogError("have the same player:" + playerInfo.playerName);
             }
 
+        }
+    }
+
+    /// <summary>
+    /// Starts a body build and records it by role id, unless it ended at once: such a build has
+    /// already passed its own removal of the entry (the main role's rebuild never waits), so none
+    /// is added for it.
+    /// </summary>
+    private void StartBodyBuild(ulong roleId, IEnumerator build)
+    {
+        bool[] done = new bool[1];
+        Coroutine coroutine = GameMain.maingame.StartCoroutine(RunWithDoneFlag(build, done));
+        if (!done[0])
+        {
+            m_CoroutineDic.Add(roleId, coroutine);
         }
     }
 
@@ -994,8 +1003,7 @@ public class WeddingRoomLogic : LogicModule
                         // builds.
                         if (!m_CoroutineDic.ContainsKey(player.m_RoleId))
                         {
-                            Coroutine coroutine = GameMain.maingame.StartCoroutine(RebuildPlayerBody(player));
-                            m_CoroutineDic.Add(player.m_RoleId, coroutine);
+                            StartBodyBuild(player.m_RoleId, RebuildPlayerBody(player));
                         }
                     }
                     else

@@ -39,9 +39,7 @@ namespace Protocols
     [ProtoContract]
     public class GuildBossReportListReq : ProtoBody
     {
-        /// <summary>
-        /// Has no ProtoMember, so RoleId is never serialized and always arrives at its default.
-        /// </summary>
+        [ProtoMember(1)]
         public ulong RoleId;
     }
     /// <summary>

@@ -136,4 +136,37 @@ public class GuildBossTests
             setting.ScoutSeconds = scout;
         }
     }
+
+    /// <summary>
+    /// In the fight phase the game asks for the week's reports in its role's name.
+    /// </summary>
+    [Fact]
+    public void TheReportListIsAskedForInTheRolesName()
+    {
+        GameServer.GuildBossSetting setting = GameServer.GuildBossHandlers.Setting;
+        int select = setting.SelectSeconds, scout = setting.ScoutSeconds;
+        setting.SelectSeconds = setting.ScoutSeconds = 0;
+        try
+        {
+            Serve(server =>
+            {
+                List<ProtoBody> asks = Record(ProtoID.CMD_GUILD_BOSS_REPORT_LIST_REQ);
+                EnterWorld("boss3");
+                Click("NewWorldMap/DanceGroupLobby_2");
+                FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
+                GameServer.World.Role role = server.World.Roles.Values.Single();
+                GameServer.ItemBagHandlers.Give(role, EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
+                Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
+                Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Suns");
+                Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+                FramesUntil(() => asks.Count > 0, "the reports asked for");
+                Assert.Equal(role.RoleId, ((GuildBossReportListReq)asks[0]).RoleId);
+            });
+        }
+        finally
+        {
+            setting.SelectSeconds = select;
+            setting.ScoutSeconds = scout;
+        }
+    }
 }

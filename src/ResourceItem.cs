@@ -86,13 +86,11 @@ public class ResourceItem : MonoBehaviour
     int m_RequirCount = 0;
 
     /// <summary>
-    /// The first id given is kept; later calls with another id still refresh counts but leave
-    /// ItemId unchanged.
+    /// Each call takes the given id as ItemId, so it always names the item the counts are for.
     /// </summary>
     public void ShowUseItem(int id, bool isRes, int data, short GivenExploitAmount, int GivenContributionAmount, int GivenBoomAmount, Sprite sprite = null)
     {
-        if (m_ItemId == 0)
-            m_ItemId = id;
+        m_ItemId = id;
         // Each call resets DataNumber to zero and replaces the boom, contribution and exploit
         // amounts.
         DataNumber = 0;

@@ -26,7 +26,7 @@ public class RenameCollocation : MonoBehaviour {
     }
 
     public void OnClickOkBtn() {
-        if (m_InputField.text.Length > 3) {
+        if (m_InputField.text.Length > 8) {
             CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent("ItemBag_RenameCollocationTooLong"), false);
             return;
         }

@@ -41,10 +41,10 @@ public class WardrobeTests
             Assert.Equal(100301, role.Part<Wardrobe>().Groups[1].dictClothesGroup[(int)StaticData.EItemType.Cloth_Coat]);
 
             Click(Panel + "m_Btns/m_RenameBtn");
-            Write("UI_ItemBag/RenameCollocation/m_InputField", "Pop");
+            Write("UI_ItemBag/RenameCollocation/m_InputField", "Popstar");
             Click("UI_ItemBag/RenameCollocation/OkBtn");
-            FramesUntil(() => ItemBagLogic.Instance.GetCollocationById(1).Name == "Pop", "the new name");
-            Assert.Equal("Pop", role.Part<Wardrobe>().Groups[1].clothesGroupName);
+            FramesUntil(() => ItemBagLogic.Instance.GetCollocationById(1).Name == "Popstar", "the new name");
+            Assert.Equal("Popstar", role.Part<Wardrobe>().Groups[1].clothesGroupName);
 
             Click("UI_ItemBag/ResetBtn");
             Click("UI_ItemBag/m_TopButtons/m_ClothesBtn");
@@ -71,7 +71,7 @@ public class WardrobeTests
             Write("UI_ItemBag/RenameCollocation/m_InputField", "");
             Click("UI_ItemBag/RenameCollocation/OkBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemBag_RenameCollocationEmpty")), "the empty name's tip");
-            Write("UI_ItemBag/RenameCollocation/m_InputField", "Popstar");
+            Write("UI_ItemBag/RenameCollocation/m_InputField", "Popstar Night");
             Click("UI_ItemBag/RenameCollocation/OkBtn");
             FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("ItemBag_RenameCollocationTooLong")), "the long name's tip");
 

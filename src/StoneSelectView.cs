@@ -14,9 +14,15 @@ public class StoneSelectView : MonoBehaviour
 
     private int m_ItemId;
 
+    /// <summary>
+    /// Material id to the count left once the counts chosen are made, shown by every element.
+    /// </summary>
+    private readonly Dictionary<int, int> m_MaterialNums = new Dictionary<int, int>();
+
     public void ShowView(int itemId)
     {
         m_ItemId = itemId;
+        m_MaterialNums.Clear();
         List<JewelConf> chain = new List<JewelConf>();
         int id = itemId;
         while (id > 0 && chain.Count < m_Elems.Length)
@@ -60,6 +66,24 @@ public class StoneSelectView : MonoBehaviour
         SynthesizeJewelReq req = new SynthesizeJewelReq();
         req.id_dict = dict;
         ClientNet.SendMessage(req);
+    }
+
+    /// <summary>
+    /// An element's count changed: change holds the materials it takes more of (cost) or gives back.
+    /// </summary>
+    public void OnMaterialChange(Dictionary<int, int> change, bool cost)
+    {
+        foreach (var pair in change)
+        {
+            if (!m_MaterialNums.ContainsKey(pair.Key))
+                m_MaterialNums[pair.Key] = ItemBagLogic.Instance.GetItemCount(pair.Key);
+            m_MaterialNums[pair.Key] += cost ? -pair.Value : pair.Value;
+        }
+        for (int i = 0; i < m_Elems.Length; ++i)
+        {
+            if (m_Elems[i].gameObject.activeSelf)
+                m_Elems[i].ResetMaterialItemNum(m_MaterialNums);
+        }
     }
 
     // 背包变化后刷新可合成的最大数量

@@ -91,6 +91,7 @@ public class SynthetizeGemstoneElem : MonoBehaviour
             {
                 tmp.Add(pair.Key, pair.Value * change);
             }
+            m_SynthetizeGemstoneView.OnMaterialChange(tmp, m_Regulator.Quantity > m_Quantity);
             m_Quantity = m_Regulator.Quantity;
         }
     }

@@ -83,6 +83,8 @@ public class ItemBagTests
             Click(picker + "m_AddButton");
             Click(picker + "m_ReduceButton");
             Assert.Equal("1", TextAt(picker + "m_CurNumText"));
+            // the shards shown are those the count chosen leaves
+            Assert.Equal("7/3", TextAt("UI_BuildHall/m_StoneSelectView/m_Elems[0]/m_TheItem/m_ItemNumTag"));
             Click("UI_BuildHall/m_StoneSelectView/SynthetizeBtn");
             FramesUntil(() => ItemBagLogic.Instance.GetItemCount(6120002) == 1, "one ruby from three shards");
             FramesUntil(() => TextAt(picker + "m_CurNumText") == "0", "the open panel starts again from 0");

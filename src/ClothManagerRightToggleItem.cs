@@ -110,26 +110,9 @@ public class ClothManagerRightToggleItem : MonoBehaviour
 
     private bool HasNewestItems()
     {
-        List<BasicItem> itemList = null;
-        // Ids up to 10 are read as collocation ids, and larger ids as item-bag toggle types. Both
-        // paths need the item bag window or data, not this window.
-        if (m_ToggleId <= 10)
-        {
-            Collocation clt = ItemBagLogic.Instance.GetCollocationById(m_ToggleId);
-            if (clt != null)
-            {
-                itemList = clt.GetClothes();
-            }
-        }
-        else
-        {
-            EItemBagRightToggleType rightTogType = (EItemBagRightToggleType)m_ToggleId;
-            ItemBagControl iteBagControl = FindObjectOfType<ItemBagControl>();
-            if (iteBagControl != null)
-            {
-                itemList = ItemBagLogic.Instance.FilterItem(iteBagControl.FilterType, rightTogType);
-            }
-        }
+        // The clothes that give this toggle's modify type; the newest marks are the item bag's.
+        ETradEquipModifyType modifyType = (ETradEquipModifyType)m_ToggleId;
+        List<ClothEffectItem> itemList = ClothManagerLogic.Instance.FilterItem(ClothManagerLogic.Instance.GetFilterTypeByModifyType(modifyType), modifyType);
 
         if (itemList != null)
         {
@@ -138,7 +121,7 @@ public class ClothManagerRightToggleItem : MonoBehaviour
             {
                 for (int i = 0; i < itemList.Count; i++)
                 {
-                    if (ibagControl.IsNewestItem(itemList[i].m_nId))
+                    if (ibagControl.IsNewestItem(itemList[i].staticData.Id))
                     {
                         return true;
                     }

@@ -78,10 +78,10 @@ public class NoviceTeachBeatupMark : MatchMarkBase
     /// </summary>
     private ERoundRank GetWorstRank(BeatupModeRoundInfo beatupRoundInfo)
     {
-        // For LongPress the start rank is used. Otherwise the lower enum value of rank and endRank
-        // is taken, and a click's endRank is whatever the caller passed.
+        // For a click the start rank is used. Otherwise the lower enum value of rank and endRank
+        // is taken, so a hold counts its release.
         ERoundRank eRoundRank = ERoundRank.Miss;
-        if (beatupRoundInfo.opera == EBeatupOpera.LongPress)
+        if (beatupRoundInfo.opera == EBeatupOpera.SingleClick)
         {
             eRoundRank = beatupRoundInfo.rank;
         }

@@ -55,4 +55,14 @@ public class MatchRulesTests
         Assert.Equal(new[] { 1 }, stage.BeatupSectionBegin);
         Assert.Equal(new[] { 2 }, stage.BeatupSectionEnd);
     }
+
+    /// <summary>In the lesson's beatup a hold pressed well but let go too late ranks by its release.</summary>
+    [Fact]
+    public void ALessonHoldLetGoBadlyRanksByItsRelease()
+    {
+        NoviceTeachBeatupMark mark = new NoviceTeachBeatupMark();
+        mark.HandleBeatupBeat(EBeatupElemType.Press, EMatchBeatRank.Perfect, EMatchBeatRank.Miss, 2);
+
+        Assert.Equal(EMatchBeatRank.Miss, mark.HandleBeatupRound());
+    }
 }

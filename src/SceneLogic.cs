@@ -486,28 +486,25 @@ public class SceneLogic : LogicModule
         PlayerChangeSceneBriefInfoNtf ntf = protocol.GetBody() as PlayerChangeSceneBriefInfoNtf;
         if (null != ntf)
         {
-            // In the dance wait room, a name that differs only triggers the tip. The stored name,
-            // password and hasPassword flag are written only when the name is unchanged.
+            // In the dance wait room a new name triggers the tip; the name, password and
+            // hasPassword flag are then stored on every change.
             if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.DANCEWAITROOM)
             {
                 if (WaitRoomLogic.waitRoomlogic.BriefInfo.sceneName != ntf.req.sceneName)
                 {
                     CommonUI.Instance.BubbleTips.Push(SystemTips.GetTipsContent("SceneNameChanged", ntf.req.sceneName));
                 }
+                WaitRoomLogic.waitRoomlogic.BriefInfo.sceneName = ntf.req.sceneName;
+                WaitRoomLogic.waitRoomlogic.PassWord = ntf.req.newPwd;
+                // An empty or null password means the room is open. Any other value, even
+                // whitespace, marks it as protected.
+                if (string.IsNullOrEmpty(ntf.req.newPwd))
+                {
+                    WaitRoomLogic.waitRoomlogic.BriefInfo.hasPassword = false;
+                }
                 else
                 {
-                    WaitRoomLogic.waitRoomlogic.BriefInfo.sceneName = ntf.req.sceneName;
-                    WaitRoomLogic.waitRoomlogic.PassWord = ntf.req.newPwd;
-                    // An empty or null password means the room is open. Any other value, even
-                    // whitespace, marks it as protected.
-                    if (string.IsNullOrEmpty(ntf.req.newPwd))
-                    {
-                        WaitRoomLogic.waitRoomlogic.BriefInfo.hasPassword = false;
-                    }
-                    else
-                    {
-                        WaitRoomLogic.waitRoomlogic.BriefInfo.hasPassword = true;
-                    }
+                    WaitRoomLogic.waitRoomlogic.BriefInfo.hasPassword = true;
                 }
             }
             else if (GlobalDefine.s_CurPlayerLocation == EPlayerLocation.WEDDINGROOM)

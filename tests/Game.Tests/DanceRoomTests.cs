@@ -305,6 +305,30 @@ public class DanceRoomTests
         });
     }
 
+    /// <summary>The host renames its open room and gives it a password: the room keeps both and shows its lock.</summary>
+    [Fact]
+    public void HostRenamesTheRoomAndLocksIt()
+    {
+        Serve(server =>
+        {
+            EnterWorld("dancer25");
+            Click("NewWorldMap/GameHall_1");
+            FramesUntil(() => Showing(EWndID.UI_DanceLobby), "the dance lobby");
+            Click("UI_DanceLobby/m_BtnCreate");
+            Write("UI_DanceLobby/m_CreateRoomUI/m_RoomNameInput", "Rumba");
+            Click("UI_DanceLobby/m_CreateRoomUI/BtnOK");
+            FramesUntil(() => Showing(EWndID.UI_WaitRoom), "the wait room");
+
+            Click("UI_WaitRoom/m_RoomInfoClickArea");
+            Write("UI_WaitRoom/m_ModifyRoomInfoWnd/m_RoomName", "Salsa");
+            Write("UI_WaitRoom/m_ModifyRoomInfoWnd/m_RoomPassWord", "123");
+            Click("UI_WaitRoom/m_ModifyRoomInfoWnd/BtnOK");
+            FramesUntil(() => ScreenShows(SystemTips.GetTipsContent("SceneNameChanged", "Salsa")), "the new name's tip");
+            Assert.True(Room.BriefInfo.hasPassword);
+            Assert.NotNull(ScreenConsole.Find("UI_WaitRoom/m_LockImg"));
+        });
+    }
+
     /// <summary>A password that isn't digits and a room number that isn't a number are refused at once.</summary>
     [Fact]
     public void MistypedPasswordAndRoomNumberShowTipsAndSendNothing()

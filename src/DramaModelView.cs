@@ -27,8 +27,8 @@ public class DramaModelView : MonoBehaviour
         // Same npc id reuses the existing model and only switches the animation.
         if (mNpcId != npcId)
         {
-            mNpcId = npcId;
             RemoveModels();
+            mNpcId = npcId;
             if(m_Coroutine != null)
             {
                 // Coroutines run on GameMain.maingame, so they must be stopped there, not on this

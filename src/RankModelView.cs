@@ -386,8 +386,8 @@ public class RankModelView : MonoBehaviour
 
             if (type != EQiubiteAnimationType.none)
             {
-                // Only one cupid routine runs at a time; the handle is cleared only by
-                // ClearQiubiteData after a cupid has been created.
+                // Only one cupid routine runs at a time; ClearQiubiteData stops it and clears the
+                // handle.
                 if (m_QiubiteCoroutine == null)
                     m_QiubiteCoroutine = StartCoroutine(ShowQiubiteView_Routine(type));
             }
@@ -397,8 +397,8 @@ public class RankModelView : MonoBehaviour
 
     private IEnumerator ShowQiubiteView_Routine(EQiubiteAnimationType type)
     {
-        // Waits until both models are built. Both ready flags are reset in ClearGamePlayerModels,
-        // so a reselection makes this wait again.
+        // Waits until both models are built. A reselection stops this routine through
+        // ClearQiubiteData.
         while(!m_FirstPlayerReady || !m_SecondPlayerReady)
             yield return null;
 
@@ -427,13 +427,17 @@ public class RankModelView : MonoBehaviour
 
     private void ClearQiubiteData()
     {
+        if (m_QiubiteCoroutine != null)
+        {
+            StopCoroutine(m_QiubiteCoroutine);
+            m_QiubiteCoroutine = null;
+        }
         if(m_Qiubite != null)
         {
             m_Qiubite.Clear();
             GameObject.Destroy(m_Qiubite.gameObject);
 
             m_Qiubite = null;
-            m_QiubiteCoroutine = null;
         }
     }
     #endregion

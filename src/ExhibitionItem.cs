@@ -212,11 +212,11 @@ public class ExhibitionItem : CommonItemBase
 	private void RefreshTag()
 	{
 		var curTime = ServerTime.Instance.CurServerTime;
-		var begTime = DateTime.Parse(m_Ornament.CurActivBegTime);
-		var endTime = DateTime.Parse(m_Ornament.CurActivEndTime);
 
 		if (m_Ornament.ActivityId == 1)
 		{
+			var begTime = DateTime.Parse(m_Ornament.CurActivBegTime);
+			var endTime = DateTime.Parse(m_Ornament.CurActivEndTime);
 			//前一个表达式 开始时间是否小于当前时间
 			//后一个表达式 结束时间是否大于当前时间
 			m_ActivityTag.SetActive((ServerTime.Instance.CurServerTime - begTime).TotalSeconds >= 0 && (endTime - curTime).TotalSeconds >= 0);

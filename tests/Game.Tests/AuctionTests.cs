@@ -63,6 +63,41 @@ public class AuctionTests
         });
     }
 
+    /// <summary>
+    /// An ornament with no sale or auction, whose sale times are left empty, shows on the shelf without failing each
+    /// frame.
+    /// </summary>
+    [Fact]
+    public void AnOrnamentWithNoSaleTimesShowsWithoutFailing()
+    {
+        Serve(server =>
+        {
+            EnterWorld("viewer1");
+            Click("NewWorldMap/ExhibitionHall_7");
+            FramesUntil(() => Showing(EWndID.UI_Exhibition), "the exhibition");
+            Click("UI_Exhibition/m_BoutiqueBtn");
+            Enter("toggle UI_Exhibition/m_RightToggles[1]");
+            FramesUntil(() => ScreenShows("Paper Wings"), "the ornaments' shelf");
+
+            CostumeOrnament plain = new CostumeOrnament();
+            typeof(CostumeOrnament).GetField("GoodsId").SetValue(plain, 101501);
+            At(Ornament).GetComponent<ExhibitionItem>().Init(plain, 0, EExhibitionLevel.Legend);
+            List<string> errors = new List<string>();
+            UnityEngine.Application.LogCallback onLog = (message, stack, type) => { if (type == UnityEngine.LogType.Exception) errors.Add(message); };
+            UnityEngine.Application.logMessageReceived += onLog;
+            try
+            {
+                Frames(0.2f);
+            }
+            finally
+            {
+                UnityEngine.Application.logMessageReceived -= onLog;
+            }
+            Assert.Empty(errors);
+            Assert.True(At(Ornament).activeInHierarchy);
+        });
+    }
+
     [Fact]
     public void TheBuyoutGivesTheLotAtOnceAndPaysBackTheBidItPushesOutAndNoBidIsTakenAfterIt()
     {

@@ -92,8 +92,8 @@ public class GuildBossTests
     }
 
     /// <summary>
-    /// A guild whose selection passed without a choice fights the first boss; its second stage can't be fought while
-    /// the first lives.
+    /// A guild whose selection passed without a choice fights the first boss, whose reports the game asks for in its
+    /// role's name; its second stage can't be fought while the first lives.
     /// </summary>
     [Fact]
     public void AnUnselectedBossIsTheFirstAndAStageWaitsForTheOnesBeforeIt()
@@ -105,6 +105,7 @@ public class GuildBossTests
         {
             Serve(server =>
             {
+                List<ProtoBody> asks = Record(ProtoID.CMD_GUILD_BOSS_REPORT_LIST_REQ);
                 EnterWorld("boss2");
                 Click("NewWorldMap/DanceGroupLobby_2");
                 FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
@@ -112,6 +113,8 @@ public class GuildBossTests
                 Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
                 Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Moons");
                 Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
+                FramesUntil(() => asks.Count > 0, "the reports asked for");
+                Assert.Equal(server.World.Roles.Values.Single().RoleId, ((GuildBossReportListReq)asks[0]).RoleId);
                 FramesUntil(() => GuildBossLogic.Instance.State == GuildBossPhase.Start, "the fight phase");
                 Click("UI_GuildLobby/m_CloseBtn");
                 FramesUntil(() => Showing(EWndID.UI_World), "the world");
@@ -128,39 +131,6 @@ public class GuildBossTests
                 FramesUntil(() => ScreenShows("That is not possible now"), "the fight refused");
                 Assert.Equal("Challenge remaining count: 3", TextAt("UI_GuildBoss/m_LeftTimes"));
                 Assert.False(Showing(EWndID.UI_AuditionMode));
-            });
-        }
-        finally
-        {
-            setting.SelectSeconds = select;
-            setting.ScoutSeconds = scout;
-        }
-    }
-
-    /// <summary>
-    /// In the fight phase the game asks for the week's reports in its role's name.
-    /// </summary>
-    [Fact]
-    public void TheReportListIsAskedForInTheRolesName()
-    {
-        GameServer.GuildBossSetting setting = GameServer.GuildBossHandlers.Setting;
-        int select = setting.SelectSeconds, scout = setting.ScoutSeconds;
-        setting.SelectSeconds = setting.ScoutSeconds = 0;
-        try
-        {
-            Serve(server =>
-            {
-                List<ProtoBody> asks = Record(ProtoID.CMD_GUILD_BOSS_REPORT_LIST_REQ);
-                EnterWorld("boss3");
-                Click("NewWorldMap/DanceGroupLobby_2");
-                FramesUntil(() => Showing(EWndID.UI_GuildLobby), "the guild lobby");
-                GameServer.World.Role role = server.World.Roles.Values.Single();
-                GameServer.ItemBagHandlers.Give(role, EItemActionSrc.DanceGroup, new List<ItemAddInfo> { new ItemAddInfo { itemId = 200501, itemCount = 1 } });
-                Click("UI_GuildLobby/m_GuildLobbyView/m_CreateGuildBtn");
-                Write("UI_GuildLobby/CreateGuildView/m_GuildNameInput", "Suns");
-                Click("UI_GuildLobby/CreateGuildView/m_CreateBtn");
-                FramesUntil(() => asks.Count > 0, "the reports asked for");
-                Assert.Equal(role.RoleId, ((GuildBossReportListReq)asks[0]).RoleId);
             });
         }
         finally

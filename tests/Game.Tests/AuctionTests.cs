@@ -82,18 +82,7 @@ public class AuctionTests
             CostumeOrnament plain = new CostumeOrnament();
             typeof(CostumeOrnament).GetField("GoodsId").SetValue(plain, 101501);
             At(Ornament).GetComponent<ExhibitionItem>().Init(plain, 0, EExhibitionLevel.Legend);
-            List<string> errors = new List<string>();
-            UnityEngine.Application.LogCallback onLog = (message, stack, type) => { if (type == UnityEngine.LogType.Exception) errors.Add(message); };
-            UnityEngine.Application.logMessageReceived += onLog;
-            try
-            {
-                Frames(0.2f);
-            }
-            finally
-            {
-                UnityEngine.Application.logMessageReceived -= onLog;
-            }
-            Assert.Empty(errors);
+            Assert.Empty(Logged(() => Frames(0.2f), UnityEngine.LogType.Exception));
             Assert.True(At(Ornament).activeInHierarchy);
         });
     }

@@ -296,18 +296,11 @@ public class CoupleTests
                 AgreeToTheOthersProposal(server, other);
                 Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
                 FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
-                List<string> errors = new List<string>();
-                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Error || type == LogType.Exception) errors.Add(message); };
-                Application.logMessageReceived += onLog;
-                try
+                List<string> errors = Logged(() =>
                 {
                     other.Send(new PlayerBreakUpCoupleReq());
                     FramesUntil(() => CoupleLogic.Instance.MyCoupleData.GetCoupleData().CoupleState == CoupleState.BrokeUp, "broken up");
-                }
-                finally
-                {
-                    Application.logMessageReceived -= onLog;
-                }
+                }, LogType.Error, LogType.Exception);
                 Assert.Empty(errors);
             }
         });

@@ -154,6 +154,25 @@ public static class GameDriver
         }
     }
 
+    /// <summary>
+    /// Runs the given steps and returns the messages logged meanwhile with one of the given types.
+    /// </summary>
+    public static List<string> Logged(Action steps, params LogType[] types)
+    {
+        List<string> messages = new List<string>();
+        Application.LogCallback onLog = (message, stack, type) => { if (types.Contains(type)) messages.Add(message); };
+        Application.logMessageReceived += onLog;
+        try
+        {
+            steps();
+        }
+        finally
+        {
+            Application.logMessageReceived -= onLog;
+        }
+        return messages;
+    }
+
     /// <summary>From a wait room back to the world: the room left, then the dance lobby.</summary>
     public static void LeaveRoomForTheWorld()
     {

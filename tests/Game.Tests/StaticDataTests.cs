@@ -51,17 +51,7 @@ public class StaticDataTests
     {
         UseRepoAsAppFolder();
         GlobalFunc.LoadStaticBytes("rolename.bytes", typeof(FamilyName));
-        List<string> errors = new List<string>();
-        Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
-        Application.logMessageReceived += onLog;
-        try
-        {
-            Assert.False(GlobalFunc.LoadStaticBytes("nosuchtable.bytes", typeof(FamilyName)));
-        }
-        finally
-        {
-            Application.logMessageReceived -= onLog;
-        }
+        List<string> errors = GameDriver.Logged(() => Assert.False(GlobalFunc.LoadStaticBytes("nosuchtable.bytes", typeof(FamilyName))), LogType.Error);
 
         Assert.Contains(errors, e => e.Contains("nosuchtable.bytes"));
         Assert.Equal(50, StaticDataVisitor.Instance.GetCount(typeof(FamilyName)));

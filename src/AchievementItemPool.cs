@@ -34,7 +34,7 @@ public class AchievementItemPool
     public AchievementTipItemBase GetAchievementItem(AchievementType type, bool atHead = false)
     {
         AchievementTipItemBase item = null;
-        // Null, Max and anything outside that range return null, so callers must handle a missing
+        // None, Max and anything outside that range return null, so callers must handle a missing
         // item.
         if(type > AchievementType.None && type < AchievementType.Max)
         {

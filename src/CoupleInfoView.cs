@@ -595,6 +595,7 @@ public class CoupleInfoView : MonoBehaviour
             switch (CoupleData.CoupleState)
             {
                 case CoupleState.InLove:
+                case CoupleState.OneDayLove:
                     m_BreakUpBtnText.text = SystemTips.GetTipsContent("PersonalBoard_BreakUpText_InLove");
                     m_BreakUpBtn.gameObject.SetActive(true);
                     m_BreakUpNowBtn.gameObject.SetActive(false);
@@ -638,6 +639,7 @@ public class CoupleInfoView : MonoBehaviour
         switch (CoupleData.CoupleState)
         {
             case CoupleState.InLove:
+            case CoupleState.OneDayLove:
                 m_WeddingDateText.transform.parent.gameObject.SetActive(false);
                 break;
             case CoupleState.BrokeUp:

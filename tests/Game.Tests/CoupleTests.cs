@@ -282,6 +282,36 @@ public class CoupleTests
     }
 
     /// <summary>
+    /// A single player's date: the other invites and the player accepts. The board's couple tab shows the two as a
+    /// couple for the day, with no wedding date and the in-love break-up button, which ends the date.
+    /// </summary>
+    [Fact]
+    public void TheBoardsBreakUpButtonEndsADate()
+    {
+        Serve(server =>
+        {
+            EnterWorld("couple11", 0);
+            using (OtherPlayer other = new OtherPlayer("couple12"))
+            {
+                other.Send(new PlayerInviteDateReq { loverId = GamePlayer.MainPlayer.PlayerAttr.AttrData.RoleId, word = string.Empty });
+                FramesUntil(() => ScreenConsole.Find(Invite + "/m_BeInvite/BtnAccept") != null, "the invitation");
+                Click(Invite + "/m_BeInvite/BtnAccept");
+                FramesUntil(() => ActivityLogic.Instance.GetActivityData().LoveDateData.lover != null, "the date");
+                Click("UI_World/m_MenuBarAttachPoint/m_MenuBar/m_RoleBtn");
+                FramesUntil(() => ScreenConsole.Find(Board + "/m_CoupleInfoBtn") != null, "the personal board");
+                Click(Board + "/m_CoupleInfoBtn");
+                FramesUntil(() => Shown(Board + "/m_CoupleInfoView") && TextAt(Board + "/m_CoupleInfoView/m_StartDateText") == System.DateTime.Today.ToString("yyyy-MM-dd"), "the couple for the day");
+                Assert.False(Shown(Board + "/m_CoupleInfoView/m_WeddingDateRow"));
+                Assert.True(Shown(Board + "/m_CoupleInfoView/m_BreakUpBtn"));
+                Assert.Equal(SystemTips.GetTipsContent("PersonalBoard_BreakUpText_InLove"), TextAt(Board + "/m_CoupleInfoView/m_BreakUpBtn/m_BreakUpBtnText"));
+                Click(Board + "/m_CoupleInfoView/m_BreakUpBtn");
+                Click("UI_Common/m_TipBox/m_YesButton");
+                other.Wait<PlayerLoveDateDismissNtf>();
+            }
+        });
+    }
+
+    /// <summary>
     /// The lover breaks up while the player's board shows its personal tab, the couple tab not shown: the board takes
     /// the notice without an error.
     /// </summary>
